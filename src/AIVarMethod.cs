@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class AIVarMethod : AIMethodBase {
+
+	public AIVarMethod() {
+	}
+
+	public override System.Object Init(System.Object[] parameters) {
+		return this;
+	}
+	
+	/// <summary>
+	/// Returns null when the first argument is not a CharacterBase or the key is absent; the second
+	/// argument must be a boxed int.
+	/// </summary>
+	private AIVarBase GetAIVar(System.Object obj1, System.Object obj2) {
+		CharacterBase character2 = obj1 as CharacterBase;
+		if(character2 == null){
+			return null;
+		}
+		int key = (int)obj2;
+		if(character2.CharAICtrl.AIVarDic.ContainsKey(key)){
+			return character2.CharAICtrl.AIVarDic[key];
+		}
+		return null;
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Buff is 0 and therefore the default value.
+/// </summary>
+public enum AffixType
+{
+    Buff,
+    Passive
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// None is -1, so a field left at 0 reads as FixedSpeed.
+/// </summary>
+public enum BroadcastShowSpeedType
+{
+    None = -1,
+    FixedSpeed = 0,
+    FixedDuration = 1
+}

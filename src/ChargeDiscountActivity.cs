@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds a single discount factor.
+/// </summary>
+public class ChargeDiscountActivity
+{
+    public float Discount;
+}

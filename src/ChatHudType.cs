@@ -1,0 +1,7 @@
+/// <summary>
+/// WorldChat is 0 and is the only member.
+/// </summary>
+public enum ChatHudType
+{
+    WorldChat = 0
+}

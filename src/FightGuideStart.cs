@@ -1,0 +1,23 @@
+using Broadcast;
+using UnityEngine;
+/// <summary>
+/// Entry state. It asks FightGuide where to begin and jumps there.
+/// </summary>
+public class FightGuideStart : FightGuideStateBase
+{
+    public FightGuideStart()
+    {
+    }
+
+    public override void Trigger(FightGuide fightGuide)
+    {
+        base.Trigger(fightGuide);
+        var state = FightGuide.Instance.GetStartGuideStateType();
+        // If the start state itself comes back, this state stays active; this avoids re-entering
+        // itself.
+        if (state != FightGuideStateType.FightGuideStart)
+        {
+            fightGuide.ChangeState(state);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// None is 0; SingleTest is 3.
+/// </summary>
+public enum FightModeType
+{
+    None = 0,
+    ThreeVSThree = 1,
+    KOF = 2,
+    SingleTest = 3
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// MainMenu is 0 and is the default value.
+/// </summary>
+public enum GongGaoType
+{
+    MainMenu = 0,
+    Level = 1
+}

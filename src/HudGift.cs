@@ -1,0 +1,12 @@
+using UnityEngine;
+using PG;
+using FastBuf;
+using Broadcast;
+
+/// <summary>
+/// Adds no behaviour of its own beyond HudBase.
+/// </summary>
+public class HudGift : HudBase
+{
+    
+}

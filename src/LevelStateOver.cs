@@ -1,0 +1,15 @@
+using UnityEngine;
+using DataCenter;
+using DataTable;
+
+/// <summary>
+/// Final level state; it only supplies its state type.
+/// </summary>
+public class LevelStateOver : LevelStateBase
+{
+    public override LevelStateType LevelState
+    {
+        get { return LevelStateType.Over; }
+    }
+
+}

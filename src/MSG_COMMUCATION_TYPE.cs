@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Values are explicit from 0 to 3.
+/// </summary>
+public enum MSG_COMMUCATION_TYPE
+{
+	NONE = 0,
+	SEND = 1,
+	RECEIVE = 2,
+	SINGLE = 3
+};

@@ -1,0 +1,9 @@
+using UnityEngine;
+using lq;
+using PG;
+
+//移动操作
+public class MoveOperate
+{
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MyEvent : MonoBehaviour
+{
+    public delegate void MyEventHandler();
+}

@@ -1,0 +1,7 @@
+public class RecAgreeFriendNotify : WebSocketMsgBase
+{
+	public FriendInfo FriendInfo;
+	public bool IsLike;
+	public RecAgreeFriendNotify () {
+	}
+}

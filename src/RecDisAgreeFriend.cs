@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public class RecDisAgreeFriend : WebSocketMsgBase
+{
+	public int Result;
+	public List<int> Ids;
+	public RecDisAgreeFriend () {
+	}
+}

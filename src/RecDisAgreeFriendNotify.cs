@@ -1,0 +1,6 @@
+public class RecDisAgreeFriendNotify : WebSocketMsgBase
+{
+	public FriendInfo FriendInfo;
+	public RecDisAgreeFriendNotify () {
+	}
+}

@@ -1,0 +1,6 @@
+public class RecDownLineNotify : WebSocketMsgBase
+{
+	public int UserId;
+	public RecDownLineNotify () {
+	}
+}

@@ -1,0 +1,7 @@
+public class RecFriendAdd : WebSocketMsgBase
+{
+	public int Result;
+	public int UserId;
+	public RecFriendAdd () {
+	}
+}

@@ -1,0 +1,6 @@
+public class RecFriendAddNotify : WebSocketMsgBase
+{
+	public FriendInfo FriendInfo;
+	public RecFriendAddNotify () {
+	}
+}

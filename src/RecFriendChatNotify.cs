@@ -1,0 +1,7 @@
+public class RecFriendChatNotify : WebSocketMsgBase
+{
+	public int UserId;
+	public string Content;
+	public RecFriendChatNotify () {
+	}
+}

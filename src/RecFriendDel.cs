@@ -1,0 +1,7 @@
+public class RecFriendDel : WebSocketMsgBase
+{
+	public int Result;
+	public int UserId;
+	public RecFriendDel () {
+	}
+}

@@ -1,0 +1,6 @@
+public class RecFriendDelNotify : WebSocketMsgBase
+{
+	public int UserId;
+	public RecFriendDelNotify () {
+	}
+}

@@ -1,0 +1,7 @@
+public class RecFriendFind : WebSocketMsgBase
+{
+	public int Result;
+	public FriendInfo FriendInfo;
+	public RecFriendFind () {
+	}
+}

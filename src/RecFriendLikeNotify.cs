@@ -1,0 +1,6 @@
+public class RecFriendLikeNotify : WebSocketMsgBase
+{
+	public FriendInfo FriendInfo;
+	public RecFriendLikeNotify () {
+	}
+}

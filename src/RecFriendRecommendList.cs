@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public class RecFriendRecommendList : WebSocketMsgBase
+{
+	public List<FriendInfo> FriendList;
+	public RecFriendRecommendList () {
+		this.FriendList = new List<FriendInfo>();
+	}
+}

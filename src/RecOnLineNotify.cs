@@ -1,0 +1,6 @@
+public class RecOnLineNotify : WebSocketMsgBase
+{
+	public int UserId;
+	public RecOnLineNotify () {
+	}
+}

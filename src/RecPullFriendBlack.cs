@@ -1,0 +1,7 @@
+public class RecPullFriendBlack : WebSocketMsgBase
+{
+	public int Result;
+	public int UserId;
+	public RecPullFriendBlack () {
+	}
+}

@@ -1,0 +1,7 @@
+public class RecPushFriendBlack : WebSocketMsgBase
+{
+	public int Result;
+	public int UserId;
+	public RecPushFriendBlack () {
+	}
+}

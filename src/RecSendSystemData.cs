@@ -1,0 +1,6 @@
+/// <summary>
+/// Reply type with no payload.
+/// </summary>
+public class RecSendSystemData : RecWebBase
+{
+}

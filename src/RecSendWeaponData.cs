@@ -1,0 +1,7 @@
+/// <summary>
+/// The server sends no reply content.
+/// </summary>
+public class RecSendWeaponData : RecWebBase
+{
+    // 装备 无回复
+}

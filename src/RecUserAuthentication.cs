@@ -1,0 +1,6 @@
+public class RecUserAuthentication : WebSocketMsgBase
+{
+	public int Result;
+	public RecUserAuthentication () {
+	}
+}

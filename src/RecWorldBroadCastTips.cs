@@ -1,0 +1,12 @@
+using Data;
+using LitJson;
+using P31RestKit;
+using UnityEngine;
+
+/// <summary>
+/// Carries a broadcast tip pushed over the web socket.
+/// </summary>
+public class RecWorldBroadCastTips : WebSocketMsgBase
+{
+    public BroadcastTip m_BroadCastTips;
+}

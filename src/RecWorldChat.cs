@@ -1,0 +1,9 @@
+public class RecWorldChat : WebSocketMsgBase
+{
+	public int Result;
+	public int UniId;
+	public string Content;
+
+	public RecWorldChat () {
+	}
+}

@@ -1,0 +1,4 @@
+public class RecWugongUpgradeStep : RecWebBase {
+
+	public RecWugongUpgradeStep () { }
+}

@@ -1,0 +1,129 @@
+using UnityEngine;
+
+public class SelectItem : MonoBehaviour
+{
+    public UIDragScrollView DragScrollView;
+    EventDelegate ed;
+    public UI2DSprite SpriteIcon;
+    public UILabel NumLbl;
+    public UILabel ItemName;
+    public UI2DSprite SpriteBg;
+    public UI2DSprite Select;
+    int id;
+    int num;
+    string name;
+    int rewardId;
+    public GameObject FragmentIcon;
+    public UI2DSprite m_AccessoryLevelSprite;
+    Vector2 _touchPos;
+    HudSelectAward manager;
+    NewItemData _data;
+    bool isSelect;
+
+    public int Id
+    {
+        get { return id; }
+    }
+
+    public int Num
+    {
+        get { return num; }
+    }
+
+    public int RewardId
+    {
+        get { return rewardId; }
+    }
+
+    public bool IsSelect
+    {
+        get { return isSelect; }
+    }
+
+    public void ShowSelect(bool _isSelect)
+    {
+        Select.enabled = _isSelect;
+        isSelect = _isSelect;
+    }
+
+    public void Init(SelectItemInfo _info, HudSelectAward _manager)
+    {
+        id = _info.ShowItemId;
+        num = _info.ShowItemNum;
+        name = _info.ShowName;
+        rewardId = _info.RewardId;
+        manager = _manager;
+        UpdateUI();
+    }
+
+    void UpdateUI()
+    {
+        if (_data == null || _data.Id != id)
+        {
+            _data = DataManager.GetItemInfo(id);
+        }
+        if (_data.ItemType == 100 || _data.ItemType == 700 || _data.ItemType == 4000)
+        {
+            FragmentIcon.gameObject.SetActive(true);
+        }
+        else
+        {
+            FragmentIcon.gameObject.SetActive(false);
+        }
+        if (m_AccessoryLevelSprite != null && _data != null)
+        {
+            if (_data.ItemType == 3000)
+            {
+                if (!m_AccessoryLevelSprite.gameObject.activeSelf)
+                {
+                    m_AccessoryLevelSprite.gameObject.SetActive(true);
+                }
+                AccessoryData accessoryData = DataManager.GetAccessoryDataByItemID(_data.Id);
+                m_AccessoryLevelSprite.sprite2D = PrefabLoader.AccessoryLevel[(int)accessoryData.AccessoryLevel].sprite2D;
+            }
+            else
+            {
+                m_AccessoryLevelSprite.gameObject.SetActive(false);
+            }
+        }
+        QUALITY_EMUM quality = (QUALITY_EMUM)_data.ItemQuality;
+        Sprite bgSprite = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + quality.ToString(), false);
+        SpriteBg.sprite2D = bgSprite;
+        UIEventTrigger trigger = SpriteBg.GetComponent<UIEventTrigger>();
+        ed = new EventDelegate(this, "SelectCurItem");
+        trigger.onClick.Add(ed);
+        ItemName.text = name;
+        ItemName.color = Common.GetQualityColor(quality);
+        Sprite iconSprite = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + _data.IconName, false);
+        SpriteIcon.sprite2D = iconSprite;
+        if (_data.ItemType == 700)
+        {
+            SpriteIcon.width = 58;
+        }
+        else
+        {
+            SpriteIcon.width = 66;
+        }
+        if (id == 2)
+        {
+            if (num < 10000)
+            {
+                NumLbl.text = num.ToString();
+            }
+            else
+            {
+                NumLbl.text = (num / 10000f).ToString() + "W";
+            }
+        }
+        else
+        {
+            NumLbl.text = num.ToString();
+        }
+        ShowSelect(false);
+    }
+
+    public void SelectCurItem()
+    {
+        manager.ChangeSelect(id);
+    }
+}

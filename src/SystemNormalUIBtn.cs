@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//一般系统界面
+public class SystemNormalUIBtn : SystemUIBtnBase
+{
+}
