@@ -1,5 +1,3 @@
-using Carriage;
-using DataTable;
 using PG;
 using UnityEngine;
 

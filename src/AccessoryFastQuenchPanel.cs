@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtoBuf.Meta;
 
 /// <summary>
 /// 饰品快速洗练选择界面

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtoBuf.Meta;
 
 /// <summary>
 /// 快速洗练成功界面

@@ -8,7 +8,6 @@ using System;
 			<concls name="需求数量" type="int" for="Value1"/>
 		</data>
 ********************************************************/
-using UnityEntity;
 
 /// <summary>
 /// One row of the fragment table; Id holds a string column and is not numeric here, unlike ItemId.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UGUI=UnityEngine.UI;
 using DG.Tweening;
 using Broadcast;
 

@@ -1,28 +1,10 @@
-using Assets.Script.Common;
-using Assets.Scripts.Ext;
 using Broadcast;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using com.game.Public.Enum;
-using com.game.Public.Message;
-using Story;
-using com.game.module.test;
-using com.game.manager;
-using com.game.Public.SDK.Action;
 using DG.Tweening;
-using com.game.module.Hud;
-using com.game.module.TransWindow;
-using com.game.module.HUD;
-using com.game.module.TeamArena;
 using System.Linq.Expressions;
-using game.main;
-using Kopio.JsonContracts;
-using com.game.utils;
 using Newtonsoft.Json;
-using MutiTaskSystem;
-using com.game;
-using Data;
 
 /// <summary>
 /// Awakening screen for one equipped accessory: shows the current and next tier, the material,

@@ -1,5 +1,4 @@
 using System;
-using UnityEntity;
 
 /// <summary>
 /// One refining level row; the stat bonuses for that level are resolved lazily from the attribute

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using UnityEngine;
-using LitJson;
 using System.Web;
 
 /// <summary>

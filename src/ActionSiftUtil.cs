@@ -1,4 +1,3 @@
-using Framework.Data;
 
 public class ActionSiftUtil
 {

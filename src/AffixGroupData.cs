@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEntity;
 
 /******************************************************
 文件：资源名称_数据库_词缀组数据 (AffixGroupData)

@@ -1,5 +1,3 @@
-using Carriage;
-using DataTable;
 using UnityEngine;
 
 public class AirWallController : Singleton<AirWallController>

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Framework;
 using UnityEngine.SceneManagement;
-using Cyremex;
 
 /// <summary>
 /// Keeps hidden panels under HideHudRoot, keyed by type, and shown ones under ShowHudRoot.

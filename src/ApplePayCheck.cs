@@ -1,9 +1,6 @@
 using Newtonsoft.Json;
 using UnityEngine;
-using DragonU3DSDK.Network.API.ILProtocol;
-using fastJSON;
 using PGDebug = PG.PGDebug;
-using ClientServerCommon;
 
 /// <summary>
 /// Empty component; only the data classes below hold content.

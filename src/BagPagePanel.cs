@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UserSystemNS.ItemNS;
 using System;
 using DG.Tweening;/*引入Dotween插件命名空间*/
 using DG.Tweening.Core;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// Shows one cost item as "have/need", tinted by whether the player owns enough of it.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Data;
-using UnityEngine.UI;
 
 public class BuyDiscountItemPanel : MonoBehaviour {
     public UILabel JinZhuanLbl;

@@ -2,10 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using PGDebugCs;
-using P31RestKit;
-using P31U3dKit.component;
-using PGTrace;
 
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Common.Utils;
-using Common.Manager;
 using DG.Tweening;
 
 public class CameraManager : MonoBehaviour

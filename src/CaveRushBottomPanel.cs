@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using DG.Tweening;
-using TableTool;
 
 /// <summary>
 /// 剑冢：底栏面板

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PGDataTable;
 
 /// <summary>
 /// Keeps the model name of the character's current skin.

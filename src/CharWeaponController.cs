@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PGDataTable;
 using System.Collections;
 
 public class CharWeaponController

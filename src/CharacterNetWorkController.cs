@@ -1,4 +1,3 @@
-using Framework.Data;
 using Newtonsoft.Json;
 using PG;
 using System.Collections.Generic;

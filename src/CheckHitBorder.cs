@@ -1,5 +1,4 @@
 using UnityEngine;
-using Skill.SkillCheck;
 
 /// <summary>
 /// 碰到战场边界的判定

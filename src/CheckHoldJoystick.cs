@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Skill.SkillCheck;
 
 /// <summary>
 /// 持续触摸摇杆

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Skill.SkillCheck;
-using Skill;
 
 /// <summary>
 /// 受击判定

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Skill.SkillCheck;
 
 /// <summary>
 /// 命中判定

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Skill.SkillCheck;
 
 /// <summary>
 /// 技能按键释放判定

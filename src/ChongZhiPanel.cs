@@ -1,9 +1,6 @@
-using P31RestKit;
-using Data;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Broadcast;
-using Common.UserPrefs;
 
 public class ChongZhiPanel : MonoBehaviour
 {

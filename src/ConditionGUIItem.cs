@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using P31RestKit;
 
 /// <summary>
 /// Node-editor card for one condition linking two AI states; it owns the NGUI controls made for its

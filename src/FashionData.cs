@@ -1,5 +1,4 @@
 using System;
-using Talritec.UI;
 
 /// <summary>
 /// Fashion数据，时装和皮肤共用数据结构

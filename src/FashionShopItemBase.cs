@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Broadcast;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// One shop entry for a weapon skin or outfit: shows its name, owner name, quality colours and

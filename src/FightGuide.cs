@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Common;
-using Common.ExternalCall;
 using UnityEngine;
 
 //战斗引导关公共类

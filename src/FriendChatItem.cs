@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// Chat line with a pop-up menu of add friend, block and view profile, available only for

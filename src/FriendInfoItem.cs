@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// One row in the friend lists; the buttons shown depend on whether it is used to add, to accept a

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// Friend row for the like list: head, name, level and like count.

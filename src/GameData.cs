@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
 using DG.Tweening;
-using PGGameSDK;
-using PGP31;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using GameStruct;
 using UnityEngine;
 
 public class HitBehaviorBase

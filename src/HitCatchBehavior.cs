@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameStruct;
 using UnityEngine;
 
 /// <summary>

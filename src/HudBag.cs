@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UserSystemNS.ItemNS;
 
 public class HudBag : HudBase
 {

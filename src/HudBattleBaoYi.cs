@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine.SceneManagement;
 using PG;
-using Engine.Utility;
 
 /// <summary>
 /// Battle pop-up. It shows the artwork of one random card from the list with one of two break

@@ -1,4 +1,3 @@
-using Neptune.GameResource.Project;
 using UnityEngine;
 
 public class HudButton : MonoBehaviour

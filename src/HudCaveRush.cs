@@ -4,13 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Broadcast;
 using DG.Tweening;
-using HX.Popup;
-using JsonFx.Json;
 using Newtonsoft.Json.Linq;
-using PG2;
-using Pie;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Cave-rush screen. Owns the sub-panels and routes the CAVE_RUSH_* broadcasts to them, and plays

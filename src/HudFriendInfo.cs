@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Broadcast;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// Profile popup for one player, loaded over HTTP by ID. It shows stats, ranks and cards and

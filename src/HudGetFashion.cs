@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
 using System;
-using FastBuf;
 /// <summary>
 /// Pop-up for a newly obtained outfit or weapon. With the merge flag set, the item is built only
 /// after the merge-success broadcast arrives.

@@ -1,11 +1,8 @@
 using PG;
-using FastBuf;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Timers;
-using PGFastJson;
-using FastDataOperate;
 
 /// <summary>
 /// 完整角色结构体

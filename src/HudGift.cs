@@ -1,6 +1,5 @@
 using UnityEngine;
 using PG;
-using FastBuf;
 using Broadcast;
 
 /// <summary>

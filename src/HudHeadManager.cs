@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// Screen for choosing the player's avatar icon and frame; the tab buttons pick which of the two

@@ -1,5 +1,3 @@
-using Com.Test.Ft.Proto;
-using Com.Test.Proto;
 using Broadcast;
 using UnityEngine;
 

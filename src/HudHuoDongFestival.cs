@@ -1,7 +1,5 @@
 using System;
 using Broadcast;
-using Com.Test.Ft.Proto;
-using Com.Test.Proto;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using PG;
-using SuperScrollView;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Wangzherongyao2.Server;
 
 /// <summary>
 /// Result screen after a stage: picks the victory, failure or resource-reward panel, then may show

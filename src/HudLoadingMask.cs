@@ -1,5 +1,4 @@
 using UnityEngine;
-using ManagerCenter;
 
 public class HudLoadingMask : HudBase {
 

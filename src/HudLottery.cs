@@ -1,13 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Proto.Cv;
-using DeviceTD;
 using Broadcast;
 using DG.Tweening;
-using Analytics;
-using LitJson;
-using AssemblyCSharp;
 
 public class HudLottery : HudBase
 {

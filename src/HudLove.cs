@@ -1,6 +1,5 @@
 using Broadcast;
 using DG.Tweening;
-using GameStatePattern;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

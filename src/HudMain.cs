@@ -1,6 +1,5 @@
 using Broadcast;
 using DG.Tweening;
-using HighlightingSystem;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Broadcast;
-using ConfigDict;
 using System;
 using System.Collections;
 using System.Collections.Generic;

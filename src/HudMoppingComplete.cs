@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Net;
 
 /// <summary>
 /// Short completion pop-up that scales in and closes itself after about one second.

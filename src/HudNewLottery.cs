@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using PG;
-using PureMVC.Patterns;
 using Broadcast;
-using Config;
 using Newtonsoft.Json;
 /// <summary>
 /// 招募系统

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Wangzherongyao2.Server;
 
 /// <summary>
 /// Hint panel shown after a first clear, naming the item the next stage gives and how far the

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using PG;
-using Spine.Unity;
 using UnityEngine;
 
 /// <summary>

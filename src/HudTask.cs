@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DayTaskCmd;
 using DG.Tweening;
 using Newtonsoft.Json;
 using UnityEngine;

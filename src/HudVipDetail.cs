@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
-using ProtoObject;
-using RedDot;
 
 /// <summary>
 /// VIP详情Hud

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Broadcast;
-using Hotfix;
 
 /// <summary>
 /// HUD等待支付加载界面

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Broadcast;
-using ProtoObject;
 using DG.Tweening;
 
 public class HudWarnning : HudBase

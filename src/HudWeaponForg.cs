@@ -2,13 +2,8 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
-using Module.Log;
 using DG.Tweening;
-using GameData;
 using System.Linq;
-using AppDto;
-using Utils;
-using Module.Pattern;
 
 /// <summary>
 /// Screen for one card's exclusive weapon set: it unseals the set, activates it, and then forges it

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameData;
 using DG.Tweening;
-using AppDto;
 
 /// <summary>
 /// 神兵擂台Boss商店

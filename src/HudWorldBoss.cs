@@ -2,9 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
 using Broadcast;
-using Data;
 using System;
-using LitJson;
 
 /// <summary>
 /// 世界boss界面

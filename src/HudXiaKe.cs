@@ -4,7 +4,6 @@ using System.Collections;
 using Broadcast;
 using System.Collections.Generic;
 using System;
-using CharacterInfoPack;
 
 public class HudXiaKe : HudBase
 {

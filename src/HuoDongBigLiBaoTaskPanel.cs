@@ -1,5 +1,4 @@
 using UnityEngine;
-using Noradrenaline;
 using Newtonsoft.Json;
 
 public class HuoDongBigLiBaoTaskPanel : HuoDongSecondPanel

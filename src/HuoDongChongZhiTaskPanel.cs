@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Noradrenaline;
 using Newtonsoft.Json;
-using Com.Test.Proto;
 
 public class HuoDongChongZhiTaskPanel : HuoDongSecondPanel
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using PG;
 using System.Text;
 using Broadcast;
-using PGCommonLogic;
 
 /// <summary>
 /// 活动充充值数据管理

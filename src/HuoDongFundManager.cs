@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using DG.Tweening;
 using PG;
-using Renvoro.Utility;
 using Broadcast;
 
 /// <summary>

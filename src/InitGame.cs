@@ -1,10 +1,7 @@
 using UnityEngine;
-using Common;
 using DG.Tweening;
 using PG;
-using Common.ExternalCall;
 using System.Security.Cryptography;
-using Log;
 
 /// <summary>
 /// Startup bootstrap: frame cap, log switch, DOTween and asset bundles.

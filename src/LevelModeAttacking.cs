@@ -1,6 +1,4 @@
-using BehaviorAction.ActionEvent;
 using Broadcast;
-using dbTmpPassiveSkillInfo;
 using UnityEngine;
 
 public class LevelModeAttacking : LevelModeBase

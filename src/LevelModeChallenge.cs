@@ -1,6 +1,4 @@
 using UnityEngine;
-using DataCenter;
-using DataTable;
 
 /// <summary>
 /// Challenge mode counts a win only when a boss that does not belong to the local user dies.

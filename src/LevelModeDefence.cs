@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataCenter;
 
 /// <summary>
 /// Defence mode wins only when a non-local character dies during the last wave and that wave

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 // отрисовка панели которая отображается при смерти игрока и важдой неудаче в миссии
 public class LevelResuitDeadPanel : MonoBehaviour

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DataCenter;
-using DataTable;
 
 /// <summary>
 /// Final level state; it only supplies its state type.

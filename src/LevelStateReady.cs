@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataCenter;
 
 /// <summary>
 /// Entry state that starts the first wave and then moves straight on to InProgress.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataCenter;
 
 /// <summary>
 /// Marks the ready-over state; entry adds nothing beyond the base.

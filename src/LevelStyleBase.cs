@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using DataCenter;
-using DataTable;
 
 /// <summary>
 /// Per-mode handling of cleared and failed levels; subclasses override the rewards, the health

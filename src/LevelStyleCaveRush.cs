@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DataCenter;
 
 /// <summary>
 /// Dungeon-run style: a failed fight can hand over to the next living hero, and HP is carried

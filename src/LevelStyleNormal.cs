@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataCenter;
 
 /// <summary>
 /// Normal style: on failure it offers a paid revive when buys remain, and otherwise ends the level.

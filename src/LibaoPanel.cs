@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Broadcast;
-using Common.UserPrefs;
-using Data;
 using UnityEngine;
 
 public class LibaoPanel : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Test;
 
 /// <summary>
 /// Loading screen art and tip: random character picture plus a tip from the tips table.

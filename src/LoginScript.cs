@@ -1,16 +1,10 @@
 using System;
 using System.Text;
 using UnityEngine;
-using Common;
 using Random = UnityEngine.Random;
 using PG;
-using Common.Table;
 using UnityEngine.SceneManagement;
-using Framework;
 using Broadcast;
-using UnityEngine.EventSystems;
-using Common.ExternalCall;
-using Common.Communication;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PG;
-using Config;
 using Newtonsoft.Json;
 /// <summary>
 /// 侠客与武器招募条目父类

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Broadcast;
-using GameStatePattern;
 using Newtonsoft.Json;
 using DG.Tweening;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using DataTable;
 
 /// <summary>
 /// Row for one of the three fixed mealtime windows: free stamina inside the window, a gold-paid

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using DataTable;
  
 /// <summary>
 /// Affection bar with reward boxes placed along its height at each box's threshold.

@@ -1,4 +1,3 @@
-using KGFMobile;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using p31;
 
 /// <summary>
 /// Love经验滑动条

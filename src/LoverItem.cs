@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using p31;
 
 public class LoverItem : MonoBehaviour
 {

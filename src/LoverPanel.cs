@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using System.Collections.Generic;
-using p31;
 
 public class LoverPanel : MonoBehaviour
 {

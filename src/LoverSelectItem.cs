@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using p31;
 
 /// <summary>
 /// 爱人选项

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Debug = PG.PGDebug;
 using Broadcast;
-using Priveza;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// Top bar: name, level, experience, currencies, stamina, VIP and card icons.

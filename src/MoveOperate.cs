@@ -1,5 +1,4 @@
 using UnityEngine;
-using lq;
 using PG;
 
 //移动操作

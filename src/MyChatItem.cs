@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// Chat bubble for the local player's own message, in world or friend chat.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// One row in the friend list: avatar, power, level, like button and unread red point.

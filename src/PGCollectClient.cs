@@ -1,8 +1,6 @@
 using UnityEngine;
-using PG.Collection.Kernal;
 using System;
 using PG;
-using PG.Collection.Data;
 
 /// <summary>
 /// Singleton MonoBehaviour that sends analytics events through PGCollect. When the player has no id

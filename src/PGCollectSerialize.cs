@@ -1,5 +1,4 @@
 using UnityEngine;
-using PG.Collection.Kernal;
 using Newtonsoft.Json;
 
 /// <summary>

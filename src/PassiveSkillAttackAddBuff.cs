@@ -1,5 +1,4 @@
 using Broadcast;
-using Framework.Data;
 using PG;
 
 /// <summary>

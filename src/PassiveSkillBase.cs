@@ -1,4 +1,3 @@
-using Framework.Data;
 using PG;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using PureMVC.Interfaces;
-using PureMVC.Patterns;
-using JALNENIA.Client.Message;
 using DG.Tweening;
 
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// 玩家详情界面中左部分Panel

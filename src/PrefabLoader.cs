@@ -1,4 +1,5 @@
 using UnityEngine;
+using Hotfix_LT.UI;
 
 /// <summary>
 /// Single holder for interface templates; each getter loads its template from resources on first

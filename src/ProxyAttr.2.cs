@@ -2,9 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using Tianyu;
-using LitJson;
-using SRDebugger;
 using Broadcast;
 
 // 属性分级

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Tianyu;
-using P31;
 //背包模块
 public class ProxyBag : Singleton<ProxyBag>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tianyu;
 
 /// <summary>
 /// 模块的基类,模块初始化创建的类

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Newtonsoft.Json;
 using Broadcast;
-using RestFactory;
 using PG;
 
 public class ProxyGameStaticData:ProxyBase

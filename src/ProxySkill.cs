@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Broadcast;
-using ObviLia;
 
 /// <summary>
 /// Relays skill-start, damage and buff messages to their characters, and replays queued skill

@@ -1,14 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Broadcast;
-using Logic;
-using GreenJoyStick;
 using PG;
 
 /// <summary>
 /// Handles login, server-list, game-server login, ping and horn replies, and sends horn requests.
 /// </summary>
-public class ProxySocket : ProxyBase
+public partial class ProxySocket : ProxyBase
 {
     static ProxySocket _instance;
     public RecServerList ServerList;

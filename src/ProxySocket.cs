@@ -1,9 +1,6 @@
 using UnityEngine;
 using Broadcast;
-using P31;
 using System.Net.Sockets;
-using RestFactory;
-using P31RestKit;
 
 public class SocketStateObject
 {
@@ -19,18 +16,8 @@ public class SocketStateObject
     public byte[] buffer;
 }
 
-public class ProxySocket : ProxyBase
+public partial class ProxySocket : ProxyBase
 {
-    private static ProxySocket _instance;
-    public static ProxySocket Instance
-    {
-        get
-        {
-            if (_instance == null)
-                _instance = new ProxySocket();
-            return _instance;
-        }
-    }
     public override void Init()
     {
         base.Init();

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using DataMapping;
 using Broadcast;
-using Common;
 using UnityEngine;
 using PG;
-using P31.Http;
 using Newtonsoft.Json;
 using DG.Tweening;
 

@@ -1,7 +1,4 @@
-using Cross;
-using Framework;
 using PG;
-using Protocol;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using O2;
 using Broadcast;
 using PG;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
 using UnityEngine;
 using System;
 using System.Text;
@@ -10,27 +9,6 @@ using PG;
 
 public partial class ProxyUser : ProxyBase
 {
-    public PxHuoDong PxHuoDong;
-	
-	public int UserId { get; set; }
-	public string NetworkKey { get; set; }
-	public int ServerId { get; set; }
-	public string ServerName { get; set; }
-    public string DeviceId;
-    protected RecLogin recLogin;
-	
-	public static ProxyUser Instance
-	{
-		get
-		{
-            return Singleton<ProxyUser>.Instance;
-		}
-	}
-    public RecLogin RecLogin
-    {
-        get;
-        set;
-    }
     public void OnReqDefaultMail(RecWebBase msg)
     {
         PGDebug.LogError("OnReqDefaultMail");
@@ -53,7 +31,6 @@ public partial class ProxyUser : ProxyBase
         Broadcast.BroadcastMsg.Instance.Broadcast<List<MailBean>>(MSG_HUD.REFRESH_MAIL.ToString(), rl.Mail);
 
     }
-    public static System.Action m_AddMailCallback;
     private void _OnReqAddMail(RecWebBase msg) 
     {
         if (m_AddMailCallback != null)
@@ -62,7 +39,6 @@ public partial class ProxyUser : ProxyBase
             m_AddMailCallback = null;
         }
     }
-    private bool _getServerLstOldUser;
     public void ReqGetRegServerList(bool oldUser = false, Callback reqSuccess = null, Action<int> reqFailed = null)
     {
         _getServerLstOldUser = oldUser;
@@ -71,8 +47,6 @@ public partial class ProxyUser : ProxyBase
         req.ReqFailedCallback = reqFailed;
         req.HttpRequest();
     }
-    public RecGetRegSeverList RecServerList;
-    public Dictionary<int, int> RecServerIdDict;
     public void OnGetRegServer(RecWebBase msg)
     {
         // A null msg gets past this check, and the cast and list access below then throw. Only a
@@ -122,8 +96,6 @@ public partial class ProxyUser : ProxyBase
         }
         Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.GET_SERVER_LIST_SUCCESS.ToString());
     }
-    public List<string> MaxPayUserList;
-    private List<int> _maxPayUserMingCiList;
     public void OnMaxPayUser(RecWebBase msg)
     {
         if (msg != null && msg.Result != 0)
@@ -364,11 +336,6 @@ public partial class ProxyUser : ProxyBase
         }
     }
     
-    public List<BuyData> cachedPayItemList;
-    public Callback RmbSuccessCallback;
-    public float RmbDiscount;
-    public bool addConsumptionDirectly = false;
-    public string ExChangeItemTip;
     public void BuyByRmbFailed(PayStateInfo payStateInfo)
     {
         if(payStateInfo == null)
@@ -550,8 +517,6 @@ public partial class ProxyUser : ProxyBase
         
         req.HttpRequest();
     }
-    private Dictionary<int, int> _deductItem;
-    private Dictionary<int, int> _gainItem;
 
     public void OnExchangeItem(RecWebBase msg)
     {
@@ -596,7 +561,6 @@ public partial class ProxyUser : ProxyBase
         _gainItem.Clear();
     }
     
-    private bool _hasReqServerControl = false;
     public bool HasReqServerControl
     {
         get
@@ -604,7 +568,6 @@ public partial class ProxyUser : ProxyBase
             return _hasReqServerControl;
         }
     }
-    private NewTimer _reqServerTimer;
     public void ReqServerControl(bool force = false)
     {
         ReqServerControl req = new ReqServerControl();
@@ -725,8 +688,6 @@ public partial class ProxyUser : ProxyBase
         HandleCachedPayItem();
     }
     
-    private int m_GetInfoByServerID = 0;
-    private RecServerControl _recServerControl;
     public RecServerControl RecServerControl
     {
         get
@@ -980,9 +941,6 @@ public partial class ProxyUser : ProxyBase
         Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.AFTER_ON_SERVER_CONTROL.ToString());
     }
     
-    bool _reqingLotteryWeapon;
-    private int _reqingLotteryId;
-    private int _reqingLotteryGiftId;
     public void ReqRecordDrawGifts(int lotteryId, int giftId, bool isWeapon)
     {
         _reqingLotteryWeapon = isWeapon;
@@ -1032,7 +990,6 @@ public partial class ProxyUser : ProxyBase
         
         ReqUploadUserSave();
     }
-    int _resetDGLotteryId;
     public void ReqResetDrawedGifts(int lotteryId)
     {
         _resetDGLotteryId = lotteryId;

@@ -4,10 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Broadcast;
-using LoadingJson;
 using PG;
-using GameProto;
-using PGEquipment;
 public partial class ProxyUser : ProxyBase
 {
     //重置抽将次数

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.obvetra.Models;
 
 public class ProxyWebSocket : ProxyBase {
     private static ProxyWebSocket _instance;

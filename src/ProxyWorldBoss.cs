@@ -1,6 +1,4 @@
 using UnityEngine;
-using Data;
-using P31RestKit;
 using System;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PG;
 using UnityEngine;
-using WebMessage;
 using Broadcast;
 
 /// <summary>

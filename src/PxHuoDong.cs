@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PG;
 using UnityEngine;
-using WebMessage;
 using Newtonsoft.Json;
 using Broadcast;
 

@@ -1,6 +1,3 @@
-using Data;
-using LitJson;
-using P31RestKit;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using BestHTTP;
-using Data;
-using LitJson;
-using P31RestKit;
 using UnityEngine;
 
 public class ReqWorldBossRankBossBloodKiller : ReqWebBase

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Branoren;
 
 /// <summary>
 /// One resource stage: unlock level, attempts left today and the cooldown since the last fight.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using p31;
 
 [System.Serializable]
 public class LikingItemInfo

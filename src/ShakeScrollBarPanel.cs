@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ToolsColor;
 
 /// <summary>
 /// Vertical progress bar of shake-count chests plus the single tree-level chest.

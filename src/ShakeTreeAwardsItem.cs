@@ -1,6 +1,5 @@
 using UnityEngine;
 using Broadcast;
-using ToolsColor;
 
 
 /// <summary>

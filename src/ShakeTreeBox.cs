@@ -1,6 +1,5 @@
 using Broadcast;
 using System.Collections.Generic;
-using ToolsColor;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Data;
-using Net;
 
 /// <summary>
 /// Shop entry row: an item icon, its price and a bought mark; Init must run before UpdateUI shows

@@ -1,4 +1,3 @@
-using Framework.LoadResource;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

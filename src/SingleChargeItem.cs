@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Data;
-using Net;
 
 /// <summary>
 /// One top-up reward row: title, reward icons, progress and one of three buttons.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using P31RestKit;
 
 /// <summary>
 /// Runtime skill test panel: one button per skill fires it, plus buttons to reset and save the

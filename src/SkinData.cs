@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Talritec.UI;
 
 /// <summary>
 /// 時裝和皮肤共用数据结构

@@ -1,8 +1,5 @@
 using UnityEngine;
-using Common.ExternalCall;
-using Common.Communication;
 using System.Security.Cryptography;
-using Common;
 
 /// <summary>
 /// Plain class, driven by an external Update call. Reconnect checks start only after _connectResult

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PG;
-using pb;
 /// <summary>
 /// Builds behaviour states, their parameter objects and their transition conditions from configured
 /// type numbers. Every factory below is an if/else chain over one enum, so a new type must be added

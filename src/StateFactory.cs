@@ -6,43 +6,6 @@ using UnityEngine;
 /// 可扩展，实现不同的类型，如动态链接库状态机（状态封装和实现在动态链接库中）、C#类（与引擎逻辑代码耦合的状态机）
 /// </summary>
 /// 
-public interface IState<T>
-{
-    #region 事件函数
-
-    /// <summary>
-    /// 进入状态
-    /// </summary>
-    void OnEnter(T t);
-
-    /// <summary>
-    /// 状态更新
-    /// </summary>
-    /// <param name="deltaTime"></param>
-    void OnUpdate(float deltaTime);
-
-    /// <summary>
-    /// 状态退出
-    /// </summary>
-    void OnExit();
-
-	#endregion
-}
-
-public interface IStateCheck<T, TEnum>
-{
-    #region 进度设置
-
-    /// <summary>
-    /// 切换状态
-    /// </summary>
-    /// <param name="newState"></param>
-    void ChangeState(IState<T> newState);
-
-    List<Transition<T>> GetTransList(TEnum stateType);
-
-    #endregion
-}
 
 public class StateBase<T> : IState<T>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Servers.Uri.Dynamic;
 using Prime31;
 using PGDebug = PG.PGDebug;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using Data;
 
 /// <summary>
 /// Gear set card: set name, 2/4/6-piece bonus text and the six pieces, with owned pieces shown in

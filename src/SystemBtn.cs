@@ -1,6 +1,4 @@
 using DG.Tweening;
-using Framework.LoadResource;
-using JALNENIA.Client.Message;
 using UnityEngine;
 
 //一个系统按钮，同时仅有1种系统界面（解锁界面、开放界面、等待开放界面）

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using JALNENIA.Client.Message;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using simpleFSM;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,13 +1,7 @@
-using DuloGames.UI;
 using Newtonsoft.Json.Linq;
-using Proto;
-using com.P31.PGIAP;
 using System.Collections.Generic;
 using UnityEngine;
-using myUI = DuloGames.UI;
 using Newtonsoft.Json;
-using PGCom;
-using P31RestKit;
 using DG.Tweening;
 using System;
 

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using PW;
-using P31RestKit;
 using DG.Tweening;
-using PW.PGHelper;
 
 /// <summary>
 /// Lazily created singleton. The Instance getter runs Init on first use, so TaskTitles is filled

@@ -4,7 +4,6 @@ using System;
 using PG;
 using Broadcast;
 using UnityEngine;
-using P31RestKit;
 
 public class TencentListener : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using U2dSprite_Animation;
 
 public class TitleAnimCtrl : MonoBehaviour
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using DG.Tweening;
 
 using UnityEngine;
-using UnityEngine.UI;
 using Debug = PG.DebugEx;
 
-using P31RestKit;
 
 public class TownPopAwardItem : MonoBehaviour
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using UnityEngine;
-using UnityEngine.UI;
 using Debug = PG.DebugEx;
 
-using P31RestKit;
 
 using DG.Tweening;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Fields;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,4 @@
 using UnityEngine;
-using FastCSharp.Reflect;
-using FastCSharp.DataCache;
-using Welvera.Data;
-using Welvera.Data.Cache;
 
 
 // VIP权益类型对应的相关参数。

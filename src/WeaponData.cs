@@ -1,8 +1,4 @@
 using UnityEngine;
-using FastCSharp.Reflect;
-using FastCSharp.DataCache;
-using Welvera.Data;
-using Welvera.Data.Cache;
 
 // 可购买武器类。
 [ReadOnly("文件", @"武器.csv")]

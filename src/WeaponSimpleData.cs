@@ -3,10 +3,6 @@
  */
 
 using UnityEngine;
-using FastCSharp.Reflect;
-using FastCSharp.DataCache;
-using Welvera.Data;
-using Welvera.Data.Cache;
 
 /// <summary>
 /// Reads the same weapon file as WeaponData, but through attribute-mapped columns instead of a

@@ -1,8 +1,4 @@
 using UnityEngine;
-using FastCSharp.Reflect;
-using FastCSharp.DataCache;
-using Welvera.Data;
-using Welvera.Data.Cache;
 
 
 // 武器商品表

@@ -1,12 +1,7 @@
 using Broadcast;
-using CaveRush.Broadcast;
-using MoleMole;
-using Net.Twrpc.WebDefine.Def;
 using System;
 using System.Linq;
 using UnityEngine;
-using XftWeapon;
-using P31RestKit;
 
 
 public partial class WebServerMonitor:MonoBehaviour

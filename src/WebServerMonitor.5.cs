@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using PG;
-using Assets.Scripts.Common.NetWork;
-using P31RestKit;
 using BestHTTP;
-using ThreeDGameDLL;
-using Assets.Scripts.JSGame;
 using DG.Tweening;
 
 //服务器完全对等的监控中心，用于上网式单机的数据刷新，以前在User相关类中

@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
-using DataEncrypt;
 using PG;
-using PGCommon;
 using Object = UnityEngine.Object;
 using System.Linq;
 using Random = System.Random;
-using PGCommons;
-using MiniJSON;
 using System.Security.Cryptography;
 
 

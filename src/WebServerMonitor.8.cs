@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PG;
-using PGHelper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Broadcast;
 using BestHTTP.WebSocket;
 using Newtonsoft.Json;
-using SimpleJSON;
 
 public class WebSocketClient: Singleton<WebSocketClient>
 {

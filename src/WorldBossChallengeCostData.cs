@@ -1,8 +1,4 @@
 using UnityEngine;
-using FastCSharp.Reflect;
-using FastCSharp.DataCache;
-using Welvera.Data;
-using Welvera.Data.Cache;
 
 
 // 天空迷宫／世界Boss强化挑战消费表，

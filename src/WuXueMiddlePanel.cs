@@ -1,5 +1,3 @@
-using Exceed;
-using Message;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Broadcast;
-using P31RestKit;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Broadcast;
-using P31RestKit;
 
 using UnityEngine;
 using Newtonsoft.Json.Linq;

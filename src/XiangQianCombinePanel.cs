@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PG;
-using UILib;
 using UnityEngine;
 
 public class XiangQianCombinePanel : MonoBehaviour

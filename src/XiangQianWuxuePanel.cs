@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Broadcast;
 using UnityEngine;
-using ProtoBuf.Message.Client;
 
 
 public class XiangQianWuxuePanel : MonoBehaviour
