@@ -1,0 +1,94 @@
+// Stands in for the device's Android activity (channel sign-in and billing services) behind UnityPlayer.currentActivity.
+using System;
+
+namespace UnityEngine.Android
+{
+	// A local account that is signed in; billing that never reports a paid order; empty version and build-config values.
+	internal sealed class StandInActivity : AndroidJavaObject
+	{
+		internal static readonly StandInActivity Current = new StandInActivity();
+
+		const string LocalAccountId = "local";
+		const string LocalAccountName = "local";
+		const int GuestPlatform = 7;      // SDKPlatform.YouKe: the local account signs in as a guest
+
+		StandInActivity() : base("com.unity3d.player.UnityPlayerActivity") { }
+
+		sealed class StandInWindow : AndroidJavaObject
+		{
+			readonly AndroidJavaObject _decorView = new AndroidJavaObject("android.view.View");
+			internal StandInWindow() : base("android.view.Window") { }
+			internal override object Answer(string name, Type returnType, object[] args) { return name == "getDecorView" ? _decorView : null; }
+		}
+
+		static readonly StandInWindow Window = new StandInWindow();
+
+		// Java -> Unity: UnityPlayer.UnitySendMessage, delivered on the main thread at the next frame
+		static void UnitySendMessage(string objectName, string method, string arg)
+		{
+			EngineHost.RunOnMainThread(() =>
+			{
+				GameObject go = GameObject.Find(objectName);
+				if (go == null) Debug.LogWarning("SendMessage: object " + objectName + " not found!");
+				else go.SendMessage(method, arg);
+			});
+		}
+
+		static string Arg(object[] args, int i) { return args != null && args.Length > i && args[i] != null ? args[i].ToString() : ""; }
+
+		internal override object Answer(string name, Type returnType, object[] args)
+		{
+			switch (name)
+			{
+				// channel sign-in: signed in with the local account
+				case "MgIsLogin": return true;
+				case "IsLogin": return true;
+				case "IsNeedLogin": return false;
+				case "IsAutoLogin": return GuestPlatform;
+				case "getUserId": return LocalAccountId;
+				case "getUserName": return LocalAccountName;
+				case "Login":
+					UnitySendMessage(Arg(args, 0), Arg(args, 1), "SUCCESS");
+					return null;
+				case "SDKLogin":
+				case "YKLogin":
+					UnitySendMessage("TencentListener", "OnLoginNotify", GuestPlatform.ToString());
+					return null;
+				case "QQLogin":
+					UnitySendMessage("TencentListener", "OnLoginNotify", "0");
+					return null;
+				case "WXLogin":
+					UnitySendMessage("TencentListener", "OnLoginNotify", "2");
+					return null;
+
+				// billing: the purchase fails, no paid order is ever reported
+				case "Billing":
+					UnitySendMessage(Arg(args, 1), Arg(args, 2), "FAIL");
+					return null;
+
+				// version and build-config getters: empty, so ConfigManager keeps its defaults
+				case "getVersionCode":
+				case "getUIVersionCode":
+				case "getConfigVersionCode":
+				case "GetAndroidBuildConfig":
+				case "GetTDAppChannel":
+				case "getAbroadBillingPoint":
+				case "GetAppName":
+					return "";
+				case "IsGamePRD":
+				case "IsCollectPRD":
+					return false;
+
+				// the activity's window (HideAndroidButtons): its decor view takes the UI flags and does nothing
+				case "getWindow":
+					return Window;
+
+				// text conversion is not available: the text comes back as it went
+				case "s2t":
+				case "t2s":
+					return Arg(args, 0);
+			}
+			return null;
+		}
+	}
+}

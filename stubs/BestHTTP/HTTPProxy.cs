@@ -1,0 +1,40 @@
+// Stand-in for the BestHTTP library: an HTTP proxy that requests and web sockets go through.
+using System;
+using System.Net;
+using BestHTTP.Authentication;
+
+namespace BestHTTP
+{
+    public sealed class HTTPProxy
+    {
+        public HTTPProxy(Uri address, Credentials credentials, bool isTransparent)
+        {
+            Address = address;
+            Credentials = credentials;
+            IsTransparent = isTransparent;
+        }
+
+        public Uri Address { get; set; }
+
+        public Credentials Credentials { get; set; }
+
+        public bool IsTransparent { get; set; }
+
+        internal IWebProxy CreateWebProxy()
+        {
+            WebProxy proxy = new WebProxy(Address);
+            if (Credentials != null)
+                proxy.Credentials = new NetworkCredential(Credentials.UserName, Credentials.Password);
+            return proxy;
+        }
+
+        /// <summary>Identifies the proxy settings (HTTPManager keeps one client per proxy).</summary>
+        internal string Key
+        {
+            get
+            {
+                return Address + "|" + (Credentials != null ? Credentials.UserName + "|" + Credentials.Password : string.Empty);
+            }
+        }
+    }
+}

@@ -1,0 +1,266 @@
+// Stand-in for the Unity engine: Animator, Animation and ParticleSystem; they hold the state set on them (clips last the placeholder length).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+
+	public struct AnimatorStateInfo
+	{
+		internal string _name;
+		internal float _normalizedTime;
+		internal float _length;
+
+		public bool IsName(string name)
+		{
+			if (_name == null || name == null) return false;
+			return _name == name || name.EndsWith("." + _name);
+		}
+
+		public float normalizedTime { get { return _normalizedTime; } }
+		public float length { get { return _length; } }
+	}
+
+	public struct AnimatorClipInfo
+	{
+		internal AnimationClip _clip;
+		public AnimationClip clip { get { return _clip; } }
+		public float weight { get { return 1f; } }
+	}
+
+	public class Animator : Behaviour
+	{
+		sealed class LayerState
+		{
+			public string Name;
+			public float Start;
+			public float Offset;
+			public AnimationClip Clip;
+		}
+
+		[NonSerialized] readonly Dictionary<int, LayerState> _layers = new Dictionary<int, LayerState>();
+		float _speed = 1f;
+		public AnimatorUpdateMode updateMode { get; set; }
+
+		public float speed
+		{
+			get { return _speed; }
+			set
+			{
+				// keep the played fraction when the speed changes
+				foreach (LayerState s in _layers.Values) { s.Offset = Normalized(s); s.Start = Now(); }
+				_speed = value;
+			}
+		}
+
+		public int layerCount
+		{
+			get
+			{
+				int max = 0;
+				foreach (int l in _layers.Keys) max = Math.Max(max, l);
+				return max + 1;
+			}
+		}
+
+		float Now() { return updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time; }
+
+		float Normalized(LayerState s) { return s.Offset + (Now() - s.Start) * _speed / s.Clip.length; }
+
+		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
+		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
+
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			if (layer < 0) layer = 0;
+			LayerState s;
+			if (!_layers.TryGetValue(layer, out s) || s.Name != stateName || !float.IsNegativeInfinity(normalizedTime))
+			{
+				s = new LayerState { Name = stateName, Start = Now(), Offset = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime };
+				s.Clip = new AnimationClip();
+				s.Clip._name = stateName;
+				_layers[layer] = s;
+			}
+		}
+
+		public void CrossFade(string stateName, float transitionDuration) { Play(stateName, -1, float.NegativeInfinity); }
+		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, float.NegativeInfinity); }
+		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			LayerState s;
+			if (!_layers.TryGetValue(layerIndex, out s)) return new AnimatorStateInfo();
+			return new AnimatorStateInfo { _name = s.Name, _normalizedTime = Normalized(s), _length = s.Clip.length };
+		}
+
+		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+		{
+			LayerState s;
+			if (!_layers.TryGetValue(layerIndex, out s)) return new AnimatorClipInfo[0];
+			return new[] { new AnimatorClipInfo { _clip = s.Clip } };
+		}
+
+		public void StopPlayback() { }
+		public void StopRecording() { }
+	}
+
+	public class AnimationState
+	{
+		internal AnimationClip _clip;
+		internal string _name;
+		public AnimationClip clip { get { return _clip; } }
+		public string name { get { return _name; } }
+		public float length { get { return _clip.length; } }
+		public float speed { get; set; } = 1f;
+		public float time { get; set; }
+		public WrapMode wrapMode { get; set; }
+	}
+
+	// legacy Animation: plays one clip at a time
+	public class Animation : Behaviour, System.Collections.IEnumerable
+	{
+		public AnimationClip clip { get; set; }
+		public WrapMode wrapMode { get; set; }
+		[NonSerialized] Dictionary<string, AnimationState> _states;
+		[NonSerialized] AnimationState _playing;
+		[NonSerialized] float _playStart;
+
+		Dictionary<string, AnimationState> States
+		{
+			get
+			{
+				if (_states == null) _states = new Dictionary<string, AnimationState>();
+				if (clip != null && !_states.ContainsKey(clip.name)) _states[clip.name] = new AnimationState { _clip = clip, _name = clip.name };
+				return _states;
+			}
+		}
+
+		public AnimationState this[string name]
+		{
+			get { AnimationState s; return States.TryGetValue(name, out s) ? s : null; }
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			if (clip == null) return;
+			States[newName] = new AnimationState { _clip = clip, _name = newName };
+		}
+
+		public AnimationClip GetClip(string name)
+		{
+			AnimationState s = this[name];
+			return s != null ? s._clip : null;
+		}
+
+		public bool Play() { return clip != null && Play(clip.name); }
+
+		public bool Play(string animation)
+		{
+			AnimationState s = this[animation];
+			if (s == null) return false;
+			_playing = s;
+			_playStart = Time.time;
+			return true;
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				if (_playing == null || !enabled) return false;
+				WrapMode w = _playing.wrapMode != WrapMode.Default ? _playing.wrapMode : wrapMode != WrapMode.Default ? wrapMode : _playing._clip.wrapMode;
+				if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return true;
+				return (Time.time - _playStart) * _playing.speed < _playing._clip.length;
+			}
+		}
+
+		internal override void EngineAwake() { if (clip != null) Play(); }
+
+		public bool IsPlaying(string name) { return isPlaying && _playing._name == name; }
+		public void Stop() { _playing = null; }
+		public void Stop(string name) { if (_playing != null && _playing._name == name) _playing = null; }
+		public void Sample() { }
+
+		public System.Collections.IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public float duration { get; set; } = 5f;
+		public bool loop { get; set; } = true;
+		public bool playOnAwake { get; set; } = true;
+		public float startDelay { get; set; }
+		public float startLifetime { get; set; } = 5f;
+		public float startSize { get; set; } = 1f;
+		public Color startColor { get; set; } = Color.white;
+		public bool enableEmission { get; set; } = true;
+		public float emissionRate { get; set; } = 10f;
+		[NonSerialized] bool _playing, _paused;
+		[NonSerialized] float _start = float.NaN;
+		[NonSerialized] float _simulated;
+
+		public bool isPlaying
+		{
+			get
+			{
+				if (!_playing) return false;
+				if (loop) return true;
+				return time < startDelay + duration + startLifetime;
+			}
+		}
+
+		public float time { get { return float.IsNaN(_start) ? _simulated : _simulated + (Time.time - _start); } }
+
+		public void Play() { Play(true); }
+
+		public void Play(bool withChildren)
+		{
+			if (!_playing || _paused) { _start = Time.time; if (!_paused) _simulated = 0f; }
+			_playing = true;
+			_paused = false;
+			if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false);
+		}
+
+		public void Stop() { Stop(true); }
+
+		public void Stop(bool withChildren)
+		{
+			_playing = false;
+			_paused = false;
+			if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false);
+		}
+
+		public void Pause() { Pause(true); }
+
+		public void Pause(bool withChildren)
+		{
+			if (_playing && !_paused) { _simulated = time; _start = float.NaN; _paused = true; }
+			if (withChildren) foreach (ParticleSystem p in Children()) p.Pause(false);
+		}
+
+		internal override void EngineAwake() { if (playOnAwake) Play(false); }
+
+		public void Clear() { Clear(true); }
+		public void Clear(bool withChildren) { }
+
+		public void Simulate(float t) { Simulate(t, true, true); }
+		public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true); }
+
+		public void Simulate(float t, bool withChildren, bool restart)
+		{
+			_simulated = restart ? t : time + t;
+			_start = float.NaN;
+			_playing = true;
+			_paused = true;
+			if (withChildren) foreach (ParticleSystem p in Children()) p.Simulate(t, false, restart);
+		}
+
+		IEnumerable<ParticleSystem> Children()
+		{
+			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
+				if (p != this) yield return p;
+		}
+	}
+}

@@ -1,0 +1,107 @@
+// Stand-in for the Unity engine: Object (identity, null-on-destroy, Instantiate/Destroy/Find) and the script attributes.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		[NonSerialized] internal bool _destroyed;
+		[NonSerialized] internal string _name;
+		[NonSerialized] private int _id = System.Threading.Interlocked.Increment(ref _nextId);
+		private static int _nextId;
+
+		public virtual string name
+		{
+			get { return _name; }
+			set { _name = value; }
+		}
+
+		public int GetInstanceID() { return _id; }
+
+		public override string ToString()
+		{
+			return (_name ?? "") + " (" + GetType().FullName + ")";
+		}
+
+		public override bool Equals(object other)
+		{
+			Object o = other as Object;
+			if (o == null && other != null) return false;
+			return this == o;
+		}
+
+		public override int GetHashCode() { return _id; }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
+
+		public static bool operator ==(Object x, Object y)
+		{
+			bool xn = IsNull(x), yn = IsNull(y);
+			if (xn || yn) return xn && yn;
+			return ReferenceEquals(x, y);
+		}
+
+		public static bool operator !=(Object x, Object y) { return !(x == y); }
+
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+
+		// ---- Instantiate ----
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
+		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
+		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, false, position, rotation); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, false, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, null, null); }
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, false, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, position, rotation); }
+
+		// ---- Destroy ----
+		public static void Destroy(Object obj) { Engine.ScheduleDestroy(obj, 0f); }
+		public static void Destroy(Object obj, float t) { Engine.ScheduleDestroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
+
+		// ---- Find ----
+		public static T FindObjectOfType<T>() where T : Object { return (T)Engine.FindObjectOfType(typeof(T)); }
+		public static Object FindObjectOfType(Type type) { return Engine.FindObjectOfType(type); }
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<Object> l = Engine.FindObjectsOfType(typeof(T));
+			T[] r = new T[l.Count];
+			for (int i = 0; i < r.Length; i++) r[i] = (T)l[i];
+			return r;
+		}
+		public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjectsOfType(type).ToArray(); }
+	}
+
+	// ---- attributes ----
+	public sealed class SerializeField : Attribute { }
+	public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class PropertyAttribute : Attribute { }
+	public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+	public sealed class RangeAttribute : PropertyAttribute
+	{
+		public readonly float min, max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+	}
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+	public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
+
+	public class UnityException : Exception
+	{
+		public UnityException() { }
+		public UnityException(string message) : base(message) { }
+		public UnityException(string message, Exception inner) : base(message, inner) { }
+	}
+}
