@@ -53,7 +53,7 @@ public class AccessorySynthesisPanel:MonoBehaviour
         {
             PinJiList[i].gameObject.SetActive(false);
         }
-        PinJiList[DataManager.GetAccessoryDataById(_AccessoryData.AccessoryID).AccessoryLevel - 1].gameObject.SetActive(true);
+        PinJiList[(int)DataManager.GetAccessoryDataById(_AccessoryData.AccessoryID).AccessoryLevel - 1].gameObject.SetActive(true);
 
         Sprite sueIconSprite = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + _ItemData.IconName);
         if (sueIconSprite != null)

@@ -5,5 +5,6 @@ public enum BroadcastShowSpeedType
 {
     None = -1,
     FixedSpeed = 0,
-    FixedDuration = 1
+    FixedDuration = 1,
+    PixelSpeed = 0,     // 按像素速度滚动（同FixedSpeed）
 }

@@ -79,7 +79,7 @@ public class BuffBase
     /// <param name="character"></param>
     /// <param name="buffParam"></param>
     /// <param name="level">等级</param>
-    public virtual void Init(CharacterBase character, BuffParamBase buffParam, int level = 1)
+    public virtual void Init(CharacterBase character, BuffParamBase buffParam = null, int level = 1)
     {
         _character = character;
         //保存buff参数

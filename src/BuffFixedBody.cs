@@ -8,6 +8,14 @@ public class BuffFixedBody : BuffBase
 {
     protected float _oldAnimatorSpeed;
 
+    /// <summary>
+    /// The buff's parameters (BuffTime ...), as given to Init.
+    /// </summary>
+    private BuffParamBase rx
+    {
+        get { return _param; }
+    }
+
     public BuffFixedBody()
     {
 

@@ -15,5 +15,7 @@ public enum BuffType
     /// <summary>
     /// BuffCount is 15, not one past BuffAddCrit at 11, so it is not the number of members.
     /// </summary>
-    BuffCount = 15
+    BuffCount = 15,
+    NULL = 0,
+    BuffNone = 0,
 }

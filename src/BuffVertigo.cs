@@ -5,6 +5,14 @@ using UnityEngine;
 /// </summary>
 public class BuffVertigo : BuffBase
 {
+    /// <summary>
+    /// The buff's parameters (BuffTime ...), as given to Init.
+    /// </summary>
+    private BuffParamBase rx
+    {
+        get { return _param; }
+    }
+
     public BuffVertigo()
     {
 

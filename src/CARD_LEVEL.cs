@@ -9,5 +9,6 @@ public enum CARD_LEVEL
     A = 2,
     B = 3,
     C = 4,
-    D = 5
+    D = 5,
+    SSS,
 }

@@ -524,7 +524,7 @@ public class CaveRushBottomPanel : MonoBehaviour
         var dict = new Dictionary<int, int>();
         dict.Add(1, costGold);
         // Deducts costGold of item 1 after the reward request has been sent.
-        ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.剑冢, SourceGetChineseType.剑冢, SourceUseChineseType.剑冢回城, SourceUseChineseType.剑冢回城, dict);
+        ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.剑冢, SourceGetChineseType.剑冢, SourceUseChineseType.剑冢回城, SourceUseChineseType.剑冢回城, dict, new Dictionary<int, int>());
         _OnGetPackageRewards();
         // The reset is sent last, after the package rewards and the firework step, which read the
         // current run's cost count and package.

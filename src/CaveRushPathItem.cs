@@ -214,11 +214,8 @@ public class CaveRushPathItem : MonoBehaviour
             info = thiefData.m_FakePlayer.CardInfo;
         }
         m_Thief.UpdateUI(info
-                , uiLayer: m_ThiefUILayer
-                , layerName: "UI"
-                , isSetShader: false
-                , bHasStep: true
-                , isReserveDepthValue: false);
+                , charDepth: m_ThiefUILayer
+                , layerStr: "UI");
         // Tiles with PathIndex 3 and up get the card mirrored so it faces the other way. Abs keeps
         // this from undoing itself on a second call. Lower indices never reset the scale.
         if (m_ExploreSaveData.PathIndex >= 3)

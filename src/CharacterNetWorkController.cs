@@ -204,7 +204,7 @@ public class CharacterNetWorkController
 
                 // The reused _singleRecAttack is broadcast locally as REC_ATTACK, in place of a
                 // server reply.
-                Broadcast.BroadcastMsg.Instance.Broadcast<Broadcast.MsgBase>(MSG_TYPE.REC_ATTACK.ToString(), _singleRecAttack);
+                Broadcast.BroadcastMsg.Instance.Broadcast<MsgBase>(MSG_TYPE.REC_ATTACK.ToString(), _singleRecAttack);
             }
         }
     }

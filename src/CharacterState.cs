@@ -5,5 +5,7 @@ public enum CharacterState
 {
     Reaady = 0,
     Fighting = 1,
-    Dying = 2
+    Dying = 2,
+    Null,
+    Initing,
 }

@@ -8,5 +8,7 @@ public enum ChatItemType
     FriendChatMsg = 2,
     MyChatMsg = 3,
     WorldFriendChatMsg = 4,
-    WorldMyChatMsg = 5
+    WorldMyChatMsg = 5,
+    None = 6,
+    WooldChat = 0,
 }

@@ -222,7 +222,7 @@ public sealed class CheckJoystickAndSkill : CheckParamBase
 
         //技能打击逻辑
         skillOwner.SkillCtrl.EndSkill(false);
-        skillOwner.SkillCtrl.TriggerSkill(SkillID, skillOwner.Flipped, SkillLinkPar: LinkRate);
+        skillOwner.SkillCtrl.TriggerSkill(SkillID, skillOwner.Flipped, animNormalizedTime: LinkRate);
         return true;
     }
 }

@@ -1260,7 +1260,7 @@ public class Common
                 }
 
                 // The left dictionary is empty, so the exchange only adds items and costs nothing.
-                ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.NONE, SourceGetChineseType.NONE, SourceUseChineseType.NONE, SourceUseChineseType.NONE, lNewItemDic, rNewItemDic, rate: 1, hasCostTip: false, isExcHang: GameRunningData.Instance.GetFullHeroPop);
+                ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.NONE, SourceGetChineseType.NONE, SourceUseChineseType.NONE, SourceUseChineseType.NONE, lNewItemDic, rNewItemDic, discount: 1, attachPop: false, getFullHeroPop: GameRunningData.Instance.GetFullHeroPop);
 
             }
             else
@@ -3442,6 +3442,9 @@ public class Common
 
         foreach (VipRefreshType vipType in Enum.GetValues(typeof(VipRefreshType)))
         {
+            // None (no refresh type) has no rows.
+            if (vipType == VipRefreshType.None)
+                continue;
             if (!recLogin.UserInfo.ResetCount.ContainsKey((int)vipType))
                 recLogin.UserInfo.ResetCount.Add((int)vipType, 0);
 

@@ -104,14 +104,14 @@ public class ConditionGUIItem : MonoBehaviour
                 menuData.callBack = () =>
                 {
                     Debug.LogError(type);
-                    ConditionParamBase param = StateFactory.Instance.CreateConditionParam((ConditionType)menuData.Typee, Condition);
+                    ConditionParamBase param = StateFactory.Instance.CreateConditionParam((ConditionType)menuData.Typee, Condition, string.Empty);
                     Condition.Param = param;
                     Condition.Param.Condition = Condition;
                     Condition.ConditionType = (ConditionType)menuData.Typee;
 
                     // The old Condition object gets the new param while a newly made condition
                     // replaces it in the list; UpdateToStatesData then rebuilds from that list.
-                    ConditionBase condition = StateFactory.Instance.CreateCondition(Condition.State, Condition.ToState, (ConditionType)menuData.Typee);
+                    ConditionBase condition = StateFactory.Instance.CreateCondition(Condition.State, Condition.ToState, (ConditionType)menuData.Typee, string.Empty);
                     int index = Condition.State.Conditions.IndexOf(Condition);
                     Condition.State.Conditions[index] = condition;
                     Condition.State.UpdateToStatesData();

@@ -17,5 +17,6 @@ public enum ConditionType
     /// ConditionVarCompare is 10 and ConditionIsFaceTo is 11; new members should continue from 12.
     /// </summary>
     ConditionVarCompare = 10,
-    ConditionIsFaceTo = 11
+    ConditionIsFaceTo = 11,
+    None = 0,   // 无条件（同ConditionNone）
 }

@@ -3,5 +3,7 @@
 /// </summary>
 public enum DailyAwardType{
     LOOP = 1,
-    NOLOOP = 2
+    NOLOOP = 2,
+    LoopLogin = 1,
+    NoLoopLogin = 2,
 }

@@ -13,4 +13,5 @@ public enum DailyTaskType
     ContinueChargeTask = 7,
     ZhaoMuTask = 8,
     BigLiBaoTask = 9,
+    ContinueChargeTaskFinalReward = 10,
 }

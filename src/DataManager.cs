@@ -1017,6 +1017,18 @@ public static class DataManager
         }
         set { _characterData = value; }
     }
+
+    public static CharacterData Object(this IList<CharacterData> _lst, int _id)
+    {
+        for (int i = 0; i < _lst.Count; i++)
+        {
+            if (_lst[i].Id == _id)
+            {
+                return _lst[i];
+            }
+        }
+        return null;
+    }
     #endregion
 
     #region 角色品质表
@@ -1717,6 +1729,18 @@ public static class DataManager
             }
             return _NewItemData;
         }
+    }
+
+    public static NewItemData Get(this IList<NewItemData> _lst, int _id)
+    {
+        for (int i = 0; i < _lst.Count; i++)
+        {
+            if (_lst[i].Id == _id)
+            {
+                return _lst[i];
+            }
+        }
+        return null;
     }
     #endregion
 
@@ -3670,6 +3694,18 @@ public static class DataManager
         }
     }
 
+    public static RoyalDuelShopData Get(this IList<RoyalDuelShopData> _lst, int _id)
+    {
+        for (int i = 0; i < _lst.Count; i++)
+        {
+            if (_lst[i].Id == _id)
+            {
+                return _lst[i];
+            }
+        }
+        return null;
+    }
+
     private static IList<RoyalDuelShopItemGroupData> _royalDuelShopGroupData = null;
     public static IList<RoyalDuelShopItemGroupData> RoyalDuelShopGroupData
     {
@@ -3724,6 +3760,18 @@ public static class DataManager
             return _royalDuelEventsChoose;
         }
     }
+
+    public static RoyalDuelEventsChoose Get(this IList<RoyalDuelEventsChoose> _lst, int _id)
+    {
+        for (int i = 0; i < _lst.Count; i++)
+        {
+            if (_lst[i].Id == _id)
+            {
+                return _lst[i];
+            }
+        }
+        return null;
+    }
     #endregion
 
     #region 皇室决斗事件内容表
@@ -3738,6 +3786,18 @@ public static class DataManager
             }
             return _royalDuelEventsEnd;
         }
+    }
+
+    public static RoyalDuelEventsEnd Get(this IList<RoyalDuelEventsEnd> _lst, int _id)
+    {
+        for (int i = 0; i < _lst.Count; i++)
+        {
+            if (_lst[i].Id == _id)
+            {
+                return _lst[i];
+            }
+        }
+        return null;
     }
     #endregion
 

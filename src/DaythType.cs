@@ -10,5 +10,6 @@ public enum DaythType
     Fourth = 4,
     Fifth = 5,
     Sixth = 6,
-    Seventh = 7
+    Seventh = 7,
+    Seven = 7,      // 第七天（同Seventh）
 }

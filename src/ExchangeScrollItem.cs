@@ -213,10 +213,10 @@ public class ExchangeScrollItem : MonoBehaviour
 
         // Dictionary.Add throws on a duplicate id, so cost and gain lists must not repeat an item.
         Dictionary<int, int> gainItemData = new Dictionary<int, int>();
-        Dictionary<int, int> costItemData = new Dictionary<int, int>();
+        Dictionary<int, int> costItemDic = new Dictionary<int, int>();
         for (int i = 0, maxI = m_ExchangeItemData.m_CostItemList.Count; i < maxI; i++)
         {
-            costItemData.Add((int)m_ExchangeItemData.m_CostItemList[i].id, (int)m_ExchangeItemData.m_CostItemList[i].num);
+            costItemDic.Add((int)m_ExchangeItemData.m_CostItemList[i].id, (int)m_ExchangeItemData.m_CostItemList[i].num);
         }
         for (int i = 0, maxI = m_ExchangeItemData.m_GainItemList.Count; i < maxI; i++)
         {
@@ -229,7 +229,7 @@ public class ExchangeScrollItem : MonoBehaviour
         ProxyUser.Instance.ExChangeItemTip = "兑换活动";
         ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.任务及活动, SourceGetChineseType.任务及活动,
                             SourceUseChineseType.兑换活动, SourceUseChineseType.兑换活动,
-                            costItemData, gainItemData, 1f, callBack: new Callback(_OnExchangeSucceed),hotFix:true);
+                            costItemDic, gainItemData, 1f, successCallback: new Callback(_OnExchangeSucceed));
     }
 
     private void _OnExchangeSucceed()

@@ -12,5 +12,6 @@ public enum ExploreItemType
     HP_Vial = 3,      // 血瓶
     Thief = 4,        // 盗贼
     Door = 5,           // 大门
-    ThiefWithDoor = 6
+    ThiefWithDoor = 6,
+    Item = 1,         // 宝箱（同Treasure）
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Broadcast;
 
 /// <summary>
 /// Lazy singleton. After a defeat it plays the plot of the first eligible system and points a
@@ -106,7 +107,7 @@ public class FailGuide
         {
             if (SystemUtil.IsUnlockSystem(failguide.SystemType))
             {
-                if (RedPointManager.Instance.Pass(failguide.RedPointType) || failguide.RedPointType == RedPointType.NONE)//当前系统没有红点也算
+                if (RedPointManager.Instance.Pass(failguide.RedPointType, 0) || failguide.RedPointType == RedPointType.NONE)//当前系统没有红点也算
                 {
                     // Set before TriggerPlot because TriggerPlotCallback reads it. A null result
                     // clears it and the loop tries the next entry.

@@ -74,6 +74,22 @@ public class FashionData : DataBase
         }
     }
 
+    /// <summary>
+    /// Whether this fashion is worn, owned or still to get, for a weapon or a skin (FashionUtil).
+    /// </summary>
+    public FashionEquipType GetFashionEquipType(ItemType itemType)
+    {
+        return FashionUtil.GetFashionEquipType(this, itemType);
+    }
+
+    /// <summary>
+    /// 获取方式: NoChange is the plain way (no exchange).
+    /// </summary>
+    public enum GetFashionType
+    {
+        NoChange = 0,
+    }
+
     private string _GetSingleShortName(string oriStr)
     {
         // A name with no '/' is returned unchanged; a trailing '/' gives an empty string.

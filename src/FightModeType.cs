@@ -6,5 +6,7 @@ public enum FightModeType
     None = 0,
     ThreeVSThree = 1,
     KOF = 2,
-    SingleTest = 3
+    SingleTest = 3,
+    CharacterTest = 4,
+    TeamPVP = 5,
 }

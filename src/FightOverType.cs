@@ -7,5 +7,6 @@ public enum FightOverType
 {
     NormalOver = 0,
     DisConnnectOver = 1,
-    TimeOutOver = 2
+    TimeOutOver = 2,
+    Normal = 0,     // 正常结束（同NormalOver）
 }

@@ -5,5 +5,8 @@ public enum FightTeam
 {
     TeamA = 0,
     TeamB = 1,
-    TeamC = 2
+    TeamC = 2,
+    WoChuang = 0,
+    Blue = 0,
+    Red = 1,
 }

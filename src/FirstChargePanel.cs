@@ -242,7 +242,7 @@ public class FirstChargePanel : MonoBehaviour
             if (i < this.m_MainItemList.Count)
             {
                 this.m_ItemList[i].AddFx("$LiuGuang_Effect/LiuGuang_Effect", 0.72f);
-                this.m_ItemList[i].SetNumLabelSize(new Vector3(0.7f, 0.7f, 0.7f));
+                this.m_ItemList[i].SetNumLabelSize(new Vector3(0.7f, 0.7f, 0.7f), this.m_ItemList[i].m_numLabel.fontSize);
             }
         }
 

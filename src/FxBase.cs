@@ -67,7 +67,7 @@ public class FxBase : FxAnimCacheBase
         }
     }
 
-    public void Init(string path, int hitEffectZEulerAngle, Material changeMat = null)
+    public void Init(string path, int hitEffectZEulerAngle = 0, Material changeMat = null)
     {
         _path = path;
 

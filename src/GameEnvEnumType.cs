@@ -12,4 +12,5 @@ public enum GameNameType
 	FeiTanDaXia,
 	YangGuoYuXiaoLongNv,
 	JiangHuMengYue,
+	JP,
 }

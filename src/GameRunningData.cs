@@ -980,6 +980,57 @@ public static class ExClass
     {
         return Contains(_lst, int.Parse(_id));
     }
+
+    /// <summary>
+    /// The ItemType of an item id (Common.GetItemType).
+    /// </summary>
+    public static ItemType GetItemType(this int _itemId)
+    {
+        return Common.GetItemType(_itemId);
+    }
+
+    /// <summary>
+    /// A soul stone's name with its level ("3级..."), as Common.GetHunShiFullName gives it.
+    /// </summary>
+    public static string GetHunShiFullName(this int _itemId, string _nameWithoutLevel)
+    {
+        return Common.GetHunShiFullName(_itemId, _nameWithoutLevel);
+    }
+
+    /// <summary>
+    /// A number in its short form (Common.GetEasyNumStr).
+    /// </summary>
+    public static string GetEasyNumStr(this int _num)
+    {
+        return Common.GetEasyNumStr(_num);
+    }
+
+    /// <summary>
+    /// "神兵", "时装" ... for a fashion item type (FashionUtil.GetFashionName).
+    /// </summary>
+    public static string GetFashionName(this ItemType _itemType)
+    {
+        return FashionUtil.GetFashionName(_itemType);
+    }
+
+    /// <summary>
+    /// An enum value as its number.
+    /// </summary>
+    public static int Int(this Enum _value)
+    {
+        return Convert.ToInt32(_value);
+    }
+
+    /// <summary>
+    /// Runs the action on each item in order (for collections that have no ForEach of their own).
+    /// </summary>
+    public static void ForEach<T>(this IEnumerable<T> _collection, Action<T> _action)
+    {
+        foreach (T item in _collection)
+        {
+            _action(item);
+        }
+    }
 }
 
 /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using PG;
 using System.IO;
+using Newtonsoft.Json;
 
 [Serializable]
 public class GameStaticData
@@ -118,23 +119,15 @@ public class GameStaticData
 	#endregion
 	
 	#region serialization
+	// 存档格式: JSON, 带类型名以便按原类型读回
+	private static readonly JsonSerializerSettings _jsonSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
+
 	private static string Serialize<T>(T obj)
 	{
 		try
 		{
-			System.Runtime.Serialization.IFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-		
-			MemoryStream m = new MemoryStream();
-			f.Serialize(m, obj);
-		
-			m.Position = 0;
-			byte[] b = new byte[m.Length];
-			m.Read(b, 0, b.Length);
-			m.Flush();
-			m.Close();
-
 		//返回系列化数据
-		return Convert.ToBase64String(b);
+		return JsonConvert.SerializeObject(obj, typeof(T), _jsonSettings);
 	}
 	catch(Exception e)
 	{
@@ -149,14 +142,7 @@ public class GameStaticData
 		
 		try
 		{
-			System.Runtime.Serialization.IFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-		
-			byte[] b = Convert.FromBase64String(str);
-		
-			MemoryStream m = new MemoryStream(b);
-			t = (T)f.Deserialize(m);
-			m.Flush();
-			m.Close();
+			t = JsonConvert.DeserializeObject<T>(str, _jsonSettings);
 		}
 		catch(Exception e)
 		{

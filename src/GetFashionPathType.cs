@@ -12,4 +12,5 @@ public enum GetFashionPathType
     ByHuoDong = 6,  // 通过不限时间活动获得
     BySpecialTip = 7,   // 获得时有特殊提示
     ByZhuJian = 8,  // 通过抽到专属柱道具获得
+    NeedDirectBuy = 9,
 }

@@ -347,6 +347,15 @@ public class GiftBagData : IClassInit<GiftBagData>
 	}
 	
 	/// <summary>
+	/// 是否稀有（抽奖时按卡牌等级设定，不在表中）
+	/// </summary>
+	public bool IsXiYou
+	{
+		get;
+		set;
+	}
+	
+	/// <summary>
 	/// 初始化, 格式:char[]{','}
 	/// </summary>
 	public GiftBagData Init(string _param)

@@ -4,5 +4,6 @@
 public enum GongGaoType
 {
     MainMenu = 0,
-    Level = 1
+    Level = 1,
+    Login = 0,      // 登录公告（同MainMenu）
 }

@@ -100,7 +100,7 @@ public class GoodsGetItemSmall : GoodsGetItemBase
                 HudWeaponPolish hudWpm = HudManager.Instance.GetHud(HudType.HudWeaponPolish) as HudWeaponPolish;
                 if (hudWpm != null)
                 {
-                    HudManager.Instance.CloseHud(HudType.HudWeaponPolish, hasTween: false);
+                    HudManager.Instance.CloseHud(HudType.HudWeaponPolish);
                 }
             }
         }
@@ -115,7 +115,7 @@ public class GoodsGetItemSmall : GoodsGetItemBase
                 HudAccessoryDetail detailHud = HudManager.Instance.GetHud(HudType.HudAccessoryDetail) as HudAccessoryDetail;
                 if (detailHud != null)
                 {
-                    HudManager.Instance.CloseHud(HudType.HudAccessoryDetail, hasTween:false);
+                    HudManager.Instance.CloseHud(HudType.HudAccessoryDetail);
                 }
                 HudAccessory accHud = HudManager.Instance.GetHud(HudType.HudAccessory) as HudAccessory;
                 if (accHud != null)
@@ -143,7 +143,7 @@ public class GoodsGetItemSmall : GoodsGetItemBase
         if (_hudType == HudType.HudHuoDong)
         {
             //标记当前点击需要关闭神兵强化面板
-            HudManager.Instance.CloseHud(HudType.HudWeaponForg, hasTween: false);
+            HudManager.Instance.CloseHud(HudType.HudWeaponForg);
         }
         // The forge panel is opened asynchronously and only when it is not already open, so a
         // second click never stacks a copy.

@@ -142,7 +142,7 @@ public class GoodsPathLeftPanel : MonoBehaviour {
 		{
 			Singleton<ProxyAccessoryUser>.Instance.SynthesisAccessory(_manager.ItemId);
 			// The dialog closes right after the request, before any reply is handled here.
-			_manager.ClosePanel();
+			_manager.ClosePanel(null);
 			AudioManager.PlaySound(AudioManager.AccessorySynthesis, 0.1f);
 		}
 	}

@@ -1,5 +1,5 @@
 using Broadcast;
-using Debug = PGDebug;
+using Debug = PG.PGDebug;
 
 
 /// <summary>

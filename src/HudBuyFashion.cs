@@ -65,7 +65,7 @@ public class HudBuyFashion : HudBase
         // their own labels.
         FashionItem.CostItemDisplayRoot.SetActive(false);
 
-        FashionData.GetFashionType getFashionType = FashionUtil.GetFashionEquipType(_fashionData, _fashionType);
+        FashionData.GetFashionType getFashionType = (FashionData.GetFashionType)FashionUtil.GetFashionEquipType(_fashionData, _fashionType);
 
         // getFashionType == 不为 非兑换
         // GetBySpecialPath 不为 默认获取途径

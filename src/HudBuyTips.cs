@@ -12,7 +12,7 @@ public class HudBuyTips : HudBase
     {
         base.Init();
 
-        VipBuyTipsPanel.Init(HudType);
+        VipBuyTipsPanel.Init(HudType, true, true);
         VipBuyTipsPanel.transform.localScale = UnityEngine.Vector3.zero;
         VipBuyTipsPanel.transform.DOScale(UnityEngine.Vector3.one, 0.2f).SetEase(Ease.OutBack);
     }

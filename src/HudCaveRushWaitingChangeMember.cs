@@ -1,4 +1,5 @@
 using UnityEngine;
+using Broadcast;
 
 /// <summary>
 /// Waiting screen shown during a member change; its label shows whatever text the broadcast sends.

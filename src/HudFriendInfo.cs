@@ -132,7 +132,7 @@ public class HudFriendInfo : HudBase
             // Scale stays zero while the card is set up and is restored once it is placed.
             _item.transform.localScale = Vector3.zero;
             NewItemData _data = DataManager.NewItemData.GetObject(item.Key);
-            _item.SetData(_data, item.Value.WeaponId, item.Value.SkinId);
+            _item.SetData(_data, item.Value.WeaponId, item.Value.SkinId, false);
             // Cards are laid out left to right 150 units apart, so the third card sits at x = 300.
             _item.transform.localPosition = new Vector3(i * 150f, 0f, 0f);
             _item.transform.localScale = Vector3.one;

@@ -368,7 +368,7 @@ public class HudGetFullHero : HudBase
             // Only the first threshold from the table is passed to the slider, under key 1.
             progressValues.Add(1, cardIArray[0]);
 
-            SliderCtrl.Init(oldSuiPian, SuiPianSilder, progressValues: progressValues);
+            SliderCtrl.Init(oldSuiPian, SuiPianSilder, null, null, string.Empty, progressValues);
             SliderCtrl.Play(curSuiPian);
         }
         else

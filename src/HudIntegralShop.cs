@@ -19,7 +19,7 @@ public class HudIntegralShop : HudBase
         base.Init();
 
         m_bottompanel.Init(this, m_type);
-        VipBuyTipsPanel.Init(HudType.HudShop, false);
+        VipBuyTipsPanel.Init(HudType.HudShop, false, false);
         // Refresh tips always use the points shop refresh type, whatever m_type is.
         VipBuyTipsPanel.SetData(VipRefreshType.JiFenShopItemRefresh);
         NewShopPanel.Init(HudShopType.JiFen);

@@ -70,7 +70,7 @@ public class HudLevelChangeMember : HudChangeMemberBase
             var go = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud + "/$Items/SelectCardItem", 0,
                   CacheResType.None, true);
             SelectCardItem item = go.GetComponent<SelectCardItem>();
-            item.Init(this);
+            item.Init(this, 1.1f);
             item.transform.parent = Grid.transform;
             _allSelectCardItems.Add(item);
 

@@ -161,7 +161,7 @@ public class HudLove : HudBase
         LoveHappinessProgressPanel.OnAchieveTarget(_selectItem.Data.Id);
 
         LoveRightPanel.LoveMajorPanel.SetData();
-        LoveHappinessProgressPanel.SetData(_selectItem.Data.Id);
+        LoveHappinessProgressPanel.SetData(_selectItem.Data.Id, false);
         LoverPanel.UpdateUI();
         _selectItem.UpdateUI();
         // Each love event resets the idle timer, putting off the voice prompt.
@@ -270,7 +270,7 @@ public class HudLove : HudBase
             {
                 _selectItem = item;
                 item.UpdateSelectDisplay(true);                
-                LoveHappinessProgressPanel.SetData(_selectItem.Data.Id);
+                LoveHappinessProgressPanel.SetData(_selectItem.Data.Id, false);
                 LoveLikingProgressPanel.SetData(_selectItem.Data.Id);
                 LoverPanel.SetData(_selectItem.Data.Id);
                 LoveRightPanel.LoveMajorPanel.RefreshTopInfo(_selectItem.Data.Id);

@@ -83,6 +83,11 @@ public class HudManager
         // reaches the caller through the callback.
         _openHud(hudType, force, lockTip, true, _openHudCallBack, hudName, callback);
     }
+
+	public void OpenHudAsync(HudType hudType, Callback<HudBase> callback)
+	{
+		OpenHudAsync(hudType, false, callback);
+	}
 	
 	/// <summary>
 	/// 打开HUD
@@ -163,7 +168,7 @@ public class HudManager
                     _callback.Invoke(openHud);
                 }
                 openHud.Init1();
-                openHud.OpenPanel();
+                openHud.OpenPanel(null);
 
                 AllHuds.Instance.AddShowHud(openHud);
             }

@@ -71,7 +71,7 @@ public class HudNextLevelTip : MonoBehaviour {
 
         // Character fragments are hinted only while the player does not yet own that character;
         // the goal is the first entry of CardFragmentNumArr.
-        if (ItemData.ItemType == ItemType.CharacterFlagment)
+        if ((ItemType)ItemData.ItemType == ItemType.CharacterFlagment)
         {
             if (ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(_itemId))
             {
@@ -110,7 +110,7 @@ public class HudNextLevelTip : MonoBehaviour {
             // is the one kept from the previous call.
             _tempTip = "再进行一关可以获得[A12828]" + _itemNum + "个" + _tempName + "[-]碎片！";
         }
-        if (ItemData.ItemType == ItemType.WuGongFragment)
+        if ((ItemType)ItemData.ItemType == ItemType.WuGongFragment)
         {
             if (WuXueItem == null)
             {
@@ -183,7 +183,7 @@ public class HudNextLevelTip : MonoBehaviour {
 
             _tempTip = "再进行一关可以获得[A12828]" + _itemNum + "个" + _tempName + "[-]碎片！";
         }
-        if (ItemData.ItemType == ItemType.WeaponCoin)
+        if ((ItemType)ItemData.ItemType == ItemType.WeaponCoin)
         {
             _needShowTips = true;
 

@@ -144,7 +144,7 @@ public class HudSelectOpponent : HudBase
         if (ProxyUser.Instance.RecLogin.UserInfo.Silver < Common.GetStaticData(StaticDataEnum.JIFENSHAI_REFRESH_OPPENENT_COST) * (refreshcount + 1))
         {
             HudBuyGoldOrSilver Hud = HudManager.Instance.OpenHud(HudType.HudBuyGoldOrSilver) as HudBuyGoldOrSilver;
-            Hud.SetData(2, Common.GetStaticData(StaticDataEnum.JIFENSHAI_REFRESH_OPPENENT_COST) * (refreshcount + 1) - ProxyUser.Instance.RecLogin.UserInfo.Silver, SystemType.JiFenShai);
+            Hud.SetData(2, ((int)Common.GetStaticData(StaticDataEnum.JIFENSHAI_REFRESH_OPPENENT_COST)) * (refreshcount + 1) - ProxyUser.Instance.RecLogin.UserInfo.Silver, SystemType.JiFenShai);
             return;
         }
         WaitReqFlag.gameObject.SetActive(true);

@@ -206,5 +206,10 @@ public enum HudType
 	HudWorldBossResult,
 	#endregion
 	
-	HudSupremeCard
+	HudSupremeCard,
+	BigLiBaoHud,
+	ChongZhiHuoDongHud,
+	ChongZhiTaskHud,
+	ContinueChargeHud,
+	ContinueChargeTaskHud,
 }

@@ -353,7 +353,7 @@ public class HudUseBagItem : HudBase
                     HudLottery lotteryHud = HudManager.Instance.OpenHud(HudType.HudLottery) as HudLottery;
                     if (null != lotteryHud)
                     {
-                        lotteryHud.SetData();
+                        lotteryHud.SetData(null, null, false, true);
                     }
                     _CloseOnGoTo();
                     return;

@@ -454,7 +454,7 @@ public class HudWeaponPolish : HudGoodsGetPathBase
         PolishFx.gameObject.SetActive(true);
         PolishFx.Play(0);
         ProxyUser.Instance.UserStatistics.AddSevenDayStatistics(SevenDayCeleType.WeaponPolishCount, 1, true);
-        ProxyNewYear.Instance.AddStaticLeiJi(NewYearCeleType.WeaponPolishCount);
+        ProxyNewYear.Instance.AddStaticLeiJi(NewYearCeleType.WeaponPolishCount, 1);
         ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.WeaponPolishCount, 1, 0, TaskAchieveType.Normal);
     }
 

@@ -489,7 +489,7 @@ public class HudWorldBoss : HudBase, IScrollViewLoopAble
     
     public void OpenRankAwardView()
     {
-        var hud = HudManager.Instance.OpenHud(HudType.HudWorldBossRankAward, addToOpendList: false) as HudWorldBossRankAward;
+        var hud = HudManager.Instance.OpenHud(HudType.HudWorldBossRankAward) as HudWorldBossRankAward;
         List<List<SimpleTuple<int, int>>> rankLst = null;
         List<List<SimpleTuple<List<int>, List<int>>>> rankAwardLst = null;
         rankLst = new List<List<SimpleTuple<int, int>>>

@@ -7,4 +7,5 @@ public enum HunShiState
 	CanXieXia,
 	CanFangRu,
 	CanXiangQian,
+	Use = 0,		//使用中，可卸下（同CanXieXia）
 }

@@ -9,4 +9,8 @@ public enum HuoDongStyle
 	Normal = 1,
 	Festival = 2,
 	End = 3,
+	MultiLogin = 4,
+	SingleCharge = 5,
+	NewLottery = 6,
+	INVALID = 7,
 }

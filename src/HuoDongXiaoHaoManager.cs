@@ -32,7 +32,7 @@ public class HuoDongXiaoHaoManager : Singleton<HuoDongXiaoHaoManager>
                 huodongTab.HuoDongType = HuoDongType.XiaoHao;
                 if (huodongTab.m_RedPoint != null)
                 {
-                    RedPointManager.Instance.SetRedPoint(huodongTab.m_RedPoint, RedPointType.活动_消耗);
+                    RedPointManager.Instance.SetRedPoint(huodongTab.m_RedPoint, RedPointType.活动_消耗, 0);
                 }
 
                 goPanel.transform.parent = hudHuoDong.M_SecondWindowsRoot;

@@ -81,7 +81,7 @@ public class InitScene : MonoBehaviour
             // If the device has changed, the player is sent back to the main menu.
             GameRunningData.Instance.HandleDeviceChanged(delegate ()
             {
-                HudLoading.Instance.ApplicationLoadLevel(PG.SceneName.MainMenu, false);
+                HudLoading.Instance.ApplicationLoadLevel(SceneName.MainMenu, false);
             });
             GameRunningData.Instance.HandleLogin();
             ConfigManager.Instance.TestCharacterId = 0;
@@ -101,7 +101,7 @@ public class InitScene : MonoBehaviour
                 var cdata = DataManager.CharacterData.GetObject(cid);
                 if (cdata != null)
                 {
-                    int curstyleId = ProxyUser.Instance.GetCurrectFashionId(cdata.Id, PG.ItemType.Skin);
+                    int curstyleId = ProxyUser.Instance.GetCurrectFashionId(cdata.Id, ItemType.Skin);
                     SkinData skindata = DataManager.GetSkinDataByID(cdata, curstyleId);
                     modelname = skindata.ModelName;
                     GameRunningData.Instance.Load(ResourceType.Model + "/" + modelname, CacheResType.None);
@@ -145,11 +145,11 @@ public class InitScene : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        Broadcast.BroadcastMsg.Instance.AddListener(PG.MSG_HUD.REC_SERVER_CONTROL_SUCCESS.ToString(), OnServerControl);
+        Broadcast.BroadcastMsg.Instance.AddListener(MSG_HUD.REC_SERVER_CONTROL_SUCCESS.ToString(), OnServerControl);
     }
     void OnDisable()
     {
-        Broadcast.BroadcastMsg.Instance.ReleaseListener(PG.MSG_HUD.REC_SERVER_CONTROL_SUCCESS.ToString(), OnServerControl);
+        Broadcast.BroadcastMsg.Instance.ReleaseListener(MSG_HUD.REC_SERVER_CONTROL_SUCCESS.ToString(), OnServerControl);
     }
     #endregion
 

@@ -9,19 +9,27 @@ public enum ItemType
 	None = 0,
 	Gold = 1,			/**< 游戏币 */
 	Silver = 2,			/**< 铜钱 */
+	Tael = 2,	//银两: 器魂合成的银币消耗 (物品2), 同Silver
 	IntegralMedal = 3,	/**< 竞技币 */
+	TiLiZhi = 4,	//体力值 (UserInfo.TiLi), 同PhysicalValues
 	PhysicalValues = 4,	/**< 体力 */
 	Exp = 5,			/**< 经验 */
+	TiliValue = 6,	//活跃值 (UserInfo.ActiveValue), 同ActiveValue
 	ActiveValue = 6,
+	WuXueFastMaxLv = 9,	//武学 = 武功, 同WuGongFastMaxLv
 	WuGongFastMaxLv = 9,
 	WuGongFastMaxStep = 10,
+	WuXueFastMaxStep = 10,	//武学 = 武功, 同WuGongFastMaxStep
 	Realive = 11,
+	MonthCard_Realive = 11,	//月卡复活, 同Realive
 	MonthCard = 13,
 	WeaponCoin = 14,	/**< 破风石 */
 	SkinCoin = 15,		/**< 铜绿 */
+	MopCoin = 16,	//剑冢幻钥 (CaveRushInfo.MopCoinNum), 同CaveRushMopCoin
 	CaveRushMopCoin = 16,/**< 剑冢幻钥 */
 	SanShengShi = 17,	/**< 三生石 */
 	VipExp = 18,	/**< vip经验 */
+	Vip_Exp = 18,	//vip经验, 同VipExp
 	HeroCard = 19,	//普通抽奖的韬略(奇侠怀梦)
 	WuMuCoin = 20,	//武林币
 	ZhaoCaiTie = 21,	//招财符(锦绣华彩) 招财符+
@@ -37,6 +45,7 @@ public enum ItemType
 	KungFuFlagmemt = 700,
 	Weapon = 800,
 	Skin = 900,
+	Fashion = 900,	//时装, 同Skin
 	HunShi = 1000,
 	ExchangeMaterials = 1300,
 	CardStepMaterials = 1400,
@@ -48,13 +57,18 @@ public enum ItemType
 	Accessory = 3000,
 	AccessoryFragment = 4000,
 	QuenchStone = 4301,
+	MaterialPackage1 = 4301,	//材料包: 数量记在背包4301, 同QuenchStone
 	RefineStone = 4310,
+	MaterialPackage2 = 4320,	//材料包: 背包4320, 同RestQuenchSymbol
 	RestQuenchSymbol = 4320,
 	TreasureBox = 4330,
 	AddQuenchSymbol = 4340,
+	MaterialPackage3 = 4340,	//材料包: 背包4340, 同AddQuenchSymbol
 	AccessoryAwakeStone = 4350,
+	MaterialPackage4 = 4350,	//材料包: 背包4350, 同AccessoryAwakeStone
 	GiftBox = 5000,
 	RandomBox = 5500,
+	TreasureChest = 5500,	//藏宝盒, 同RandomBox
 	ProgressPackage = 6000,
 	/// <summary>
 	/// Sits out of numeric order: 11100 comes after 6000 while the next members are 7002 and up.
@@ -64,10 +78,12 @@ public enum ItemType
 	Christal = 7003,//秘璧（绝世兵器升级材料）
 	WeaponSoul = 7004,//软魂（升阶材料）
 	Stive = 7005,//精炼（神兵精炼材料）
+	Soul_Tries = 7005,	//专属尘: 器魂合成的尘消耗 (物品7005), 同Stive
 	/// <summary>
 	/// PolishStone at 7002 through UniversalWeaponFlagment at 7007 are individual ids rather than
 	/// range bases.
 	/// </summary>
+	WeaponSlot = 7006,	//兵器 (背包7006, REFRESH_WEAPONSPOTS), 同WeaponSpot
 	WeaponSpot = 7006,	//兵器（绝世兵器升级材料）,与CD相关
 	UniversalWeaponFlagment = 7007,//神兵碎片
 	HeadIcon = 8000,	/**<头像icon */
@@ -81,4 +97,46 @@ public enum ItemType
 	
 	/**< 至尊尊享月卡，用于兑换提示 */
 	SupremeCard = 10004,
+
+	// The same-value names above (Tael, TiLiZhi ...) sit before or after their value so that
+	// ToString still gives the original name: drop prefabs and icons are looked up by it. The
+	// values below are new ones.
+	WuXueFragment = 10005,
+	HunShiFragment = 10006,
+	Accessory_Weared = 10007,
+	JiFenPiao = 10008,
+	Material_Card_Lv = 10009,
+	Material_PK_Service = 10010,
+	ChongZhi_NanDu = 10011,
+	Material_PinGu = 10012,
+	Material_ZhanJia = 10013,
+	Material_ZhuLu = 10014,
+	Material_BianShi = 10015,
+	BattleSkin_Coin = 10016,
+	BattleSkin_Coin_Half = 10017,
+	YinPiao = 10018,
+	Material_WuXueJueXue = 10019,
+	Material_WuXueCangJingGe = 10020,
+	Material_XinmoFragment = 10021,
+	Material_XinmoCrystal = 10022,
+	Material_WuSoulCrystal = 10023,
+	Material = 10024,
+	Specialty = 10025,
+	MonsterCatch = 10026,
+	MonsterSkill = 10027,
+	Card = 10028,
+	Gift = 10029,
+	EXP = 10030,
+	WeaponFragment = 10031,
+	WuGongFragment = 10032,
+	Equip = 10033,
+	AccessoryItem = 10034,
+	Suit = 10035,
+	PetDanSuiPian = 10036,
+	JueJi_SuiPian = 10037,
+	KungFu_SuiPian = 10038,
+	WuGong = 10039,
+	Ink = 10040,
+	FRAGMENT_NEW = 10041,
+	Avater = 10042,
 }

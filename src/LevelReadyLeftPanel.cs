@@ -31,7 +31,7 @@ public class LevelReadyLeftPanel : MonoBehaviour
         ReturnResource();
         //-----------------------------------
         NewLevelData levelData = DataManager.NewLevelData.GetObject(levelId);
-		List<LevelRewardItemData> rewardList = Common.GetLevelRewardItems(levelData.Id);
+		List<LevelRewardItemData> rewardList = Common.GetLevelRewardItems(levelData.Id, false);
 		for (int i = 0; i < rewardList.Count; i++)
 		{
             GameObject itemRoot = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud + "/$Items/Item", 0);
@@ -175,7 +175,7 @@ public class LevelReadyLeftPanel : MonoBehaviour
             // same index, so the array must be at least as long as the list.
             for (int i = 0; i < ConditionItems.Count; i++)
             {
-                ConditionItems[i].Init((LevelStarConditionType)starConditionsArr[i]);
+                ConditionItems[i].Init((LevelStarConditionType)starConditionsArr[i], false);
                 // A goal shows as met only if the player's record for this stage holds that
                 // condition.
                 if (ProxyUser.Instance.RecLogin.UserInfo.StageDic.ContainsKey(levelData.Id))
@@ -186,12 +186,12 @@ public class LevelReadyLeftPanel : MonoBehaviour
                     }
                     else
                     {
-                        ConditionItems[i].UpdateUI();
+                        ConditionItems[i].UpdateUI(false);
                     }
                 }
                 else
                 {
-                    ConditionItems[i].UpdateUI();
+                    ConditionItems[i].UpdateUI(false);
                 }
             }
         }

@@ -196,7 +196,7 @@ public class ShowItemPoolPanel : MonoBehaviour
             scrollViewOldPos = ScrollView.transform.localPosition;
             getOldPos = true;
         }
-        data = DataManager.GetData<LotteryDrawData>(DataManager.LotteryDrawDatas, _poolId);
+        data = DataManager.GetData(DataManager.LotteryDrawDatas, _poolId);
         if (data == null)
         {
             Debug.LogError("卡池ID错误,不存在当前卡池!");

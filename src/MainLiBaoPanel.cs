@@ -181,7 +181,7 @@ public class MainLiBaoPanel : MonoBehaviour
     {
         // Rolls a normal bundle and counts it as a purchase attempt. The first reward item's x is
         // read as an item id.
-        _normalGiftBagData = Common.RandomGiftBagByRule(GiftBagType.NormalGiftBag, _isAddBuyTimes: true);
+        _normalGiftBagData = Common.RandomGiftBagByRule(GiftBagType.NormalGiftBag, mustGet: true);
 
         int targetItemId = (int)Common.GetRewardItemsByStr(_normalGiftBagData.Reward, '|', ';')[0].x;
         SkinData skinData = DataManager.GetDefaultSkinData(targetItemId);
@@ -315,7 +315,7 @@ public class MainLiBaoPanel : MonoBehaviour
                 }
             }
 
-            HudLottery _hudLottery = HudManager.Instance.OpenHud(HudType.HudLottery, isPushStack: true) as HudLottery;
+            HudLottery _hudLottery = HudManager.Instance.OpenHud(HudType.HudLottery) as HudLottery;
             _hudLottery.SetData(_lotteryData, _drawedLottery);
         }
     }
@@ -324,7 +324,7 @@ public class MainLiBaoPanel : MonoBehaviour
     {
         // The hud opens asynchronously, so the default charge type is set in the completion
         // callback.
-        HudManager.Instance.OpenHudAsync(HudType.HudShouChong, _action: delegate (HudBase hud)
+        HudManager.Instance.OpenHudAsync(HudType.HudShouChong, callback: delegate (HudBase hud)
         {
             HudShouChong hudShouChong = hud as HudShouChong;
             if (hudShouChong != null)
@@ -361,13 +361,13 @@ public class MainLiBaoPanel : MonoBehaviour
                                     + bgImg + ".zip";
         if (m_ImgCtrl != null)
         {
-            // The wait panel is not pushed on the stack. It stays open until the background image
+            // The wait panel stays open until the background image
             // finishes loading and is closed in the callback before the hud opens.
-            HudManager.Instance.OpenHud(HudType.HudWaitLoadPanel, _callback: null, isPushStack: false);
-            m_ImgCtrl.LoadImage(filePathName, "HuoDong/Pic", bgImg, callBack: () =>
+            HudManager.Instance.OpenHud(HudType.HudWaitLoadPanel, callback: null);
+            m_ImgCtrl.LoadImage(filePathName, "HuoDong/Pic", bgImg, TextureFormat.ETC_RGB4, false, () =>
                 {
                     HudManager.Instance.CloseHud(HudType.HudWaitLoadPanel, false);
-                    HudFesDrop hudFesDrop = HudManager.Instance.OpenHud(HudType.HudFesDrop, tHudName: hudName) as HudFesDrop;
+                    HudFesDrop hudFesDrop = HudManager.Instance.OpenHud(HudType.HudFesDrop, hudName: hudName) as HudFesDrop;
 
                 });
         }
@@ -381,7 +381,7 @@ public class MainLiBaoPanel : MonoBehaviour
 
     public void Invoke_SevenLiBao()
     {
-        HudManager.Instance.OpenHud(HudType.HudDailyNoLoopAward, isPushStack: true);
+        HudManager.Instance.OpenHud(HudType.HudDailyNoLoopAward);
     }
 
     public void Invoke_SevenDayCele()
@@ -440,9 +440,9 @@ public class MainLiBaoPanel : MonoBehaviour
         HudLottery _hudLottery = HudManager.Instance.OpenHud(HudType.HudLottery) as HudLottery;
         if (_hudLottery != null)
         {
-            // Null data plus bShowAllLottery opens the lottery hud listing every lottery rather
+            // Null data plus isHuoDong opens the lottery hud listing every lottery rather
             // than one pool.
-            _hudLottery.SetData(null, null, bShowAllLottery: true);
+            _hudLottery.SetData(null, null, isHuoDong: true);
             return;
         }
     }
@@ -461,7 +461,7 @@ public class MainLiBaoPanel : MonoBehaviour
         Singleton<LotteryPoolManager>.Instance.LotteryDraw_Type = LOTTERYDRAW_TYPE.HERO;
         Singleton<LotteryPoolManager>.Instance.InitLotteryPool(delegate
         {
-            HudManager.Instance.OpenHudAsync(HudType.HudNewLottery, _action: delegate (HudBase hud)
+            HudManager.Instance.OpenHudAsync(HudType.HudNewLottery, callback: delegate (HudBase hud)
             {
                 HudNewLottery hudNewLottery = hud as HudNewLottery;
                 hudNewLottery.LotteryType = _LotteryType;
@@ -609,7 +609,7 @@ public class MainLiBaoPanel : MonoBehaviour
             Singleton<LotteryPoolManager>.Instance.LotteryDraw_Type = LOTTERYDRAW_TYPE.HERO;
             Singleton<LotteryPoolManager>.Instance.InitLotteryPool(delegate
             {
-                HudManager.Instance.OpenHudAsync(HudType.HudNewLottery, _action: delegate (HudBase hud)
+                HudManager.Instance.OpenHudAsync(HudType.HudNewLottery, callback: delegate (HudBase hud)
                 {
                     HudNewLottery hudNewLottery = hud as HudNewLottery;
                     hudNewLottery.LotteryType = _LotteryType;
@@ -673,7 +673,7 @@ public class MainLiBaoPanel : MonoBehaviour
             _LotteryType = LotteryType.Weapon;
             Singleton<LotteryPoolManager>.Instance.InitLotteryPool(delegate
             {
-                HudManager.Instance.OpenHudAsync(HudType.HudNewLottery, _action: delegate (HudBase hud)
+                HudManager.Instance.OpenHudAsync(HudType.HudNewLottery, callback: delegate (HudBase hud)
                 {
                     HudNewLottery hudNewLottery = hud as HudNewLottery;
                     hudNewLottery.LotteryType = _LotteryType;
@@ -696,7 +696,7 @@ public class MainLiBaoPanel : MonoBehaviour
         _LotteryType = LotteryType.Weapon;
         Singleton<LotteryPoolManager>.Instance.InitLotteryPool(delegate
         {
-            HudManager.Instance.OpenHudAsync(HudType.HudNewLottery, _action: delegate (HudBase hud)
+            HudManager.Instance.OpenHudAsync(HudType.HudNewLottery, callback: delegate (HudBase hud)
             {
                 HudNewLottery hudNewLottery = hud as HudNewLottery;
                 hudNewLottery.LotteryType = _LotteryType;

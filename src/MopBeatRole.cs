@@ -5,4 +5,5 @@ public enum MopBeatRole
     /// </summary>
     Self,//我
     Enemy,//对方
+    XiaKe = 0,//侠客（即我方Self）
 }

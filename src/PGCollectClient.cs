@@ -448,7 +448,7 @@ public class PGCollectClient : MonoBehaviour
     /// <summary>
     /// 抽奖
     /// </summary>
-    public void DrawLottery(UserInfo _userInfo, PG.Collection.Data.LotteryType _lotteryType, int _lotteryNumber)
+    public void DrawLottery(UserInfo _userInfo, LotteryType _lotteryType, int _lotteryNumber)
     {
         // Lottery events follow the register-first rule. The type and count are passed through
         // unchanged.

@@ -5,6 +5,8 @@ public enum PG_COLLECT_ENV
     /// </summary>
     DEV = 0,//开发模式，上报数据到开发服
     PRD = 1,//生产模式，上报数据到生产服
+    SANDBOX = 0,
+    PRODUCTION = 1,
 }
 
 public enum PG_COLLECT_OPC

@@ -54,7 +54,7 @@ public class PanelEffect : System.ICloneable
     /// after every tween has finished. Tweens that share the longest duration resolve to the first
     /// in position, scale, alpha order.
     /// </summary>
-    public void Do(float panelEffectDelay, bool rewind = false, TweenCallback callback = null, bool doKill = true
+    public void Do(float panelEffectDelay = 0f, bool rewind = false, TweenCallback callback = null, bool doKill = true
         , bool ignoreTimeScale = false)
     {
         _panelEffectDelay = panelEffectDelay;

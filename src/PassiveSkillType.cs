@@ -50,4 +50,6 @@ public enum PassiveSkillType
     /// 混合类型 252；
     /// </summary>
     Mix = 200,
+    Null = 0,
+    NULL = 0,
 }

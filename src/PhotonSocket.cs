@@ -113,7 +113,6 @@ public class PhotonSocket : IPhotonPeerListener
 
         if (_thread == null)
             return;
-        _thread.Abort();
         if (_timer != null)
             _timer.Dispose();
         _thread = null;

@@ -139,7 +139,8 @@ public enum PlayerPrefsEnum
     /// <summary>
     /// 1600 is the highest key. A new key should go above it.
     /// </summary>
-    WeaponLotteryRoGuide = 1600//跳过
+    WeaponLotteryRoGuide = 1600,//跳过
+    LevelTiralRoleCount = 1601,
 }
 
 /// <summary>

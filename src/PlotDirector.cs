@@ -31,7 +31,7 @@ public class PlotDirector : PlotBase
 			{
 				hudBattleTest.RootOffset.SetActive(false);
 			}
-			HudManager.Instance.OpenHud(HudType.HudPlotDirector, true, default(Callback), true, string.Empty);
+			HudManager.Instance.OpenHud(HudType.HudPlotDirector, true, null, true, string.Empty);
 			HudManager.Instance.CloseHud(HudType.HudSingle, false, default(Callback), false);
 			if (CharacterManager.Instance.Role != null)
 			{
@@ -82,7 +82,7 @@ public class PlotDirector : PlotBase
 			hudBattleTest.RootOffset.SetActive(true);
 		}
 		HudManager.Instance.CloseHud(HudType.HudPlotDirector, true, default(Callback), false);
-		HudManager.Instance.OpenHud(HudType.HudSingle, true, default(Callback), true, string.Empty);
+		HudManager.Instance.OpenHud(HudType.HudSingle, true, null, true, string.Empty);
 		bool flag = true;
 		// When the last entry names a next plot, that plot receives EndCallback and runs in its
 		// place; the callback only fires here when there is no chained plot.
@@ -187,7 +187,7 @@ public class PlotDirector : PlotBase
 			{
 				// Only the first character's state can advance the sequence; the rest run with no
 				// callback, so the next step never waits on them.
-				StateBase stateBase = StateFactory.Instance.CreateState(aIStateData, list[k], default(Callback));
+				StateBase stateBase = StateFactory.Instance.CreateState(aIStateData, list[k], null);
 				// When RightNowToNext is positive the next step is started before this state is
 				// triggered, so the following step begins at once instead of waiting for this
 				// action to end.
@@ -204,7 +204,7 @@ public class PlotDirector : PlotBase
 			}
 			else
 			{
-				StateBase stateBase2 = StateFactory.Instance.CreateState(aIStateData, list[k], default(Callback));
+				StateBase stateBase2 = StateFactory.Instance.CreateState(aIStateData, list[k], null);
 				stateBase2.Trigger(null, false);
 				this._states.Add(stateBase2);
 			}

@@ -84,7 +84,7 @@ public class PlotManager
     /// 触发剧情
     /// </summary>
     /// <param name="plotId"> 剧情ID，类型由 GetPlotType 判定 </param>
-    public PlotBase TriggerPlot(int plotId, Callback endCallback, string param = "")
+    public PlotBase TriggerPlot(int plotId, Callback endCallback = null, string param = "")
     {
         // When plots are skipped by config, nothing is started, _isPlotting is left unchanged and
         // endCallback is not called.

@@ -16,7 +16,7 @@ public class PlotStory : PlotBase
 		if (base.Trigger(plotId, endCallback))
 		{
 			// The story HUD takes over the plot and drives the dialogue itself.
-			HudPlotStory hudPlotStory = HudManager.Instance.OpenHud(HudType.HudPlotStory, true, default(Callback), true, string.Empty) as HudPlotStory;
+			HudPlotStory hudPlotStory = HudManager.Instance.OpenHud(HudType.HudPlotStory, true, null, true, string.Empty) as HudPlotStory;
 			hudPlotStory.TriggerPlot(this);
 			return true;
 		}

@@ -65,7 +65,7 @@ public class PoolManager : Singleton<PoolManager>
 			{
 				return null;
 			}
-            prefab = Instantiate(asset) as GameObject;
+            prefab = UnityEngine.Object.Instantiate(asset) as GameObject;
 			//消除Clone
             prefab.name = prefab.name.Replace("(Clone)", string.Empty);
         }
@@ -89,7 +89,7 @@ public class PoolManager : Singleton<PoolManager>
 		//若不需回收，直接销毁
 		if (!CanRecycle)
 		{
-			Destroy(go);
+			UnityEngine.Object.Destroy(go);
 			return;
 		}
 

@@ -404,7 +404,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
         {
             if (_AttributeData == null)
             {
-                _AttributeData = CSVTools.LoadAndAnalyse<AttributeData>("AttributeData", true);
+                _AttributeData = CSVTools.LoadAndAnalyse<AttributeData>("AttributeData");
             }
             return _AttributeData;
         }

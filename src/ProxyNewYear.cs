@@ -24,7 +24,7 @@ public class ProxyNewYear : Singleton<ProxyNewYear>
         // Progress shown to the player is capped at the target, so a value past EventValue reads
         // as EventValue/EventValue rather than overflowing the bar.
         SevenDayCeleResult result = new SevenDayCeleResult();
-        NewYearSevenDayMissons data = DataManager.GetObject<NewYearSevenDayMissons>(DataManager.NewYearSevenDayMissons, _id);
+        NewYearSevenDayMissons data = DataManager.GetObject(DataManager.NewYearSevenDayMissons, _id);
         int value = ProxyUser.Instance.UserStatistics.GetSevenDayStatistics(data);
 
         if (value < data.EventValue)
@@ -64,7 +64,7 @@ public class ProxyNewYear : Singleton<ProxyNewYear>
     public SevenDayRewardStatus CheckSevenDayRewardStatus(int _id)
     {
         SevenDayRewardStatus status = SevenDayRewardStatus.UnFinish;
-        SevenDaysActivtyReward data = DataManager.GetObject<SevenDaysActivtyReward>(DataManager.SevenDaysActivtyReward, _id);
+        SevenDaysActivtyReward data = DataManager.GetObject(DataManager.SevenDaysActivtyReward, _id);
 
         // A milestone is UnFinish only when nothing is saved for it and the saved Integral is
         // below its MissionScore; any saved entry is returned as is, otherwise it is CanGet.
@@ -95,7 +95,7 @@ data.MissionScore > ProxyUser.Instance.RecLogin.UserInfo.SevenDayCelebrationSave
     {
         // MissionReward is a '|'-separated list of "itemId;count" pairs, e.g. "1001;5|1002;1"
         // grants 5 of item 1001 and 1 of item 1002. A repeated item id makes Dictionary.Add throw.
-        NewYearSevenDayMissons data = DataManager.GetObject<NewYearSevenDayMissons>(DataManager.NewYearSevenDayMissons, _itemId);
+        NewYearSevenDayMissons data = DataManager.GetObject(DataManager.NewYearSevenDayMissons, _itemId);
 
         Dictionary<int, int> expendItem = new Dictionary<int, int>();
         Dictionary<int, int> rewardItem = new Dictionary<int, int>();

@@ -434,11 +434,11 @@ public class ProxyRoom : ProxyBase {
             HudDialog.Instance.ShowDialog(HudDialogType.OkCancle, HudDialog.FightResultReConnect, new Callback(() => {
                 ReqJiFenShaiResult(_jiFenShaiWinUserId, _jiFenShaiLoseUserId, _jiFenShaiRunOut, _reqingJiFenShaiResultCount);
             }), new Callback(() => {
-                HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, showLoading:false);
+                HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, ignoreLoadPic: true);
             }), "重连", "退出");
         } else {
             HudDialog.Instance.ShowDialog(HudDialogType.Ok, HudDialog.FightResultError, new Callback(() => {
-                HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, showLoading: false);
+                HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, ignoreLoadPic: true);
             }), null, "退出", "取消");
         }
     }
@@ -468,7 +468,7 @@ public class ProxyRoom : ProxyBase {
             ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.英雄大会, SourceGetChineseType.英雄大会,
                SourceUseChineseType.NONE, SourceUseChineseType.NONE,
                new Dictionary<int, int>(), balanceGoldDic,
-               1, showTips: false);
+               1, attachPop: false);
         } else { //失败
             Dictionary<int, int> balanceGoldDic = new Dictionary<int, int>();
             balanceGoldDic.Add((int) ItemId.Coin, (int) (Common.GetStaticData(StaticDataEnum.JIFENSHAI_LOSE_SILVER_REWARD) * ProxyUser.Instance.RecLogin.UserInfo.Lv));
@@ -476,7 +476,7 @@ public class ProxyRoom : ProxyBase {
             ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.英雄大会, SourceGetChineseType.英雄大会,
               SourceUseChineseType.NONE, SourceUseChineseType.NONE,
               new Dictionary<int, int>(), balanceGoldDic,
-               1, showTips: false);
+               1, attachPop: false);
         }
 
         ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.IntegralFight, 1, 0, TaskAchieveType.Normal);
@@ -668,11 +668,11 @@ public class ProxyRoom : ProxyBase {
             HudDialog.Instance.ShowDialog(HudDialogType.OkCancle, HudDialog.FightResultReConnect, new Callback(() => {
                 ReqPvpRobotBattleResult(_reqingRobotId, _reqingWinUserId, _reqingLoseUserId, _reqingFightOverType, _reqingRobotBattleResultCount);
             }), new Callback(() => {
-                HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, showLoading: false);
+                HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, ignoreLoadPic: true);
             }), "重连", "退出");
         } else {
             HudDialog.Instance.ShowDialog(HudDialogType.Ok, HudDialog.FightResultError, new Callback(() => {
-                HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, showLoading: false);
+                HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, ignoreLoadPic: true);
             }), null, "退出", "取消");
         }
     }

@@ -47,7 +47,8 @@ public partial class ProxyUser : ProxyBase
     {
         决斗场_每日每周奖励,
         积分赛_排行奖励,
-        积分赛_段位奖励
+        积分赛_段位奖励,
+        生死论剑,
     }
 
     public RecResourceLevelInfo _getResourceLevelInfo()

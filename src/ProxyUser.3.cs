@@ -43,7 +43,7 @@ public partial class ProxyUser : ProxyBase
         {
             // An entry is only switched to active here, never back to inactive, and only when both
             // the lover and the love system are unlocked.
-            if (!item.Value.IsActive && Common.Common.UnlockLover(item.Key, false)
+            if (!item.Value.IsActive && Common.UnlockLover(item.Key, false)
                 && SystemUtil.IsUnlockSystem(SystemType.LoveSystem)
                 )
             {
@@ -323,7 +323,7 @@ public partial class ProxyUser : ProxyBase
 
             {
                 // 防止当前佩戴的限定头像框过期后还带在头像上面
-                List<LimitedGoods> curheadFrameLimit = Common.Common.GetLimitedGoods((DataManager.IdentityFrame.GetObject(Instance.RecLogin.UserInfo.UserHead.HeadFrame).ItemId));
+                List<LimitedGoods> curheadFrameLimit = Common.GetLimitedGoods((DataManager.IdentityFrame.GetObject(Instance.RecLogin.UserInfo.UserHead.HeadFrame).ItemId));
                 // An empty list, rather than null, means the limited frame the player is wearing
                 // has no remaining entries, so the player is switched to frame 1.
                 if (curheadFrameLimit != null && curheadFrameLimit.Count == 0)
@@ -385,7 +385,7 @@ public partial class ProxyUser : ProxyBase
                 List<DailyTaskData> taskList = TaskManager.Instance._oldXinShouChongZhiTaskDatas;
                 for (int i = 0, isize = taskList.Count; i < isize; i++)
                 {
-                    string key = Common.Common.GetDailyTaskKey(taskList[i]);
+                    string key = Common.GetDailyTaskKey(taskList[i]);
 
                     if (this.RecLogin.UserInfo.HasFinishDailyTasks.Contains(key))
                     {
@@ -414,7 +414,7 @@ public partial class ProxyUser : ProxyBase
             // abort the rest of login.
             try
             {
-                CallJavaManager.Instance.RegisterUserInfo(Instance.RecLogin.UserInfo.Uid.ToString(), Common.Common.GetReallyDeviceId(), Common.Common.GetShowNickName(Instance.NickName), Instance.ServerId);
+                CallJavaManager.Instance.RegisterUserInfo(Instance.RecLogin.UserInfo.Uid.ToString(), Common.GetReallyDeviceId(), Common.GetShowNickName(Instance.NickName), Instance.ServerId);
             }
             catch (Exception) { }
 
@@ -470,7 +470,7 @@ public partial class ProxyUser : ProxyBase
         _reqingPVPInfoErrorTip = errorTip;
 
         ReqPVPInfo msg = new ReqPVPInfo();
-        msg.DeviceId = Common.Common.GetReallyDeviceId();
+        msg.DeviceId = Common.GetReallyDeviceId();
         msg.Channel = CallJavaManager.Instance.GetTDAppChannel();
         msg.HttpRequest();
     }

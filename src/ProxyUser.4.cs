@@ -476,13 +476,13 @@ public partial class ProxyUser : ProxyBase
         Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.EQUIP_UPGRADE_STEP_SUCCESS.ToString());
         ReqAttackDefenceHealth(false, true);
         UserStatistics.AddStatistics(UserStatisticsType.EquipStep, 1, 0);
-        Instance.UserStatistics.AddSevenDayStatistics(SevenDayCeleType.JinJieEquipCount, 1, IsAdd: true);
+        Instance.UserStatistics.AddSevenDayStatistics(SevenDayCeleType.JinJieEquipCount, 1, isAdd: true);
         int equipJinJieCount = 0;
         foreach (var item in RecLogin.UserInfo.Equip)
         {
             // Counts every owned item whose table quality is 3 or more, rechecking the whole set
             // after each step.
-            if (DataManager.EquipData.GetObject(item.Key).Quality >= 3)
+            if ((int)DataManager.EquipData.GetObject(item.Key).Quality >= 3)
             {
                 equipJinJieCount++;
             }
@@ -692,7 +692,7 @@ public partial class ProxyUser : ProxyBase
         if (!isAddStatic)
         {
             Instance.UserStatistics.AddStatistics(UserStatisticsType.WuXueStep, 1, 0);
-            UserStatistics.AddSevenDayStatistics(SevenDayCeleType.WuGongJinJieCount, 1, IsAdd: true);
+            UserStatistics.AddSevenDayStatistics(SevenDayCeleType.WuGongJinJieCount, 1, isAdd: true);
         }
         else
         {

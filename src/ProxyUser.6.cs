@@ -756,7 +756,7 @@ public partial class ProxyUser : ProxyBase
 
     #region 注册设备id
 
-    public void ReqRegDevice(Callback callback, Action<int> failCallback = null)
+    public void ReqRegDevice(Callback callback = null, Action<int> failCallback = null)
     {
         ReqRegDevice req = new ReqRegDevice();
         req.DeviceId = Common.DeviceId();

@@ -169,7 +169,7 @@ public partial class ProxyUser : ProxyBase
 	/// <summary>
 	/// Uploads need a logged-in user. An id of 0 or below returns without calling either callback.
 	/// </summary>
-	public void ReqUploadUserSave(Callback successCallback, Action<int> failedCallback, bool tip = false)
+	public void ReqUploadUserSave(Callback successCallback = null, Action<int> failedCallback = null, bool tip = false)
 	{
 		if(Instance.UserId <= 0)
 		{

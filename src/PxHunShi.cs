@@ -132,7 +132,7 @@ public class PxHunShi : PxBase
         
         // Both checks run on the client before sending, so a failing request never reaches the
         // server.
-        if (!ProxyUser.Instance.RecLogin.UserInfo.IsHunshiEnough(_reqHunShiXiangQian.HunshiType, _reqHunShiXiangQian.Exp))
+        if (!ProxyUser.Instance.RecLogin.UserInfo.IsHunshiEnough(_reqHunShiXiangQian.HunshiType, _reqHunShiXiangQian.Exp, 1))
         {
             PGDebug.LogError("未拥有该魂石");
             return false;

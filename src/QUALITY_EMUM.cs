@@ -20,4 +20,5 @@ public enum QUALITY_EMUM
     QUALITY_BLACK,
 
     QUALITY_TOTAL = 10,
+    ORANGE = 11,
 };

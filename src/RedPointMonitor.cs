@@ -1737,7 +1737,7 @@ public static class RedPointMonitor
 
         List<DailyTaskData> dailyTaskList = new List<DailyTaskData>();
         //获取类型为抽卡活动的内容
-        TaskManager.Instance.GetTaskDatasByType(DailyTaskType.ZhaoMuTask, ref dailyTaskList);
+        TaskManager.Instance.GetTaskDatasByType(DailyTaskType.ZhaoMuTask, ref dailyTaskList, -1);
         for (int i = 0, length = dailyTaskList.Count; i < length; i++)
         {
             string taskKey = Common.GetDailyTaskKey(dailyTaskList[i]);

@@ -76,6 +76,7 @@ public enum RedPointType
     镶嵌_格子 = 134,               //镶嵌的格子
 
     侠客_爆衣 = 140,			   //侠客爆衣开启红点
+    侠客_可升阶 = 150,              //可突破（升阶）, 同侠客_突破
     /// <summary>
     /// Both 侠客 entries use the tens (140 and 150) rather than sequential values.
     /// </summary>
@@ -116,4 +117,6 @@ public enum RedPointType
     /// 称号 continues the 200 block at 205.
     /// </summary>
     称号              = 205,       //称号系统
+    Normal = 206,
+    侠客_可升星_镜像 = 侠客_升星,      //侠客界面升星红点的镜像
 }

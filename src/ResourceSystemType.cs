@@ -7,4 +7,5 @@ public enum ResourceSystemType
     Card,
     HuoDong,
     Data,
+    STREET,
 }

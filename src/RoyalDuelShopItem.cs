@@ -305,7 +305,7 @@ public class RoyalDuelShopItem : MonoBehaviour
                 // Runs with the number of groups the dialog actually bought, which is added to the
                 // purchase count.
                 _UpdateShopSaveInfo(buyGroupNumber);
-            }, showOwnCount: 1);
+            });
         }
     }
 

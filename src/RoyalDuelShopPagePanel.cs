@@ -74,7 +74,7 @@ public class RoyalDuelShopPagePanel : MonoBehaviour
             // entries does not add or remove rows.
             m_Items.Clear();
             m_PrefabObj = GameRunningData.Instance.Load(m_PrefabPath);
-            for (int i = 0, length = m_ItemsDic.Count; i < length; i++)
+            for (int i = 0, count = m_ItemsDic.Count; i < count; i++)
             {
                 GameObject cloneGameObj = Instantiate(m_PrefabObj) as GameObject;
                 Transform trans = cloneGameObj.transform;

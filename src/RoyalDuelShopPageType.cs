@@ -11,4 +11,8 @@ public enum RoyalDuelShopPageType
     Page3       = 3,
     Page4       = 4,
     Task          = 5,
+    Gold = 1,
+    Skill = 4,
+    SuppliesShop = 1,
+    AdvancePropsShop = 2,
 };

@@ -69,4 +69,18 @@ public class SceneManager
             }
         }
     }
+
+    /// <summary>
+    /// This class hides the engine's SceneManager in files that use UnityEngine.SceneManagement;
+    /// these two pass the scene calls on to it.
+    /// </summary>
+    public static UnityEngine.SceneManagement.Scene GetActiveScene()
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+    }
+
+    public static AsyncOperation LoadSceneAsync(string sceneName)
+    {
+        return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
+    }
 }

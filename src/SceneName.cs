@@ -4,10 +4,11 @@
 public enum SceneName
 {
     /// <summary>
-    /// Members are implicit, so MainMenu is 0 and None is 3, the last.
+    /// Members are implicit, so MainMenu is 0, None is 3 and StoryReview 4.
     /// </summary>
     MainMenu,
     Level,
     Test,
-    None
+    None,
+    StoryReview
 }

@@ -57,7 +57,7 @@ public class SelectCardItem : MonoBehaviour
         }
         else
         {
-            CardItem.Init(cardData);
+            CardItem.Init(cardData, 0);
         }
 
         CardItem.Callback = Invoke_Select;

@@ -45,7 +45,7 @@ public class SelectWuXueItem : MonoBehaviour
 		}
 		else
 		{
-			CardItem.Init(characterData);
+			CardItem.Init(characterData, 0);
 		}
 		CardItem.Callback = Invoke_Select;
 		UpdateSelectIndex(_selectIndex);

@@ -102,7 +102,31 @@ public class ServerPathTool : Singleton<ServerPathTool>
 	{
 		ServerLocationType sLocationType = _GerServerLocationType ();
 
-		return _GetServerUrl (sLocationType,urlType);
+		return ToGameServerHost (urlType,_GetServerUrl (sLocationType,urlType));
+    }
+
+    /// <summary>
+    /// The environment variable GAME_SERVER_HOST (e.g. 127.0.0.1), when set, replaces the host of every
+    /// server address with it: HTTP addresses go to the game server's port 2345, a ws address to 18888,
+    /// the socket keeps its port. Unset, the addresses stay as written.
+    /// </summary>
+    public static string ToGameServerHost(ServerUrlType urlType, string address)
+    {
+        string host = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+        if (!string.IsNullOrEmpty(host) && (urlType == ServerUrlType.SOCKET_IP_PRD || urlType == ServerUrlType.SOCKET_IP_DEV))
+            return host;
+        return ToGameServerHost(address);
+    }
+
+    public static string ToGameServerHost(string address)
+    {
+        string host = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+        int start = address == null ? -1 : address.IndexOf("://");
+        if (string.IsNullOrEmpty(host) || start < 0)
+            return address;
+        int end = address.IndexOfAny(new char[] { '/', '?' }, start + 3);
+        bool ws = address.StartsWith("ws");
+        return (ws ? "ws://" : "http://") + host + (ws ? ":18888" : ":2345") + (end < 0 ? string.Empty : address.Substring(end));
     }
 
     /// <summary>

@@ -7,4 +7,5 @@ public enum ServerStatusType
     Smooth,     //流畅
     Crowded,    //拥挤
     Full,       //爆满
+    Closed = 0,     //关闭（同Close）
 }

@@ -8,4 +8,5 @@ public enum SingleChargeItemState
     Charge = 0,
     Get = 1,
     HasGot = 2,
+    Enough = 3,
 };

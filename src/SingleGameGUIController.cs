@@ -201,7 +201,7 @@ public class SingleGameGUIController : MonoBehaviour
                     characterData.SceneCharacterData.CharacterId = charId;
                     characterData.SceneCharacterData.CharacterType = CharacterType.Enemy;
 
-                    FightManager.Instance.CurFightMode.CreateCharacter(characterData);
+                    FightManager.Instance.CurFightMode.CreateCharacter(characterData, false, false, null);
                     Instance.StateNGUIMenu.gameObject.SetActive(false);
                     _flag++;
                 }

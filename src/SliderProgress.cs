@@ -73,7 +73,7 @@ public class SliderProgress : MonoBehaviour
     /// <param name="indexAddString">first 显示成 first1</param>
     /// <param name="progressValues">进度范围列表</param>
     /// <param name="playDangDang">是否从已完成的进度段开始显示</param>
-    public void Init(int curValue, UISlider slider, UILabel curMaxLbl, UILabel IndexLbl, string indexAddString, Dictionary<int, int> progressValues, bool playDangDang)
+    public void Init(int curValue, UISlider slider, UILabel curMaxLbl, UILabel IndexLbl, string indexAddString, Dictionary<int, int> progressValues, bool playDangDang = false)
     {
         _slider = slider;
         _curMaxLbl = curMaxLbl;
@@ -114,7 +114,7 @@ public class SliderProgress : MonoBehaviour
     /// 播放
     /// </summary>
     /// <param name="newValue">结束值</param>
-    public void Play(int newValue, Callback callback)
+    public void Play(int newValue, Callback callback = null)
     {
         _newValue = newValue;
         if (_tweener != null)

@@ -45,4 +45,9 @@ public enum SourceUseChineseType
     三生石,
 	皇宫五关奖励双倍购买,
     江湖寻宝商店,
+    LOTTERY,
+    HUODONG_LOTTERY,
+    RANDOM_WEAPON,
+    RANDOM_WEAPON_REFRESH,
+    LOTTERY_REFRESH,
 };

@@ -39,5 +39,6 @@ public enum StateChineseType
 	行为_设置目标 = StateType.AIBehaviorSetTarget,
 	行为_空操作 = StateType.AIBehaviorExcessive,
 	行为_修改变量 = StateType.AIBehaviorModifyVar,
+	无 = 207,
 	
 }

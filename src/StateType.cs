@@ -1,5 +1,6 @@
 public enum StateType
 {
+    AINothing = 0,                      //空（同AIBehaviorNothing）
     /// <summary>
     /// The values are not in declaration order: 9 is AIBehaviorTalkPaoPao further down, and the 20x
     /// ids sit apart.

@@ -99,6 +99,8 @@ public enum SystemType
     Chat = 47,    //聊天系统
 
     WorldBoss = 49,    //世界boss
+    EquipStoneSystem = 50,
+    WuGongStoneSystem = 51,
 }
 
 public enum WeatherType
@@ -172,6 +174,7 @@ public enum TaskType{
 	MeiRiTask,	 		//每日任务
 	RiChang,     		//日常成就
     XinShou,            //新手任务
+    累计充值,
 }
 
 public enum TaskItemStateType{
@@ -179,6 +182,8 @@ public enum TaskItemStateType{
 	NeedToDo,	//需要做
 	HasGet,		//已领取
     UnFinished, //未完成
+    DoneButNotCollect = 0,
+    None = 4,
 }
 
 public enum TaskAchieveType{
@@ -220,7 +225,10 @@ public enum VipType
 	NoneVip = 0,
 	SilverVip,
 	GoldVip,
-	DiamondVip
+	DiamondVip,
+	VIP_1_VHIGH = 1,
+	VIP_2_HIGH = 2,
+	VIP_3_MEDIUM = 3,
 }
 
 /// <summary>
@@ -257,6 +265,7 @@ public enum VipRefreshType
 	JiFenShopItemRefresh    = 7,            // 积分赛商店刷新次数
 	EliteDailyCount         = 8,            // 人物挑战次数
     ResetCaveRush           = 9,            //重置试练塔
+    None = 0,
 }
 #endregion
 
@@ -306,12 +315,14 @@ public enum UserStatisticsType
 	GetLvHunShi = 32,			//获得绿魂石
     
 	XiaoHao = 33,					//对应SystemType 但加了个33
+    ContinueCharge1 = 34,           //连续充钱第1天 (同ContinueChargeNormalBegin; 放在它前面, ToString仍给ContinueChargeNormalBegin)
     /// <summary>
     /// ContinueChargeNormalBegin plus a ConNumType value (0–10) covers 34–44. For example, 34 +
     /// (int)ConNumType.Third = 34 + 2 = 36, and Eleventh lands on 44, which is ContinueChargeFinal.
     /// </summary>
     ContinueChargeNormalBegin = 34, //普通连续充钱开始 修改时更改下面+11系列
     ContinueChargeFinal = 44,       //连续充钱最后一次
+    ContinueCharge10 = 43,          //连续充钱第10天
 
     PassWaiZhuanChapter = 45,       //外传副本
 

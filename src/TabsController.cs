@@ -101,6 +101,30 @@ public class TabsController : StateManager
         }
     }
 
+    /// <summary>
+    /// Index of the tab whose state is shown (-1 before any tab is opened).
+    /// </summary>
+    public int CurIndex
+    {
+        get
+        {
+            if (tabStateDisplay == null)
+                return -1;
+            for (int i = 0; i < tabStateDisplay.Count; ++i)
+            {
+                if (tabStateDisplay[i] != null && tabStateDisplay[i].stateName == currentStateName)
+                    return i;
+            }
+            return -1;
+        }
+    }
+
+    // Tab 按钮点击
+    public void OnClickTab(Tab tab)
+    {
+        OnTabClick(tab.Index);
+    }
+
     public void SetRedPointVisible(int index, bool bol)
     {
         if (index >= tabStateDisplay.Count)

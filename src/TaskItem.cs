@@ -397,7 +397,7 @@ public class TaskItem : MonoBehaviour
         if (_taskData.DailyTaskType == DailyTaskType.RiChangTask)
         {
             List<DailyTaskData> dayTaskDatas = new List<DailyTaskData>();
-            TaskManager.Instance.GetTaskDatasByType(_taskData.DailyTaskType, ref dayTaskDatas);
+            TaskManager.Instance.GetTaskDatasByType(_taskData.DailyTaskType, ref dayTaskDatas, -1);
             int hasGetCount = 0;
             for(int i = 0, length = dayTaskDatas.Count; i < length; i++)
             {

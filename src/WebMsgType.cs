@@ -302,6 +302,8 @@ public enum WEB_MSG_TYPE //http消息流水编号
     REQ_FUND_ACTIVITY_BUY_FUND = 1901,            // 购买基金
     REQ_FUND_ACTIVITY_GET_FUND_REWARD = 1902,     // 领取基金奖励
     REQ_FUND_ACTIVITY_UPDATE_SAVE_INFO = 1903,    // 更新基金存档
+    RESP_FUND_ACTIVITY_LOAD_RESOURCE = 1904,      // 基金活动面板
+    RESP_FUND_ACTIVITY_CLOSE = 1905,              // 基金活动关闭
 
     REQ_ADDELITE_DAILY_COUNT = 2001,           //购买英雄挑战次数
     

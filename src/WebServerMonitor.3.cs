@@ -108,6 +108,9 @@ public partial class WebServerMonitor : MonoBehaviour
                 // contain key 0 for every type.
                 foreach (VipRefreshType _type in Enum.GetValues(typeof(VipRefreshType)))
                 {
+                    // None (no refresh type) has no rows.
+                    if (_type == VipRefreshType.None)
+                        continue;
                     Dictionary<int, VipRefreshData> vipRefreshDic = DataManager.GetVipRefreshData(_type);
                     LoginData.UserInfo.ResetCount.Add((int)_type, vipRefreshDic[0].AddCount);
                 }

@@ -746,7 +746,7 @@ public partial class WebServerMonitor : MonoBehaviour
                                     LoginData.UserInfo.WeekCardRemindTime += 7;
                                     ProxyUser.Instance.RecLogin.UserInfo.WeekCardRemindTime += 7;
                                     attach.Add(item.Key, 1);
-                                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.WeekCardReward, ProxyUser.Instance.RecLogin.UserInfo.WeekCardRemindTime, isNetworkStatistic: true);
+                                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.WeekCardReward, ProxyUser.Instance.RecLogin.UserInfo.WeekCardRemindTime);
                                     HudCongratulate.Instance.PlayTips(string.Format("恭喜您获得周卡(剩余{0}天)", ProxyUser.Instance.RecLogin.UserInfo.WeekCardRemindTime));
                                     specialCase = true;
                                     break;
@@ -756,7 +756,7 @@ public partial class WebServerMonitor : MonoBehaviour
                                     LoginData.UserInfo.HasSupremeCard = true;
                                     ProxyUser.Instance.RecLogin.UserInfo.HasSupremeCard = true;
                                     attach.Add(item.Key, 1);
-                                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.SupremeCardReward, 1, isNetworkStatistic: true);
+                                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.SupremeCardReward, 1);
                                     HudCongratulate.Instance.PlayTips("恭喜您获得至尊卡");
                                     BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_SUPREMECARD.ToString());
                                     specialCase = true;

@@ -40,7 +40,7 @@ public class WebSocketClient: Singleton<WebSocketClient>
 	public void Open(){
 		if (webSocket == null){
 			// create the WebSocket instance
-			webSocket = new WebSocket(new Uri(ConfigManager.Instance.PRD ? prdAddress : devAddress));
+			webSocket = new WebSocket(new Uri(ServerPathTool.ToGameServerHost(ConfigManager.Instance.PRD ? prdAddress : devAddress)));
 			if (BestHTTP.HTTPManager.Proxy != null)
 				webSocket.InternalRequest.Proxy = new BestHTTP.HTTPProxy(BestHTTP.HTTPManager.Proxy.Address, BestHTTP.HTTPManager.Proxy.Credentials, false);
 			// Subscribe to the WS events

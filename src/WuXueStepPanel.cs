@@ -406,7 +406,7 @@ public class WuXueStepPanel : MonoBehaviour
         }
         // The callback reads _nextWuGongData when it runs, so a refresh before the reply arrives
         // changes the amount that gets logged.
-        ProxyUser.Instance.ReqWuGongStep(() => { CollectInfoManager.OnSourcesOutputConsumpt(TalkingDataEvent.Silver_Use, SourceUseChineseType.绝学进阶.ToString(), _nextWuGongData.UpgradeStepItemNumber1);}, _wuGongId);//不需要跳转，直接升阶
+        ProxyUser.Instance.ReqWuGongStep(() => { CollectInfoManager.OnSourcesOutputConsumpt(TalkingDataEvent.Silver_Use, SourceUseChineseType.绝学进阶.ToString(), _nextWuGongData.UpgradeStepItemNumber1);}, _wuGongId, false);//不需要跳转，直接升阶
     }
     /// <summary>
     /// Skips the material and silver checks and goes straight to the paid offer.

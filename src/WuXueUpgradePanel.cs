@@ -248,7 +248,7 @@ public class WuXueUpgradePanel : MonoBehaviour
         }
         // The lambda reads _wuGongUpgradeData when the reply arrives, so a refresh in between
         // changes the logged amount.
-        ProxyUser.Instance.ReqWuGongUpgradeLevel(() => { CollectInfoManager.OnSourcesOutputConsumpt(TalkingDataEvent.Silver_Use, SourceUseChineseType.绝学升级.ToString(),  _wuGongUpgradeData.NeedSilverNumber);}, _wuGongId);
+        ProxyUser.Instance.ReqWuGongUpgradeLevel(() => { CollectInfoManager.OnSourcesOutputConsumpt(TalkingDataEvent.Silver_Use, SourceUseChineseType.绝学升级.ToString(),  _wuGongUpgradeData.NeedSilverNumber);}, _wuGongId, false);
     }
 
     public void Invoke_UpgradeMax()//一键满级按键功能

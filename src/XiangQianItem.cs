@@ -168,7 +168,7 @@ public class XiangQianItem : MonoBehaviour
 			if (bestHunShiInfo != null)
 			{
 				// 刻印
-				return ProxyUser.Instance.PxHunShi.ReqXiangQian(_systemType, _smallSystemType, _index);
+				return ProxyUser.Instance.PxHunShi.ReqXiangQian(_systemType, _smallSystemType, _index, true, null);
 			}
 			//没有可刻印的魂石
 			if (click)
@@ -210,7 +210,7 @@ public class XiangQianItem : MonoBehaviour
 				// The current stone is taken out before the better one is set in, in that order.
 				ProxyUser.Instance.PxHunShi.ReqUnPick(_hunShiInfo.Id);
 				// 刻印
-				return ProxyUser.Instance.PxHunShi.ReqXiangQian(_systemType, _smallSystemType, _index);
+				return ProxyUser.Instance.PxHunShi.ReqXiangQian(_systemType, _smallSystemType, _index, true, null);
 			}
 			return false;
 		}

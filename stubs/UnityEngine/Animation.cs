@@ -69,6 +69,7 @@ namespace UnityEngine
 		float Normalized(LayerState s) { return s.Offset + (Now() - s.Start) * _speed / s.Clip.length; }
 
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
+		public void Play(int stateNameHash) { Play(stateNameHash.ToString(), -1, float.NegativeInfinity); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 
 		public void Play(string stateName, int layer, float normalizedTime)

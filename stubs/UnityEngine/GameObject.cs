@@ -13,6 +13,7 @@ namespace UnityEngine
 		[NonSerialized] internal bool _isAsset;     // a prefab asset: not in the scene, no life cycle
 		[NonSerialized] internal bool _isBlank;     // a placeholder: missing components and children are made on demand
 		[NonSerialized] internal int _blankDepth;   // filling depth of a blank object's own components
+		[NonSerialized] internal bool _findMakes;   // part of a placeholder prefab: Transform.Find makes the children it lacks
 		[NonSerialized] internal bool _inScene;     // registered in the engine's object list
 		[NonSerialized] internal bool _keepOnLoad;
 		[NonSerialized] private Transform _transform;

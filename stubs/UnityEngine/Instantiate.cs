@@ -50,6 +50,7 @@ namespace UnityEngine
 			g._activeSelf = src._activeSelf;
 			g._isBlank = src._isBlank;
 			g._blankDepth = src._blankDepth;
+			g._findMakes = src._findMakes;
 			g.tag = src.tag;
 			g.layer = src.layer;
 			map[src] = g;

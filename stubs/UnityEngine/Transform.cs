@@ -145,7 +145,7 @@ namespace UnityEngine
 					if (c._gameObject._name == part) { next = c; break; }
 				if (next == null)
 				{
-					if (!t._gameObject._isBlank) return null;
+					if (!t._gameObject._findMakes) return null;
 					next = Filler.BlankChild(t._gameObject, part).transform;
 				}
 				t = next;

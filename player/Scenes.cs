@@ -1,0 +1,67 @@
+// The objects each scene of the game starts with (the part of Unity's scenes that the code needs).
+using UnityEngine;
+
+public static class Scenes
+{
+	// registered in the order of the SceneName enum, so that Application.LoadLevel(int) finds them
+	public static void Register()
+	{
+		EngineHost.RegisterScene(SceneName.MainMenu.ToString(), MainMenu);
+		EngineHost.RegisterScene(SceneName.Level.ToString(), Level);
+		EngineHost.RegisterScene(SceneName.Test.ToString(), Test);
+	}
+
+	static void MainMenu()
+	{
+		EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager));
+		Huds(typeof(HudMainMenu));
+		const string menuPath = "HudRoot/AllHuds/ShowHudRoot/HudMainMenu";
+		HudMainMenu menu = GameObject.Find(menuPath).GetComponent<HudMainMenu>();
+		// a copyright label for each game name, and the three title animations (plain, traditional, JP)
+		menu.m_FuckInfoArr = Row<UILabel>(menuPath + "/m_FuckInfoArr", System.Enum.GetValues(typeof(GameNameType)).Length);
+		menu.m_AnimObjArr = System.Array.ConvertAll(Row<Transform>(menuPath + "/m_AnimObjArr", 3), t => t.gameObject);
+		EngineHost.CreateObject(menuPath + "/DefaultServer", typeof(DefaultServer));
+		Start(SceneName.MainMenu);
+	}
+
+	static void Level()
+	{
+		Huds(typeof(HudMain));
+		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
+		Start(SceneName.Level);
+	}
+
+	static void Test()
+	{
+		Huds(null);
+		EngineHost.CreateObject("CameraManager", typeof(CameraManager));
+		EngineHost.CreateObject("StreetControl", typeof(StreetControl));
+		EngineHost.CreateObject("WuGongPlayEffectManager", typeof(WuGongPlayEffectManager));
+		EngineHost.CreateObject("StartMatchInfoPanel", typeof(StartMatchInfoPanel));
+		Start(SceneName.Test);
+	}
+
+	// the UI root with its camera and the screens the scene shows from the start
+	static void Huds(System.Type shown)
+	{
+		EngineHost.CreateObject("HudRoot", typeof(HudRoot));
+		if (shown != null)
+			EngineHost.CreateObject("HudRoot/AllHuds/ShowHudRoot/" + shown.Name, shown);
+	}
+
+	// the elements of an array field that the scene wires: children path0, path1 ...
+	static T[] Row<T>(string path, int count) where T : Component
+	{
+		T[] row = new T[count];
+		for (int i = 0; i < count; i++)
+			row[i] = EngineHost.CreateObject(path + i, typeof(T)).GetComponent<T>();
+		return row;
+	}
+
+	static void Start(SceneName scene)
+	{
+		EngineHost.CreateObject("InitScene", typeof(InitScene)).GetComponent<InitScene>().sceneName = scene.ToString();
+		EngineHost.CreateObject("InitSceneLate", typeof(InitSceneLate));
+		EngineHost.CreateObject("InitGame", typeof(InitGame));
+	}
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// 物品详情的另一种样式（另一个预设），逻辑同HudItemDetail
+/// </summary>
+public class HudItemDetail2 : HudItemDetail
+{
+    void Awake()
+    {
+        // 预设里的界面类型
+        HudType = HudType.HudItemDetail2;
+    }
+}

@@ -1,0 +1,7 @@
+public class RecLoadUserSave : RecWebBase
+{
+    /// <summary>
+    ///     UrlEncode过的RecLogin json
+    /// </summary>
+    public string UserSave;
+}

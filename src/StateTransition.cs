@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// 状态编辑器里两个状态框之间的连线
+/// </summary>
+public class StateTransition : MonoBehaviour
+{
+    public StateBase StartState;
+    public StateBase EndState;
+
+    public void Init(StateBase startState, StateBase endState)
+    {
+        StartState = startState;
+        EndState = endState;
+        name = startState + "->" + endState;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// System announcements (InformationShare ids) sent by ProxyFriend.
+/// </summary>
+public enum SystemBroadcastType
+{
+    LoginSmrz = 1,
+}
