@@ -1,13 +1,14 @@
+using UnityEngine;
+
 /// <summary>
-/// State machine of one owner: SMUpdate runs the current state's Execute, ChangeState exits the
-/// current state and enters the new one. The owner forwards its enable/disable/destroy events.
+/// State machine of one owner over FSState states: SMUpdate runs the current state's Execute,
+/// ChangeState exits the current state and enters the new one. The owner forwards its
+/// enable/disable/destroy events, which go on to the current state.
 /// </summary>
-public class FSStateMachine<T>
+public class FSStateMachine<T> where T : MonoBehaviour
 {
     private readonly T _owner;
     private FSState<T> _currentState;
-    private bool _started;
-    private bool _running;
 
     public FSStateMachine(T owner)
     {
@@ -20,26 +21,32 @@ public class FSStateMachine<T>
     }
 
     /// <summary>
-    /// Sets the current state without Enter; OnStart enters it.
+    /// Makes state current (its OnAwake runs); OnStart then starts it as the entry state.
     /// </summary>
     public void SetCurrentState(FSState<T> state)
     {
         _currentState = state;
-    }
-
-    public void OnStart()
-    {
-        _started = true;
-        _running = true;
         if (_currentState != null)
         {
+            _currentState.OnAwake();
+        }
+    }
+
+    /// <summary>
+    /// Starts the entry state: its OnStart, then Enter.
+    /// </summary>
+    public void OnStart()
+    {
+        if (_currentState != null)
+        {
+            _currentState.OnStart();
             _currentState.Enter(_owner);
         }
     }
 
     public void SMUpdate()
     {
-        if (_running && _currentState != null)
+        if (_currentState != null)
         {
             _currentState.Execute(_owner);
         }
@@ -56,30 +63,31 @@ public class FSStateMachine<T>
             _currentState.Exit(_owner);
         }
         _currentState = newState;
+        _currentState.OnAwake();
         _currentState.Enter(_owner);
     }
 
     public void OnEnable()
     {
-        _running = _started;
+        if (_currentState != null)
+        {
+            _currentState.OnEnable();
+        }
     }
 
     public void OnDisable()
     {
-        _running = false;
+        if (_currentState != null)
+        {
+            _currentState.OnDisable();
+        }
     }
 
-    /// <summary>
-    /// Leaves the current state for good.
-    /// </summary>
     public void OnDestroy()
     {
         if (_currentState != null)
         {
-            _currentState.Exit(_owner);
+            _currentState.OnDestroy();
         }
-        _currentState = null;
-        _started = false;
-        _running = false;
     }
 }
