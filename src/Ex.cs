@@ -132,7 +132,7 @@ public static class Ex
 
     private static class RowKey<T>
     {
-        public static readonly Func<T, int> Id = _build(new[] { "Id" }, true);
+        public static readonly Func<T, int> Id = _build(new[] { "Id", "ID" }, true);
         public static readonly Func<T, int> ItemId = _build(new[] { "ItemId", "ItemID" }, false);
 
         private static Func<T, int> _build(string[] names, bool useGetId)

@@ -17,13 +17,6 @@ public class HudAwardsPanel : HudBase
     private List<NewItem> _items = new List<NewItem>();
     private System.Action _closeAction;
 
-    void Awake()
-    {
-        // 预设里的界面类型与层级
-        HudType = HudType.HudAwardsPanel;
-        HudLevelType = HudLevelType.AwardTips;
-    }
-
     /// <summary>
     /// 显示一组奖励（替换当前显示的奖励）
     /// </summary>

@@ -3,9 +3,4 @@
 /// </summary>
 public class HudDuanWeiPanel : HudBase
 {
-    void Awake()
-    {
-        // 预设里的界面类型
-        HudType = HudType.HudDuanWeiPanel;
-    }
 }

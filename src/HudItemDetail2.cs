@@ -3,9 +3,4 @@
 /// </summary>
 public class HudItemDetail2 : HudItemDetail
 {
-    void Awake()
-    {
-        // 预设里的界面类型
-        HudType = HudType.HudItemDetail2;
-    }
 }

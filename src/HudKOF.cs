@@ -3,9 +3,4 @@
 /// </summary>
 public class HudKOF : HudBase
 {
-    void Awake()
-    {
-        // 预设里的界面类型
-        HudType = HudType.HudKOF;
-    }
 }

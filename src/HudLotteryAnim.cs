@@ -12,13 +12,6 @@ public class HudLotteryAnim : HudBase
     public GameObject TenRoot;
     public List<LotteryKaiXiangZiAnim> TenCards = new List<LotteryKaiXiangZiAnim>();
 
-    void Awake()
-    {
-        // 预设里的界面类型与层级
-        HudType = HudType.HudLotteryAnim;
-        HudLevelType = HudLevelType.HudLotteryAnim;
-    }
-
     public void SetData(List<LotteryRewardsStruct> rewards, LotteryType lotteryType)
     {
         bool single = rewards.Count == 1;

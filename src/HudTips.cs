@@ -43,13 +43,6 @@ public class HudTips : HudBase
         }
     }
 
-    void Awake()
-    {
-        // 预设里的界面类型与层级
-        HudType = HudType.HudTips;
-        HudLevelType = HudLevelType.Tips;
-    }
-
     public override void Init()
     {
         base.Init();

@@ -37,13 +37,6 @@ public class HudTitleTips : HudBase
         }
     }
 
-    void Awake()
-    {
-        // 预设里的界面类型与层级
-        HudType = HudType.HudTitleTips;
-        HudLevelType = HudLevelType.Espeial1;
-    }
-
     public override void Init()
     {
         base.Init();

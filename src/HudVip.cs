@@ -15,13 +15,6 @@ public class HudVip : HudBase
     public UILabel m_VipExpProgressLbl; // Vip进度
     public UISlider m_VipExpSlider;     // Vip进度条
 
-    void Awake()
-    {
-        // 预设里的界面类型与层级（从主界面嵌套打开）
-        HudType = HudType.HudVip;
-        HudLevelType = HudLevelType.Nest;
-    }
-
     public override void AddListener()
     {
         base.AddListener();

@@ -9,13 +9,6 @@ public class HudVipUpgrade : HudBase
     public GameObject m_TeQuanLiBaoTitle;   // 特权礼包
     public UILabel m_VipLvLbl;
 
-    void Awake()
-    {
-        // 预设里的界面类型与层级
-        HudType = HudType.HudVipUpgrade;
-        HudLevelType = HudLevelType.Dialog1;
-    }
-
     /// <param name="teQuanLiBao">是否为特权礼包界面</param>
     public void SetData(bool teQuanLiBao)
     {
