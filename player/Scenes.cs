@@ -17,6 +17,7 @@ public static class Scenes
 		Huds(typeof(HudMainMenu));
 		const string menuPath = "HudRoot/AllHuds/ShowHudRoot/HudMainMenu";
 		HudMainMenu menu = GameObject.Find(menuPath).GetComponent<HudMainMenu>();
+		menu.HudLevelType = HudLevelType.Main;
 		// a copyright label for each game name, and the three title animations (plain, traditional, JP)
 		menu.m_FuckInfoArr = Row<UILabel>(menuPath + "/m_FuckInfoArr", System.Enum.GetValues(typeof(GameNameType)).Length);
 		menu.m_AnimObjArr = System.Array.ConvertAll(Row<Transform>(menuPath + "/m_AnimObjArr", 3), t => t.gameObject);
@@ -27,6 +28,17 @@ public static class Scenes
 	static void Level()
 	{
 		Huds(typeof(HudMain));
+		const string mainPath = "HudRoot/AllHuds/ShowHudRoot/HudMain";
+		HudMain main = GameObject.Find(mainPath).GetComponent<HudMain>();
+		// the town stays under the screens it opens (they close what shares their level)
+		main.HudLevelType = HudLevelType.Main;
+		// the clouds that cover the town while a Nest screen opens (HudMain.OnStartOpenNestPanel needs one)
+		main.OpenNestPanelEffects.Add(new PanelEffect { Trans = main.MainMiddlePanel.CloudRoot.transform, StartScale = Vector3.one, EndScale = Vector3.one, ScaleDuration = 0.3f });
+		// and the common top bar of Nest screens sliding in (NestCommonPanel.DoTween calls back through the first)
+		main.NestCommonPanel.PanelEffectEnters.Add(new PanelEffect { Trans = main.NestCommonPanel.transform, StartPosition = new Vector3(0f, 200f, 0f), EndPosition = Vector3.zero, PositionDuration = 0.3f });
+		// the town's six places for the Q figures (TownPopAwardPanel._maxNum)
+		main.TownPopAwardPanel._townPopAwardItemsPoss = new System.Collections.Generic.List<GameObject>(
+			System.Array.ConvertAll(Row<Transform>(mainPath + "/TownPopAwardPanel/Pos", 6), t => t.gameObject));
 		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
 		Start(SceneName.Level);
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 寻找对手或主角：朝对手（或主角）移动，走到距离以内或超时结束，并把它记为目标。
+/// 寻找对手或主角：朝对手（或主角）移动，走到它那条线上、横向距离以内或超时结束，并把它记为目标。
 /// </summary>
 public class AIBehaviorFindOpponent : StateBase
 {
@@ -25,15 +25,21 @@ public class AIBehaviorFindOpponent : StateBase
         {
             controller.Target = target;
         }
+        // 走到对手的同一条线上（纵向差在攻击的深度以内），横向在停下的距离以内
         Vector2 targetPos = target.GetPlanePosition2D();
-        if (Vector2.Distance(character.GetPlanePosition2D(), targetPos) <= param.Distance)
+        Vector2 pos = character.GetPlanePosition2D();
+        bool nearX = Mathf.Abs(pos.x - targetPos.x) <= param.Distance;
+        if (nearX && Mathf.Abs(pos.y - targetPos.y) <= LANE_Y)
         {
             AIBehaviorUtil.FaceTo(character, target);
             End();
             return;
         }
-        AIBehaviorUtil.MoveToward(character, targetPos);
+        AIBehaviorUtil.MoveToward(character, new Vector2(nearX ? pos.x : targetPos.x, targetPos.y));
     }
+
+    // 同一条线：普攻的攻击深度 (AttackBehaviorDepth 65 - 15) / 100 = 0.5 以内，留些余量
+    private const float LANE_Y = 0.3f;
 
     public override void End(bool forceNotJudge = false, bool isEventTrigger = false)
     {

@@ -188,6 +188,15 @@ public static class Ex
                         return row => _toInt(of.GetValue(row));
                     }
                 }
+                // Else by its first column, the key the table rows declare first (ActionBeHitSiftData.SiftType).
+                foreach (PropertyInfo p in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    if (p.PropertyType == typeof(int) && p.CanRead && p.GetIndexParameters().Length == 0)
+                    {
+                        return row => _toInt(p.GetValue(row, null));
+                    }
+                    break;
+                }
             }
             return null;
         }

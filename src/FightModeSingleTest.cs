@@ -80,10 +80,11 @@ public class FightModeSingleTest : FightModeBase
 
     public override void GameStart()
     {
+        base.GameStart();
+
+        // 角色登场后再开战斗界面：HudBattleTest.Init 按 CurRoleCharacterId 找主角
         HudManager.Instance.OpenHud(HudType.HudBattleTest);
         HudManager.Instance.OpenHud(HudType.HudSingle);
-
-        base.GameStart();
 
         // 按关卡规则摆放出战角色
         int ownCount = 0;

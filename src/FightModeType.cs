@@ -7,6 +7,7 @@ public enum FightModeType
     ThreeVSThree = 1,
     KOF = 2,
     SingleTest = 3,
-    CharacterTest = 4,
+    // the local practice room of StartMatchInfoPanel is the single-player mode (FightModeFactory, LevelManager.UpdateIsCaveRush read it as 3)
+    CharacterTest = 3,
     TeamPVP = 5,
 }

@@ -486,6 +486,9 @@ public class MoveBehaviorBase
         _limitRandomMinYOffset = UnityEngine.Random.Range(-0.1f, 0.0f);
         _limitRandomMaxYOffset = UnityEngine.Random.Range(-0.1f, 0.0f);
 
+        // the X range was never taken, so HudBattleTest.ServerSyncMoving clamped every move to x 0; mended: it follows the range
+        _moveRange.xMin = tempRange.xMin;
+        _moveRange.xMax = tempRange.xMax;
         _moveRange.yMin = tempRange.yMin + _limitRandomMinYOffset;
         _moveRange.yMax = tempRange.yMax + _limitRandomMaxYOffset;
     }

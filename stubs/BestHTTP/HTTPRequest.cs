@@ -88,6 +88,7 @@ namespace BestHTTP
                 abort = new CancellationTokenSource();
                 _abort = abort;
             }
+            UnityEngine.EngineHost.OutsideWorkBegins();
             Task.Run(() => RunAsync(abort));
             return this;
         }
@@ -170,6 +171,7 @@ namespace BestHTTP
             }
             abort.Dispose();
 
+            UnityEngine.EngineHost.OutsideWorkEnds();
             UnityEngine.EngineHost.RunOnMainThread(() =>
             {
                 OnRequestFinishedDelegate callback = Callback;

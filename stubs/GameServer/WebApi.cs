@@ -71,7 +71,8 @@ namespace GameServer
                 // Posts without a request type (the analytics collector) are recorded as given.
                 lock (Store.Lock)
                     File.AppendAllText(Path.Combine(DataDir, "collect.log"), DateTime.Now.ToString("s") + " " + req.Path + " " + Encoding.UTF8.GetString(req.Body) + "\n");
-                return new HttpResp();
+                // the collector's answer (PGCollectMsg): code 0, taken
+                return new HttpResp { Body = "{\"code\":0,\"message\":\"\",\"result\":\"\"}" };
             }
             JObject reply;
             lock (Store.Lock)

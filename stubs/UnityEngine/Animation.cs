@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Animator, Animation and ParticleSystem; they hold the state set on them (clips last the placeholder length).
+// Stand-in for the Unity engine: Animator, Animation and ParticleSystem; they hold the state set on them (clips last the placeholder
+// length, or the length and events the Animator's controller data gives a state).
 using System;
 using System.Collections.Generic;
 
@@ -37,10 +38,15 @@ namespace UnityEngine
 			public float Start;
 			public float Offset;
 			public AnimationClip Clip;
+			public float Fired; // clip time up to which the events went
 		}
 
 		[NonSerialized] readonly Dictionary<int, LayerState> _layers = new Dictionary<int, LayerState>();
 		float _speed = 1f;
+		// the controller the prefab wires: each state's clip with its length and events
+		internal RuntimeAnimatorController m_Controller;
+		// animators with a playing clip that has events, stepped once a frame after Update
+		static readonly List<Animator> _withEvents = new List<Animator>();
 		public AnimatorUpdateMode updateMode { get; set; }
 
 		public float speed
@@ -79,9 +85,52 @@ namespace UnityEngine
 			if (!_layers.TryGetValue(layer, out s) || s.Name != stateName || !float.IsNegativeInfinity(normalizedTime))
 			{
 				s = new LayerState { Name = stateName, Start = Now(), Offset = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime };
-				s.Clip = new AnimationClip();
-				s.Clip._name = stateName;
+				AnimationClip clip;
+				if (m_Controller != null && m_Controller._clips.TryGetValue(stateName, out clip)) s.Clip = clip;
+				else
+				{
+					s.Clip = new AnimationClip();
+					s.Clip._name = stateName;
+				}
+				s.Fired = s.Offset * s.Clip.length;
 				_layers[layer] = s;
+				if ((s.Clip._events.Count > 0 || s.Clip._next != null) && !_withEvents.Contains(this)) _withEvents.Add(this);
+			}
+		}
+
+		// the events of each layer's clip whose time has come since the last step go, as Unity sends them, to the
+		// scripts on the animator's object; a clip plays once, then the state it exits to (if any) plays
+		internal static void StepEvents()
+		{
+			foreach (Animator a in _withEvents.ToArray())
+			{
+				if (a._destroyed) { _withEvents.Remove(a); continue; }
+				if (!a.isActiveAndEnabled) continue;
+				bool pending = false;
+				foreach (KeyValuePair<int, LayerState> kv in new List<KeyValuePair<int, LayerState>>(a._layers))
+				{
+					LayerState s = kv.Value;
+					float t = a.Normalized(s) * s.Clip.length;
+					foreach (AnimationClip.Event e in s.Clip._events)
+					{
+						if (e.Time <= s.Fired || e.Time > t) continue;
+						if (a._destroyed || !a._layers.TryGetValue(kv.Key, out LayerState now) || now != s) break;
+						Messages.Send(a._gameObject, e.Function, e.Parameter, e.Parameter != null, SendMessageOptions.DontRequireReceiver);
+					}
+					s.Fired = Math.Max(s.Fired, t);
+					foreach (AnimationClip.Event e in s.Clip._events)
+						if (e.Time > s.Fired) pending = true;
+					if (s.Clip._next != null)
+					{
+						if (t < s.Clip.length) pending = true;
+						else if (!a._destroyed && a._layers.TryGetValue(kv.Key, out LayerState still) && still == s)
+						{
+							a.Play(s.Clip._next, kv.Key);
+							pending = true;
+						}
+					}
+				}
+				if (!pending) _withEvents.Remove(a);
 			}
 		}
 
@@ -105,6 +154,37 @@ namespace UnityEngine
 
 		public void StopPlayback() { }
 		public void StopRecording() { }
+	}
+
+	// Resources/<path>.controller.json: {"State": {"length": seconds, "events": [{"time": t, "function": "Name", "int"|"float"|"string": value}],
+	// "next": "State it exits to when the clip ends"}}
+	public class RuntimeAnimatorController : Object
+	{
+		[NonSerialized] internal readonly Dictionary<string, AnimationClip> _clips = new Dictionary<string, AnimationClip>();
+
+		internal static RuntimeAnimatorController Load(string path, string name)
+		{
+			string f = System.IO.Path.Combine(EngineHost.ResourcesPath, path + ".controller.json");
+			if (!System.IO.File.Exists(f)) return null;
+			RuntimeAnimatorController c = new RuntimeAnimatorController();
+			c._name = name;
+			foreach (var state in Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(f)).Properties())
+			{
+				AnimationClip clip = new AnimationClip();
+				clip._name = state.Name;
+				Newtonsoft.Json.Linq.JObject data = (Newtonsoft.Json.Linq.JObject)state.Value;
+				if (data["length"] != null) clip._length = (float)data["length"];
+				foreach (Newtonsoft.Json.Linq.JObject e in (data["events"] as Newtonsoft.Json.Linq.JArray) ?? new Newtonsoft.Json.Linq.JArray())
+				{
+					object parameter = e["int"] != null ? (object)(int)e["int"] : e["float"] != null ? (object)(float)e["float"] : e["string"] != null ? (string)e["string"] : null;
+					clip._events.Add(new AnimationClip.Event { Time = (float)e["time"], Function = (string)e["function"], Parameter = parameter });
+				}
+				clip._events.Sort((x, y) => x.Time.CompareTo(y.Time));
+				clip._next = (string)data["next"];
+				c._clips[state.Name] = clip;
+			}
+			return c;
+		}
 	}
 
 	public class AnimationState

@@ -276,6 +276,10 @@ namespace UnityEngine
 	{
 		internal float _length = 1f;
 		public float length { get { return _length; } }
+		// the animation events of a clip from controller data
+		internal sealed class Event { public float Time; public string Function; public object Parameter; }
+		[NonSerialized] internal readonly System.Collections.Generic.List<Event> _events = new System.Collections.Generic.List<Event>();
+		internal string _next; // the state the controller exits to when the clip ends
 		public bool legacy { get; set; }
 		public WrapMode wrapMode { get; set; }
 	}

@@ -367,8 +367,22 @@ namespace UnityEngine
 			return !b._destroyed && b._enabled && b._awoken && b._gameObject.activeInHierarchy;
 		}
 
+		// work outside the frame loop that the game waits for (a request on the network); while any is in flight,
+		// frames keep real time, one step each, as on the device, so that its answers and the game's time-outs meet
+		static int _outside;
+		static readonly System.Diagnostics.Stopwatch _clock = System.Diagnostics.Stopwatch.StartNew();
+		static double _lastFrame;
+
+		internal static void Outside(int change) { System.Threading.Interlocked.Add(ref _outside, change); }
+
 		internal static void Frame()
 		{
+			if (System.Threading.Volatile.Read(ref _outside) > 0)
+			{
+				double wait = _lastFrame + Time.Step - _clock.Elapsed.TotalSeconds;
+				if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+			}
+			_lastFrame = _clock.Elapsed.TotalSeconds;
 			RunQueued();
 			Time.Advance();
 
@@ -395,6 +409,7 @@ namespace UnityEngine
 
 			Coroutines.Resume(Coroutines.Wait.Frame);
 			Invokes.Run();
+			Guard(Animator.StepEvents);
 
 			foreach (MonoBehaviour b in LiveBehaviours())
 				if (b._started && Runs(b)) Messages.CallLifecycle(b, "LateUpdate");

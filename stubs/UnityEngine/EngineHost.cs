@@ -76,6 +76,10 @@ namespace UnityEngine
 
 		public static void RunOnMainThread(Action a) { Engine.RunOnMainThread(a); }
 
+		// a request on the network begins / has its answer: while one is in flight, frames keep real time
+		public static void OutsideWorkBegins() { Engine.Outside(1); }
+		public static void OutsideWorkEnds() { Engine.Outside(-1); }
+
 		public static void Run(TextReader commands, TextWriter output)
 		{
 			Engine.Out = output;
@@ -149,6 +153,16 @@ namespace UnityEngine
 							Engine.Frame();
 							break;
 						}
+					case "axis":
+						{
+							// an input axis held at a value (-1..1) until set again, as a stick or arrow keys hold it
+							string r2;
+							string axisName = Token(rest, out r2);
+							float v;
+							if (axisName.Length == 0 || !float.TryParse(r2.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v)) { output.WriteLine("usage: axis NAME VALUE"); break; }
+							Input._axes[axisName] = Mathf.Clamp(v, -1f, 1f);
+							break;
+						}
 					case "type":
 						{
 							string r2;
@@ -195,8 +209,27 @@ namespace UnityEngine
 
 		static GameObject Find(string path, TextWriter output)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = path.Contains("#") ? FindNth(path) : GameObject.Find(path);
 			if (go == null) output.WriteLine("not found: " + path);
+			return go;
+		}
+
+		// a path whose segment Name#N means the N-th (from 0) active object of that name there, as listed by screen
+		static GameObject FindNth(string path)
+		{
+			List<GameObject> level = Engine.Roots();
+			GameObject go = null;
+			foreach (string part in path.Trim('/').Split('/'))
+			{
+				int hash = part.LastIndexOf('#'), n = 0;
+				string name = hash >= 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
+				go = null;
+				foreach (GameObject g in level)
+					if (g._name == name && g.activeInHierarchy && n-- == 0) { go = g; break; }
+				if (go == null) return null;
+				level = new List<GameObject>();
+				foreach (Transform c in go.transform._children) level.Add(c._gameObject);
+			}
 			return go;
 		}
 

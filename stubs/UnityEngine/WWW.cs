@@ -51,6 +51,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			_url = url;
+			Engine.Outside(1);
 			Task.Run(() => Fetch(url, postData, headers));
 		}
 
@@ -99,6 +100,7 @@ namespace UnityEngine
 			{
 				if (_bytes == null) _bytes = new byte[0];
 				_done = true;
+				Engine.Outside(-1);
 			}
 		}
 

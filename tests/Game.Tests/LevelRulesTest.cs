@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rules a level rests on, in-process: fighting capacity and damage, a buff's effect and end, a skill's cool-down,
+// and WebServerMonitor.OnPassLevel on a first and a repeated pass.
+public class LevelRulesTest : IDisposable
+{
+	public LevelRulesTest()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		PlayerPrefs.DeleteAll();
+		ReqWebBase.RequestingMsgTypes.Clear();
+	}
+
+	public void Dispose()
+	{
+		FightManager.Instance.CurFightMode = null;
+	}
+
+	// a single-player fight running, without a level (what the battle's rules ask of the mode)
+	static FightModeSingleTest Fight()
+	{
+		FightModeSingleTest fight = new FightModeSingleTest();
+		fight.FightModeType = FightModeType.SingleTest;
+		fight.SetFightRunningType(FightRunningType.Running);
+		FightManager.Instance.CurFightMode = fight;
+		return fight;
+	}
+
+	// a returning player (the guide battle of level 0 cleared) logs in; returns the save the monitor keeps
+	static UserInfo Login()
+	{
+		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
+		JObject info = (JObject)save["UserInfo"];
+		info["Uid"] = "-1";
+		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
+		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
+		PlayerPrefs.SetInt("IsEncode", 2);
+		WebServerMonitor monitor = WebServerMonitor.Instance;
+		RecLogin reply = null;
+		ReqLogin req = new ReqLogin { UserId = -1 };
+		req.ReqSuccessCallback = () => reply = monitor.LoginData;
+		req.HttpRequest();
+		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
+		return reply.UserInfo;
+	}
+
+	// a character of the table on the field (CharacterManager's rule; no attributes given: the player's own totals)
+	static CharacterBase OnField(int characterId, CharacterType type, int userId, Dictionary<AttrType, float> attr)
+	{
+		OneCharacterData data = new OneCharacterData(characterId, type);
+		data.UserId = userId;
+		data.ParentUserId = userId;
+		data.CharacterState = CharacterState.Fighting;
+		data.CommucationType = MSG_COMMUCATION_TYPE.SINGLE;
+		CharacterBase c = CharacterManager.Instance.CreateCharacter(data, false, false, attr);
+		Assert.True(c != null, "no character " + characterId);
+		return c;
+	}
+
+	static Dictionary<AttrType, float> Attr(int attack, int defence, int health)
+	{
+		return new Dictionary<AttrType, float> { { AttrType.Attack, attack }, { AttrType.Defence, defence }, { AttrType.Health, health } };
+	}
+
+	[Fact]
+	public void PlayersHeroFightsWithTheTotalsOfTheFightingCapacity()
+	{
+		UserInfo user = Login();
+		Fight();
+		Dictionary<AttrType, float> total = Singleton<ProxyAttr>.Instance.CalculateAttrDic(ProxyUser.Instance.UserId, user.Lv);
+		Vector3 m = Singleton<ProxyAttr>.Instance.ParseToMeasurements(total);
+
+		// the town's ZDL: 3.5 x attack + 11.7 x defence + health, of the same totals the hero takes into the fight
+		Assert.Equal((int)(3.5f * m.x + 11.7f * m.y + m.z), (int)Common.CalculateFightingCapacity((int)m.x, (int)m.y, (int)m.z));
+		Assert.Equal(user.Attack, (int)m.x);
+		CharacterBase hero = OnField(101, CharacterType.Role, ProxyUser.Instance.UserId, null);
+		Assert.Equal((int)m.x, hero.CharacterUnit.Attack);
+		Assert.Equal((int)m.y, hero.CharacterUnit.Defence);
+		Assert.Equal((long)m.z, hero.CharacterUnit.MaxHealth);
+		Assert.Equal(hero.CharacterUnit.MaxHealth, hero.CharacterUnit.CurHealth);
+	}
+
+	[Fact]
+	public void HitTakesAttackOverDefenceTimesTheSkillWithinTheFloat()
+	{
+		Login();
+		FightModeSingleTest fight = Fight();
+		CharacterBase hero = OnField(101, CharacterType.Role, 9101, Attr(200, 50, 1000));
+		CharacterBase bandit = OnField(201, CharacterType.Enemy, 9102, Attr(50, 100, 1000));
+		List<PassiveSkillType> passives = new List<PassiveSkillType>();
+
+		// normal damage: (max(1 % of attack, 10) + max(attack - defence, 1) x skill factor) x 0.9..1.1, a loss of health
+		SkillData cut = DataManager.SkillData.GetObject(10121);      // factor 1.6
+		int d = fight.GetDamageValue(hero, cut, DataManager.SkillCompData.GetObject(1012101), bandit, ref passives);
+		Assert.InRange(-d, (int)((10 + 100 * 1.6f) * 0.9f), (int)((10 + 100 * 1.6f) * 1.1f) + 1);
+
+		// defence above attack: the 10 and one point remain
+		SkillData chop = DataManager.SkillData.GetObject(20111);     // factor 1
+		d = fight.GetDamageValue(bandit, chop, DataManager.SkillCompData.GetObject(2011101), hero, ref passives);
+		Assert.InRange(-d, 9, 13);
+	}
+
+	[Fact]
+	public void SkillCoolsDownForItsTime()
+	{
+		Login();
+		Fight();
+		CharacterBase hero = OnField(101, CharacterType.Role, 9201, Attr(200, 50, 1000));
+		SkillBtnBehaviorBase button = hero.SkillCtrl.SkillBtnBehaviors[10121];     // cool-down 5 s
+		Assert.False(button.CoolDown);
+
+		hero.SkillCtrl.TriggerSkill(10121, false);
+		EngineHost.RunFrames(1);
+		Assert.True(button.CoolDown);
+		EngineHost.RunSeconds(4.5f);
+		Assert.True(button.CoolDown);
+		EngineHost.RunSeconds(1f);
+		Assert.False(button.CoolDown);
+	}
+
+	[Fact]
+	public void BuffRaisesAttackAndEndsAfterItsTime()
+	{
+		Login();
+		Fight();
+		CharacterBase hero = OnField(101, CharacterType.Role, 9001, Attr(200, 50, 1000));
+		Assert.Equal(200, hero.CharacterUnit.Attack);
+
+		// BuffAddAttack "time;delay;rate%": 2 s of +25 %
+		hero.AddBuff(BuffType.BuffAddAttack, BuffFactory.Instance.CreateBuffParam(BuffType.BuffAddAttack, "2;0;25"), false, 1, hero);
+		EngineHost.RunFrames(3);
+		Assert.Equal(250, hero.CharacterUnit.Attack);
+
+		EngineHost.RunSeconds(2.5f);
+		Assert.Equal(200, hero.CharacterUnit.Attack);
+		Assert.Null(hero.GetBuff(BuffType.BuffAddAttack));
+	}
+
+	// the pass request of a won level, answered by WebServerMonitor.OnPassLevel (what the result screen does with the
+	// answer needs the screens, which this process has not)
+	static void PassLevel(int levelId, bool firstPass, params LevelStarConditionType[] stars)
+	{
+		new ReqPassLevel
+		{
+			LevelId = levelId,
+			Items = Common.LevelRewardItemDatasToDict(Common.GetLevelRewardItems(levelId, firstPass)),
+			StarConditionType = new List<LevelStarConditionType>(stars),
+			ForceReq = true,
+		}.HttpRequest();
+	}
+
+	[Fact]
+	public void PassingALevelSpendsTiLiRecordsStarsAndGivesFirstPassRewardsOnce()
+	{
+		UserInfo before = Login();
+		int tiLi = before.TiLi, silver = before.Silver, gold = before.Gold, iron = before.Bag.ContainsKey(401) ? (int)before.Bag[401] : 0;
+		UserInfo user = WebServerMonitor.Instance.LoginData.UserInfo;
+
+		// 1-1 (6 TiLi): 360 silver and 36 exp each pass, 20 gold and 2 iron the first time
+		PassLevel(1, true, LevelStarConditionType.PassLevel, LevelStarConditionType.TimeRemind30Second, LevelStarConditionType.NotUseMedical);
+		Assert.Equal(3, user.StageDic[1].StarCount);
+		Assert.Equal(1, user.StageDic[1].PassCount);
+		Assert.Equal(tiLi - 6, user.TiLi);
+		Assert.Equal(silver + 360, user.Silver);
+		Assert.Equal(gold + 20, user.Gold);
+		Assert.Equal(iron + 2, (int)user.Bag[401]);
+
+		// again with two stars: the three stay, no first-pass rewards
+		PassLevel(1, false, LevelStarConditionType.PassLevel, LevelStarConditionType.NotUseMedical);
+		Assert.Equal(3, user.StageDic[1].StarCount);
+		Assert.Equal(2, user.StageDic[1].PassCount);
+		Assert.Equal(tiLi - 12, user.TiLi);
+		Assert.Equal(silver + 720, user.Silver);
+		Assert.Equal(gold + 20, user.Gold);
+		Assert.Equal(iron + 2, (int)user.Bag[401]);
+
+		// with less TiLi than the level costs the pass is refused and nothing changes
+		user.TiLi = 5;
+		PassLevel(1, false, LevelStarConditionType.PassLevel);
+		Assert.Equal(2, user.StageDic[1].PassCount);
+		Assert.Equal(5, user.TiLi);
+		Assert.Equal(silver + 720, user.Silver);
+	}
+}
