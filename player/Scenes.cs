@@ -32,8 +32,10 @@ public static class Scenes
 		HudMain main = GameObject.Find(mainPath).GetComponent<HudMain>();
 		// the town stays under the screens it opens (they close what shares their level)
 		main.HudLevelType = HudLevelType.Main;
-		// the clouds that cover the town while a Nest screen opens (HudMain.OnStartOpenNestPanel needs one)
-		main.OpenNestPanelEffects.Add(new PanelEffect { Trans = main.MainMiddlePanel.CloudRoot.transform, StartScale = Vector3.one, EndScale = Vector3.one, ScaleDuration = 0.3f });
+		// the clouds of the town as the first effect of a Nest screen's opening (HudMain.OnStartOpenNestPanel needs one);
+		// no tween of their own, so PanelEffect.Do calls back at once (a delay here would outlast the close that
+		// FailGuide begins while the map reopens after a defeat, and the opening would go on over it)
+		main.OpenNestPanelEffects.Add(new PanelEffect { Trans = main.MainMiddlePanel.CloudRoot.transform });
 		// and the common top bar of Nest screens sliding in (NestCommonPanel.DoTween calls back through the first)
 		main.NestCommonPanel.PanelEffectEnters.Add(new PanelEffect { Trans = main.NestCommonPanel.transform, StartPosition = new Vector3(0f, 200f, 0f), EndPosition = Vector3.zero, PositionDuration = 0.3f });
 		// the town's six places for the Q figures (TownPopAwardPanel._maxNum)

@@ -1,11 +1,10 @@
 /// <summary>
 /// 添加BUFF：给自己（或目标）加一个 Buff，下一帧结束。
 /// </summary>
-public class AIBehaviorAddBuff : StateBase
+public class AIBehaviorAddBuff : AIBehaviorInstant
 {
-    public override bool Trigger(Callback endCallback = null, bool isEventTrigger = false)
+    protected override void Act()
     {
-        base.Trigger(endCallback, isEventTrigger);
         AIBehaviorParamAddBuff param = _stateParam as AIBehaviorParamAddBuff;
         CharacterBase character = AIBehaviorUtil.GetCharacter(this);
         CharacterBase target = param.ToTarget ? AIBehaviorUtil.GetTarget(this) : character;
@@ -13,19 +12,6 @@ public class AIBehaviorAddBuff : StateBase
         {
             BuffParamBase buffParam = BuffFactory.Instance.CreateBuffParam(param.BuffType, param.BuffParam);
             target.AddBuff(param.BuffType, buffParam, true, 1, character);
-        }
-        if (isEventTrigger)
-        {
-            End(false, true);
-        }
-        return true;
-    }
-
-    public override void Update()
-    {
-        if (Using)
-        {
-            End();
         }
     }
 }

@@ -1,13 +1,12 @@
 /// <summary>
 /// 修改变量：算出取值写进 AI 自定义变量，下一帧结束。
 /// </summary>
-public class AIBehaviorModifyVar : StateBase
+public class AIBehaviorModifyVar : AIBehaviorInstant
 {
     private AIGetValueBase _getValue;
 
-    public override bool Trigger(Callback endCallback = null, bool isEventTrigger = false)
+    protected override void Act()
     {
-        base.Trigger(endCallback, isEventTrigger);
         AIBehaviorModifyParam param = _stateParam as AIBehaviorModifyParam;
         AIController controller = AIBehaviorUtil.GetController(this);
         AIVarBase aiVar;
@@ -21,19 +20,6 @@ public class AIBehaviorModifyVar : StateBase
             {
                 aiVar.UpdateVar(_getValue.GetResultWithString(new object[] { AIBehaviorUtil.GetCharacter(this), null }));
             }
-        }
-        if (isEventTrigger)
-        {
-            End(false, true);
-        }
-        return true;
-    }
-
-    public override void Update()
-    {
-        if (Using)
-        {
-            End();
         }
     }
 }

@@ -1,11 +1,10 @@
 /// <summary>
 /// 设定朝向：按参数转身，下一帧结束。
 /// </summary>
-public class AIBehaviorSetFace : StateBase
+public class AIBehaviorSetFace : AIBehaviorInstant
 {
-    public override bool Trigger(Callback endCallback = null, bool isEventTrigger = false)
+    protected override void Act()
     {
-        base.Trigger(endCallback, isEventTrigger);
         CharacterBase character = AIBehaviorUtil.GetCharacter(this);
         if (character != null)
         {
@@ -24,19 +23,6 @@ public class AIBehaviorSetFace : StateBase
                     character.SetCharacterFlipped(character.BornFlipped);
                     break;
             }
-        }
-        if (isEventTrigger)
-        {
-            End(false, true);
-        }
-        return true;
-    }
-
-    public override void Update()
-    {
-        if (Using)
-        {
-            End();
         }
     }
 }

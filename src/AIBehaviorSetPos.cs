@@ -3,11 +3,10 @@ using UnityEngine;
 /// <summary>
 /// 设置位置：把角色直接放到某点，下一帧结束。
 /// </summary>
-public class AIBehaviorSetPos : StateBase
+public class AIBehaviorSetPos : AIBehaviorInstant
 {
-    public override bool Trigger(Callback endCallback = null, bool isEventTrigger = false)
+    protected override void Act()
     {
-        base.Trigger(endCallback, isEventTrigger);
         AIBehaviorParamSetPos param = _stateParam as AIBehaviorParamSetPos;
         CharacterBase character = AIBehaviorUtil.GetCharacter(this);
         if (character != null)
@@ -23,19 +22,6 @@ public class AIBehaviorSetPos : StateBase
             }
             character.transform.position = new Vector3(pos.x, pos.y, character.transform.position.z);
             character.PlanePosY = pos.y;
-        }
-        if (isEventTrigger)
-        {
-            End(false, true);
-        }
-        return true;
-    }
-
-    public override void Update()
-    {
-        if (Using)
-        {
-            End();
         }
     }
 }

@@ -1,30 +1,16 @@
 /// <summary>
 /// 召唤角色：按场景角色表召唤一个角色（走创建角色事件），下一帧结束。
 /// </summary>
-public class AIBehaviorSummonCharacter : StateBase
+public class AIBehaviorSummonCharacter : AIBehaviorInstant
 {
-    public override bool Trigger(Callback endCallback = null, bool isEventTrigger = false)
+    protected override void Act()
     {
-        base.Trigger(endCallback, isEventTrigger);
         AIBehaviorParamSummonCharacter param = _stateParam as AIBehaviorParamSummonCharacter;
         CharacterBase character = AIBehaviorUtil.GetCharacter(this);
         if (character != null && param.SceneCharacterId != 0)
         {
             TriggerEventBase triggerEvent = TriggerEventFactory.CreateTriggerEvent(TriggerEventType.TriggerEvent_CreateCharacter, character);
             triggerEvent.Trigger(AIBehaviorUtil.Join(param.SceneCharacterId, param.PosX, param.PosY, param.CanAi), AIBehaviorUtil.ParamSplit);
-        }
-        if (isEventTrigger)
-        {
-            End(false, true);
-        }
-        return true;
-    }
-
-    public override void Update()
-    {
-        if (Using)
-        {
-            End();
         }
     }
 }

@@ -1,34 +1,20 @@
 /// <summary>
 /// 喊话：头顶冒出台词泡泡，显示完结束。
 /// </summary>
-public class AIBehaviorTalkPaoPao : StateBase
+public class AIBehaviorTalkPaoPao : AIBehaviorTimed
 {
-    public override bool Trigger(Callback endCallback = null, bool isEventTrigger = false)
+    protected override void Act()
     {
-        base.Trigger(endCallback, isEventTrigger);
         AIBehaviorParamTalkPaoPao param = _stateParam as AIBehaviorParamTalkPaoPao;
         CharacterBase character = AIBehaviorUtil.GetCharacter(this);
         if (character != null && character.CharacterUIController != null && !string.IsNullOrEmpty(param.Content))
         {
             character.CharacterUIController.TriggerTalkPaoPao(param.Content, param.Duration, param.Scale, param.Audio);
         }
-        if (isEventTrigger)
-        {
-            End(false, true);
-        }
-        return true;
     }
 
-    public override void Update()
+    protected override float Duration
     {
-        if (!Using)
-        {
-            return;
-        }
-        base.Update();
-        if (_timing >= (_stateParam as AIBehaviorParamTalkPaoPao).Duration)
-        {
-            End();
-        }
+        get { return (_stateParam as AIBehaviorParamTalkPaoPao).Duration; }
     }
 }

@@ -38,9 +38,4 @@ public class AccessoryGongMing : MonoBehaviour
         DefenceAddLbl.text = martialData != null ? martialData.DefenceAdd.ToString() : "0";
         HealthAddLbl.text = martialData != null ? martialData.HealthAdd.ToString() : "0";
     }
-
-    public void ClosePanel()
-    {
-        gameObject.SetActive(false);
-    }
 }

@@ -47,10 +47,7 @@ namespace Broadcast
         public void ReleaseListener<T, U, V>(string eventType, Callback<T, U, V> handler) { _remove(eventType, handler); }
         public void ReleaseListener(string eventType, Callback<RecWebBase> handler) { _remove(eventType, handler); }
 
-        public void RemoveListener(string eventType, Callback handler) { _remove(eventType, handler); }
         public void RemoveListener<T>(string eventType, Callback<T> handler) { _remove(eventType, handler); }
-        public void RemoveListener<T, U>(string eventType, Callback<T, U> handler) { _remove(eventType, handler); }
-        public void RemoveListener<T, U, V>(string eventType, Callback<T, U, V> handler) { _remove(eventType, handler); }
         #endregion
 
         #region Broadcast

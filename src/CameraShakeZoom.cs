@@ -4,12 +4,8 @@ using UnityEngine;
 /// 镜头震动与慢镜头拉近（挂在战斗相机上）。按未缩放时间逐帧计算：
 /// 震动在起始位置上叠加正弦偏移（可衰减），拉近时改变时间缩放、把镜头推向中心并缩小镜头，停留后还原。
 /// </summary>
-public class CameraShakeZoom : MonoBehaviour
+public class CameraShakeZoom : CameraEffectBase
 {
-    private Camera _camera;
-    private float _defaultSize = 2.4f;
-    private Vector3 _baseLocalPos;
-
     private bool _shaking;
     private float _amplitudeX;
     private float _amplitudeY;
@@ -35,23 +31,6 @@ public class CameraShakeZoom : MonoBehaviour
     public bool IsPlaying
     {
         get { return _shaking || _zooming; }
-    }
-
-    private Camera TargetCamera
-    {
-        get
-        {
-            if (_camera == null)
-            {
-                _camera = CameraManager.Instance != null && CameraManager.Instance.Camera != null ? CameraManager.Instance.Camera : GetComponent<Camera>();
-            }
-            return _camera;
-        }
-    }
-
-    public void Init(float orthographicSize)
-    {
-        _defaultSize = orthographicSize;
     }
 
     private void BeginEffect()

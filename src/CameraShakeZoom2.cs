@@ -3,12 +3,8 @@ using UnityEngine;
 /// <summary>
 /// 镜头震动方式2（挂在战斗相机上）：位置震动或镜头大小震动，固定方向或每次随机方向，按未缩放时间逐帧计算。
 /// </summary>
-public class CameraShakeZoom2 : MonoBehaviour
+public class CameraShakeZoom2 : CameraEffectBase
 {
-    private Camera _camera;
-    private float _defaultSize = 2.4f;
-    private Vector3 _baseLocalPos;
-
     private bool _shaking;
     private float _amplitudeX;
     private float _amplitudeY;
@@ -23,23 +19,6 @@ public class CameraShakeZoom2 : MonoBehaviour
     public bool Shakeing
     {
         get { return _shaking; }
-    }
-
-    private Camera TargetCamera
-    {
-        get
-        {
-            if (_camera == null)
-            {
-                _camera = CameraManager.Instance != null && CameraManager.Instance.Camera != null ? CameraManager.Instance.Camera : GetComponent<Camera>();
-            }
-            return _camera;
-        }
-    }
-
-    public void Init(float orthographicSize)
-    {
-        _defaultSize = orthographicSize;
     }
 
     public void ShakeScreen(float amplitudeX, float amplitudeY, float duration, int times, bool isFixed = true, ShakeType shakeType = ShakeType.ShakePosition)

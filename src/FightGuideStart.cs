@@ -15,7 +15,7 @@ public class FightGuideStart : FightGuideStateBase
         var state = FightGuide.Instance.GetStartGuideStateType();
         // If the start state itself comes back, this state stays active; this avoids re-entering
         // itself.
-        // None (no guide in this level) has no state in ChangeState, which then re-entered this one without end; mended: it stays
+        // None (no guide in this level) keeps this state too.
         if (state != FightGuideStateType.FightGuideStart && state != FightGuideStateType.None)
         {
             fightGuide.ChangeState(state);

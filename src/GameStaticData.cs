@@ -119,15 +119,13 @@ public class GameStaticData
 	#endregion
 	
 	#region serialization
-	// 存档格式: JSON, 带类型名以便按原类型读回
-	private static readonly JsonSerializerSettings _jsonSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
-
+	// 存档格式: JSON, 再转 Base64
 	private static string Serialize<T>(T obj)
 	{
 		try
 		{
 		//返回系列化数据
-		return JsonConvert.SerializeObject(obj, typeof(T), _jsonSettings);
+		return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(obj)));
 	}
 	catch(Exception e)
 	{
@@ -142,7 +140,7 @@ public class GameStaticData
 		
 		try
 		{
-			t = JsonConvert.DeserializeObject<T>(str, _jsonSettings);
+			t = JsonConvert.DeserializeObject<T>(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(str)));
 		}
 		catch(Exception e)
 		{

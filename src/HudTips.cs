@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,20 +11,25 @@ public class HudTips : HudBase
     public GameObject GuideTipRoot;
     public UILabel GuideTipLbl;
 
-    /// <summary>
-    /// 排队等待显示的提示
-    /// </summary>
     private class TipInfo
     {
         public string Text;
-        public float Duration;
         public Vector3 Pos;
-        public Callback Callback;
     }
 
-    private List<TipInfo> _waitingTips = new List<TipInfo>();
-    private TipInfo _curTip;
-    private float _remainTime;
+    private TipQueue<TipInfo> _tips;
+
+    private TipQueue<TipInfo> Tips
+    {
+        get
+        {
+            if (_tips == null)
+            {
+                _tips = new TipQueue<TipInfo>(_showTip, _hideTip);
+            }
+            return _tips;
+        }
+    }
 
     /// <summary>
     /// 取已显示的提示界面，没有则打开
@@ -46,7 +50,7 @@ public class HudTips : HudBase
     public override void Init()
     {
         base.Init();
-        if (_curTip == null)
+        if (!Tips.Showing)
         {
             TipRoot.SetActive(false);
         }
@@ -72,18 +76,7 @@ public class HudTips : HudBase
     {
         Debug.Log("[HudTips] " + text);
 
-        TipInfo tip = new TipInfo();
-        tip.Text = text;
-        tip.Duration = duration;
-        tip.Pos = pos;
-        tip.Callback = callback;
-
-        if (queue && _curTip != null)
-        {
-            _waitingTips.Add(tip);
-            return;
-        }
-        _showTip(tip);
+        Tips.Play(new TipInfo { Text = text, Pos = pos }, duration, queue, callback);
     }
 
     /// <summary>
@@ -105,41 +98,20 @@ public class HudTips : HudBase
 
     private void _showTip(TipInfo tip)
     {
-        _curTip = tip;
-        _remainTime = tip.Duration;
         TipLbl.text = tip.Text;
         TipRoot.transform.localPosition = tip.Pos;
         TipRoot.SetActive(true);
     }
 
+    private void _hideTip()
+    {
+        TipLbl.text = string.Empty;
+        TipRoot.SetActive(false);
+    }
+
     public override void Update()
     {
         base.Update();
-        if (_curTip == null)
-        {
-            return;
-        }
-        // 按真实时间计时，暂停战斗时提示也会消失
-        _remainTime -= Time.unscaledDeltaTime;
-        if (_remainTime > 0)
-        {
-            return;
-        }
-
-        TipInfo endTip = _curTip;
-        _curTip = null;
-        TipLbl.text = string.Empty;
-        TipRoot.SetActive(false);
-        if (endTip.Callback != null)
-        {
-            endTip.Callback();
-        }
-
-        if (_waitingTips.Count > 0)
-        {
-            TipInfo next = _waitingTips[0];
-            _waitingTips.RemoveAt(0);
-            _showTip(next);
-        }
+        Tips.Update();
     }
 }

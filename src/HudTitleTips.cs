@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -15,14 +14,22 @@ public class HudTitleTips : HudBase
     {
         public int ItemId;
         public string Text;
-        public float Duration;
         public float PosY;
-        public Callback Callback;
     }
 
-    private List<TitleTipInfo> _waitingTips = new List<TitleTipInfo>();
-    private TitleTipInfo _curTip;
-    private float _remainTime;
+    private TipQueue<TitleTipInfo> _tips;
+
+    private TipQueue<TitleTipInfo> Tips
+    {
+        get
+        {
+            if (_tips == null)
+            {
+                _tips = new TipQueue<TitleTipInfo>(_showTip, _hideTip);
+            }
+            return _tips;
+        }
+    }
 
     public static HudTitleTips Instance
     {
@@ -40,7 +47,7 @@ public class HudTitleTips : HudBase
     public override void Init()
     {
         base.Init();
-        if (_curTip == null)
+        if (!Tips.Showing)
         {
             TipRoot.SetActive(false);
         }
@@ -57,26 +64,11 @@ public class HudTitleTips : HudBase
     /// <param name="callback">显示完的回调</param>
     public void PlayTitleTip(int itemId, string text, float duration = 1f, float posY = 0f, bool queue = false, Callback callback = null)
     {
-        TitleTipInfo tip = new TitleTipInfo();
-        tip.ItemId = itemId;
-        tip.Text = text;
-        tip.Duration = duration;
-        tip.PosY = posY;
-        tip.Callback = callback;
-
-        if (queue && _curTip != null)
-        {
-            _waitingTips.Add(tip);
-            return;
-        }
-        _showTip(tip);
+        Tips.Play(new TitleTipInfo { ItemId = itemId, Text = text, PosY = posY }, duration, queue, callback);
     }
 
     private void _showTip(TitleTipInfo tip)
     {
-        _curTip = tip;
-        _remainTime = tip.Duration;
-
         NewItemData itemData = DataManager.GetItemInfo(tip.ItemId);
         string titleName = itemData != null ? itemData.Name : tip.ItemId.ToString();
         Debug.Log("[HudTitleTips] " + titleName + " " + tip.Text);
@@ -91,34 +83,16 @@ public class HudTitleTips : HudBase
         TipRoot.SetActive(true);
     }
 
-    public override void Update()
+    private void _hideTip()
     {
-        base.Update();
-        if (_curTip == null)
-        {
-            return;
-        }
-        _remainTime -= Time.unscaledDeltaTime;
-        if (_remainTime > 0)
-        {
-            return;
-        }
-
-        TitleTipInfo endTip = _curTip;
-        _curTip = null;
         TitleNameLbl.text = string.Empty;
         TipLbl.text = string.Empty;
         TipRoot.SetActive(false);
-        if (endTip.Callback != null)
-        {
-            endTip.Callback();
-        }
+    }
 
-        if (_waitingTips.Count > 0)
-        {
-            TitleTipInfo next = _waitingTips[0];
-            _waitingTips.RemoveAt(0);
-            _showTip(next);
-        }
+    public override void Update()
+    {
+        base.Update();
+        Tips.Update();
     }
 }

@@ -179,8 +179,8 @@ public class MainLiBaoPanel : MonoBehaviour
 
     public void UpdateNormalGiftBagDisplay()
     {
-        // Rolls a normal bundle and counts it as a purchase attempt. The first reward item's x is
-        // read as an item id.
+        // Rolls a normal bundle (from the wider list when none is valid now). The first reward
+        // item's x is read as an item id.
         _normalGiftBagData = Common.RandomGiftBagByRule(GiftBagType.NormalGiftBag, mustGet: true);
 
         int targetItemId = (int)Common.GetRewardItemsByStr(_normalGiftBagData.Reward, '|', ';')[0].x;

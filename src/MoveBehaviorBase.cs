@@ -486,7 +486,7 @@ public class MoveBehaviorBase
         _limitRandomMinYOffset = UnityEngine.Random.Range(-0.1f, 0.0f);
         _limitRandomMaxYOffset = UnityEngine.Random.Range(-0.1f, 0.0f);
 
-        // the X range was never taken, so HudBattleTest.ServerSyncMoving clamped every move to x 0; mended: it follows the range
+        // X is taken as given (HudBattleTest.ServerSyncMoving clamps moves to it); only Y gets the inset.
         _moveRange.xMin = tempRange.xMin;
         _moveRange.xMax = tempRange.xMax;
         _moveRange.yMin = tempRange.yMin + _limitRandomMinYOffset;

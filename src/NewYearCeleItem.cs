@@ -26,8 +26,6 @@ public class NewYearCeleItem : MonoBehaviour
 
     private NewItem item;
 
-    private HudNewYearCele manager;
-
     public int Index;
 
     public void SetIndex(int i)
@@ -38,7 +36,6 @@ public class NewYearCeleItem : MonoBehaviour
     public void SetData(HudNewYearCele _manager, int _CeleId)
     {
         CeleId = _CeleId;
-        manager = _manager;
         UpdateUI();
     }
 
@@ -83,39 +80,5 @@ public class NewYearCeleItem : MonoBehaviour
     public void MoveTo(float posY)
     {
         transform.DOLocalMove(new Vector3(0, posY, 0), 0.5f).SetEase(Ease.InOutQuad);
-    }
-
-    public void GoToHud()
-    {
-        HudType type = HudType.None;
-        NewYearSevenDayMissons data = DataManager.GetObject(DataManager.NewYearSevenDayMissons, CeleId);
-        if (!EnumUtil.TryParse(data.GoToHud, out type, HudType.None))
-            return;
-        // 所属系统未解锁时只提示
-        foreach (var kvp in Common.SystemToHudsDict)
-        {
-            if (kvp.Value == type && !SystemUtil.IsUnlockSystem(kvp.Key))
-            {
-                HudTips.Instance.PlayTip(SystemUtil.GetLockTip(kvp.Key));
-                return;
-            }
-        }
-        var hud = HudManager.Instance.OpenHud(type, true);
-        if (hud != null && !string.IsNullOrEmpty(data.Param))
-        {
-            hud.GoTo(data.Param);
-        }
-        HudManager.Instance.CloseHud(HudType.HudNewYearCele);
-    }
-
-    public void GetRewards()
-    {
-        Singleton<ProxyNewYear>.Instance.GetItemRewards(CeleId, GetCallBack, Index);
-    }
-
-    private void GetCallBack()
-    {
-        manager.UpdateUI();
-        UpdateUI();
     }
 }

@@ -8,7 +8,6 @@ public class PlotBase
 {
     protected PlotType _plotType = PlotType.None;
     protected int _plotId;
-    protected string _param = string.Empty;
     protected List<PlotDataBase> _plotDatas;
 
     /// <summary>
@@ -28,7 +27,6 @@ public class PlotBase
 
     public virtual void Init(string param = "")
     {
-        _param = param;
     }
 
     /// <summary>

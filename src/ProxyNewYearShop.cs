@@ -54,27 +54,6 @@ public class ProxyNewYearShop : ProxyShopBase<ProxyNewYearShop>
     }
 
 
-    /// <summary>
-    /// 重置所有商店内容: a new seed for the whole shop, bought counts cleared, every page restocked.
-    /// </summary>
-    public void ResetAllShopItem(ShopSaveInfoBase saveInfo)
-    {
-        saveInfo.m_RandSeed = UnityEngine.Random.Range(0, Int32.MaxValue);
-
-        if (saveInfo.m_HasBoughtCountDic == null)
-        {
-            saveInfo.m_HasBoughtCountDic = new Dictionary<ShopPageType, List<int>>();
-        }
-
-        // The page resets below add one zero per slot again.
-        saveInfo.m_HasBoughtCountDic.Clear();
-
-        for (int i = 1; i <= saveInfo.GetShopPageCount(); i++)
-        {
-            ResetAllShopItemsByPage((ShopPageType)i, saveInfo, saveInfo.m_RandSeed);
-        }
-    }
-
     public override void ResetAllShopItemsByPage(ShopPageType pageType, ShopSaveInfoBase saveInfo, int randSeed)
     {
         base.ResetAllShopItemsByPage(pageType, saveInfo, randSeed);

@@ -171,23 +171,12 @@ public class ProxySevenDay : Singleton<ProxySevenDay>
     {
         SevenDaysActivty data = DataManager.GetObject(DataManager.SevenDaysActivty, _itemId);
 
-        Dictionary<int, int> expendItem = new Dictionary<int, int>();
         Dictionary<int, int> rewardItem = _ParseRewards(data.MissionReward);
 
         _GetItemRewardsSync(WebServerMonitor.Instance.LoginData.UserInfo, _itemId);
         _GetItemRewardsSync(ProxyUser.Instance.RecLogin.UserInfo, _itemId);
 
-        ProxyUser.Instance.ExChangeItemTip = "七日庆典";
-        ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.NONE,
-                                                        SourceGetChineseType.NONE,
-                                                        SourceUseChineseType.NONE,
-                                                        SourceUseChineseType.NONE,
-                                                        expendItem,
-                                                        rewardItem,
-                                                        1,
-                                                        false,
-                                                        callBack,
-                                                        null, true, true, false);
+        _reqRewards(rewardItem, callBack);
         BroadcastMsg.Instance.Broadcast(MSG_HUD.Finish_SevenDayCele_Flag.ToString(), index);
         WebServerMonitor.Instance.SaveLoginMsgPerFrame = true;
     }
@@ -206,29 +195,36 @@ public class ProxySevenDay : Singleton<ProxySevenDay>
     }
 
     /// <summary>
+    /// 发放奖励（不扣物品），完成后回调
+    /// </summary>
+    private void _reqRewards(Dictionary<int, int> rewardItem, Callback callBack)
+    {
+        ProxyUser.Instance.ExChangeItemTip = "七日庆典";
+        ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.NONE,
+                                                        SourceGetChineseType.NONE,
+                                                        SourceUseChineseType.NONE,
+                                                        SourceUseChineseType.NONE,
+                                                        new Dictionary<int, int>(),
+                                                        rewardItem,
+                                                        1,
+                                                        false,
+                                                        callBack,
+                                                        null, true, true, false);
+    }
+
+    /// <summary>
     /// 领取积分奖励
     /// </summary>
     public void GetRewards(int _rewardId, Callback callBack)
     {
         SevenDaysActivtyReward data = DataManager.GetObject(DataManager.SevenDaysActivtyReward, _rewardId);
 
-        Dictionary<int, int> expendItem = new Dictionary<int, int>();
         Dictionary<int, int> rewardItem = _ParseRewards(data.MissionReward);
 
         _GetRewardsSync(WebServerMonitor.Instance.LoginData.UserInfo, _rewardId);
         _GetRewardsSync(ProxyUser.Instance.RecLogin.UserInfo, _rewardId);
 
-        ProxyUser.Instance.ExChangeItemTip = "七日庆典";
-        ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.NONE,
-                                                        SourceGetChineseType.NONE,
-                                                        SourceUseChineseType.NONE,
-                                                        SourceUseChineseType.NONE,
-                                                        expendItem,
-                                                        rewardItem,
-                                                        1,
-                                                        false,
-                                                        callBack,
-                                                        null, true, true, false);
+        _reqRewards(rewardItem, callBack);
         WebServerMonitor.Instance.SaveLoginMsgPerFrame = true;
     }
 

@@ -14,9 +14,4 @@ public class RoyalDuelHanZhanPanel : MonoBehaviour
     {
         gameObject.SetActive(true);
     }
-
-    public void ClosePanel()
-    {
-        gameObject.SetActive(false);
-    }
 }

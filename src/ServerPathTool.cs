@@ -106,23 +106,28 @@ public class ServerPathTool : Singleton<ServerPathTool>
     }
 
     /// <summary>
-    /// The environment variable GAME_SERVER_HOST (e.g. 127.0.0.1), when set, replaces the host of every
-    /// server address with it: HTTP addresses go to the game server's port 2345, a ws address to 18888,
-    /// the socket keeps its port. Unset, the addresses stay as written.
+    /// The host of the game server: the environment variable GAME_SERVER_HOST, 127.0.0.1 when it is unset.
+    /// It replaces the host of every server address: HTTP addresses go to the game server's port 2345,
+    /// a ws address to 18888, the socket keeps its port.
     /// </summary>
-    public static string ToGameServerHost(ServerUrlType urlType, string address)
+    static string GameServerHost()
     {
         string host = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
-        if (!string.IsNullOrEmpty(host) && (urlType == ServerUrlType.SOCKET_IP_PRD || urlType == ServerUrlType.SOCKET_IP_DEV))
-            return host;
+        return string.IsNullOrEmpty(host) ? "127.0.0.1" : host;
+    }
+
+    public static string ToGameServerHost(ServerUrlType urlType, string address)
+    {
+        if (urlType == ServerUrlType.SOCKET_IP_PRD || urlType == ServerUrlType.SOCKET_IP_DEV)
+            return GameServerHost();
         return ToGameServerHost(address);
     }
 
     public static string ToGameServerHost(string address)
     {
-        string host = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+        string host = GameServerHost();
         int start = address == null ? -1 : address.IndexOf("://");
-        if (string.IsNullOrEmpty(host) || start < 0)
+        if (start < 0)
             return address;
         int end = address.IndexOfAny(new char[] { '/', '?' }, start + 3);
         bool ws = address.StartsWith("ws");

@@ -5,13 +5,8 @@ using UnityEngine;
 /// </summary>
 public class StateTransition : MonoBehaviour
 {
-    public StateBase StartState;
-    public StateBase EndState;
-
     public void Init(StateBase startState, StateBase endState)
     {
-        StartState = startState;
-        EndState = endState;
         name = startState + "->" + endState;
     }
 }

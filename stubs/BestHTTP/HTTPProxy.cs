@@ -22,10 +22,7 @@ namespace BestHTTP
 
         internal IWebProxy CreateWebProxy()
         {
-            WebProxy proxy = new WebProxy(Address);
-            if (Credentials != null)
-                proxy.Credentials = new NetworkCredential(Credentials.UserName, Credentials.Password);
-            return proxy;
+            return new WebProxy(Address);
         }
 
         /// <summary>Identifies the proxy settings (HTTPManager keeps one client per proxy).</summary>
@@ -33,7 +30,7 @@ namespace BestHTTP
         {
             get
             {
-                return Address + "|" + (Credentials != null ? Credentials.UserName + "|" + Credentials.Password : string.Empty);
+                return Convert.ToString(Address);
             }
         }
     }

@@ -142,7 +142,7 @@ namespace BestHTTP
                     }
                     end = HTTPRequestStates.Finished;
                 }
-                catch (Exception e) when (abort.IsCancellationRequested)
+                catch (Exception) when (abort.IsCancellationRequested)
                 {
                     end = HTTPRequestStates.Aborted;
                 }
@@ -151,7 +151,7 @@ namespace BestHTTP
                     end = HTTPRequestStates.ConnectionTimedOut;
                     error = e;
                 }
-                catch (Exception e) when (timeout.IsCancellationRequested)
+                catch (Exception) when (timeout.IsCancellationRequested)
                 {
                     end = HTTPRequestStates.TimedOut;
                 }

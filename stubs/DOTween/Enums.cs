@@ -26,5 +26,5 @@ namespace DG.Tweening
 
 	public enum PathType { Linear, CatmullRom }
 
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { Default, ErrorsOnly }
 }

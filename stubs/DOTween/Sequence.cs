@@ -52,7 +52,6 @@ namespace DG.Tweening
 				if (!t.active) continue;
 				t.active = false;
 				t.isPlaying = false;
-				TweenManager.Invoke(t.onKill);
 			}
 		}
 	}

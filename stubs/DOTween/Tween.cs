@@ -29,7 +29,6 @@ namespace DG.Tweening
 		internal TweenCallback onUpdate;
 		internal TweenCallback onStepComplete;
 		internal TweenCallback onComplete;
-		internal TweenCallback onKill;
 
 		// Captures the start values; runs once, when the tween first plays (after its delay).
 		internal virtual void Startup() { }

@@ -18,7 +18,6 @@ namespace GameServer
     {
         class Conn
         {
-            public WebSocket Socket;
             public int Uid;
             public readonly Channel<string> Out = Channel.CreateUnbounded<string>();
         }
@@ -42,7 +41,7 @@ namespace GameServer
 
         public static async Task Serve(HttpReq req, WebSocket ws)
         {
-            Conn conn = new Conn { Socket = ws };
+            Conn conn = new Conn();
             Task writer = Task.Run(async () =>
             {
                 try

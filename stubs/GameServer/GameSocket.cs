@@ -76,7 +76,8 @@ namespace GameServer
             }
         }
 
-        static async Task<bool> ReadExactly(Stream s, byte[] buffer)
+        /// <summary>Fills buffer from the stream; false when the stream ends first.</summary>
+        internal static async Task<bool> ReadExactly(Stream s, byte[] buffer)
         {
             int read = 0;
             while (read < buffer.Length)

@@ -99,13 +99,13 @@ namespace GameServer
                 byte[] head = new byte[4];
                 while (true)
                 {
-                    if (!await ReadExactly(peer.Stream, head))
+                    if (!await GameSocket.ReadExactly(peer.Stream, head))
                         break;
                     int length = (head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3];
                     if (length < 0 || length > 16 * 1024 * 1024)
                         break;
                     byte[] json = new byte[length];
-                    if (!await ReadExactly(peer.Stream, json))
+                    if (!await GameSocket.ReadExactly(peer.Stream, json))
                         break;
                     JObject frame = JObject.Parse(Encoding.UTF8.GetString(json));
                     string type = frame.Value<string>("t");
@@ -135,19 +135,6 @@ namespace GameServer
                 }
                 client.Dispose();
             }
-        }
-
-        static async Task<bool> ReadExactly(Stream s, byte[] buffer)
-        {
-            int read = 0;
-            while (read < buffer.Length)
-            {
-                int n = await s.ReadAsync(buffer, read, buffer.Length - read);
-                if (n == 0)
-                    return false;
-                read += n;
-            }
-            return true;
         }
 
         static void Write(Peer peer, JObject frame)

@@ -18,7 +18,6 @@ namespace GameServer
 {
     public class Ctx
     {
-        public int Opc;
         public NameValueCollection F;
         public User U;
         public string Host;
@@ -92,7 +91,7 @@ namespace GameServer
             Func<Ctx, JObject> handler;
             if (!Handlers.TryGetValue(opc, out handler))
                 return Fail(-2, "unknown request type " + opc);
-            Ctx c = new Ctx { Opc = opc, F = form, Host = host };
+            Ctx c = new Ctx { F = form, Host = host };
             int uid;
             if (int.TryParse(form["userid"], out uid))
                 c.U = Store.Get(uid);

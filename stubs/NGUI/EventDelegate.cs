@@ -19,11 +19,9 @@ public class EventDelegate
 
 		[NonSerialized] object mValue;
 		[NonSerialized] bool mHasValue;
-		[NonSerialized] public Type expectedType = typeof(void);
 
 		public Parameter() { }
 		public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
-		public Parameter(object val) { mValue = val; mHasValue = true; }
 
 		public object value
 		{
@@ -43,15 +41,6 @@ public class EventDelegate
 				return null;
 			}
 			set { mValue = value; mHasValue = true; }
-		}
-
-		public Type type
-		{
-			get
-			{
-				object v = value;
-				return v != null ? v.GetType() : expectedType;
-			}
 		}
 	}
 
@@ -167,7 +156,6 @@ public class EventDelegate
 		for (int i = 0; i < info.Length; i++)
 		{
 			mParameters[i] = old != null && i < old.Length && old[i] != null ? old[i] : new Parameter();
-			mParameters[i].expectedType = info[i].ParameterType;
 		}
 	}
 
@@ -286,8 +274,6 @@ public class EventDelegate
 		return ed;
 	}
 
-	public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
-
 	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
 	{
 		if (list == null || ev == null) return;
@@ -301,13 +287,5 @@ public class EventDelegate
 			ev = copy;
 		}
 		list.Add(ev);
-	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; i++)
-			if (list[i] != null && list[i].Equals(ev)) { list.RemoveAt(i); return true; }
-		return false;
 	}
 }

@@ -5,7 +5,7 @@ public abstract class UIBasicSprite : UIWidget
 {
 	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
 
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+	public enum FillDirection { Vertical, Radial360 }
 
 	[SerializeField] protected Type mType = Type.Simple;
 	[SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
@@ -109,12 +109,6 @@ public class UI2DSprite : UIBasicSprite
 		set { mMat = value; }
 	}
 
-	public override Texture mainTexture
-	{
-		get { return mSprite != null ? mSprite.texture : (mMat != null ? mMat.mainTexture : null); }
-		set { }
-	}
-
 	public override Vector4 border
 	{
 		get { return mBorder; }
@@ -140,42 +134,10 @@ public class UI2DSprite : UIBasicSprite
 /// <summary>A widget drawing a named sprite of an atlas.</summary>
 public class UISprite : UIBasicSprite
 {
-	// the atlas is an asset in a real prefab; not a child object to make up for blank ones
-	[System.NonSerialized] UIAtlas mAtlas;
-	[SerializeField] string mSpriteName;
-
-	public UIAtlas atlas
-	{
-		get { return mAtlas; }
-		set { mAtlas = value; }
-	}
-
-	public string spriteName
-	{
-		get { return mSpriteName; }
-		set { mSpriteName = value; }
-	}
-
-	public override Material material
-	{
-		get { return mAtlas != null ? mAtlas.spriteMaterial : null; }
-		set { }
-	}
-
-	public override Texture mainTexture
-	{
-		get { Material m = material; return m != null ? m.mainTexture : null; }
-		set { }
-	}
-
+	// the code never gives it an atlas, so its native size is unknown
 	protected override Vector2 nativeSize
 	{
-		get
-		{
-			Rect r;
-			if (mAtlas != null && mAtlas.TryGetSpriteRect(mSpriteName, out r)) return new Vector2(r.width, r.height);
-			return Vector2.zero;
-		}
+		get { return Vector2.zero; }
 	}
 }
 
@@ -185,7 +147,7 @@ public class UITexture : UIBasicSprite
 	[SerializeField] Texture mTexture;
 	[SerializeField] Material mMat;
 
-	public override Texture mainTexture
+	public Texture mainTexture
 	{
 		get { return mTexture != null ? mTexture : (mMat != null ? mMat.mainTexture : null); }
 		set { mTexture = value; }

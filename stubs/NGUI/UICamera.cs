@@ -8,8 +8,6 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 lastPos;
-		public Vector2 delta;
 
 		[System.NonSerialized] internal int mFrame = -1;
 	}
@@ -57,10 +55,7 @@ public class UICamera : MonoBehaviour
 		if (mMouse.mFrame == frame) return;
 		Vector3 mp = Input.mousePosition;
 		Vector2 p = new Vector2(mp.x, mp.y);
-		if (mMouse.mFrame < 0) mMouse.lastPos = p;
-		else mMouse.lastPos = mMouse.pos;
 		mMouse.pos = p;
-		mMouse.delta = p - mMouse.lastPos;
 		mMouse.mFrame = frame;
 	}
 

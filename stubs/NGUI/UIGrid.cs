@@ -5,15 +5,12 @@ using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-	public enum Arrangement { Horizontal, Vertical }
-
 	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public Sorting sorting = Sorting.None;
 	/// <summary>Which corner of the whole grid sits on this object.</summary>
 	public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
-	/// <summary>Cells per row (Horizontal) or column (Vertical); 0 = no limit.</summary>
+	/// <summary>Cells per row; 0 = no limit.</summary>
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -70,7 +67,7 @@ public class UIGrid : UIWidgetContainer
 		enabled = false;
 	}
 
-	/// <summary>Puts every listed child in its cell: cell i goes to column/row (i % maxPerLine, i / maxPerLine), then the whole grid is shifted to its pivot.</summary>
+	/// <summary>Puts every listed child in its cell: cell i goes to column i % maxPerLine, row i / maxPerLine, then the whole grid is shifted to its pivot.</summary>
 	public virtual void Reposition()
 	{
 		List<Transform> list = GetChildList();
@@ -79,10 +76,7 @@ public class UIGrid : UIWidgetContainer
 		{
 			Transform c = list[i];
 			float z = c.localPosition.z;
-			Vector3 pos = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			c.localPosition = pos;
+			c.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			maxX = Mathf.Max(maxX, x);
 			maxY = Mathf.Max(maxY, y);
 			if (++x >= maxPerLine && maxPerLine > 0)
@@ -95,17 +89,8 @@ public class UIGrid : UIWidgetContainer
 		if (pivot != UIWidget.Pivot.TopLeft && list.Count > 0)
 		{
 			Vector2 po = NGUIMath.GetPivotOffset(pivot);
-			float spanX, spanY;
-			if (arrangement == Arrangement.Horizontal)
-			{
-				spanX = maxX * cellWidth;
-				spanY = maxY * cellHeight;
-			}
-			else
-			{
-				spanX = maxY * cellWidth;
-				spanY = maxX * cellHeight;
-			}
+			float spanX = maxX * cellWidth;
+			float spanY = maxY * cellHeight;
 			float fx = Mathf.Lerp(0f, spanX, po.x);
 			float fy = Mathf.Lerp(-spanY, 0f, po.y);
 			foreach (Transform c in list)

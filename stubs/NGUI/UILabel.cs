@@ -4,9 +4,9 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	public enum Effect { None, Shadow, Outline, Outline8 }
+	public enum Effect { None, Outline }
 
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+	public enum Overflow { ShrinkContent, ResizeFreely, ResizeHeight }
 
 	[SerializeField] string mText = "";
 	[SerializeField] int mFontSize = 16;
@@ -143,7 +143,7 @@ public class UILabel : UIWidget
 /// <summary>Text helpers: alignment values, tag stripping and a glyph-box measure (full-width glyphs are one em, others half).</summary>
 public static class NGUIText
 {
-	public enum Alignment { Automatic, Left, Center, Right, Justified }
+	public enum Alignment { Automatic, Left }
 
 	/// <summary>Removes the kit's inline tags: [rrggbb], [rrggbbaa], [-], [b] [i] [u] [s] [sub] [sup] and their closers, [url=..] [/url], [c] [/c].</summary>
 	public static string StripSymbols(string text)

@@ -142,7 +142,7 @@ public class UIPanel : UIRect
 /// <summary>Top of a UI tree: scales it so that activeHeight UI pixels fill a camera of orthographic size 1.</summary>
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
+	public enum Scaling { Flexible, Constrained }
 
 	public static List<UIRoot> list = new List<UIRoot>();
 

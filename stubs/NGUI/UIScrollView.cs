@@ -7,7 +7,7 @@ public class UIScrollView : MonoBehaviour
 {
 	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
 
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
+	public enum DragEffect { None, MomentumAndSpring }
 
 	public Movement movement = Movement.Horizontal;
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
@@ -303,7 +303,6 @@ public class UIDragScrollView : MonoBehaviour
 /// <summary>Lets the object be dragged around.</summary>
 public class UIDragObject : MonoBehaviour
 {
-	public Transform target;
 }
 
 /// <summary>Lays its children out one itemSize apart along its scroll view's direction.</summary>

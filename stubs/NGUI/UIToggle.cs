@@ -80,7 +80,6 @@ public class UIInput : MonoBehaviour
 	static UIInput current;
 
 	public UILabel label;
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] protected string mValue;
@@ -104,15 +103,6 @@ public class UIInput : MonoBehaviour
 			finally { current = null; }
 		}
 	}
-
-	/// <summary>Runs onSubmit (as pressing Enter would).</summary>
-	public void Submit()
-	{
-		if (current != null) return;
-		current = this;
-		try { EventDelegate.Execute(onSubmit); }
-		finally { current = null; }
-	}
 }
 
 /// <summary>A drop-down list; value is the selected item.</summary>
@@ -120,7 +110,6 @@ public class UIPopupList : UIWidgetContainer
 {
 	static UIPopupList current;
 
-	public List<string> items = new List<string>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] string mSelectedItem;
@@ -196,7 +185,7 @@ public class UISlider : UIProgressBar
 /// <summary>Plays a clip through NGUITools.PlaySound on the chosen event.</summary>
 public class UIPlaySound : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, Custom, OnEnable, OnDisable }
+	public enum Trigger { OnClick, OnPress, OnRelease, OnEnable, OnDisable }
 
 	public AudioClip audioClip;
 	public Trigger trigger = Trigger.OnClick;

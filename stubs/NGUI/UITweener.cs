@@ -1,4 +1,4 @@
-// Replaces the NGUI UI kit: UITweener and the tweens TweenAlpha, TweenPosition, TweenScale, TweenColor, TweenRotation (advanced in Update by the frame time).
+// Replaces the NGUI UI kit: UITweener and the tweens TweenAlpha, TweenPosition, TweenScale, TweenColor (advanced in Update by the frame time).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -108,7 +108,6 @@ public abstract class UITweener : MonoBehaviour
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 
 	/// <summary>Applies the eased value for the factor.</summary>
 	public void Sample(float factor, bool isFinished)
@@ -148,7 +147,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	/// <summary>Plays from the current factor in the given direction.</summary>
 	public void Play(bool forward)
@@ -281,25 +279,4 @@ public class TweenColor : UITweener
 	}
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = Color.Lerp(from, to, factor); }
-}
-
-/// <summary>Tweens the local rotation between two sets of euler angles.</summary>
-public class TweenRotation : UITweener
-{
-	public Vector3 from;
-	public Vector3 to;
-	public bool quaternionLerp = false;
-
-	public Quaternion value
-	{
-		get { return transform.localRotation; }
-		set { transform.localRotation = value; }
-	}
-
-	protected override void OnUpdate(float factor, bool isFinished)
-	{
-		value = quaternionLerp
-			? Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor)
-			: Quaternion.Euler(new Vector3(Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor)));
-	}
 }

@@ -134,11 +134,7 @@ public class UIWidget : UIRect
 		}
 	}
 
-	/// <summary>The panel that draws this widget.</summary>
-	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(transform); } }
-
 	public virtual Material material { get { return null; } set { } }
-	public virtual Texture mainTexture { get { return null; } set { } }
 
 	/// <summary>The draw call holding this widget's material (none while the widget has no material).</summary>
 	public UIDrawCall drawCall
@@ -200,7 +196,7 @@ public class UIWidget : UIRect
 /// <summary>The batch that would draw widgets of one material; holds the per-batch copy of the material.</summary>
 public class UIDrawCall
 {
-	public enum Clipping { None = 0, TextureMask = 1, SoftClip = 3, ConstrainButDontClip = 4 }
+	public enum Clipping { None = 0, SoftClip = 3, ConstrainButDontClip = 4 }
 
 	public Material baseMaterial;
 	public Material dynamicMaterial;

@@ -2,11 +2,10 @@
 namespace ExitGames.Client.Photon
 {
     /// <summary>
-    /// The stand-in peer always talks TCP (see PhotonPeer); the value is kept as given.
+    /// The stand-in peer always talks TCP (see PhotonPeer), whatever the value.
     /// </summary>
     public enum ConnectionProtocol : byte
     {
-        Udp = 0,
-        Tcp = 1
+        Udp = 0
     }
 }

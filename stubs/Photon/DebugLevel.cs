@@ -3,10 +3,7 @@ namespace ExitGames.Client.Photon
 {
     public enum DebugLevel : byte
     {
-        OFF = 0,
         ERROR = 1,
-        WARNING = 2,
-        INFO = 3,
-        ALL = 5
+        WARNING = 2
     }
 }

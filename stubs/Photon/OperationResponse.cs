@@ -8,9 +8,6 @@ namespace ExitGames.Client.Photon
         /// <summary>The code of the operation this answers ("code" of a "resp" frame).</summary>
         public byte OperationCode;
 
-        /// <summary>0 for success ("ret" of a "resp" frame).</summary>
-        public short ReturnCode;
-
         public Dictionary<byte, object> Parameters;
     }
 }

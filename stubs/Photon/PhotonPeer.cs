@@ -11,13 +11,13 @@
 //   {"t":"op","code":<0-255>,"rel":<bool>,"p":{...}}    OpCustom(code, parameters, sendReliable)
 //   {"t":"disconnect"}                                  Disconnect(); the client then closes TCP
 // Server -> client
-//   {"t":"resp","code":<0-255>,"ret":<short>,"p":{...}} -> OnOperationResponse (OperationCode, ReturnCode, Parameters)
+//   {"t":"resp","code":<0-255>,"ret":<short>,"p":{...}} -> OnOperationResponse (OperationCode, Parameters); "ret" is not read
 //   {"t":"ev","code":<0-255>,"p":{...}}                 -> OnEvent (Code, Parameters)
 //   {"t":"disconnect","reason":"timeout"|"logic"|"userlimit"}
 //                                                       -> OnStatusChanged(DisconnectByServerTimeout /
 //                                                          DisconnectByServerLogic / DisconnectByServerUserLimit);
 //                                                          the server then closes TCP
-//   Unknown "t" values are reported to DebugReturn(WARNING) and skipped; "ret" and "p" may be left out (0, {}).
+//   Unknown "t" values are reported to DebugReturn(WARNING) and skipped; "p" may be left out ({}).
 //
 // Parameters "p": a JSON object whose keys are the byte keys in decimal ("0".."255").
 // Values: the client always writes a tagged value {"$":"<tag>","v":<json>} so that the exact .NET type
@@ -58,7 +58,6 @@ namespace ExitGames.Client.Photon
         const int DisconnectTimeoutMs = 10000;
 
         readonly IPhotonPeerListener _listener;
-        readonly ConnectionProtocol _protocol;
         readonly ConcurrentQueue<Action<IPhotonPeerListener>> _incoming = new ConcurrentQueue<Action<IPhotonPeerListener>>();
         readonly object _lock = new object();
         readonly object _serviceLock = new object();
@@ -75,7 +74,6 @@ namespace ExitGames.Client.Photon
             if (listener == null)
                 throw new ArgumentNullException("listener");
             _listener = listener;
-            _protocol = protocolType;
         }
 
         /// <summary>
@@ -326,7 +324,6 @@ namespace ExitGames.Client.Photon
                     case "resp":
                         OperationResponse response = new OperationResponse();
                         response.OperationCode = frame.GetProperty("code").GetByte();
-                        response.ReturnCode = frame.TryGetProperty("ret", out value) ? value.GetInt16() : (short)0;
                         response.Parameters = PhotonWire.ReadParameters(frame);
                         _incoming.Enqueue(l => l.OnOperationResponse(response));
                         break;

@@ -23,8 +23,6 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { Answer(methodName, typeof(void), args ?? new object[0]); }
 		public T Call<T>(string methodName, params object[] args) { return As<T>(Answer(methodName, typeof(T), args ?? new object[0])); }
-		public void CallStatic(string methodName, params object[] args) { Answer(methodName, typeof(void), args ?? new object[0]); }
-		public T CallStatic<T>(string methodName, params object[] args) { return As<T>(Answer(methodName, typeof(T), args ?? new object[0])); }
 		public T Get<T>(string fieldName) { return As<T>(Answer(fieldName, typeof(T), new object[0])); }
 		public T GetStatic<T>(string fieldName) { return As<T>(Answer(fieldName, typeof(T), new object[0])); }
 

@@ -5,29 +5,23 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+	public enum AnimatorUpdateMode { Normal = 0, UnscaledTime = 2 }
 
 	public struct AnimatorStateInfo
 	{
 		internal string _name;
-		internal float _normalizedTime;
-		internal float _length;
 
 		public bool IsName(string name)
 		{
 			if (_name == null || name == null) return false;
 			return _name == name || name.EndsWith("." + _name);
 		}
-
-		public float normalizedTime { get { return _normalizedTime; } }
-		public float length { get { return _length; } }
 	}
 
 	public struct AnimatorClipInfo
 	{
 		internal AnimationClip _clip;
 		public AnimationClip clip { get { return _clip; } }
-		public float weight { get { return 1f; } }
 	}
 
 	public class Animator : Behaviour
@@ -134,15 +128,13 @@ namespace UnityEngine
 			}
 		}
 
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName, -1, float.NegativeInfinity); }
-		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			LayerState s;
 			if (!_layers.TryGetValue(layerIndex, out s)) return new AnimatorStateInfo();
-			return new AnimatorStateInfo { _name = s.Name, _normalizedTime = Normalized(s), _length = s.Clip.length };
+			return new AnimatorStateInfo { _name = s.Name };
 		}
 
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
@@ -190,12 +182,7 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		internal AnimationClip _clip;
-		internal string _name;
-		public AnimationClip clip { get { return _clip; } }
-		public string name { get { return _name; } }
-		public float length { get { return _clip.length; } }
 		public float speed { get; set; } = 1f;
-		public float time { get; set; }
 		public WrapMode wrapMode { get; set; }
 	}
 
@@ -213,7 +200,7 @@ namespace UnityEngine
 			get
 			{
 				if (_states == null) _states = new Dictionary<string, AnimationState>();
-				if (clip != null && !_states.ContainsKey(clip.name)) _states[clip.name] = new AnimationState { _clip = clip, _name = clip.name };
+				if (clip != null && !_states.ContainsKey(clip.name)) _states[clip.name] = new AnimationState { _clip = clip };
 				return _states;
 			}
 		}
@@ -226,7 +213,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			if (clip == null) return;
-			States[newName] = new AnimationState { _clip = clip, _name = newName };
+			States[newName] = new AnimationState { _clip = clip };
 		}
 
 		public AnimationClip GetClip(string name)
@@ -259,10 +246,7 @@ namespace UnityEngine
 
 		internal override void EngineAwake() { if (clip != null) Play(); }
 
-		public bool IsPlaying(string name) { return isPlaying && _playing._name == name; }
 		public void Stop() { _playing = null; }
-		public void Stop(string name) { if (_playing != null && _playing._name == name) _playing = null; }
-		public void Sample() { }
 
 		public System.Collections.IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
 	}
@@ -275,22 +259,11 @@ namespace UnityEngine
 		public float startDelay { get; set; }
 		public float startLifetime { get; set; } = 5f;
 		public float startSize { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
 		public bool enableEmission { get; set; } = true;
 		public float emissionRate { get; set; } = 10f;
 		[NonSerialized] bool _playing, _paused;
 		[NonSerialized] float _start = float.NaN;
 		[NonSerialized] float _simulated;
-
-		public bool isPlaying
-		{
-			get
-			{
-				if (!_playing) return false;
-				if (loop) return true;
-				return time < startDelay + duration + startLifetime;
-			}
-		}
 
 		public float time { get { return float.IsNaN(_start) ? _simulated : _simulated + (Time.time - _start); } }
 
@@ -313,21 +286,10 @@ namespace UnityEngine
 			if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false);
 		}
 
-		public void Pause() { Pause(true); }
-
-		public void Pause(bool withChildren)
-		{
-			if (_playing && !_paused) { _simulated = time; _start = float.NaN; _paused = true; }
-			if (withChildren) foreach (ParticleSystem p in Children()) p.Pause(false);
-		}
-
 		internal override void EngineAwake() { if (playOnAwake) Play(false); }
 
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { }
-
-		public void Simulate(float t) { Simulate(t, true, true); }
-		public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true); }
 
 		public void Simulate(float t, bool withChildren, bool restart)
 		{

@@ -12,10 +12,8 @@ namespace UnityEngine
 		internal string _text;
 
 		public TextAsset() { _text = ""; _bytes = new byte[0]; }
-		public TextAsset(string text) { _text = text ?? ""; _bytes = Encoding.UTF8.GetBytes(_text); }
 
 		public string text { get { return _text ?? (_text = DecodeText(_bytes)); } }
-		public byte[] bytes { get { return _bytes; } }
 
 		static string DecodeText(byte[] b)
 		{
@@ -27,9 +25,9 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+	public enum FilterMode { Bilinear = 1 }
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, ETC_RGB4 = 34 }
+	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5, ETC_RGB4 = 34 }
 
 	public class Texture : Object
 	{
@@ -59,14 +57,6 @@ namespace UnityEngine
 			_height = Math.Max(0, height);
 			_pixels = new Color[_width * _height];
 			return true;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			if (_width == 0 || _height == 0) return Color.clear;
-			x = Mathf.Clamp(x, 0, _width - 1);
-			y = Mathf.Clamp(y, 0, _height - 1);
-			return _pixels[y * _width + x];
 		}
 
 		public void SetPixel(int x, int y, Color color)
@@ -145,7 +135,6 @@ namespace UnityEngine
 		}
 
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 
 		// Reads the size from a PNG or JPEG header; pixels are not decoded (nothing is drawn).
 		public bool LoadImage(byte[] data)
@@ -193,34 +182,16 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		internal Texture2D _texture;
 		internal Rect _rect;
-		internal Vector2 _pivot;
-		internal float _pixelsPerUnit = 100f;
 
-		public Texture2D texture { get { return _texture; } }
 		public Rect rect { get { return _rect; } }
-		public Vector2 pivot { get { return _pivot; } }
-
-		public Bounds bounds
-		{
-			get
-			{
-				Vector3 size = new Vector3(_rect.width / _pixelsPerUnit, _rect.height / _pixelsPerUnit, 0f);
-				Vector3 center = new Vector3((_rect.width / 2f - _pivot.x) / _pixelsPerUnit, (_rect.height / 2f - _pivot.y) / _pixelsPerUnit, 0f);
-				return new Bounds(center, size);
-			}
-		}
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			Sprite s = new Sprite();
-			s._texture = texture;
 			s._rect = rect;
-			s._pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-			s._pixelsPerUnit = pixelsPerUnit;
 			s._name = texture != null ? texture.name : "";
 			return s;
 		}
@@ -246,11 +217,7 @@ namespace UnityEngine
 			foreach (var kv in source._props) _props[kv.Key] = kv.Value;
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public void SetColor(string name, Color value) { _props[name] = value; }
-		public Color GetColor(string name) { object v; return _props.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
 		public void SetFloat(string name, float value) { _props[name] = value; }
-		public float GetFloat(string name) { object v; return _props.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 	}
 
 	public sealed class MaterialPropertyBlock
@@ -259,8 +226,6 @@ namespace UnityEngine
 		internal void CopyFrom(MaterialPropertyBlock o) { _props.Clear(); foreach (var kv in o._props) _props[kv.Key] = kv.Value; }
 		public void SetColor(string name, Color value) { _props[name] = value; }
 		public void SetFloat(string name, float value) { _props[name] = value; }
-		public Color GetColor(string name) { object v; return _props.TryGetValue(name, out v) && v is Color ? (Color)v : Color.clear; }
-		public float GetFloat(string name) { object v; return _props.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 		public void Clear() { _props.Clear(); }
 	}
 
@@ -280,14 +245,12 @@ namespace UnityEngine
 		internal sealed class Event { public float Time; public string Function; public object Parameter; }
 		[NonSerialized] internal readonly System.Collections.Generic.List<Event> _events = new System.Collections.Generic.List<Event>();
 		internal string _next; // the state the controller exits to when the clip ends
-		public bool legacy { get; set; }
 		public WrapMode wrapMode { get; set; }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public class AssetBundle : Object
 	{
-		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 }

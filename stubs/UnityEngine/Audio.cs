@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public bool bypassReverbZones { get; set; }
 		[NonSerialized] bool _playing, _paused;
@@ -47,9 +46,6 @@ namespace UnityEngine
 			_pausedAt = time;
 			_paused = true;
 		}
-
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class AudioLowPassFilter : Behaviour { }

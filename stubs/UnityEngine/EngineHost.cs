@@ -61,8 +61,6 @@ namespace UnityEngine
 
 		public static void Start(string firstScene) { SceneLoader.LoadNow(firstScene); }
 
-		public static void Frame() { Engine.Frame(); }
-
 		public static void RunFrames(int n)
 		{
 			for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame();

@@ -6,22 +6,17 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Color textColor { get; set; }
-		public Texture2D background { get; set; }
 	}
 
 	public class GUIStyle
 	{
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 		public int fontSize { get; set; }
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { if (other != null) { fontSize = other.fontSize; normal = other.normal; } }
 	}
 
 	public static class GUI
 	{
 		public delegate void WindowFunction(int id);
-
-		public static Color color { get; set; } = Color.white;
 
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
@@ -29,7 +24,6 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) { return false; }
 		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
 		public static string TextField(Rect position, string text) { return text; }
-		public static string TextField(Rect position, string text, GUIStyle style) { return text; }
 		public static string TextArea(Rect position, string text) { return text; }
 		public static bool Toggle(Rect position, bool value, string text) { return value; }
 		public static int Toolbar(Rect position, int selected, string[] texts) { return selected; }
@@ -45,6 +39,5 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
@@ -23,20 +23,6 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> p in pairs)
 				foreach (FieldInfo f in Serialization.Fields(p.Key.GetType(), true))
 					f.SetValue(p.Value, Serialization.CopyValue(f.GetValue(p.Key), map, 0));
-
-			Transform t = copy.transform, st = src.transform;
-			if (parent != null)
-			{
-				t._parent = parent;
-				parent._children.Add(t);
-				if (worldStays)
-				{
-					t.position = st.position;
-					t.rotation = st.rotation;
-				}
-			}
-			if (position.HasValue) t.position = position.Value;
-			if (rotation.HasValue) t.rotation = rotation.Value;
 
 			if (copy.activeInHierarchy) Engine.ActivationChanged(copy, true);
 			if (go != null) return copy;

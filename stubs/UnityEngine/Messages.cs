@@ -105,26 +105,6 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
-
-		internal static IEnumerator InvokeForEnumerator(object target, string name, object value)
-		{
-			foreach (MethodInfo m in Find(target.GetType(), name))
-			{
-				if (!typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) continue;
-				ParameterInfo[] ps = m.GetParameters();
-				object[] args = null;
-				if (ps.Length == 1)
-				{
-					object conv;
-					if (!TryConvert(value, ps[0].ParameterType, out conv)) continue;
-					args = new object[] { conv };
-				}
-				try { return (IEnumerator)m.Invoke(target, args); }
-				catch (Exception e) { Engine.LogException(e); return null; }
-			}
-			Debug.LogError("Coroutine '" + name + "' couldn't be started!");
-			return null;
-		}
 	}
 
 	internal static class Coroutines
@@ -143,7 +123,6 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine();
 			c._owner = owner;
-			c._routine = routine;
 			c._stack.Push(routine);
 			_all.Add(c);
 			Step(c);
@@ -228,23 +207,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in _all.ToArray())
-				if (c._owner == (object)owner && c._routine == routine) Finish(c);
-		}
-
-		internal static void Stop(MonoBehaviour owner, Coroutine routine)
-		{
-			if (routine != null && routine._owner == (object)owner) Finish(routine);
-		}
-
-		internal static void Stop(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine c in _all.ToArray())
-				if (c._owner == (object)owner && c._methodName == methodName) Finish(c);
-		}
-
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in _all.ToArray())
@@ -259,28 +221,26 @@ namespace UnityEngine
 			public MonoBehaviour Owner;
 			public string Method;
 			public float Due;
-			public float Rate;
-			public int Frame;
 			public bool Cancelled;
 		}
 
 		static readonly List<Entry> _all = new List<Entry>();
 
-		internal static void Add(MonoBehaviour owner, string method, float delay, float rate)
+		internal static void Add(MonoBehaviour owner, string method, float delay)
 		{
-			_all.Add(new Entry { Owner = owner, Method = method, Due = Time.time + Math.Max(0f, delay), Rate = rate, Frame = Time.frameCount });
+			_all.Add(new Entry { Owner = owner, Method = method, Due = Time.time + Math.Max(0f, delay) });
 		}
 
 		internal static void Cancel(MonoBehaviour owner, string method)
 		{
 			foreach (Entry e in _all.ToArray())
-				if (e.Owner == (object)owner && (method == null || e.Method == method)) { e.Cancelled = true; _all.Remove(e); }
+				if (e.Owner == (object)owner && e.Method == method) { e.Cancelled = true; _all.Remove(e); }
 		}
 
 		internal static bool IsInvoking(MonoBehaviour owner, string method)
 		{
 			foreach (Entry e in _all)
-				if (e.Owner == (object)owner && (method == null || e.Method == method)) return true;
+				if (e.Owner == (object)owner && e.Method == method) return true;
 			return false;
 		}
 
@@ -291,12 +251,7 @@ namespace UnityEngine
 				if (e.Cancelled) continue;
 				if (e.Owner._destroyed) { _all.Remove(e); continue; }
 				if (e.Due > Time.time) continue;
-				if (e.Rate >= 0f)
-				{
-					e.Due = e.Rate > 0f ? e.Due + e.Rate : Time.time + 1e-6f;
-					e.Frame = Time.frameCount;
-				}
-				else _all.Remove(e);
+				_all.Remove(e);
 				if (!Messages.CallByName(e.Owner, e.Method))
 					Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
 			}

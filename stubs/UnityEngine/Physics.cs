@@ -7,18 +7,12 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
 
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
-
-		public virtual Bounds bounds
-		{
-			get { return new Bounds(transform.TransformPoint(offset), Vector3.zero); }
-		}
 
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 	}
@@ -28,7 +22,7 @@ namespace UnityEngine
 		public Vector2 size { get; set; } = Vector2.one;
 
 		// world position + offset, size scaled by the lossy scale
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{
@@ -45,28 +39,19 @@ namespace UnityEngine
 		public float gravityScale { get; set; } = 1f;
 		public bool fixedAngle { get; set; }
 		public float mass { get; set; } = 1f;
-		public Vector2 velocity { get; set; }
-		public bool simulated { get; set; } = true;
 	}
 
 	public struct RaycastHit2D
 	{
 		internal Collider2D _collider;
 		internal float _distance;
-		internal Vector2 _point, _normal;
 
 		public Collider2D collider { get { return _collider; } }
 		public float distance { get { return _distance; } }
-		public Vector2 point { get { return _point; } }
-		public Vector2 normal { get { return _normal; } }
-		public Transform transform { get { return _collider != null ? _collider.transform : null; } }
-		public static implicit operator bool(RaycastHit2D hit) { return hit._collider != null; }
 	}
 
 	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = -5;
-
 		static readonly Dictionary<long, KeyValuePair<BoxCollider2D, BoxCollider2D>> _touching = new Dictionary<long, KeyValuePair<BoxCollider2D, BoxCollider2D>>();
 
 		internal static readonly List<BoxCollider2D> _colliders = new List<BoxCollider2D>();
@@ -140,16 +125,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction)
-		{
-			return BoxCast(origin, size, angle, direction, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance)
-		{
-			return BoxCast(origin, size, angle, direction, distance, DefaultRaycastLayers);
-		}
-
 		// sweeps an axis-aligned box along direction; the nearest collider it meets within distance
 		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
 		{
@@ -163,7 +138,6 @@ namespace UnityEngine
 				Bounds b = c.bounds;
 				Vector2 min = new Vector2(b.min.x - h.x, b.min.y - h.y), max = new Vector2(b.max.x + h.x, b.max.y + h.y);
 				float tEnter = 0f, tExit = distance;
-				Vector2 normal = Vector2.zero;
 				bool hit = true;
 				for (int axis = 0; axis < 2 && hit; axis++)
 				{
@@ -174,14 +148,8 @@ namespace UnityEngine
 						continue;
 					}
 					float t1 = (lo - o) / v, t2 = (hi - o) / v;
-					float sign = -1f;
-					if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; sign = 1f; }
-					if (t1 > tEnter)
-					{
-						tEnter = t1;
-						normal = Vector2.zero;
-						normal[axis] = sign;
-					}
+					if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+					if (t1 > tEnter) tEnter = t1;
 					if (t2 < tExit) tExit = t2;
 					if (tEnter > tExit) hit = false;
 				}
@@ -189,8 +157,6 @@ namespace UnityEngine
 				bestT = tEnter;
 				best._collider = c;
 				best._distance = tEnter;
-				best._normal = normal;
-				best._point = origin + d * tEnter;
 			}
 			return best;
 		}

@@ -47,24 +47,21 @@ namespace UnityEngine
 		internal static void EndFixedStep() { _inFixed = false; }
 	}
 
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { Began = 0, Ended = 3 }
 
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Backspace = 8, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-		A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
-		N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-		Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+		B = 98, C = 99, D = 100, F = 102, G = 103, H = 104, J = 106, K = 107, L = 108, M = 109,
+		N = 110, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, Z = 122,
+		RightShift = 303, LeftShift = 304, LeftControl = 306
 	}
 
 	// No keyboard, mouse or touch: the text host stands in for the screen.
@@ -74,11 +71,8 @@ namespace UnityEngine
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKey(string name) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyDown(string name) { return false; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKeyUp(string name) { return false; }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
@@ -100,8 +94,8 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{
@@ -140,9 +134,7 @@ namespace UnityEngine
 		}
 
 		public static string loadedLevelName { get { return SceneLoader.ActiveName; } }
-		public static int loadedLevel { get { return SceneLoader.ActiveIndex; } }
 		public static void LoadLevel(string name) { SceneLoader.Load(name); }
-		public static void LoadLevel(int index) { SceneLoader.Load(SceneLoader.NameOf(index)); }
 
 		public static void Quit() { Engine.QuitRequested = true; }
 
@@ -154,16 +146,10 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.WriteLine("[Log] " + (message ?? "Null")); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Engine.WriteLine("[Warning] " + (message ?? "Null")); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Engine.WriteLine("[Error] " + (message ?? "Null")); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-		public static void LogException(Exception exception) { Engine.LogException(exception); }
-		public static void LogException(Exception exception, Object context) { Engine.LogException(exception); }
 	}
 
 	public static class SystemInfo
@@ -173,8 +159,8 @@ namespace UnityEngine
 		public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
 	}
 
-	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
-	public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
+	public enum FullScreenMovieControlMode { Hidden = 3 }
+	public enum FullScreenMovieScalingMode { AspectFit = 1 }
 
 	public static class Handheld
 	{

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
 		public int sortingLayerID { get; set; }
 		public Material sharedMaterial { get; set; }
@@ -56,8 +55,6 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer
 	{
-		public float time { get; set; } = 5f;
-		public void Clear() { }
 	}
 
 	public class ParticleSystemRenderer : Renderer
@@ -68,7 +65,6 @@ namespace UnityEngine
 
 	public class SpriteMask : Renderer
 	{
-		public Sprite sprite { get; set; }
 	}
 
 	public struct SortingLayer
@@ -89,13 +85,8 @@ namespace UnityEngine
 	// An orthographic camera over a 1280x720 screen.
 	public class Camera : Behaviour
 	{
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
 		public int pixelWidth { get { return (int)(Screen.width * rect.width); } }

@@ -8,18 +8,15 @@ namespace UnityEngine
 	{
 		internal float _progress;
 		internal bool _isDone;
-		internal Action _complete;
 
 		public bool isDone { get { return _isDone; } }
 		public float progress { get { return _progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 
 		internal void Finish()
 		{
 			_progress = 1f;
 			_isDone = true;
-			_complete?.Invoke();
 		}
 	}
 
@@ -38,18 +35,12 @@ namespace UnityEngine
 		static readonly Dictionary<AsyncOperation, string> _asyncNames = new Dictionary<AsyncOperation, string>();
 		internal static string ActiveName = "";
 
-		internal static int ActiveIndex { get { return _order.IndexOf(ActiveName); } }
 		internal static int IndexOf(string name) { return _order.IndexOf(name); }
 
 		internal static void Register(string name, Action create)
 		{
 			if (!_scenes.ContainsKey(name)) _order.Add(name);
 			_scenes[name] = create;
-		}
-
-		internal static string NameOf(int index)
-		{
-			return index >= 0 && index < _order.Count ? _order[index] : null;
 		}
 
 		internal static void Load(string name)
@@ -116,23 +107,17 @@ namespace UnityEngine
 
 	namespace SceneManagement
 	{
-		public enum LoadSceneMode { Single = 0, Additive = 1 }
-
 		public struct Scene
 		{
 			internal string _name;
 			public string name { get { return _name; } }
 			public int buildIndex { get { return SceneLoader.IndexOf(_name); } }
-			public bool isLoaded { get { return _name == SceneLoader.ActiveName; } }
 		}
 
 		public static class SceneManager
 		{
 			public static Scene GetActiveScene() { return new Scene { _name = SceneLoader.ActiveName }; }
-			public static void LoadScene(string sceneName) { SceneLoader.Load(sceneName); }
-			public static void LoadScene(int sceneBuildIndex) { SceneLoader.Load(SceneLoader.NameOf(sceneBuildIndex)); }
 			public static AsyncOperation LoadSceneAsync(string sceneName) { return SceneLoader.LoadAsync(sceneName); }
-			public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return SceneLoader.LoadAsync(SceneLoader.NameOf(sceneBuildIndex)); }
 		}
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { _fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
 		public byte[] data
 		{
@@ -38,7 +37,6 @@ namespace UnityEngine
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient _client = new HttpClient();
-		readonly string _url;
 		volatile bool _done;
 		byte[] _bytes;
 		string _error;
@@ -50,7 +48,6 @@ namespace UnityEngine
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			_url = url;
 			Engine.Outside(1);
 			Task.Run(() => Fetch(url, postData, headers));
 		}
@@ -106,8 +103,6 @@ namespace UnityEngine
 
 		public override bool keepWaiting { get { return !_done; } }
 		public bool isDone { get { return _done; } }
-		public float progress { get { return _done ? 1f : 0f; } }
-		public string url { get { return _url; } }
 		public string error { get { return _done ? _error : null; } }
 		public byte[] bytes { get { return _done ? _bytes : new byte[0]; } }
 		public string text { get { return _done ? Encoding.UTF8.GetString(_bytes) : ""; } }

@@ -1,11 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "a level": the player runs jobs/level.txt on a fresh save folder (a new player: the guide battle, level 1,
-// the town, the stage map, the team, 1-2 won, sweeps, refusals, 1-3 lost) and the save holds what the levels left.
+// the town, the stage map, the team, 1-2 won, sweeps, refusals, 1-3 lost, the map again) and the save holds what the
+// levels left.
 public class LevelJobTest
 {
 	[Fact]
@@ -15,6 +18,10 @@ public class LevelJobTest
 		try
 		{
 			string dir = AppContext.BaseDirectory;
+			// the first lines are the start job's, up to the town
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "level.txt")).Skip(2).Take(town));
 			ProcessStartInfo psi = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
 			{
 				WorkingDirectory = dir,
@@ -40,6 +47,9 @@ public class LevelJobTest
 			Assert.Contains("LevelResultVictoryPanel", output);
 			Assert.Contains("LevelResultFailPanel", output);
 			Assert.DoesNotContain("[Exception]", output);
+			// after the defeat the town's map button opens the stage map again
+			string last = output.Substring(output.LastIndexOf("> screen"));
+			Assert.Matches(new Regex("^      HudLevelMap$", RegexOptions.Multiline), last.Substring(0, last.IndexOf("    HideHudRoot")));
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];

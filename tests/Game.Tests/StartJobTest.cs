@@ -1,12 +1,13 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "start the game": the player runs jobs/start.txt on a fresh save folder with the server stand-in down
-// (its requests fail as the code's time-outs say), then again on the same folder as a returning player.
+// (its requests fail, the town still opens), then again on the same folder as a returning player.
 public class StartJobTest
 {
 	static string RunPlayer(string saveDir)
@@ -39,46 +40,52 @@ public class StartJobTest
 		return JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
 	}
 
+	// a label of the town in the last screen (the bag opened over the town's top bar)
 	static string Label(string output, string name)
 	{
-		Match m = Regex.Match(output, "^ *" + name + " \"([^\"]*)\"", RegexOptions.Multiline);
+		Match m = Regex.Match(output.Substring(output.LastIndexOf("> screen")), "^ *" + name + " \"([^\"]*)\"", RegexOptions.Multiline);
 		Assert.True(m.Success, "no label " + name);
 		return m.Groups[1].Value;
 	}
 
+	// the town's top bar and, first, the save's values it shows
+	static readonly string[] TopBar = { "PlayerName", "PlayerLv", "GoldNum", "SilverNum", "VipLbl", "TiLiZhiLbl", "ExpLbl", "ZDL" };
+	static readonly string[] Shown = { "NameShow", "Lv", "Gold", "Silver", "VipLv" };
+	static readonly Regex Battle = new Regex("^      HudBattleTest$", RegexOptions.Multiline), Bag = new Regex("^      HudBag$", RegexOptions.Multiline);
+
 	[Fact]
-	public void TitleLoginTownAndBackAgain()
+	public void FirstStartGuideBattleTownThenReturningPlayer()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "start-job-" + Guid.NewGuid().ToString("N"));
 		try
 		{
-			// a new player: title, server list, login
+			// a new player: title, server list, login, the guide battle (levels 0 and 1), the town, the bag
 			string first = RunPlayer(save);
 			Assert.Contains("VersionNum \"游戏版本: ", first);
 			int one = first.IndexOf("servername \"本地一服"), two = first.IndexOf("servername \"本地二服");
 			Assert.True(one >= 0 && two > one, "the chosen server is not shown");
+			Assert.Matches(Battle, first);
+			Assert.DoesNotContain("[Exception]", first);
 			JObject prefs;
-			JObject login = SavedLogin(save, out prefs);
-			Assert.Equal("-1", login["UserInfo"].Value<string>("Uid"));
-			Assert.Equal(login["UserInfo"].Value<string>("Name"), prefs.Value<string>("UserName"));
-
-			// the guide battle of level 0 is won (its stage record is what the fight leaves), then a second start
-			((JObject)login["UserInfo"])["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
-			prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
-			File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
-
-			string second = RunPlayer(save);
 			JObject user = (JObject)SavedLogin(save, out prefs)["UserInfo"];
-			Assert.Equal(login["UserInfo"].Value<string>("Name"), user.Value<string>("Name"));
-			Assert.Equal(user.Value<string>("NameShow"), Label(second, "PlayerName"));
-			Assert.Equal(user.Value<string>("Lv"), Label(second, "PlayerLv"));
-			Assert.Equal(user.Value<string>("Gold"), Label(second, "GoldNum"));
-			Assert.Equal(user.Value<string>("Silver"), Label(second, "SilverNum"));
-			Assert.StartsWith(user.Value<string>("TiLi") + "/", Label(second, "TiLiZhiLbl"));
-			Assert.Equal(user.Value<string>("VipLv"), Label(second, "VipLbl"));
-			Assert.Matches("^[0-9]+$", Label(second, "ZDL"));
-			// the bag button opened the bag over the town
-			Assert.Matches(new Regex("^      HudBag$", RegexOptions.Multiline), second.Substring(second.LastIndexOf("> screen")));
+			Assert.Equal("-1", user.Value<string>("Uid"));
+			Assert.Equal(user.Value<string>("Name"), prefs.Value<string>("UserName"));
+			Assert.Equal(new[] { "0", "1" }, ((JObject)user["StageDic"]).Properties().Select(p => p.Name).OrderBy(n => n));
+			string[] town = Array.ConvertAll(TopBar, n => Label(first, n));
+			Assert.Equal(Shown.Select(k => user.Value<string>(k)), town.Take(Shown.Length));
+			Assert.StartsWith(user.Value<string>("TiLi") + "/", town[5]);
+			Assert.Matches("^[0-9]+$", town[7]);
+			Assert.Matches(Bag, first.Substring(first.LastIndexOf("> screen")));
+
+			// the same folder again: the save is read back, no new-player set-up, no guide battle, the same town
+			string second = RunPlayer(save);
+			Assert.DoesNotMatch(Battle, second);
+			Assert.DoesNotContain("[Exception]", second);
+			JObject again = (JObject)SavedLogin(save, out prefs)["UserInfo"];
+			foreach (string key in new[] { "Name", "Lv", "Exp", "Gold", "Silver", "TiLi", "StageDic", "Bag" })
+				Assert.Equal(user[key].ToString(), again[key].ToString());
+			Assert.Equal(town, Array.ConvertAll(TopBar, n => Label(second, n)));
+			Assert.Matches(Bag, second.Substring(second.LastIndexOf("> screen")));
 		}
 		finally
 		{

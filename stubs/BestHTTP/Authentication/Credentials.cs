@@ -1,16 +1,7 @@
-// Stand-in for the BestHTTP library: user name and password, as a proxy carries them.
+// Stand-in for the BestHTTP library: a proxy's user name and password (the game only passes them on; none are made).
 namespace BestHTTP.Authentication
 {
     public class Credentials
     {
-        public Credentials(string userName, string password)
-        {
-            UserName = userName;
-            Password = password;
-        }
-
-        public string UserName { get; private set; }
-
-        public string Password { get; private set; }
     }
 }

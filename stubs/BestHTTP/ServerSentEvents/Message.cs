@@ -2,14 +2,9 @@
 namespace BestHTTP.ServerSentEvents
 {
     /// <summary>
-    /// A plain holder of an event's fields; named only through the delegates.
+    /// A plain type, named only through the delegates.
     /// </summary>
     public sealed class Message
     {
-        public string Id { get; internal set; }
-
-        public string Event { get; internal set; }
-
-        public string Data { get; internal set; }
     }
 }

@@ -48,7 +48,6 @@ namespace DG.Tweening.Core
 			_active.Remove(t);
 			Sequence s = t as Sequence;
 			if (s != null) s.KillNested();
-			Invoke(t.onKill);
 		}
 
 		// Kills the tweens whose target is the given object; returns how many.
