@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -22,24 +21,7 @@ public class LevelJobTest
 			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
 			int town = Array.IndexOf(startJob, "# a town button: the bag");
 			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "level.txt")).Skip(2).Take(town));
-			ProcessStartInfo psi = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-			{
-				WorkingDirectory = dir,
-				RedirectStandardOutput = true,
-				RedirectStandardError = true,
-				UseShellExecute = false,
-			};
-			psi.ArgumentList.Add(Path.Combine(dir, "Player.dll"));
-			psi.ArgumentList.Add(Path.Combine(dir, "jobs", "level.txt"));
-			psi.Environment["GAME_DATA_DIR"] = save;
-			psi.Environment["GAME_SERVER_HOST"] = "127.0.0.1";
-			string output;
-			using (Process p = Process.Start(psi))
-			{
-				System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();
-				output = p.StandardOutput.ReadToEnd() + err.Result;
-				Assert.True(p.WaitForExit(300000), "the player did not end");
-			}
+			string output = StartJobTest.RunPlayer("level.txt", save, 300000);
 
 			// the refusals and both result panels
 			Assert.Contains("[HudTips] 请至少选择一名侠客出战", output);

@@ -10,7 +10,8 @@ using Xunit;
 // (its requests fail, the town still opens), then again on the same folder as a returning player.
 public class StartJobTest
 {
-	static string RunPlayer(string saveDir)
+	// runs the player in its own process on jobs/<job> with that save folder and no server; returns what it printed
+	internal static string RunPlayer(string job, string saveDir, int waitMs)
 	{
 		string dir = AppContext.BaseDirectory;
 		ProcessStartInfo psi = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
@@ -21,14 +22,14 @@ public class StartJobTest
 			UseShellExecute = false,
 		};
 		psi.ArgumentList.Add(Path.Combine(dir, "Player.dll"));
-		psi.ArgumentList.Add(Path.Combine(dir, "jobs", "start.txt"));
+		psi.ArgumentList.Add(Path.Combine(dir, "jobs", job));
 		psi.Environment["GAME_DATA_DIR"] = saveDir;
 		psi.Environment["GAME_SERVER_HOST"] = "127.0.0.1";
 		using (Process p = Process.Start(psi))
 		{
 			System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();
 			string output = p.StandardOutput.ReadToEnd();
-			Assert.True(p.WaitForExit(120000), "the player did not end");
+			Assert.True(p.WaitForExit(waitMs), "the player did not end");
 			return output + err.Result;
 		}
 	}
@@ -60,7 +61,7 @@ public class StartJobTest
 		try
 		{
 			// a new player: title, server list, login, the guide battle (levels 0 and 1), the town, the bag
-			string first = RunPlayer(save);
+			string first = RunPlayer("start.txt", save, 120000);
 			Assert.Contains("VersionNum \"游戏版本: ", first);
 			int one = first.IndexOf("servername \"本地一服"), two = first.IndexOf("servername \"本地二服");
 			Assert.True(one >= 0 && two > one, "the chosen server is not shown");
@@ -78,7 +79,7 @@ public class StartJobTest
 			Assert.Matches(Bag, first.Substring(first.LastIndexOf("> screen")));
 
 			// the same folder again: the save is read back, no new-player set-up, no guide battle, the same town
-			string second = RunPlayer(save);
+			string second = RunPlayer("start.txt", save, 120000);
 			Assert.DoesNotMatch(Battle, second);
 			Assert.DoesNotContain("[Exception]", second);
 			JObject again = (JObject)SavedLogin(save, out prefs)["UserInfo"];
