@@ -1,4 +1,5 @@
-// Stand-in for the game's server: the console program. It listens on 127.0.0.1 - web API and server time on
+// Stand-in for the game's server: the console program. It listens on 127.0.0.1 (or the host named by the
+// environment variable GAME_SERVER_HOST, as the client is pointed) - web API and server time on
 // 2345, the chat WebSocket on 18888, the game socket on 8282 and 8989, the Photon room server on 5055 - and
 // keeps its state in a data folder (argument --data DIR, else the environment variable GAME_SERVER_DATA, else
 // ./server-data). gameserver.json and servercontrol.json are read from the program's folder.
@@ -32,14 +33,15 @@ namespace GameServer
             Store.Load(data);
             WebApi.DataDir = data;
 
-            IPAddress ip = IPAddress.Loopback;
+            string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+            IPAddress ip = string.IsNullOrEmpty(host) ? IPAddress.Loopback : IPAddress.Parse(host);
             MiniHttp.Listen(ip, HttpPort, WebApi.Handle, null);
             MiniHttp.Listen(ip, WebSocketPort, r => new HttpResp { Status = 404, Body = "WebSocket only" }, ChatHub.Serve);
             foreach (int port in SocketPorts)
                 GameSocket.Listen(ip, port);
             PhotonRooms.Listen(ip, PhotonPort);
 
-            Console.WriteLine("Game server stand-in on 127.0.0.1: http " + HttpPort + ", ws " + WebSocketPort + ", socket "
+            Console.WriteLine("Game server stand-in on " + ip + ": http " + HttpPort + ", ws " + WebSocketPort + ", socket "
                 + string.Join("/", SocketPorts) + ", photon " + PhotonPort + "; data in " + data);
             Thread.Sleep(Timeout.Infinite);
         }

@@ -10,7 +10,10 @@ using Xunit;
 // (its requests fail, the town still opens), then again on the same folder as a returning player.
 public class StartJobTest
 {
-	// runs the player in its own process on jobs/<job> with that save folder and no server; returns what it printed
+	// the host of the game server the players are pointed at (GAME_SERVER_HOST, else 127.0.0.1)
+	internal static readonly string Host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1";
+
+	// runs the player in its own process on jobs/<job> with that save folder; returns what it printed
 	internal static string RunPlayer(string job, string saveDir, int waitMs)
 	{
 		string dir = AppContext.BaseDirectory;
@@ -24,7 +27,7 @@ public class StartJobTest
 		psi.ArgumentList.Add(Path.Combine(dir, "Player.dll"));
 		psi.ArgumentList.Add(Path.Combine(dir, "jobs", job));
 		psi.Environment["GAME_DATA_DIR"] = saveDir;
-		psi.Environment["GAME_SERVER_HOST"] = "127.0.0.1";
+		psi.Environment["GAME_SERVER_HOST"] = Host;
 		using (Process p = Process.Start(psi))
 		{
 			System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();
