@@ -10,10 +10,10 @@ using Xunit;
 // chosen fragments, an item's Go to its screen; the save holds what the bag gave and took.
 public class BagJobTest
 {
-	// the screen printed after the command line that starts with "> " + command (its last use)
-	internal static string ScreenAfter(string output, string command)
+	// the screen printed after the command line that starts with "> " + command (its last use, or its first)
+	internal static string ScreenAfter(string output, string command, bool first = false)
 	{
-		int at = output.LastIndexOf("> " + command);
+		int at = first ? output.IndexOf("> " + command) : output.LastIndexOf("> " + command);
 		Assert.True(at >= 0, "no step " + command);
 		int screen = output.IndexOf("> screen", at);
 		Assert.True(screen >= 0, "no screen after " + command);

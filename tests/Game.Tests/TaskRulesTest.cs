@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The rules of a daily task, in-process: what the player did counts toward the task of its statistics type, the
+// task can be taken once the count reaches its target, and the finish flag is kept under the task's key.
+public class TaskRulesTest
+{
+	public TaskRulesTest()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		PlayerPrefs.DeleteAll();
+		ReqWebBase.RequestingMsgTypes.Clear();
+	}
+
+	[Fact]
+	public void AnUpgradeFinishesTheUpgradesTaskWhichIsFlaggedOnceTaken()
+	{
+		UserInfo saved = LevelRulesTest.Login();
+		DailyTaskData upgrade = DataManager.GetDailyTaskDataById((int)UserStatisticsType.EquipUpgrade, TaskAchieveType.Normal, 0);
+		DailyTaskData draw = DataManager.GetDailyTaskDataById((int)UserStatisticsType.XiaKeZhaoMu, TaskAchieveType.Normal, 0);
+		Assert.Equal(TaskItemStateType.NeedToDo, TaskManager.Instance.GetDailyTaskItemStateType(upgrade));
+
+		// an upgrade counts for the upgrade's task only
+		ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.EquipUpgrade, 1);
+		Assert.Equal(1, ProxyUser.Instance.UserStatistics.GetStatistics(upgrade));
+		Assert.Equal(0, ProxyUser.Instance.UserStatistics.GetStatistics(draw));
+		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(upgrade));
+		Assert.Equal(TaskItemStateType.NeedToDo, TaskManager.Instance.GetDailyTaskItemStateType(draw));
+
+		// taken: the flag under the task's key in the save and the client's copy; the task is done
+		ProxyUser.Instance.ReqFinishTaskFlag(upgrade);
+		string key = Common.GetDailyTaskKey(upgrade);
+		Assert.Contains(key, saved.HasFinishDailyTasks);
+		Assert.Contains(key, ProxyUser.Instance.RecLogin.UserInfo.HasFinishDailyTasks);
+		Assert.Equal(TaskItemStateType.HasGet, TaskManager.Instance.GetDailyTaskItemStateType(upgrade));
+		Assert.Equal(TaskItemStateType.NeedToDo, TaskManager.Instance.GetDailyTaskItemStateType(draw));
+	}
+}
