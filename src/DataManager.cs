@@ -1234,7 +1234,7 @@ public static class DataManager
                 {
                     //固定掉落解析
                     string rewardStr = item.RewardItems;
-                    NewItemStruct[] newItemStruct = SplitUtils.Instance.ParseToNewItemStructArr(rewardStr);
+                    NewItemStruct[] newItemStruct = SplitUtils.Instance.ParseToNewItemStructArr(rewardStr, '|', ';');
                     if (newItemStruct != null && newItemStruct.Length != 0)
                     {
                         for (int j = 0; j < newItemStruct.Length; j++)

@@ -7,7 +7,7 @@ using Xunit;
 
 // The job "the bag": the player runs jobs/bag.txt on a fresh save folder (a new player, the town, the bag): the
 // treasure box opened into its rewards, the choose-one gift refused without a choice and then used twice for the
-// chosen fragments, an item's Go to its screen; the save holds what the bag gave and took.
+// chosen fragments, a reward's detail, an item's Go to its screen; the save holds what the bag gave and took.
 public class BagJobTest
 {
 	// the screen printed after the command line that starts with "> " + command (its last use, or its first)
@@ -47,6 +47,10 @@ public class BagJobTest
 			Assert.Contains("m_NameLbl \"铜钱\"", box);
 			Assert.Equal("1", Label(box.Substring(box.IndexOf("HudUseBagItem")), "m_CurUseNumLbl"));
 			Assert.Contains("HudMultiAwards", ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudUseBagItem Invoke_Use"));
+			// a reward pressed: its detail over the rewards
+			string detail = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMultiAwards/m_ItemsRoot/Item3#0 OpenDetailPanel");
+			Assert.Matches(new Regex("^      HudMultiAwards$", RegexOptions.Multiline), detail);
+			Assert.Equal("铜钱", Label(detail.Substring(detail.IndexOf("HudItemDetail")), "Name"));
 			// the choose-one gift: refused with no choice; two uses taken, not three
 			Assert.Contains("[HudTips] 请选择要领取的奖励！", output);
 			string gift = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudSelectAward Invoke_AddItemOnce");
@@ -60,11 +64,11 @@ public class BagJobTest
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
-			// the box: 5000 silver, its count down to none; the gifts: 2 x 5 fragments of the second hero
+			// the box: 5000 silver, its count down to none; the gifts: 2 x 5 fragments of the first hero
 			Assert.Equal(silver + 5000, user.Value<int>("Silver"));
 			Assert.Equal(0, user["TreasureSaveInfo"]["TreasureBoxSaveInfo2"]["5501"].Value<int>("Num"));
 			Assert.Equal(0, user["Bag"].Value<int?>("5001") ?? 0);
-			Assert.Equal(start["Bag"].Value<int>("102") + 10, user["Bag"].Value<int>("102"));
+			Assert.Equal((start["Bag"].Value<int?>("101") ?? 0) + 10, user["Bag"].Value<int>("101"));
 		}
 		finally
 		{

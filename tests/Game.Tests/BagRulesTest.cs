@@ -6,7 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // The rules of the bag's gifts, in-process: a box gives the rewards of its row (one of a group by weight, the same
-// for the same seed) and shows what it gives; an exchange that takes more than is held is refused and changes nothing.
+// for the same seed) and shows what it gives; an exchange that takes more than is held is refused and changes nothing;
+// the places that give an item are the levels whose rewards name it.
 public class BagRulesTest
 {
 	public BagRulesTest()
@@ -66,5 +67,15 @@ public class BagRulesTest
 		Assert.Equal(0, user.Bag.ContainsKey(5001) ? (int)user.Bag[5001] : 0);
 		Assert.Equal(fragments + 5 * gifts, (int)user.Bag[102]);
 		Assert.Equal(fragments + 5 * gifts, (int)ProxyUser.Instance.RecLogin.UserInfo.Bag[102]);
+	}
+
+	[Fact]
+	public void DropMapListsTheLevelsWhoseFixedRewardsNameTheItem()
+	{
+		// the fixed rewards read as the result screen reads them ("id;num|id;num")
+		foreach (NewLevelData level in DataManager.NewLevelData)
+			foreach (Vector2 reward in Common.GetRewardItemsByStr(level.RewardItems, '|', ';'))
+				Assert.Contains(level, DataManager.LevelItemDropMap[(int)reward.x]);
+		Assert.False(DataManager.LevelItemDropMap.ContainsKey(0), "a level listed for no item");
 	}
 }
