@@ -66,11 +66,10 @@ namespace UnityEngine.Android
 					UnitySendMessage(Arg(args, 1), Arg(args, 2), "FAIL");
 					return null;
 
-				// version and build-config getters: empty, so ConfigManager keeps its defaults
+				// version getters: empty, so ConfigManager keeps its defaults
 				case "getVersionCode":
 				case "getUIVersionCode":
 				case "getConfigVersionCode":
-				case "GetAndroidBuildConfig":
 				case "GetTDAppChannel":
 				case "getAbroadBillingPoint":
 				case "GetAppName":
@@ -87,8 +86,23 @@ namespace UnityEngine.Android
 				case "s2t":
 				case "t2s":
 					return Arg(args, 0);
+
+				// the build's config, as each channel's build carries its own
+				case "GetAndroidBuildConfig":
+					return BuildConfig();
 			}
 			return null;
+		}
+
+		// the JSON file the setting GAME_BUILD_CONFIG names, else empty (ConfigManager keeps its defaults);
+		// FakeBilling is never answered true, so billing stays unpaid
+		static string BuildConfig()
+		{
+			string path = Environment.GetEnvironmentVariable("GAME_BUILD_CONFIG");
+			if (string.IsNullOrEmpty(path)) return "";
+			Newtonsoft.Json.Linq.JObject cfg = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path));
+			cfg["FakeBilling"] = false;
+			return cfg.ToString();
 		}
 	}
 }
