@@ -141,9 +141,12 @@ public class AccountManagePanel : SystemSecondPanelBase
         ProxyUser.Instance.ReqUploadUserSave();
     }
 
+    /// <summary>
+    /// Asks for the account's save list; its arrival opens the load view (OnGetSaveListSuccess).
+    /// </summary>
     public void Invoke_Load()
     {
-        HudManager.Instance.OpenHud(HudType.HudChangePassword, false);
+        ProxyUser.Instance.ReqGetSaveList();
     }
 
     /// <summary>
