@@ -23,9 +23,13 @@ namespace UnityEngine.Android
 
 		static readonly StandInWindow Window = new StandInWindow();
 
+		// the platform the Tencent sign-in holds (SDKPlatform; -1: none): the last one reported to TencentListener
+		static int _tencentPlatform = -1;
+
 		// Java -> Unity: UnityPlayer.UnitySendMessage, delivered on the main thread at the next frame
 		static void UnitySendMessage(string objectName, string method, string arg)
 		{
+			if (method == "OnLoginNotify") _tencentPlatform = int.Parse(arg);
 			EngineHost.RunOnMainThread(() =>
 			{
 				GameObject go = GameObject.Find(objectName);
@@ -44,7 +48,7 @@ namespace UnityEngine.Android
 				case "MgIsLogin": return true;
 				case "IsLogin": return true;
 				case "IsNeedLogin": return false;
-				case "IsAutoLogin": return GuestPlatform;
+				case "IsAutoLogin": return _tencentPlatform;
 				case "getUserId": return LocalAccountId;
 				case "getUserName": return LocalAccountName;
 				case "Login":
@@ -87,22 +91,30 @@ namespace UnityEngine.Android
 				case "t2s":
 					return Arg(args, 0);
 
-				// the build's config, as each channel's build carries its own
+				// the Tencent sign-in's logout
+				case "letUserLogout":
+					UnitySendMessage("TencentListener", "OnLoginNotify", "-1");
+					return null;
+
+				// the build's config, as each channel's build carries its own, and whether the build binds
+				// channel accounts to game accounts
 				case "GetAndroidBuildConfig":
-					return BuildConfig();
+					return BuildConfig().ToString();
+				case "IsBindingChannels":
+					return BuildConfig() is Newtonsoft.Json.Linq.JObject cfg && cfg.Value<bool>("IsBindingChannels");
 			}
 			return null;
 		}
 
 		// the JSON file the setting GAME_BUILD_CONFIG names, else empty (ConfigManager keeps its defaults);
 		// FakeBilling is never answered true, so billing stays unpaid
-		static string BuildConfig()
+		static Newtonsoft.Json.Linq.JToken BuildConfig()
 		{
 			string path = Environment.GetEnvironmentVariable("GAME_BUILD_CONFIG");
 			if (string.IsNullOrEmpty(path)) return "";
 			Newtonsoft.Json.Linq.JObject cfg = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path));
 			cfg["FakeBilling"] = false;
-			return cfg.ToString();
+			return cfg;
 		}
 	}
 }
