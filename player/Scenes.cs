@@ -41,6 +41,10 @@ public static class Scenes
 		// the town's six places for the Q figures (TownPopAwardPanel._maxNum)
 		main.TownPopAwardPanel._townPopAwardItemsPoss = new System.Collections.Generic.List<GameObject>(
 			System.Array.ConvertAll(Row<Transform>(mainPath + "/TownPopAwardPanel/Pos", 6), t => t.gameObject));
+		// the mail's icon in the town's right column (MainRightPanel sorts its icons into its grids)
+		HudButton mail = EngineHost.CreateObject(mainPath + "/MainRightPanel/MailIcon", typeof(HudButton)).GetComponent<HudButton>();
+		mail.hudType = HudType.HudMail;
+		main.MainRightPanel.AllIcons.Add(mail.gameObject);
 		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
 		Start(SceneName.Level);
 	}

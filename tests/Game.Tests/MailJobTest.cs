@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "mail": with the server stand-in up, the player runs jobs/mail.txt on a fresh save folder: the town's mail
+// button registers the new player first; the server's welcome mails are listed, the one without an attachment offers
+// nothing to take, the gift's attachment goes into the bag, accept-all and a second delete are refused, delete
+// empties the mailbox on the server.
+public class MailJobTest
+{
+	const string Mail = "HudRoot/AllHuds/ShowHudRoot/HudMail";
+
+	// the lines of the mail shown (HudMail's currMail) in a screen
+	static string Shown(string screen)
+	{
+		int at = screen.IndexOf("        currMail");
+		Assert.True(at >= 0, "no mail shown");
+		return screen.Substring(at);
+	}
+
+	[Fact]
+	public void RegisteredPlayersMailsListedAttachmentTakenIntoTheBagAndDeleted()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "mail-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string output;
+			JObject server;
+			using (GameServerRun run = new GameServerRun())
+			{
+				output = StartJobTest.RunPlayer("mail.txt", save, 120000);
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+			}
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+
+			// the list: the gift shown with its two items to take, the welcome mail beside it
+			string list = BagJobTest.ScreenAfter(output, "click HudRoot/AllHuds/ShowHudRoot/HudMain/MainRightPanel/Grid1/0");
+			int silver = int.Parse(BagJobTest.Label(list, "SilverNum"));
+			Assert.Contains("_Title \"欢迎\"", list);
+			Assert.Equal("新手礼物", BagJobTest.Label(Shown(list), "_Title"));
+			Assert.Contains("ReceiveBtn", Shown(list));
+			// the welcome mail: nothing to take, only delete
+			string welcome = Shown(BagJobTest.ScreenAfter(output, "send " + Mail + "/mailRoot/MailItem#1 Invoke_Click"));
+			Assert.Equal("欢迎", BagJobTest.Label(welcome, "_Title"));
+			Assert.DoesNotContain("ReceiveBtn", welcome);
+			Assert.Contains("DelBtn", welcome);
+			// taken: the reward pop-up, the gift now to delete
+			string taken = BagJobTest.ScreenAfter(output, "send " + Mail + " RecivedItem");
+			Assert.Contains("m_itemname \"精铁\"", taken);
+			Assert.DoesNotContain("ReceiveBtn", Shown(taken));
+			// refusals and the emptied mailbox
+			Assert.Contains("[HudTips] 没有可领取的邮件", output);
+			Assert.Contains("[HudTips] 没有可以删除的邮件", output);
+			Assert.Matches(new Regex("^        noMail$", RegexOptions.Multiline), BagJobTest.ScreenAfter(output, "send " + Mail + " DeleteAllCheckedMail", true));
+
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
+			// the attachment "2:1000;401:5" in the bag (beside the 2 iron of the first pass of 1-1)
+			Assert.Equal(silver + 1000, user.Value<int>("Silver"));
+			Assert.Equal(start["Bag"].Value<int>("401") + 2 + 5, user["Bag"].Value<int>("401"));
+			// the registered player's mails are gone from the server
+			JObject account = (JObject)server["Users"][user.Value<string>("Uid")];
+			Assert.True(account.Value<bool>("DefaultMailGiven"));
+			Assert.Empty((JArray)account["Mails"]);
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}
