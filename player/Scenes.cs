@@ -45,6 +45,11 @@ public static class Scenes
 		HudButton mail = EngineHost.CreateObject(mainPath + "/MainRightPanel/MailIcon", typeof(HudButton)).GetComponent<HudButton>();
 		mail.hudType = HudType.HudMail;
 		main.MainRightPanel.AllIcons.Add(mail.gameObject);
+		// the red points of the town's buttons: the mail's count of unread mails, the tasks' point
+		EngineHost.CreateObject(mainPath + "/MainRightPanel/MailIcon/RedPointMail", typeof(RedPointMail));
+		RedPoint task = EngineHost.CreateObject(mainPath + "/MainBottomPanel/TaskRedPoint", typeof(RedPoint)).GetComponent<RedPoint>();
+		task.RedPointType = RedPointType.主界面_任务;
+		task.UpdateUI();
 		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
 		Start(SceneName.Level);
 	}

@@ -43,15 +43,19 @@ public class MailJobTest
 			Assert.Contains("_Title \"欢迎\"", list);
 			Assert.Equal("新手礼物", BagJobTest.Label(Shown(list), "_Title"));
 			Assert.Contains("ReceiveBtn", Shown(list));
+			// the mail icon's point counts the unread mails
+			Assert.Equal("2", BagJobTest.Label(list, "Count"));
 			// the welcome mail: nothing to take, only delete
 			string welcome = Shown(BagJobTest.ScreenAfter(output, "send " + Mail + "/mailRoot/MailItem#1 Invoke_Click"));
 			Assert.Equal("欢迎", BagJobTest.Label(welcome, "_Title"));
 			Assert.DoesNotContain("ReceiveBtn", welcome);
 			Assert.Contains("DelBtn", welcome);
+			Assert.Equal("1", BagJobTest.Label(BagJobTest.ScreenAfter(output, "send " + Mail + "/mailRoot/MailItem#1 Invoke_Click"), "Count"));
 			// taken: the reward pop-up, the gift now to delete
 			string taken = BagJobTest.ScreenAfter(output, "send " + Mail + " RecivedItem");
 			Assert.Contains("m_itemname \"精铁\"", taken);
 			Assert.DoesNotContain("ReceiveBtn", Shown(taken));
+			Assert.DoesNotContain(" Count \"", taken);
 			// refusals and the emptied mailbox
 			Assert.Contains("[HudTips] 没有可领取的邮件", output);
 			Assert.Contains("[HudTips] 没有可以删除的邮件", output);

@@ -7,7 +7,8 @@ using Xunit;
 
 // The job "tasks": with the server stand-in up (the server time), the player runs jobs/task.txt on a fresh save
 // folder: the daily task of the two won levels is taken, the first activity box refused and then opened, the second
-// tab's unfinished task does nothing, the upgrade's task leads to the equipment screen; the save holds the flags.
+// tab's unfinished task does nothing, the upgrade's task leads to the equipment screen; the town's task point goes when the task is taken; the save holds
+// the flags.
 public class TaskJobTest
 {
 	const string Daily = "HudRoot/AllHuds/ShowHudRoot/HudTask/TaskSecondPanels0/DailyTaskPanel";
@@ -39,6 +40,9 @@ public class TaskJobTest
 			Assert.Contains("ProgressLbl \"[008058]2/2[-]\"", FirstTask(open));
 			Assert.Contains("CanGetFlag", FirstTask(open));
 			Assert.Equal("0", BagJobTest.Label(open, "CurValueLbl"));
+			// the town's task point shows while the task waits
+			Regex point = new Regex("^          TaskRedPoint\n            RedPointObj$", RegexOptions.Multiline);
+			Assert.Matches(point, open);
 			// the box refused: its rewards shown
 			string refused = BagJobTest.ScreenAfter(output, "send " + Daily + "/DailyTaskActiveValuePanel/BoxRoot/BoxPref(Clone)#0 Invoke_Click", true);
 			Assert.Contains("DailyTaskAwardsPanel", refused);
@@ -47,6 +51,7 @@ public class TaskJobTest
 			string taken = BagJobTest.ScreenAfter(output, "send " + Daily + "/TaskItemsRoot/DailyTaskItem(Clone)#0 Invoke_Get");
 			Assert.Contains("FinishFlag", FirstTask(taken));
 			Assert.Equal("20", BagJobTest.Label(taken, "CurValueLbl"));
+			Assert.DoesNotMatch(point, taken);
 			// the second tab (the server time synced): the hero level's task, unfinished
 			string second = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudTask/TaskTabs1 Invoke_Open");
 			Assert.Contains("TaskSecondPanels1", second);

@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // The rules of a daily task, in-process: what the player did counts toward the task of its statistics type, the
-// task can be taken once the count reaches its target, and the finish flag is kept under the task's key.
+// task can be taken once the count reaches its target, and the finish flag is kept under the task's key; the town's
+// task point shows while a finished task waits.
 public class TaskRulesTest
 {
 	public TaskRulesTest()
@@ -38,5 +39,17 @@ public class TaskRulesTest
 		Assert.Contains(key, ProxyUser.Instance.RecLogin.UserInfo.HasFinishDailyTasks);
 		Assert.Equal(TaskItemStateType.HasGet, TaskManager.Instance.GetDailyTaskItemStateType(upgrade));
 		Assert.Equal(TaskItemStateType.NeedToDo, TaskManager.Instance.GetDailyTaskItemStateType(draw));
+	}
+
+	[Fact]
+	public void TheTownsTaskPointShowsWhileAFinishedTaskWaits()
+	{
+		LevelRulesTest.Login();
+		DailyTaskData upgrade = DataManager.GetDailyTaskDataById((int)UserStatisticsType.EquipUpgrade, TaskAchieveType.Normal, 0);
+		Assert.False(RedPointManager.Instance.Pass(RedPointType.主界面_任务, 0), "a point with no task finished");
+		ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.EquipUpgrade, 1);
+		Assert.True(RedPointManager.Instance.Pass(RedPointType.主界面_任务, 0), "no point for the finished task");
+		ProxyUser.Instance.ReqFinishTaskFlag(upgrade);
+		Assert.False(RedPointManager.Instance.Pass(RedPointType.主界面_任务, 0), "the point stays after the task is taken");
 	}
 }
