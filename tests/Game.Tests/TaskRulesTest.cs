@@ -5,7 +5,7 @@ using Xunit;
 
 // The rules of a daily task, in-process: what the player did counts toward the task of its statistics type, the
 // task can be taken once the count reaches its target, and the finish flag is kept under the task's key; the town's
-// task point shows while a finished task waits.
+// task point shows while a finished task waits; a new day clears the taken tasks, boxes and activity.
 public class TaskRulesTest
 {
 	public TaskRulesTest()
@@ -51,5 +51,32 @@ public class TaskRulesTest
 		Assert.True(RedPointManager.Instance.Pass(RedPointType.主界面_任务, 0), "no point for the finished task");
 		ProxyUser.Instance.ReqFinishTaskFlag(upgrade);
 		Assert.False(RedPointManager.Instance.Pass(RedPointType.主界面_任务, 0), "the point stays after the task is taken");
+	}
+
+	[Fact]
+	public void ANewDayClearsTheDailyTasksFlagsAndActivity()
+	{
+		UserInfo saved = LevelRulesTest.Login();
+		DailyTaskData upgrade = DataManager.GetDailyTaskDataById((int)UserStatisticsType.EquipUpgrade, TaskAchieveType.Normal, 0);
+		ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.EquipUpgrade, 1);
+		ProxyUser.Instance.ReqFinishTaskFlag(upgrade);
+		saved.ActiveValue = 20;
+		saved.HasFinishBoxRewardIds.Add(1);
+
+		// the server time synced on the next day (the day's tasks last refreshed yesterday): the save refreshed, logged in again
+		saved.NetWorkPlayerTags[PlayerPrefsEnum.DTaskT.ToString()] = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
+		bool synced = ServerTime.Instance.syncTimeFlag;
+		ServerTime.Instance.syncTimeFlag = true;
+		try
+		{
+			WebServerMonitor.Instance.HandleServerTime();
+		}
+		finally
+		{
+			ServerTime.Instance.syncTimeFlag = synced;
+		}
+		Assert.DoesNotContain(Common.GetDailyTaskKey(upgrade), saved.HasFinishDailyTasks);
+		Assert.Empty(saved.HasFinishBoxRewardIds);
+		Assert.Equal(0, saved.ActiveValue);
 	}
 }
