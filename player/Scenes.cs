@@ -13,7 +13,12 @@ public static class Scenes
 
 	static void MainMenu()
 	{
-		EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager));
+		ConfigManager config = EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager)).GetComponent<ConfigManager>();
+		// the screens that finish opening in a coroutine behind the waiting panel (HudBase.OpenPanel)
+		config.NeedOpenWaitingPanelHuds = new System.Collections.Generic.List<HudType> { HudType.Hud3vs3Ready, HudType.HudCaveRush,
+			HudType.HudCaveRushSelect, HudType.HudFashionShop, HudType.HudIntegralMatch, HudType.HudLove, HudType.HudPaiHangBang,
+			HudType.HudResources, HudType.HudRoyalDuel, HudType.HudSelectOpponent, HudType.HudWuXue, HudType.HudXiaKe,
+			HudType.HudXiangQian, HudType.HudYaoQianShu };
 		Huds(typeof(HudMainMenu));
 		const string menuPath = "HudRoot/AllHuds/ShowHudRoot/HudMainMenu";
 		HudMainMenu menu = GameObject.Find(menuPath).GetComponent<HudMainMenu>();
