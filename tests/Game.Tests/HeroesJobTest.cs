@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "heroes": the player runs jobs/heroes.txt on a fresh save folder (a new player: the heroes screen, switching
+// hero, star-up refused with the ways to get fragments, the talents, BaoYi refused, the preview, fashions and their
+// shop refused for too few coins, the bonds, the try-out battle) and the save holds what the job left.
+public class HeroesJobTest
+{
+	// the screen printed by the first "> screen" after the command line that begins with this text
+	static string ScreenAfter(string output, string command)
+	{
+		int at = output.IndexOf("> " + command);
+		Assert.True(at >= 0, "no command " + command);
+		int screen = output.IndexOf("> screen", at);
+		int next = output.IndexOf("\n> ", screen + 1);
+		return output.Substring(screen, (next < 0 ? output.Length : next) - screen);
+	}
+
+	static void Shows(string screen, string name, string text)
+	{
+		Assert.Matches(new Regex("^ *" + Regex.Escape(name) + " \"" + Regex.Escape(text) + "\"$", RegexOptions.Multiline), screen);
+	}
+
+	[Fact]
+	public void NewPlayersHeroesScreensShowTheirRulesAndRefusals()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "heroes-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory;
+			// the first lines are the start job's, up to the town
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "heroes.txt")).Skip(2).Take(town));
+			string output = StartJobTest.RunPlayer("heroes.txt", save, 120000);
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+			Assert.DoesNotContain("not found:", output);
+
+			// the roster: the owned 萧寒 with his fighting power, the four heroes' cards
+			string roster = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainBottomPanel Invoke_OpenXiaKe");
+			Shows(roster, "cardname", "萧寒");
+			Assert.Matches("RoleZhanLi \"战力: [0-9]+\"", roster);
+			Assert.Equal(4, Regex.Matches(roster, "^            Card\\(Clone\\)$", RegexOptions.Multiline).Count);
+			// a tap on 秦川 (not recruited), the next hero 柳青
+			string tapped = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeLeftPanel/Root1/Card(Clone)#1 Invoke_Click");
+			Shows(tapped, "cardname", "秦川");
+			Shows(tapped, "RoleZhanLi", "战力: --");
+			Shows(tapped, "CurMaxSuiPianLbl", "0/10");
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_ChangeMemberR"), "cardname", "柳青");
+			Assert.Contains("HudCardPreview", ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_TuJian"));
+			// star-up with 0 of 20 fragments: the ways to get them
+			string path = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeTianFuPanel/ProgressPanel Invoke_Upgrade");
+			Shows(path, "NameLbl", "萧寒碎片");
+			Assert.Contains("TitleLbl \"1-3 破庙夜战\"", path);
+			// the talents of PassiveSkillData: 锋锐 at his star, 宗师 at full stars, 背刺 with BaoYi
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_TianFu"), "NameLbl", "锋锐 1");
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_JueXing"), "NameLbl", "宗师 1");
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_BaoYiAttribute"), "NameLbl", "背刺 1");
+			// BaoYi at one star of three: refused
+			Assert.Contains("[HudTips] 解锁条件不满足", output);
+			// the fashion 白衣 and its attributes; buying it refused for too few outfit coins, in the heroes screen and the shop
+			string white = ScreenAfter(output, "click HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeFashionPanel/ScrollView/ItemRoot/FashionItem(Clone)#1");
+			Shows(white, "AddAttackLbl", "+40");
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeFashionPanel Invoke_LeftBtn"), "NotEnoughTips", "时装币不足通过活动获取");
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudFashionShop/FashionShopSkinPanel/ItemRoot/FashionShopItem(Clone) Invoke_Get"), "NotEnoughTips", "时装币不足通过活动获取");
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudFashionShop Invoke_WeaponPanel"), "NameLbl", "寒霜剑");
+			// the bond 并肩作战 with one of its two heroes: no award to take
+			string bond = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaYuanPanel/UiGrid/ItemPref(Clone) OpenXiaYuanXiangQing");
+			Shows(bond, "EventNameLbl", "并肩作战");
+			Assert.Matches(new Regex("^ *btnUnFinish$", RegexOptions.Multiline), bond);
+			Assert.DoesNotMatch(new Regex("^ *btnGet$", RegexOptions.Multiline), bond);
+			// after the try-out battle the heroes screen again
+			Assert.Matches(new Regex("^      HudXiaKe$", RegexOptions.Multiline), ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_Use"));
+
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
+			// the refusals spent nothing: the one hero at one star, his fragments, the coins, no fashion, no bond award
+			Assert.Equal(start["Cards"].ToString(), user["Cards"].ToString());
+			Assert.Equal(start["Bag"].Value<int>("102"), user["Bag"].Value<int>("102"));
+			Assert.Equal(0, user.Value<int>("SkinCoin"));
+			Assert.Empty((JArray)user["HasGetXiaYuanIDList"]);
+			Assert.Empty(user["UnlockedBaoYiCards"]);
+			// the try-out level (-2) passed
+			Assert.Equal(1, user["StageDic"]["-2"].Value<int>("s") >> 16);
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}

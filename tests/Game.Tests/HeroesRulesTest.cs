@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rules of the heroes screens, in-process on a save built from the new player's template: a star-up spends the
+// card table's fragments, a step at five stars the table's materials (Common.GetCardStepMaterial), a fashion its coins,
+// a bond needs its heroes; and the fighting power ProxyAttr computes grows with the stars, fashions and bonds.
+public class HeroesRulesTest
+{
+	public HeroesRulesTest()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+		PlayerPrefs.DeleteAll();
+		ReqWebBase.RequestingMsgTypes.Clear();
+	}
+
+	// a returning player whose save is the new player's with these changes logs in; returns the save the monitor keeps
+	static UserInfo Login(Action<JObject> change)
+	{
+		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
+		JObject info = (JObject)save["UserInfo"];
+		info["Uid"] = "-1";
+		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
+		change(info);
+		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
+		PlayerPrefs.SetInt("IsEncode", 2);
+		WebServerMonitor monitor = WebServerMonitor.Instance;
+		RecLogin reply = null;
+		ReqLogin req = new ReqLogin { UserId = -1 };
+		req.ReqSuccessCallback = () => reply = monitor.LoginData;
+		req.HttpRequest();
+		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
+		return reply.UserInfo;
+	}
+
+	// the player's attack, defence and health totals, as the town's fighting power takes them, on a save with these changes
+	static Vector3 Totals(Action<JObject> change)
+	{
+		Login(change);
+		return Singleton<ProxyAttr>.Instance.ParseToMeasurements(
+			Singleton<ProxyAttr>.Instance.CalculateAttrDic(ProxyUser.Instance.UserId, ProxyUser.Instance.RecLogin.UserInfo.Lv));
+	}
+
+	// the request, answered by the monitor on the save it keeps (what the client does with the answer needs the screens)
+	static void Send(ReqWebBase req)
+	{
+		req.ForceReq = true;
+		req.HttpRequest();
+	}
+
+	[Fact]
+	public void StarUpSpendsTheFragmentsOfTheNextStar()
+	{
+		UserInfo user = Login(info => info["Bag"]["101"] = 25);
+
+		// 萧寒 at one star: the second star costs 20 of his fragments (CardFragmentNum 10|20|50|...)
+		Send(new ReqCardUpgradeStar { CardId = 101 });
+		Assert.Equal(2, (int)user.Cards[101]);
+		Assert.Equal(5, (int)user.Bag[101]);
+
+		// the third needs 50: refused, nothing spent
+		Send(new ReqCardUpgradeStar { CardId = 101 });
+		Assert.Equal(2, (int)user.Cards[101]);
+		Assert.Equal(5, (int)user.Bag[101]);
+	}
+
+	[Fact]
+	public void StepAtFiveStarsCostsTheMaterialsOfItsStep()
+	{
+		UserInfo user = Login(info =>
+		{
+			info["Cards"]["101"] = 5;
+			info["Bag"]["1401"] = 15;
+		});
+		int silver = user.Silver;
+
+		// the first step: 5 突破丹 and 5000 silver; the second: 10 and 10000 (CardStepCost)
+		Assert.Equal(new Dictionary<int, int> { { 1401, 5 }, { 2, 5000 } }, Common.GetCardStepMaterial(101, 0));
+		Assert.Equal(new Dictionary<int, int> { { 1401, 10 }, { 2, 10000 } }, Common.GetCardStepMaterial(101, 1));
+		Send(new ReqCardStep { CardId = 101, Level = 0 });
+		Assert.Equal(1, (int)user.CardsStepInfo[101]);
+		Assert.Equal(10, (int)user.Bag[1401]);
+		Assert.Equal(silver - 5000, user.Silver);
+		Send(new ReqCardStep { CardId = 101, Level = 1 });
+		Assert.Equal(2, (int)user.CardsStepInfo[101]);
+		Assert.Equal(0, (int)user.Bag[1401]);
+		Assert.Equal(silver - 15000, user.Silver);
+
+		// 柳青 at five stars without the materials: refused
+		user.Cards[102] = 5;
+		Send(new ReqCardStep { CardId = 102, Level = 0 });
+		Assert.Equal(0, (int)user.CardsStepInfo[102]);
+		Assert.Equal(silver - 15000, user.Silver);
+	}
+
+	[Fact]
+	public void FashionIsGainedForItsCoinsAndWornOnlyWhenOwned()
+	{
+		UserInfo user = Login(info => info["SkinCoin"] = 150);
+		SkinData white = DataManager.SkinData.GetObject(10102);
+
+		// 萧寒·白衣 costs 200 outfit coins: with 150 refused; not owned, it cannot be worn
+		Send(new ReqEquipGainFashion { FashionId = white.Id, ItemType = (int)ItemType.Skin, CostItemType = (int)ItemType.SkinCoin, CostValue = white.CostThisCoin });
+		Assert.DoesNotContain(white.Id, user.Skins);
+		Assert.Equal(150, user.SkinCoin);
+		Send(new ReqEquipFashion { CardId = 101, FashionId = white.Id, ItemType = (int)ItemType.Skin });
+		Assert.False(user.EquipSkins.ContainsKey(101) && user.EquipSkins[101] == white.Id);
+
+		user.SkinCoin = 250;
+		Send(new ReqEquipGainFashion { FashionId = white.Id, ItemType = (int)ItemType.Skin, CostItemType = (int)ItemType.SkinCoin, CostValue = white.CostThisCoin });
+		Assert.Contains(white.Id, user.Skins);
+		Assert.Equal(50, user.SkinCoin);
+		Send(new ReqEquipFashion { CardId = 101, FashionId = white.Id, ItemType = (int)ItemType.Skin });
+		Assert.Equal(white.Id, (int)user.EquipSkins[101]);
+	}
+
+	[Fact]
+	public void BondAwardIsTakenOnce()
+	{
+		UserInfo user = Login(info => info["Cards"]["102"] = 1);
+
+		Send(new ReqGetXiaYuan(1));
+		Send(new ReqGetXiaYuan(1));
+		Assert.Equal(new List<int> { 1 }, user.HasGetXiaYuanIDList);
+	}
+
+	[Fact]
+	public void FightingPowerGrowsWithStarsFashionsAndBonds()
+	{
+		Vector3 start = Totals(info => { });
+		// 萧寒's second star: attack 80 -> 160, defence 30 -> 60, health 800 -> 1600 (BaseAtkAttr ...)
+		Assert.Equal(start + new Vector3(80, 30, 800), Totals(info => info["Cards"]["101"] = 2));
+		// a first step: +30 attack, +10 defence, +300 health (StepAttackValueAttr ...)
+		Assert.Equal(start + new Vector3(30, 10, 300), Totals(info => info["CardsStepInfo"]["101"] = 1));
+		// 白衣 owned: +40 attack, +20 defence, +500 health
+		Assert.Equal(start + new Vector3(40, 20, 500), Totals(info => info["Skins"] = new JArray(10102)));
+
+		// 柳青 recruited adds his own star; the bond of both (并肩作战, +30 attack each) only once its award is taken
+		Vector3 both = Totals(info => info["Cards"]["102"] = 1);
+		Assert.Equal(both + new Vector3(60, 0, 0), Totals(info =>
+		{
+			info["Cards"]["102"] = 1;
+			info["HasGetXiaYuanIDList"] = new JArray(1);
+		}));
+		// 不打不相识 needs 石猛, not recruited: taken or not, its health does not count
+		Assert.Equal(start, Totals(info => info["HasGetXiaYuanIDList"] = new JArray(2)));
+	}
+}
