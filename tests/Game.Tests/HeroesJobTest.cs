@@ -7,7 +7,9 @@ using Xunit;
 
 // The job "heroes": the player runs jobs/heroes.txt on a fresh save folder (a new player: the heroes screen, switching
 // hero, star-up refused with the ways to get fragments, the talents, BaoYi refused, the preview, fashions and their
-// shop refused for too few coins, the bonds, the try-out battle) and the save holds what the job left.
+// shop refused for too few coins, the bonds, the try-out battle) and the save holds what the job left; then
+// jobs/heroes-grown.txt on that save with more fragments, materials, silver and coins (recruiting, star-up, step,
+// BaoYi, fashions bought and worn, a bond's award).
 public class HeroesJobTest
 {
 	// the screen printed by the first "> screen" after the command line that begins with this text
@@ -26,7 +28,7 @@ public class HeroesJobTest
 	}
 
 	[Fact]
-	public void NewPlayersHeroesScreensShowTheirRulesAndRefusals()
+	public void HeroesOfANewPlayerAndOfThePlayerFurtherOn()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "heroes-job-" + Guid.NewGuid().ToString("N"));
 		try
@@ -88,6 +90,53 @@ public class HeroesJobTest
 			Assert.Empty(user["UnlockedBaoYiCards"]);
 			// the try-out level (-2) passed
 			Assert.Equal(1, user["StageDic"]["-2"].Value<int>("s") >> 16);
+
+			// the same player further on (fragments, materials, silver and coins as levels, bags and events give them)
+			JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+			JObject grown = (JObject)login["UserInfo"];
+			grown["Bag"]["101"] = 20;
+			grown["Bag"]["102"] = 10;
+			grown["Bag"]["1401"] = 5;
+			grown["Cards"]["103"] = 5;
+			grown["Silver"] = 30000;
+			grown["SkinCoin"] = 200;
+			grown["WeaponCoin"] = 200;
+			prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+			File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+			output = StartJobTest.RunPlayer("heroes-grown.txt", save, 120000);
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+
+			// 柳青 recruited: his picture; 萧寒's second star and 石猛's step: their success panels
+			Assert.Contains("HudCardPreview", ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_BottomBtn"));
+			string star = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeTianFuPanel/ProgressPanel Invoke_Upgrade");
+			Shows(star, "TipContent", "萧寒升星至2星咯");
+			Shows(star, "CurAddAttackLbl", "[634037]190[-][008058](+80)[-]");
+			Shows(star, "CurMaxSuiPianLbl", "0/50");
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeCardStepPanel Invoke_StepCard"), "TipContent", "石猛突破至+1咯");
+			Assert.Contains("HudBaoYi", ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudDialog Invoke_Ok"));
+			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudBuyFashion Invoke_Buy"), "NameLbl", "萧寒·白衣");
+			// 白衣 worn: 萧寒's fighting power with its attributes (+40 attack, +20 defence, +500 health)
+			string worn = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudGetFashion Invoke_Close");
+			Shows(worn, "LeftBtnLbl", "已装备");
+			Shows(worn, "CurZDL", "[BCFFEE]战力: " + (int)Common.CalculateFightingCapacity(230, 93, 2400) + "[-]");
+			Assert.Matches(new Regex("^ *btnFinish$", RegexOptions.Multiline), ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaYuanPanel/XiangQingPanel OnGetAwardClick"));
+
+			user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			// the fragments, 突破丹 and coins spent; silver: 5000 for the step, 20000 for BaoYi, 2000 from the bond
+			Assert.Equal(JObject.Parse("{'101': 2, '103': 5, '102': 1}").ToString(), user["Cards"].ToString());
+			Assert.Equal(0, user["Bag"].Value<int>("101"));
+			Assert.Equal(0, user["Bag"].Value<int>("102"));
+			Assert.Equal(0, user["Bag"].Value<int>("1401"));
+			Assert.Equal(1, user["CardsStepInfo"].Value<int>("103"));
+			Assert.Equal(new JArray(103), user["UnlockedBaoYiCards"]);
+			Assert.Equal(7000, user.Value<int>("Silver"));
+			Assert.Equal(new JArray(10102), user["Skins"]);
+			Assert.Equal(10102, user["EquipSkins"].Value<int>("101"));
+			Assert.Equal(0, user.Value<int>("SkinCoin"));
+			Assert.NotNull(user["WeaponsDic"]["10102"]);
+			Assert.Equal(0, user.Value<int>("WeaponCoin"));
+			Assert.Equal(new JArray(1), user["HasGetXiaYuanIDList"]);
 		}
 		finally
 		{
