@@ -27,6 +27,12 @@ public class HeroesJobTest
 		Assert.Matches(new Regex("^ *" + Regex.Escape(name) + " \"" + Regex.Escape(text) + "\"$", RegexOptions.Multiline), screen);
 	}
 
+	// the fighting power in the town's top bar
+	static int Zdl(string screen)
+	{
+		return int.Parse(Regex.Match(screen, "^ *ZDL \"([0-9]+)\"$", RegexOptions.Multiline).Groups[1].Value);
+	}
+
 	[Fact]
 	public void HeroesOfANewPlayerAndOfThePlayerFurtherOn()
 	{
@@ -120,7 +126,10 @@ public class HeroesJobTest
 			string worn = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudGetFashion Invoke_Close");
 			Shows(worn, "LeftBtnLbl", "已装备");
 			Shows(worn, "CurZDL", "[BCFFEE]战力: " + (int)Common.CalculateFightingCapacity(230, 93, 2400) + "[-]");
-			Assert.Matches(new Regex("^ *btnFinish$", RegexOptions.Multiline), ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaYuanPanel/XiangQingPanel OnGetAwardClick"));
+			// the bond's award taken: +30 attack to each of its two heroes in the top bar's fighting power
+			string bonded = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaYuanPanel/XiangQingPanel OnGetAwardClick");
+			Assert.Matches(new Regex("^ *btnFinish$", RegexOptions.Multiline), bonded);
+			Assert.Equal(Zdl(worn) + (int)Common.CalculateFightingCapacity(60, 0, 0), Zdl(bonded));
 
 			user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			// the fragments, 突破丹 and coins spent; silver: 5000 for the step, 20000 for BaoYi, 2000 from the bond
