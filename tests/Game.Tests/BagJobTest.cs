@@ -7,7 +7,8 @@ using Xunit;
 
 // The job "the bag": the player runs jobs/bag.txt on a fresh save folder (a new player, the town, the bag): the
 // treasure box opened into its rewards, the choose-one gift refused without a choice and then used twice for the
-// chosen fragments, a reward's detail, an item's Go to its screen; the save holds what the bag gave and took.
+// chosen fragments, a reward's detail, an item's Go to its screen, the places that give the
+// hero's fragments and the next one's team screen; the save holds what the bag gave and took.
 public class BagJobTest
 {
 	// the screen printed after the command line that starts with "> " + command (its last use, or its first)
@@ -57,9 +58,21 @@ public class BagJobTest
 			Assert.Equal("侠客自选礼包", Label(gift, "TitleLab"));
 			Assert.Equal("2", Label(gift.Substring(gift.IndexOf("HudSelectAward")), "m_CurUseNumLbl"));
 			// Go of the breakthrough pill opens the heroes' screen, the bag closed
-			string last = ScreenAfter(output, "click HudRoot/AllHuds/ShowHudRoot/HudUseBagItem/m_EventTrigger");
-			Assert.Matches(new Regex("^      HudXiaKe$", RegexOptions.Multiline), last);
-			Assert.DoesNotMatch(new Regex("^      Hud(Bag|UseBagItem)$", RegexOptions.Multiline), last);
+			string heroes = ScreenAfter(output, "click HudRoot/AllHuds/ShowHudRoot/HudUseBagItem/m_EventTrigger");
+			Assert.Matches(new Regex("^      HudXiaKe$", RegexOptions.Multiline), heroes);
+			Assert.DoesNotMatch(new Regex("^      Hud(Bag|UseBagItem)$", RegexOptions.Multiline), heroes);
+			// the hero's fragments: the 10 held and the stages that drop them, the next one first
+			string ways = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_ClickCard");
+			ways = ways.Substring(ways.IndexOf("      HudGoodsGetPath"));
+			Assert.Equal("萧寒碎片", Label(ways, "NameLbl"));
+			Assert.Contains(" 10[-]", Label(ways, "HasNumberLbl"));
+			string[] stages = ways.Split("            GoodsGetItem\n").Skip(1).Select(row => Label(row, "TitleLbl")).ToArray();
+			Assert.Equal(new[] { "1-2 林间伏击", "1-3 破庙夜战", "2-1 夜探山寨", "2-4 聚义厅前" }, stages);
+			// a stage not cleared with three stars refused; the next stage's team screen opened
+			Assert.Contains("[HudTips] 关卡三星通关才能扫荡", output);
+			string last = output.Substring(output.LastIndexOf("> screen"));
+			Assert.Equal("1-2 林间伏击", Label(last, "LevelNameLbl"));
+			Assert.DoesNotMatch(new Regex("^      Hud(GoodsGetPath|XiaKe)$", RegexOptions.Multiline), last);
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
