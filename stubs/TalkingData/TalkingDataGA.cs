@@ -41,7 +41,7 @@ public static class TalkingDataGA
 		Log("OnEvent " + actionId + " " + Format(parameters));
 	}
 
-	// A stable id of this machine; nothing is asked of a server.
+	// The device's id (SystemInfo's, kept in the save folder); nothing is asked of a server.
 	public static string GetDeviceId()
 	{
 		string id = SystemInfo.deviceUniqueIdentifier;

@@ -156,7 +156,16 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get { return "Android Device"; } }
 		public static string operatingSystem { get { return "Android OS"; } }
-		public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
+		// the device's own id: made once for a save folder and kept in it
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				string path = Path.Combine(Application.persistentDataPath, "DeviceId.txt");
+				if (!File.Exists(path)) File.WriteAllText(path, Guid.NewGuid().ToString("N"));
+				return File.ReadAllText(path);
+			}
+		}
 	}
 
 	public enum FullScreenMovieControlMode { Hidden = 3 }
