@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Asset bundle front: maps a resource name and type to its path and loads it. Paths that no
-/// bundle holds load from Resources, as in the editor; with no bundle on the machine that is
-/// every path.
+/// Asset bundle front: maps a resource name and type to its path and loads it; paths that no
+/// bundle holds load from Resources.
 /// </summary>
 public class AssetBundleManager : MonoSingleton<AssetBundleManager>
 {

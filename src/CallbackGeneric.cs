@@ -1,4 +1,4 @@
-// Callers name these both as Broadcast.Callback and, without a using, as Callback.
+// The listeners' delegates of Broadcast, known in every file.
 global using Broadcast;
 
 namespace Broadcast

@@ -1,5 +1,5 @@
 /// <summary>
-/// CatchingStateType values under the names FightModeBase and CharacterNetWorkController use.
+/// The catching state (CatchingStateType) a fight and a networked character check.
 /// </summary>
 public static class CatchingState
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// CatchingStateType values under the name AnimaController uses.
+/// The catching state (CatchingStateType) a character's animation checks.
 /// </summary>
 public static class CatchingType
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// ChallengeMode values under the name CharacterBase uses.
+/// The challenge mode (ChallengeMode) a character checks.
 /// </summary>
 public static class ChallengeType
 {

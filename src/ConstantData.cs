@@ -13,8 +13,7 @@ public static class ConstantData
     }
 
     /// <summary>
-    /// 系统公告 (InformationShare ids given to ProxyFriend.ReqSystemGongGao). The code sends 0, 1, 4
-    /// and 5 for other announcements; these two take the free ids between them.
+    /// 系统公告 (InformationShare ids given to ProxyFriend.ReqSystemGongGao).
     /// </summary>
     public enum GongGaoType
     {

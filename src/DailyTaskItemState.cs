@@ -1,5 +1,5 @@
 /// <summary>
-/// TaskItemStateType values under the name RedPointMonitor uses.
+/// The state (TaskItemStateType) of a daily task that shows the red point.
 /// </summary>
 public static class DailyTaskItemState
 {

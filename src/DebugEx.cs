@@ -1,7 +1,7 @@
 namespace PG
 {
     /// <summary>
-    /// Aliased as Debug by TownPopAwardPanel and TownPopAwardItem; they call nothing on it.
+    /// The Debug of the town's award pop-up (TownPopAwardPanel, TownPopAwardItem).
     /// </summary>
     public static class DebugEx
     {

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Names some files reach through "Framework.": Framework.Data.Ex (the table lookups) and
-/// Framework.SceneName (the scene names).
+/// 框架: Data.Ex finds table rows by id; SceneName names the scenes.
 /// </summary>
 public static class Framework
 {

@@ -98,9 +98,6 @@ public enum ItemType
 	/**< 至尊尊享月卡，用于兑换提示 */
 	SupremeCard = 10004,
 
-	// The same-value names above (Tael, TiLiZhi ...) sit before or after their value so that
-	// ToString still gives the original name: drop prefabs and icons are looked up by it. The
-	// values below are new ones.
 	WuXueFragment = 10005,
 	HunShiFragment = 10006,
 	Accessory_Weared = 10007,

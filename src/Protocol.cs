@@ -1,5 +1,5 @@
 /// <summary>
-/// Names some files reach through "Protocol.": Protocol.HudDialogType (the dialog kinds).
+/// 协议: HudDialogType, the kinds of dialog a panel opens.
 /// </summary>
 public static class Protocol
 {

@@ -71,8 +71,7 @@ public class SceneManager
     }
 
     /// <summary>
-    /// This class hides the engine's SceneManager in files that use UnityEngine.SceneManagement;
-    /// these two pass the scene calls on to it.
+    /// The active scene and scene loading, as the engine's SceneManager gives them.
     /// </summary>
     public static UnityEngine.SceneManagement.Scene GetActiveScene()
     {

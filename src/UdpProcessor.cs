@@ -1,5 +1,5 @@
 /// <summary>
-/// The socket processor a SocketStateObject belongs to; the code keeps it as a reference only.
+/// The socket processor a SocketStateObject belongs to.
 /// </summary>
 public class UdpProcessor
 {
