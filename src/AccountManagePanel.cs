@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using UnityEngine;
+using LitJson;
 using System.Web;
 
 /// <summary>

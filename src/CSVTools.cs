@@ -13,7 +13,7 @@ public static class CSVTools
 {
     private const int DataStartLine = 3;
 
-    public static IList<T> LoadAndAnalyse<T>(string tableName) where T : new()
+    public static IList<T> LoadAndAnalyse<T>(string tableName, bool isNeedDecrypt = true) where T : new()
     {
         string content = null;
         if (CDNManager.Instance.TableDatasFromDownload.ContainsKey(tableName))
@@ -30,10 +30,10 @@ public static class CSVTools
             }
             content = asset.text;
         }
-        return Analyse<T>(content);
+        return Analyse<T>(content, isNeedDecrypt);
     }
 
-    public static IList<T> Analyse<T>(string csvContent) where T : new()
+    public static IList<T> Analyse<T>(string csvContent, bool isNeedDecrypt = true) where T : new()
     {
         if (string.IsNullOrEmpty(csvContent))
         {
@@ -41,11 +41,11 @@ public static class CSVTools
         }
         if (!typeof(IClassInit<T>).IsAssignableFrom(typeof(T)))
         {
-            return new CsvData<T>(csvContent).Objects;
+            return new CsvData<T>(csvContent, isNeedDecrypt: isNeedDecrypt).Objects;
         }
 
-        // Same rule as CsvData: the text is decrypted only when the build says tables are.
-        string text = ConfigManager.Instance.isNeedDecrypt ? EncryptUtils.AESDecrypt(csvContent) : csvContent;
+        // Same rule as CsvData: the text is decrypted only when the build and the table say it is.
+        string text = ConfigManager.Instance.isNeedDecrypt && isNeedDecrypt ? EncryptUtils.AESDecrypt(csvContent) : csvContent;
         string[] lines = Regex.Split(text, "\r?\n");
         List<T> rows = new List<T>();
         for (int i = DataStartLine; i < lines.Length; i++)

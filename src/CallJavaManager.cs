@@ -303,7 +303,7 @@ public class CallJavaManager
         // part throws from int.Parse, and nothing here catches it.
         string[] stringArray = Util.GetStringArrayFromString(GetVersion(), '.');
 
-        if (stringArray != null && stringArray.Length >= 5)
+        if (stringArray.Length >= 5)
         {
             return int.Parse(stringArray[4]);
         }

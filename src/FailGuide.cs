@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Broadcast;
 
 /// <summary>
 /// Lazy singleton. After a defeat it plays the plot of the first eligible system and points a

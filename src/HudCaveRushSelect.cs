@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Broadcast;
 
 /// <summary>
 /// Cave challenge selection screen: builds one layer item per cave level and lets the player pick a

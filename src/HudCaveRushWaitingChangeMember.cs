@@ -1,5 +1,4 @@
 using UnityEngine;
-using Broadcast;
 
 /// <summary>
 /// Waiting screen shown during a member change; its label shows whatever text the broadcast sends.

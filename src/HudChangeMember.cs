@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Broadcast;
 
 /// <summary>
 /// Team picker with three slots keyed 1 to 3; owned cards get star and gear data, and unowned table

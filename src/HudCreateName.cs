@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using Broadcast;
 
 /// <summary>
 /// Nickname creation: checks the name, needs a server that is open, then sends the register

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using Broadcast;
 using DG.Tweening;
+using LitJson;
 
 public class HudLottery : HudBase
 {

@@ -3,6 +3,7 @@ using DG.Tweening;
 using System.Collections.Generic;
 using Broadcast;
 using System;
+using LitJson;
 
 /// <summary>
 /// 世界boss界面

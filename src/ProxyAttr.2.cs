@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
+using LitJson;
 using Broadcast;
 
 // 属性分级

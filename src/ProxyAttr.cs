@@ -404,7 +404,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
         {
             if (_AttributeData == null)
             {
-                _AttributeData = CSVTools.LoadAndAnalyse<AttributeData>("AttributeData");
+                _AttributeData = CSVTools.LoadAndAnalyse<AttributeData>("AttributeData", true);
             }
             return _AttributeData;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Broadcast;
 //背包模块
 public class ProxyBag : Singleton<ProxyBag>
 {

@@ -1,4 +1,5 @@
 using BestHTTP;
+using LitJson;
 using UnityEngine;
 
 public class ReqWorldBossRankBossBloodKiller : ReqWebBase

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Broadcast;
 
 /// <summary>
 /// One shop entry: shows the cost item and amount, the item gained, and opens the batch-buy panel.

@@ -18,13 +18,13 @@ public static class Util
 
     #region 字符串拆分
     /// <summary>
-    /// Null for null or empty text; empty pieces are kept ("a|b|" gives "a", "b", "").
+    /// No pieces for null or empty text; empty pieces are kept ("a|b|" gives "a", "b", "").
     /// </summary>
     public static string[] GetStringArrayFromString(this string str, char separator)
     {
         if (string.IsNullOrEmpty(str))
         {
-            return null;
+            return new string[0];
         }
         return str.Split(separator);
     }
@@ -33,7 +33,7 @@ public static class Util
     {
         if (string.IsNullOrEmpty(str))
         {
-            return null;
+            return new string[0];
         }
         return str.Split(_defaultSeparators);
     }
