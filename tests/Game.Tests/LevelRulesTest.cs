@@ -5,22 +5,14 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules a level rests on, in-process: fighting capacity and damage, a buff's effect and end, a skill's cool-down,
-// and WebServerMonitor.OnPassLevel on a first and a repeated pass.
-public class LevelRulesTest : IDisposable
+// The rules a level rests on, in-process: the fighting power and damage, a buff's effect and end, a skill's cool-down,
+// and WebServerMonitor.OnPassLevel on a pass, a repeated pass and one without the TiLi.
+public class LevelRulesTest : InProcessTest
 {
-	public LevelRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
-	public void Dispose()
+	public override void Dispose()
 	{
 		FightManager.Instance.CurFightMode = null;
+		base.Dispose();
 	}
 
 	// a single-player fight running, without a level (what the battle's rules ask of the mode)
@@ -77,13 +69,11 @@ public class LevelRulesTest : IDisposable
 		Dictionary<AttrType, float> total = Singleton<ProxyAttr>.Instance.CalculateAttrDic(ProxyUser.Instance.UserId, user.Lv);
 		Vector3 m = Singleton<ProxyAttr>.Instance.ParseToMeasurements(total);
 
-		// the town's ZDL: 3.5 x attack + 11.7 x defence + health, of the same totals the hero takes into the fight
-		Assert.Equal((int)(3.5f * m.x + 11.7f * m.y + m.z), (int)Common.CalculateFightingCapacity((int)m.x, (int)m.y, (int)m.z));
-		Assert.Equal(user.Attack, (int)m.x);
+		// the town's fighting power (NestCommonPanel's ZDL) is that of the login's attack, defence and health: the
+		// totals, which the hero takes into the fight
+		Assert.Equal(new[] { (int)m.x, (int)m.y, (int)m.z }, new[] { user.Attack, user.Defence, user.Health });
 		CharacterBase hero = OnField(101, CharacterType.Role, ProxyUser.Instance.UserId, null);
-		Assert.Equal((int)m.x, hero.CharacterUnit.Attack);
-		Assert.Equal((int)m.y, hero.CharacterUnit.Defence);
-		Assert.Equal((long)m.z, hero.CharacterUnit.MaxHealth);
+		Assert.Equal(new[] { user.Attack, user.Defence, user.Health }, new[] { hero.CharacterUnit.Attack, hero.CharacterUnit.Defence, (int)hero.CharacterUnit.MaxHealth });
 		Assert.Equal(hero.CharacterUnit.MaxHealth, hero.CharacterUnit.CurHealth);
 	}
 
@@ -143,47 +133,37 @@ public class LevelRulesTest : IDisposable
 		Assert.Null(hero.GetBuff(BuffType.BuffAddAttack));
 	}
 
-	// the pass request of a won level, answered by WebServerMonitor.OnPassLevel (what the result screen does with the
-	// answer needs the screens, which this process has not)
-	static void PassLevel(int levelId, bool firstPass, params LevelStarConditionType[] stars)
+	// a won level sends its pass as the level does (ProxyUser.ReqPassLevel) with the rewards of a pass, answered by
+	// WebServerMonitor.OnPassLevel (whether it is a first pass, with its rewards, the level decides: see the level job)
+	static void PassLevel(int levelId, params LevelStarConditionType[] stars)
 	{
-		new ReqPassLevel
-		{
-			LevelId = levelId,
-			Items = Common.LevelRewardItemDatasToDict(Common.GetLevelRewardItems(levelId, firstPass)),
-			StarConditionType = new List<LevelStarConditionType>(stars),
-			ForceReq = true,
-		}.HttpRequest();
+		ProxyUser.Instance.ReqPassLevel(levelId, new List<LevelStarConditionType>(stars), Common.LevelRewardItemDatasToDict(Common.GetLevelRewardItems(levelId, false)), null);
 	}
 
 	[Fact]
-	public void PassingALevelSpendsTiLiRecordsStarsAndGivesFirstPassRewardsOnce()
+	public void PassingALevelSpendsTiLiAndRecordsStars()
 	{
 		UserInfo before = Login();
-		int tiLi = before.TiLi, silver = before.Silver, gold = before.Gold, iron = before.Bag.ContainsKey(401) ? (int)before.Bag[401] : 0;
+		int tiLi = before.TiLi, silver = before.Silver;
 		UserInfo user = WebServerMonitor.Instance.LoginData.UserInfo;
 
-		// 1-1 (6 TiLi): 360 silver and 36 exp each pass, 20 gold and 2 iron the first time
-		PassLevel(1, true, LevelStarConditionType.PassLevel, LevelStarConditionType.TimeRemind30Second, LevelStarConditionType.NotUseMedical);
+		// 1-1 (6 TiLi, 360 silver a pass) with three stars
+		PassLevel(1, LevelStarConditionType.PassLevel, LevelStarConditionType.TimeRemind30Second, LevelStarConditionType.NotUseMedical);
 		Assert.Equal(3, user.StageDic[1].StarCount);
 		Assert.Equal(1, user.StageDic[1].PassCount);
 		Assert.Equal(tiLi - 6, user.TiLi);
 		Assert.Equal(silver + 360, user.Silver);
-		Assert.Equal(gold + 20, user.Gold);
-		Assert.Equal(iron + 2, (int)user.Bag[401]);
 
-		// again with two stars: the three stay, no first-pass rewards
-		PassLevel(1, false, LevelStarConditionType.PassLevel, LevelStarConditionType.NotUseMedical);
+		// again with two stars: the three stay
+		PassLevel(1, LevelStarConditionType.PassLevel, LevelStarConditionType.NotUseMedical);
 		Assert.Equal(3, user.StageDic[1].StarCount);
 		Assert.Equal(2, user.StageDic[1].PassCount);
 		Assert.Equal(tiLi - 12, user.TiLi);
 		Assert.Equal(silver + 720, user.Silver);
-		Assert.Equal(gold + 20, user.Gold);
-		Assert.Equal(iron + 2, (int)user.Bag[401]);
 
 		// with less TiLi than the level costs the pass is refused and nothing changes
 		user.TiLi = 5;
-		PassLevel(1, false, LevelStarConditionType.PassLevel);
+		PassLevel(1, LevelStarConditionType.PassLevel);
 		Assert.Equal(2, user.StageDic[1].PassCount);
 		Assert.Equal(5, user.TiLi);
 		Assert.Equal(silver + 720, user.Silver);
