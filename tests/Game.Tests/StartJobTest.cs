@@ -70,11 +70,16 @@ public class StartJobTest
 			Assert.True(one >= 0 && two > one, "the chosen server is not shown");
 			Assert.Matches(Battle, first);
 			Assert.DoesNotContain("[Exception]", first);
+			Assert.DoesNotContain("[Error] Broadcast", first);
 			JObject prefs;
 			JObject user = (JObject)SavedLogin(save, out prefs)["UserInfo"];
 			Assert.Equal("-1", user.Value<string>("Uid"));
 			Assert.Equal(user.Value<string>("Name"), prefs.Value<string>("UserName"));
 			Assert.Equal(new[] { "0", "1" }, ((JObject)user["StageDic"]).Properties().Select(p => p.Name).OrderBy(n => n));
+			// what levels 0 and 1 gave and cost: 200 + 360 silver, 20 + 36 exp, 6 TiLi for level 1 (level 0 is free)
+			JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
+			Assert.Equal(new[] { start.Value<int>("TiLi") - 6, start.Value<int>("Silver") + 560, start.Value<int>("Exp") + 56 },
+				new[] { user.Value<int>("TiLi"), user.Value<int>("Silver"), user.Value<int>("Exp") });
 			string[] town = Array.ConvertAll(TopBar, n => Label(first, n));
 			Assert.Equal(Shown.Select(k => user.Value<string>(k)), town.Take(Shown.Length));
 			Assert.StartsWith(user.Value<string>("TiLi") + "/", town[5]);
@@ -85,6 +90,7 @@ public class StartJobTest
 			string second = RunPlayer("start.txt", save, 120000);
 			Assert.DoesNotMatch(Battle, second);
 			Assert.DoesNotContain("[Exception]", second);
+			Assert.DoesNotContain("[Error] Broadcast", second);
 			JObject again = (JObject)SavedLogin(save, out prefs)["UserInfo"];
 			foreach (string key in new[] { "Name", "Lv", "Exp", "Gold", "Silver", "TiLi", "StageDic", "Bag" })
 				Assert.Equal(user[key].ToString(), again[key].ToString());
