@@ -1,9 +1,41 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
-// The rules the start rests on: the guard of ReqWebBase.HttpRequest against a request type that is already on its
-// way. In-process, on a save of its own.
+// The rules the start rests on: a new player set up from the first-login template on the release build, and the
+// guard of ReqWebBase.HttpRequest against a request type that is already on its way (in-process).
 public class LoginRulesTest : InProcessTest
 {
+	[Fact]
+	public void NewPlayerIsSetUpFromTheFirstLoginTemplate()
+	{
+		// the release build's config (the guide on, systems and levels not all open): a new player starts the game
+		string save = Path.Combine(Path.GetTempPath(), "release-start-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_BUILD_CONFIG", Path.Combine(EngineHost.ResourcesPath, "BuildConfig", "Release.json"));
+		try
+		{
+			string output = StartJobTest.RunPlayer("start.txt", save, 120000);
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			JObject template = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
+
+			// a name from the name table instead of the template's, which the town shows
+			Assert.NotEqual(template.Value<string>("Name"), user.Value<string>("Name"));
+			Assert.Contains("PlayerName \"" + MemoryTools.jiema(user.Value<string>("Name")) + "\"", output);
+			// the refresh times of the beauties' liking, the double practice, the VIP resets, the week's login and the daily tasks
+			foreach (string tag in new[] { "LoveT", "SXTime", "VIPResetRefreshInfo1", "WeekRT", "DTaskT" })
+				Assert.True(user["NetWorkPlayerTags"][tag] != null, "no " + tag);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_BUILD_CONFIG", null);
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+
 	[Fact]
 	public void RequestOfATypeOnItsWayIsDroppedUnlessForced()
 	{
