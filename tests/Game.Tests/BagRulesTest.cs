@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,17 +6,8 @@ using Xunit;
 // The rules of the bag's gifts, in-process: a box gives the rewards of its row (one of a group by weight, the same
 // for the same seed) and shows what it gives; an exchange that takes more than is held is refused and changes nothing;
 // the places that give an item are the levels whose rewards name it.
-public class BagRulesTest
+public class BagRulesTest : InProcessTest
 {
-	public BagRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
 	static string Text(List<NewItemStruct> items)
 	{
 		return string.Join("|", items.Select(i => (int)i.id + ";" + (int)i.num));

@@ -1,22 +1,11 @@
 using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 // The rules of a daily task, in-process: what the player did counts toward the task of its statistics type, the
 // task can be taken once the count reaches its target, and the finish flag is kept under the task's key; the town's
 // task point shows while a finished task waits; a new day clears the taken tasks, boxes and activity.
-public class TaskRulesTest
+public class TaskRulesTest : InProcessTest
 {
-	public TaskRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
 	[Fact]
 	public void AnUpgradeFinishesTheUpgradesTaskWhichIsFlaggedOnceTaken()
 	{
