@@ -87,6 +87,10 @@ namespace UnityEngine.Android
 				case "s2t":
 				case "t2s":
 					return Arg(args, 0);
+
+				// the phone's carrier (1: the one whose rows the price table lists first)
+				case "GetPhoneUseMobileType":
+					return 1;
 			}
 			return null;
 		}
