@@ -14,6 +14,8 @@ public static class Scenes
 	static void MainMenu()
 	{
 		EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager));
+		// the screens that are laid out behind the waiting panel over a few frames (InitByCoroutine)
+		GameObject.Find("ConfigManager___").GetComponent<ConfigManager>().NeedOpenWaitingPanelHuds.Add(HudType.HudNewLottery);
 		Huds(typeof(HudMainMenu));
 		const string menuPath = "HudRoot/AllHuds/ShowHudRoot/HudMainMenu";
 		HudMainMenu menu = GameObject.Find(menuPath).GetComponent<HudMainMenu>();
