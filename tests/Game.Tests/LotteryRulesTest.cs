@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rules the lotteries and shops rest on, in-process: a draw's pool (and every tenth draw's), the first draws and the
+// free draw's count and time, and a limited shop item sold out for the day.
+public class LotteryRulesTest
+{
+	public LotteryRulesTest()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		PlayerPrefs.DeleteAll();
+		ReqWebBase.RequestingMsgTypes.Clear();
+	}
+
+	// a player logs in with the new player's save, changed by edit; returns the save the monitor keeps
+	static UserInfo Login(Action<JObject> edit)
+	{
+		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
+		JObject info = (JObject)save["UserInfo"];
+		info["Uid"] = "-1";
+		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
+		edit(info);
+		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
+		PlayerPrefs.SetInt("IsEncode", 2);
+		WebServerMonitor monitor = WebServerMonitor.Instance;
+		RecLogin reply = null;
+		ReqLogin req = new ReqLogin { UserId = -1 };
+		req.ReqSuccessCallback = () => reply = monitor.LoginData;
+		req.HttpRequest();
+		Assert.True(reply != null, "no login");
+		return reply.UserInfo;
+	}
+
+	static LotteryPoolManager HeroPool()
+	{
+		LotteryPoolManager pool = Singleton<LotteryPoolManager>.Instance;
+		pool.LotteryDraw_Type = LOTTERYDRAW_TYPE.HERO;
+		pool.LotteryType = LotteryType.Normal;
+		pool.InitLotteryPool(null, LotteryType.Normal);
+		return pool;
+	}
+
+	[Fact]
+	public void DrawsComeFromThePoolAndEveryTenthFromItsOwnPool()
+	{
+		Login(info => { });
+		LotteryPoolManager pool = HeroPool();
+		LotteryDrawData row = DataManager.LotteryDrawDatas.First(d => d.ID == 1);
+		// the pool's items with their least and most: "id;min;max;weight;times;rare;group|..."
+		var items = row.ItemPool.Split('|').Select(s => s.Split(';')).ToDictionary(f => int.Parse(f[0]), f => (min: int.Parse(f[1]), max: int.Parse(f[2])));
+		var tenth = row.ItemPoolFor10Count.Split('|').Select(s => int.Parse(s.Split(';')[0])).ToArray();
+
+		pool.UserSaveInfo.AccumulateNumber = 3;
+		for (int i = 0; i < 40; i++)
+		{
+			LotteryRewardsStruct r = pool.GetLotteryItem();
+			Assert.True(items.ContainsKey(r.ItemID), "drawn outside the pool: " + r.ItemID);
+			Assert.InRange(r.Num, items[r.ItemID].min, items[r.ItemID].max);
+		}
+		// the tenth draw comes from the pool of the tenth, once its items' draws have run down (nine draws since they last
+		// came); the item drawn starts its count again
+		pool.UserSaveInfo.AccumulateNumber = 10;
+		for (int i = 0; i < pool.PoolSaveData.itemPoolForTenDataNum.Count; i++)
+			pool.PoolSaveData.itemPoolForTenDataNum[i] = 1;
+		Assert.Contains(pool.GetLotteryItem().ItemID, tenth);
+		Assert.All(pool.PoolSaveData.itemPoolForTenDataNum, n => Assert.Equal(10, n));
+	}
+
+	[Fact]
+	public void FirstSingleDrawIsFreeFromTheFirstDrawListThenWaitsItsTime()
+	{
+		UserInfo user = Login(info => { });
+		LotteryPoolManager pool = HeroPool();
+		Assert.True(pool.IsSingleFirst());
+		Assert.True(pool.GetIsFree());
+		int fragments = user.Bag.ContainsKey(101) ? (int)user.Bag[101] : 0;
+
+		// the first single draw: on the device, free, the first-draw list's reward (ten of hero 101's fragments)
+		pool.LotteryOne(LotteryType.Normal);
+		Assert.Equal(fragments + 10, (int)user.Bag[101]);
+		Assert.False(user.Bag.ContainsKey(23) && (int)user.Bag[23] != 0, "a token was taken");
+		Assert.Single(pool.WebSaveInfo.SingleFirstDrawLst);
+		Assert.False(pool.IsSingleFirst());
+		Assert.Equal(0, (int)pool.WebSaveInfo.FreeCount);
+
+		// the free draw waits its time, and needs a free count left
+		Assert.False(pool.GetIsFree());
+		Assert.Matches("^(10:00|09:5[0-9])后免费$", pool.FreeTimeStr);
+		pool.WebSaveInfo.LastFreeTime = ServerTime.Instance.GetTime(true).AddSeconds(-601).ToString("yyyy-MM-dd HH:mm:ss");
+		Assert.False(pool.GetIsFree());
+		pool.WebSaveInfo.FreeCount = 1;
+		Assert.True(pool.GetIsFree());
+		pool.WebSaveInfo.LastFreeTime = ServerTime.Instance.GetTime(true).AddSeconds(-10).ToString("yyyy-MM-dd HH:mm:ss");
+		Assert.False(pool.GetIsFree());
+	}
+
+	[Fact]
+	public void LimitedShopItemSellsOutForTheDay()
+	{
+		// gift bag 21: once a day, 30 gold
+		UserInfo user = Login(info => info["Gold"] = 100);
+		GiftBagData limited = DataManager.GiftBagData.GetObject(21);
+		Assert.True(limited.OnlyBuyOnceEveryDay);
+		NewShopItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewShopItemPrefab);
+		item.Init();
+		item.SetData(limited, false, true);
+		item.Invoke_Click();
+		Assert.Equal(70, user.Gold);
+		Assert.Equal(new[] { 21 }, user.SoldGiftBags);
+		// the cell shown again (as the shop does on the purchase) is sold out
+		item.OnUpdateUI(limited.Id);
+		Assert.True(item.SellOut.activeSelf);
+		// sold out: a second tap buys nothing
+		item.Invoke_Click();
+		Assert.Equal(70, user.Gold);
+		Assert.Equal(1, (int)user.Bag[11]);
+
+		// at login on a known clock, the same day it stays sold out; the next day it is back
+		bool synced = ServerTime.Instance.syncTimeFlag;
+		ServerTime.Instance.syncTimeFlag = true;
+		try
+		{
+			string key = PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.ShopItemRefresh;
+			string today = Common.GetStandardCurDateTimeStr();
+			Assert.Equal(new[] { 21 }, Login(info => { info["SoldGiftBags"] = new JArray(21); info["NetWorkPlayerTags"] = new JObject { [key] = today }; }).SoldGiftBags);
+			string yesterday = DateTime.Parse(today).AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
+			Assert.Empty(Login(info => { info["SoldGiftBags"] = new JArray(21); info["NetWorkPlayerTags"] = new JObject { [key] = yesterday }; }).SoldGiftBags);
+		}
+		finally
+		{
+			ServerTime.Instance.syncTimeFlag = synced;
+		}
+	}
+}
