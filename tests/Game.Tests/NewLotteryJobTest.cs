@@ -6,9 +6,10 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "the new lottery": with the game server stand-in running, the player runs jobs/newlottery.txt on a fresh
-// save folder (a new player, the town, the hero pool: the free first draw on the device, registration, a single and
-// a ten draw through the server with their tokens bought for gold, a ten draw refused for too little gold, the
-// integral rank, the special pool) and the save holds the draws, the free count and the fragments.
+// save folder (a new player, the town, the hero pool's free first draw on the device; registration, the special pool
+// of the activity with its free draw through the server and the integral rank; the hero pool's single and ten draws
+// through the server with their tokens bought for gold, a ten draw refused for too little gold) and the save holds the
+// draws, the free counts and the fragments.
 public class NewLotteryJobTest
 {
 	[Fact]
@@ -20,7 +21,7 @@ public class NewLotteryJobTest
 			string dir = AppContext.BaseDirectory;
 			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
 			int town = Array.IndexOf(startJob, "# a town button: the bag");
-			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "newlottery.txt")).Skip(4).Take(town));
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "newlottery.txt")).Skip(5).Take(town));
 			string output;
 			using (new GameServerRun())
 				output = StartJobTest.RunPlayer("newlottery.txt", save, 300000);
@@ -36,16 +37,24 @@ public class NewLotteryJobTest
 			Assert.Contains("FreeLbl \"本次免费\"", screens[1]);
 			Assert.Matches("FreeLbl \"[0-9]{2}:[0-9]{2}后免费\"", screens[2]);
 			Assert.Contains("HudLotteryAnim", screens[2]);
-			// the next draw asks for registration; the token offered at the day's discount; the ten draw's tokens bought
+			// the special pool asks for registration first, then opens for its activity's time; its free draw goes through
+			// the server and puts the player in the day's integral rank
 			Assert.Matches(new Regex("^      HudCreateName$", RegexOptions.Multiline), screens[3]);
-			Assert.Contains("TitleLbl \"6折购买侠客令\"", screens[4]);
+			Assert.Contains("TimeLbl \"活动时间：2000.1.1~2099.12.31\"", screens[4]);
+			Assert.Contains("FreeLbl \"本次免费\"", screens[4]);
 			Assert.Contains("HudLotteryAnim", screens[5]);
-			Assert.Contains("CostNumLbl \"60\"", screens[6]);
-			Assert.Equal(11, Regex.Matches(screens[7], "m_numLabel \"10\"").Count);
-			// the refused ten draw, the rank of the day, the special pool's activity not open
-			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", screens[8]);
-			Assert.Contains("TitleLbl \"今日排行榜\"", screens[9]);
-			Assert.Contains("[HudTips] 活动暂未开放！", lottery);
+			Assert.Contains("TitleLbl \"今日排行榜\"", screens[6]);
+			string name = Regex.Match(screens[6], "^ *PlayerName \"([^\"]+)\"", RegexOptions.Multiline).Groups[1].Value;
+			Assert.Matches(new Regex("IntegralLbl \"10\"\\s+NameLbl \"" + name + "\""), screens[6]);
+			// the hero pool again: the token offered at the day's discount, the ten draw's tokens bought, ten cards
+			Assert.Contains("TitleLbl \"6折购买侠客令\"", screens[7]);
+			Assert.Contains("HudLotteryAnim", screens[8]);
+			Assert.Contains("CostNumLbl \"60\"", screens[9]);
+			Assert.Equal(11, Regex.Matches(screens[10], "m_numLabel \"10\"").Count);
+			// the refused ten draw, then the town
+			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", screens[11]);
+			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), screens[12]);
+			Assert.DoesNotMatch(new Regex("^      HudNewLottery$", RegexOptions.Multiline), screens[12]);
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
@@ -53,13 +62,21 @@ public class NewLotteryJobTest
 			// a token at 6 gold, six at 10 each
 			Assert.Equal(int.Parse(gold.Groups[1].Value) - 66, user.Value<int>("Gold"));
 			Assert.Equal(0, user["Bag"].Value<int?>("23") ?? 0);
-			// twelve draws of ten fragments each (the bag held five before)
-			Assert.Equal(125, new[] { "101", "102", "103", "138" }.Sum(id => user["Bag"].Value<int?>(id) ?? 0));
+			// the hero pool's draws, ten fragments each: the first single draw and nine of the first ten draw hero 101's,
+			// the tenth hero 103's (the second single draw's hero 102 is also found elsewhere in the town); the special
+			// pool's draw: ten of hero 138's or 101's fragments, or silver
+			Assert.Equal(10, user["Bag"].Value<int>("103"));
+			int extra = user["Bag"].Value<int>("101") + (user["Bag"].Value<int?>("138") ?? 0) - 100;
+			Assert.True(extra == 0 || extra == 10, "fragments " + extra);
 			JObject pool = (JObject)user["LotteryPoolSaveInfos"];
 			Assert.Equal(12, pool.Value<int>("AccumulateNumber"));
 			Assert.Equal(0, pool.Value<int>("FreeCount"));
 			Assert.Empty((JArray)pool["SingleFirstDrawLst"]);
 			Assert.Empty((JArray)pool["TenFirstDrawLst"]);
+			JObject special = (JObject)user["LotteryPoolSpecialSaveInfos"];
+			Assert.Equal(3, special.Value<int>("PoolId"));
+			Assert.Equal(1, special.Value<int>("AccumulateNumberSpecial"));
+			Assert.Equal(0, special.Value<int>("FreeCountSpecial"));
 		}
 		finally
 		{
