@@ -293,7 +293,11 @@ public partial class ProxyUser : ProxyBase {
         if (PxHuoDong != null) {
             PxHuoDong.Update();
         }
+        _tiLiUpdateScript.LateUpdate();
     }
+
+    // 体力恢复倒计时
+    private readonly TiLiUpdateScript _tiLiUpdateScript = new TiLiUpdateScript();
 
 
 

@@ -28,7 +28,7 @@ public class TiLiUpdateScript
             // at most one point is requested per frame.
             ProxyUser.Instance.RecLogin.UserInfo.RecoveryTime = Common.GetTiLiRecoverTime();
 
-            ProxyUser.Instance.ReqAddTiLi(null, 1);
+            ProxyUser.Instance.ReqAddTiLi(null, 1, true);
         }
     }
 }
