@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "the town": the player runs jobs/town.txt on a fresh save folder with the server stand-in running (the
+// login pop-ups, TiLi growing back, registration, the player's info and head, TiLi bought for gold, each town
+// button's screen and the way back, the refusals), and the save holds what the town changed.
+public class TownJobTest
+{
+	// the screens shown (ShowHudRoot's children) at each "screen" command of the output, in order
+	static string[][] Screens(string output)
+	{
+		return output.Split("\n> screen\n").Skip(1).Select(s =>
+		{
+			Match m = Regex.Match(s, @"\n    ShowHudRoot\n((?:      .*\n)*)");
+			return Regex.Matches(m.Groups[1].Value, "^      (\\S+)$", RegexOptions.Multiline).Select(x => x.Groups[1].Value).ToArray();
+		}).ToArray();
+	}
+
+	// a label's text in the output after the given position
+	static string Label(string output, int from, string name)
+	{
+		Match m = new Regex("^ *" + name + " \"([^\"]*)\"", RegexOptions.Multiline).Match(output, from);
+		Assert.True(m.Success, "no label " + name);
+		return m.Groups[1].Value;
+	}
+
+	[Fact]
+	public void PopUpsTiLiRegistrationPlayerInfoBuyingAndEachButtonsScreen()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "town-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "town.txt")).Skip(2).Take(town));
+			string output;
+			using (new GameServerRun())
+				output = StartJobTest.RunPlayer("town.txt", save, 300000);
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+			string[][] screens = Screens(output);
+			int first = Array.FindLastIndex(screens, s => s.Contains("HudGongGao"));
+			Assert.True(first > 0, "no announcement");
+
+			// the login pop-ups in ProxyPopHud's order, each close bringing the next, then the town alone
+			Assert.Contains("HudDailyAward", screens[first + 1]);
+			Assert.Contains("HudDailyNoLoopAward", screens[first + 2]);
+			Assert.Equal(new[] { "HudMain", "HudMask" }, screens[first + 3]);
+
+			// TiLi grows back one point in the five minutes waited
+			int before = output.IndexOf("\n> wait 300\n");
+			int tiLi = int.Parse(Label(output, output.LastIndexOf("\n", output.LastIndexOf("TiLiZhiLbl", before)), "TiLiZhiLbl").Split('/')[0]);
+			int gold = int.Parse(Label(output, 0, "GoldNum"));
+			Assert.True(tiLi < 100, "TiLi at its cap");
+			Assert.Equal(tiLi + 1 + "/100", Label(output, before, "TiLiZhiLbl"));
+
+			// registration, then the player's info: level, VIP, fighting power, the registered name and id
+			int info = output.IndexOf("\n      HudPlayerInfo\n");
+			Assert.True(info > 0, "no player info");
+			Assert.Equal("云中鹤", Label(output, info, "PlayerName"));
+			Assert.Equal("1", Label(output, info, "LvLbl"));
+			Assert.Equal("0", Label(output, info, "VipLbl"));
+			Assert.Equal(Label(output, 0, "ZDL"), Label(output, info, "ZDL"));
+			Assert.Equal("ID:10001", Label(output, info, "UserId"));
+			// the head: the frames, the one worn and one not owned; OK keeps the one worn
+			int frames = output.IndexOf("HeadFrameSelectItem(Clone)");
+			Assert.Equal("Frame_1", Label(output, frames, "FramaName"));
+			Assert.Equal("达成条件：VIP3获得", Label(output, output.IndexOf("FramaName \"Frame_2\""), "PathLbl"));
+			Assert.Contains("[HudTips] 已装备！", output);
+
+			// TiLi bought twice for 30 and 40 gold, the top bar following; the third is refused with the VIP offer
+			int buy = output.IndexOf("Invoke_BuyTiLi");
+			Assert.Equal("30", Label(output, buy, "NoFreeCostLbl"));
+			Assert.Equal(2, Regex.Matches(output, @"\[HudTips\] 购买体力完成!").Count);
+			Assert.Equal(gold - 30 + "", Label(output, output.IndexOf("购买体力完成!"), "GoldNum"));
+			Assert.Contains("m_TipsLbl \"[634037]购买体力次数不足，是否提升至[A12828]VIP1[-]", output);
+
+			// each button's screen opens and the common top bar's close goes back to the town
+			string[] nested = { "HudLevelMap", "HudXiaKe", "HudEquip", "HudAccessory", "HudWeaponForg", "HudTask", "HudHuoDong",
+				"HudHuoDongFestival", "HudBag", "HudResources", "HudEliteLevel", "HudShop", "HudVip", "HudShop", "HudShop", "HudVip" };
+			string[] over = { "HudChat", "HudSupremeCard", "HudSystemSetting", "HudShouChong", "HudSevenDayCelebration", "HudDailyNoLoopAward" };
+			int at = Array.FindIndex(screens, s => s.Contains("HudBuyTips2")) + 1;
+			foreach (string hud in nested.Concat(new string[] { null }).Concat(over))
+			{
+				if (hud != null)
+					Assert.Contains(hud, screens[at]);
+				else
+					Assert.Equal(new[] { "HudMain", "HudMask", "HudTips" }, screens[at]);
+				at++;
+			}
+			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips" }, screens[at]);
+			// systems not open are refused with their tips
+			Assert.Contains("[HudTips] 不在活动时间内", output);
+			Assert.Contains("[HudTips] 当前活动未开启！", output);
+
+			// the save: the registered player, TiLi grown and bought, gold spent, the day's purchases used
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			Assert.Equal(10001, prefs.Value<int>("UserId"));
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			int bought = (int)Common.GetStaticData(StaticDataEnum.BUY_TI_LI_COUNT);
+			Assert.Equal(tiLi + 1 + 2 * bought, user.Value<int>("TiLi"));
+			Assert.Equal(gold - 70, user.Value<int>("Gold"));
+			Assert.Equal(0, user["ResetCount"].Value<int>(((int)VipRefreshType.TiLiRefresh).ToString()));
+			Assert.Equal(8501, user["UserHead"].Value<int>("HeadFrame"));
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}
