@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rules the town rests on, in-process: TiLi bought for gold (WebServerMonitor.OnAddTiLi and the price of the
+// day's next purchase), TiLi growing back (at login from the time it fell below its cap, and by the countdown in
+// the town, which is not counted again at the next login), and the daily refresh of the day's purchases.
+public class TownRulesTest : IDisposable
+{
+	public TownRulesTest()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		PlayerPrefs.DeleteAll();
+		ReqWebBase.RequestingMsgTypes.Clear();
+		// no screens here: the items a reply gives are not shown
+		GameRunningData.Instance.AttachRewardPop = false;
+	}
+
+	public void Dispose()
+	{
+		ServerTime.Instance.syncTimeFlag = false;
+		GameRunningData.Instance.AttachRewardPop = true;
+	}
+
+	// a returning player with this TiLi, gold and tags logs in, then the server's time comes (the daily refresh and
+	// TiLi's clock wait for it); returns the save the monitor keeps
+	static UserInfo Login(int tiLi, int gold, int tiLiPurchasesLeft, JObject tags)
+	{
+		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
+		JObject info = (JObject)save["UserInfo"];
+		info["Uid"] = "-1";
+		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
+		info["TiLi"] = tiLi;
+		info["Gold"] = gold;
+		((JObject)info["ResetCount"])[((int)VipRefreshType.TiLiRefresh).ToString()] = tiLiPurchasesLeft;
+		info["NetWorkPlayerTags"] = tags;
+		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
+		PlayerPrefs.SetInt("IsEncode", 2);
+		WebServerMonitor monitor = WebServerMonitor.Instance;
+		RecLogin reply = null;
+		ReqLogin req = new ReqLogin { UserId = -1 };
+		req.ReqSuccessCallback = () => reply = monitor.LoginData;
+		req.HttpRequest();
+		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
+		ServerTime.Instance.syncTimeFlag = true;
+		monitor.HandleServerTime();
+		return monitor.LoginData.UserInfo;
+	}
+
+	// today's refresh time of the day's counts (05:00), as the monitor writes it
+	static string Today()
+	{
+		return ServerTime.Instance.GetTime().AddHours(-5).ToString("yyyy-MM-dd") + " 05:00:00";
+	}
+
+	static JObject Tags(DateTime tiLiBelowCap, string purchasesRefreshed)
+	{
+		return new JObject
+		{
+			[PlayerPrefsEnum.TiLiT.ToString()] = tiLiBelowCap.Ticks.ToString(),
+			[PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh] = purchasesRefreshed,
+			// the old VIP points were converted at an earlier login
+			[PlayerPrefsEnum.VipExpConvertFlag.ToString()] = "1",
+		};
+	}
+
+	// ReqAddTiLi as VipBuyTipsPanel sends it: TiLi bought for gold; returns the reply's result
+	static int Buy(int tiLi, int gold)
+	{
+		int result = int.MinValue;
+		ReqAddTiLi req = new ReqAddTiLi { TiLi = tiLi, CostGold = gold, IsAutoAdd = false };
+		req.ReqSuccessCallback = () => result = 0;
+		req.ReqFailedCallback = r => result = r;
+		req.HttpRequest();
+		return result;
+	}
+
+	[Fact]
+	public void TiLiIsBoughtForTheDaysPriceAndRefusedWithTooLittleGold()
+	{
+		UserInfo user = Login(20, 50, 2, Tags(ServerTime.Instance.GetTime(), Today()));
+		int n = (int)Common.GetStaticData(StaticDataEnum.BUY_TI_LI_COUNT);
+		int price = ProxyUser.Instance.GetVipRefreshGoldCost(VipRefreshType.TiLiRefresh);
+
+		// bought: TiLi up, gold down by the day's price, the client's copy and the top bar's numbers the same
+		Assert.Equal(0, Buy(n, price));
+		Assert.Equal(20 + n, user.TiLi);
+		Assert.Equal(50 - price, user.Gold);
+		Assert.Equal(user.TiLi, ProxyUser.Instance.RecLogin.UserInfo.TiLi);
+		Assert.Equal(user.Gold, ProxyUser.Instance.RecLogin.UserInfo.Gold);
+
+		// the day's count used once more: the next purchase costs more
+		ProxyUser.Instance.ReqResetNum(VipRefreshType.TiLiRefresh, 1);
+		Assert.Equal(1, (int)user.ResetCount[(int)VipRefreshType.TiLiRefresh]);
+		int next = ProxyUser.Instance.GetVipRefreshGoldCost(VipRefreshType.TiLiRefresh);
+		Assert.True(next > price, "the second purchase costs " + next);
+
+		// too little gold: refused, nothing changes
+		int gold = user.Gold, tiLi = user.TiLi;
+		Assert.True(next > gold, "gold enough");
+		Assert.NotEqual(0, Buy(n, next));
+		Assert.Equal(tiLi, user.TiLi);
+		Assert.Equal(gold, user.Gold);
+	}
+
+	[Fact]
+	public void TiLiGrowsBackAtLoginAndInTheTownOnce()
+	{
+		int recover = DataManager.VipData.GetObject(0).TiLiRecoverTime;
+		// below the cap for two periods and a bit: two points at login, the rest of the period still to wait
+		UserInfo user = Login(90, 0, 2, Tags(ServerTime.Instance.GetTime().AddSeconds(-(2 * recover + 100)), Today()));
+		Assert.Equal(92, user.TiLi);
+		Assert.InRange(user.RecoveryTime, recover - 100 - 5, recover - 100);
+
+		// in the town the rest of the period passes and the countdown runs out: one point, asked as an automatic recovery
+		ConfigManager.Instance.TalkingDataKeys = new System.Collections.Generic.List<TalkingDataKeys>();
+		Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.GET_SERVER_TIME_SUCCESS.ToString());
+		user.NetWorkPlayerTags[PlayerPrefsEnum.TiLiT.ToString()] = ServerTime.Instance.GetTime().AddSeconds(-recover).Ticks.ToString();
+		ProxyUser.Instance.RecLogin.UserInfo.RecoveryTime = -1;
+		new TiLiUpdateScript().LateUpdate();
+		Assert.Equal(93, user.TiLi);
+		Assert.Equal(recover, ProxyUser.Instance.RecLogin.UserInfo.RecoveryTime, 3);
+
+		// the next login counts from that point (the frame's save made), so the town's point is not given again
+		WebServerMonitor.Instance.Update();
+		WebServerMonitor.Instance.HandleServerTime();
+		Assert.Equal(93, WebServerMonitor.Instance.LoginData.UserInfo.TiLi);
+	}
+
+	[Fact]
+	public void TheDaysPurchasesComeBackOnANewDayOnly()
+	{
+		int vip0 = DataManager.GetVipRefreshData(VipRefreshType.TiLiRefresh)[0].AddCount;
+		// refreshed today: the used count stays
+		UserInfo user = Login(100, 0, 0, Tags(ServerTime.Instance.GetTime(), Today()));
+		Assert.Equal(0, (int)user.ResetCount[(int)VipRefreshType.TiLiRefresh]);
+
+		// last refreshed yesterday: the day's purchases of VIP 0 again, and today written as the refresh time
+		string yesterday = ServerTime.Instance.GetTime().AddHours(-5).AddDays(-1).ToString("yyyy-MM-dd") + " 05:00:00";
+		user = Login(100, 0, 0, Tags(ServerTime.Instance.GetTime(), yesterday));
+		Assert.Equal(vip0, (int)user.ResetCount[(int)VipRefreshType.TiLiRefresh]);
+		Assert.Equal(Today(), user.NetWorkPlayerTags[PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh]);
+	}
+}
