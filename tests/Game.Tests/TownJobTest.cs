@@ -7,7 +7,8 @@ using Xunit;
 
 // The job "the town": the player runs jobs/town.txt on a fresh save folder with the server stand-in running (the
 // login pop-ups, TiLi growing back, registration, the player's info and head, TiLi bought for gold, each town
-// button's screen and the way back, the refusals), and the save holds what the town changed.
+// button's screen and the way back, the refusals); the save holds what the town changed and the server's collector
+// the analytics posts.
 public class TownJobTest
 {
 	// the screens shown (ShowHudRoot's children) at each "screen" command of the output, in order
@@ -38,9 +39,12 @@ public class TownJobTest
 			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
 			int town = Array.IndexOf(startJob, "# a town button: the bag");
 			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "town.txt")).Skip(2).Take(town));
-			string output;
-			using (new GameServerRun())
+			string output, collected;
+			using (GameServerRun server = new GameServerRun())
+			{
 				output = StartJobTest.RunPlayer("town.txt", save, 300000);
+				collected = File.ReadAllText(Path.Combine(server.DataDir, "collect.log"));
+			}
 			Assert.DoesNotContain("[Exception]", output);
 			Assert.DoesNotContain("[Error] Broadcast", output);
 			string[][] screens = Screens(output);
@@ -58,6 +62,10 @@ public class TownJobTest
 			int gold = int.Parse(Label(output, 0, "GoldNum"));
 			Assert.True(tiLi < 100, "TiLi at its cap");
 			Assert.Equal(tiLi + 1 + "/100", Label(output, before, "TiLiZhiLbl"));
+
+			// the name screen's label from the language table; the analytics posts reached the collector
+			Assert.Contains("NameLbl \"请输入您的昵称\"", output);
+			Assert.Matches("\"opc\":\"[0-9]+\"", collected);
 
 			// registration, then the player's info: level, VIP, fighting power, the registered name and id
 			int info = output.IndexOf("\n      HudPlayerInfo\n");
