@@ -46,6 +46,9 @@ public static class Scenes
 		// the town's six places for the Q figures (TownPopAwardPanel._maxNum)
 		main.TownPopAwardPanel._townPopAwardItemsPoss = new System.Collections.Generic.List<GameObject>(
 			System.Array.ConvertAll(Row<Transform>(mainPath + "/TownPopAwardPanel/Pos", 6), t => t.gameObject));
+		// the map button's system (a SystemBtn on the button, named after its system): opened in the town once its stage is passed
+		EngineHost.CreateObject(mainPath + "/MainBottomPanel/Level_FuBen", typeof(SystemTownUIBtn), typeof(SystemBtn))
+			.GetComponent<SystemBtn>().SystemBtnType = SystemBtnType.SystemTownUIBtn;
 		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
 		Start(SceneName.Level);
 	}

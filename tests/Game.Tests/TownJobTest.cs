@@ -8,7 +8,7 @@ using Xunit;
 // The job "the town": the player runs jobs/town.txt on a fresh save folder with the server stand-in running (the
 // login pop-ups, TiLi growing back, registration, the player's info and head, TiLi bought for gold, each town
 // button's screen and the way back, the refusals); the save holds what the town changed and the server's collector
-// the analytics posts.
+// the analytics posts. Then jobs/town-release.txt with a release build's config: locked systems and stages refused.
 public class TownJobTest
 {
 	// the screens shown (ShowHudRoot's children) at each "screen" command of the output, in order
@@ -117,6 +117,39 @@ public class TownJobTest
 			Assert.Equal(gold - 70, user.Value<int>("Gold"));
 			Assert.Equal(0, user["ResetCount"].Value<int>(((int)VipRefreshType.TiLiRefresh).ToString()));
 			Assert.Equal(8501, user["UserHead"].Value<int>("HeadFrame"));
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+
+	[Fact]
+	public void ReleaseBuildRefusesLockedSystemsAndStagesPastTheNext()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "town-release-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory, output;
+			Environment.SetEnvironmentVariable("GAME_BUILD_CONFIG", Path.Combine(dir, "Resources", "BuildConfig", "Release.json"));
+			try
+			{
+				output = StartJobTest.RunPlayer("town-release.txt", save, 120000);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_BUILD_CONFIG", null);
+			}
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+			foreach (string tip in new[] { "通关 [fee11b]1-7[-] 后开启 [fee11b]镶嵌[-]", "通关 [fee11b]1-5[-] 后开启 [fee11b]群雄岛[-]",
+				"通关 [fee11b]2-0[-] 后开启 [fee11b]剑冢[-]", "通关 [fee11b]1-9[-] 后开启 [fee11b]饰品[-]", "还未解锁,无法进入关卡" })
+				Assert.Contains("[HudTips] " + tip, output);
+			string[][] screens = Screens(output);
+			// the map opened (its stage passed); stage 1-3 refused, 1-2 ready
+			Assert.Contains("HudLevelMap", screens[screens.Length - 2]);
+			Assert.Contains("HudLevelReady", screens[screens.Length - 1]);
 		}
 		finally
 		{
