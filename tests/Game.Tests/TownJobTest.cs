@@ -91,7 +91,8 @@ public class TownJobTest
 			// each button's screen opens and the common top bar's close goes back to the town
 			string[] nested = { "HudLevelMap", "HudXiaKe", "HudEquip", "HudAccessory", "HudWeaponForg", "HudTask", "HudHuoDong",
 				"HudHuoDongFestival", "HudBag", "HudResources", "HudEliteLevel", "HudShop", "HudVip", "HudShop", "HudShop", "HudVip",
-				"HudWeaponForg", "HudXiangQian", "HudHuoDong", "HudCaveRushSelect", "HudLove", "HudVip" };
+				"HudWeaponForg", "HudXiangQian", "HudHuoDong", "HudCaveRushSelect", "HudLove", "HudVip",
+				"HudIntegralMatch", "HudLottery" };
 			string[] over = { "HudChat", "HudSupremeCard", "HudSystemSetting", "HudShouChong", "HudSevenDayCelebration", "HudDailyNoLoopAward",
 				"HudShare", "HudHeadManager" };
 			int at = Array.FindIndex(screens, s => s.Contains("HudBuyTips2")) + 1;
