@@ -40,10 +40,12 @@ public class TownJobTest
 			int town = Array.IndexOf(startJob, "# a town button: the bag");
 			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "town.txt")).Skip(2).Take(town));
 			string output, collected;
+			JObject account;
 			using (GameServerRun server = new GameServerRun())
 			{
 				output = StartJobTest.RunPlayer("town.txt", save, 300000);
 				collected = File.ReadAllText(Path.Combine(server.DataDir, "collect.log"));
+				account = (JObject)JObject.Parse(File.ReadAllText(Path.Combine(server.DataDir, "state.json")))["Users"]["10001"];
 			}
 			Assert.DoesNotContain("[Exception]", output);
 			Assert.DoesNotContain("[Error] Broadcast", output);
@@ -75,11 +77,16 @@ public class TownJobTest
 			Assert.Equal("0", Label(output, info, "VipLbl"));
 			Assert.Equal(Label(output, 0, "ZDL"), Label(output, info, "ZDL"));
 			Assert.Equal("ID:10001", Label(output, info, "UserId"));
-			// the head: the frames, the one worn and one not owned; OK keeps the one worn
+			// the head: the frames, the one worn, the one of the first login day, one not owned; the login day's is worn:
+			// the server keeps it and the town's head shows it; OK on the one not owned keeps it
 			int frames = output.IndexOf("HeadFrameSelectItem(Clone)");
 			Assert.Equal("Frame_1", Label(output, frames, "FramaName"));
+			Assert.Equal("Frame_3", Label(output, output.IndexOf("FramaName \"Frame_1\"", frames), "FramaName"));
 			Assert.Equal("达成条件：VIP3获得", Label(output, output.IndexOf("FramaName \"Frame_2\""), "PathLbl"));
-			Assert.Contains("[HudTips] 已装备！", output);
+			int worn = output.IndexOf("Invoke_Ok");
+			Assert.Equal("Frame_3", Label(output, output.IndexOf("\n        MainTopPanel\n", worn), "NameLbl"));
+			Assert.Equal("{\"HeadIcon\":1,\"HeadFrame\":8503}", account["Data"].Value<string>(((int)LoadDataType.EXCHANGE_HEADE).ToString()));
+			Assert.Contains("[HudTips] 已装备！", output.Substring(worn));
 
 			// TiLi bought twice for 30 and 40 gold, the top bar following; the third is refused with the VIP offer
 			int buy = output.IndexOf("Invoke_BuyTiLi");
@@ -117,7 +124,7 @@ public class TownJobTest
 			Assert.Equal(tiLi + 1 + 2 * bought, user.Value<int>("TiLi"));
 			Assert.Equal(gold - 70, user.Value<int>("Gold"));
 			Assert.Equal(0, user["ResetCount"].Value<int>(((int)VipRefreshType.TiLiRefresh).ToString()));
-			Assert.Equal(8501, user["UserHead"].Value<int>("HeadFrame"));
+			Assert.Equal(8503, user["UserHead"].Value<int>("HeadFrame"));
 		}
 		finally
 		{
