@@ -6,7 +6,8 @@ using Xunit;
 
 // The rules the town rests on, in-process: TiLi bought for gold (WebServerMonitor.OnAddTiLi and the price of the
 // day's next purchase), TiLi growing back (at login from the time it fell below its cap, and by the countdown in
-// the town, which is not counted again at the next login), and the daily refresh of the day's purchases.
+// the town, which is not counted again at the next login), the daily refresh of the day's purchases, and the weather
+// button against the first stages' fixed day and night.
 public class TownRulesTest : IDisposable
 {
 	public TownRulesTest()
@@ -28,12 +29,14 @@ public class TownRulesTest : IDisposable
 
 	// a returning player with this TiLi, gold and tags logs in, then the server's time comes (the daily refresh and
 	// TiLi's clock wait for it); returns the save the monitor keeps
-	static UserInfo Login(int tiLi, int gold, int tiLiPurchasesLeft, JObject tags)
+	static UserInfo Login(int tiLi, int gold, int tiLiPurchasesLeft, JObject tags, params int[] stages)
 	{
 		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
 		JObject info = (JObject)save["UserInfo"];
 		info["Uid"] = "-1";
 		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
+		foreach (int stage in stages)
+			info["StageDic"][stage.ToString()] = new JObject { ["s"] = 65543 };
 		info["TiLi"] = tiLi;
 		info["Gold"] = gold;
 		((JObject)info["ResetCount"])[((int)VipRefreshType.TiLiRefresh).ToString()] = tiLiPurchasesLeft;
@@ -144,5 +147,35 @@ public class TownRulesTest : IDisposable
 		user = Login(100, 0, 0, Tags(ServerTime.Instance.GetTime(), yesterday));
 		Assert.Equal(vip0, (int)user.ResetCount[(int)VipRefreshType.TiLiRefresh]);
 		Assert.Equal(Today(), user.NetWorkPlayerTags[PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh]);
+	}
+
+	[Fact]
+	public void TheWeatherButtonTurnsDayAndNightOncePastTheFirstStages()
+	{
+		TownWeatherManager weather = new GameObject("TownWeatherManager").AddComponent<TownWeatherManager>();
+		MainMiddlePanel middle = new GameObject("MainMiddlePanel").AddComponent<MainMiddlePanel>();
+		try
+		{
+			// stages 1 to 3 passed: night, then day again
+			Login(100, 0, 2, Tags(ServerTime.Instance.GetTime(), Today()), 1, 2, 3);
+			middle.Invoke_ChangeWeather();
+			Assert.Equal(WeatherType.Night, weather.WeatherType);
+			middle.Invoke_ChangeWeather();
+			Assert.Equal(WeatherType.Day, weather.WeatherType);
+
+			// stage 2 passed but not 3: the town's night stays; stage 1 but not 2: its day stays
+			ProxyUser.Instance.RecLogin.UserInfo.StageDic.Remove(3);
+			middle.Invoke_ChangeWeather();
+			middle.Invoke_ChangeWeather();
+			Assert.Equal(WeatherType.Night, weather.WeatherType);
+			ProxyUser.Instance.RecLogin.UserInfo.StageDic.Remove(2);
+			middle.Invoke_ChangeWeather();
+			Assert.Equal(WeatherType.Day, weather.WeatherType);
+		}
+		finally
+		{
+			UnityEngine.Object.Destroy(weather.gameObject);
+			UnityEngine.Object.Destroy(middle.gameObject);
+		}
 	}
 }
