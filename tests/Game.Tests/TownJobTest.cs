@@ -57,6 +57,9 @@ public class TownJobTest
 			Assert.Contains("HudDailyAward", screens[first + 1]);
 			Assert.Contains("HudDailyNoLoopAward", screens[first + 2]);
 			Assert.Equal(new[] { "HudMain", "HudMask" }, screens[first + 3]);
+			// the sign-in's first day gives silver: the top bar follows
+			int silver = int.Parse(Label(output, 0, "SilverNum"));
+			Assert.Equal(silver + 10000 + "", Label(output, output.IndexOf("HudDailyAward Invoke_Close"), "SilverNum"));
 
 			// TiLi grows back one point in the five minutes waited
 			int before = output.IndexOf("\n> wait 300\n");
