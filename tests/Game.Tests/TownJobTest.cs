@@ -102,7 +102,7 @@ public class TownJobTest
 			string[] nested = { "HudLevelMap", "HudXiaKe", "HudEquip", "HudAccessory", "HudWeaponForg", "HudTask", "HudHuoDong",
 				"HudHuoDongFestival", "HudBag", "HudResources", "HudEliteLevel", "HudShop", "HudVip", "HudShop", "HudShop", "HudVip",
 				"HudWeaponForg", "HudXiangQian", "HudHuoDong", "HudCaveRushSelect", "HudLove", "HudVip",
-				"HudIntegralMatch", "HudLottery" };
+				"HudIntegralMatch", "HudLottery", "HudVipDetail" };
 			string[] over = { "HudChat", "HudSupremeCard", "HudSystemSetting", "HudShouChong", "HudSevenDayCelebration", "HudDailyNoLoopAward",
 				"HudShare", "HudHeadManager" };
 			int at = Array.FindIndex(screens, s => s.Contains("HudBuyTips2")) + 1;
