@@ -1644,19 +1644,19 @@ public class Common
         {
             if (ProxyUser.Instance.RecLogin != null)
             {
-                if (!ProxyUser.Instance.RecLogin.UserInfo.Bag.ContainsKey(newItemData.ItemType))
+                if (!ProxyUser.Instance.RecLogin.UserInfo.Bag.ContainsKey(itemId))
                 {
                     TriggerAward(itemId, itemNum);
-                    ProxyUser.Instance.RecLogin.UserInfo.Bag.Add(newItemData.ItemType, itemNum);
+                    ProxyUser.Instance.RecLogin.UserInfo.Bag.Add(itemId, itemNum);
                 }
                 else
                 {
-                    if (ProxyUser.Instance.RecLogin.UserInfo.Bag[newItemData.ItemType] < itemNum)
+                    if (ProxyUser.Instance.RecLogin.UserInfo.Bag[itemId] < itemNum)
                     {
-                        TriggerAward(itemId, itemNum - ProxyUser.Instance.RecLogin.UserInfo.Bag[newItemData.ItemType]);
+                        TriggerAward(itemId, itemNum - ProxyUser.Instance.RecLogin.UserInfo.Bag[itemId]);
                     }
 
-                    ProxyUser.Instance.RecLogin.UserInfo.Bag[newItemData.ItemType] = itemNum;
+                    ProxyUser.Instance.RecLogin.UserInfo.Bag[itemId] = itemNum;
                 }
             }
         }

@@ -66,6 +66,9 @@ namespace UnityEngine.Android
 					UnitySendMessage(Arg(args, 1), Arg(args, 2), "FAIL");
 					return null;
 
+				// the phone's billing platform (CallJavaManager.GetPhoneUseMobileType): Android, the BuyData rows of platform 1
+				case "GetPhoneUseMobileType": return 1;
+
 				// version and build-config getters: empty, so ConfigManager keeps its defaults
 				case "getVersionCode":
 				case "getUIVersionCode":
