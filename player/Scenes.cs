@@ -15,9 +15,10 @@ public static class Scenes
 	{
 		ConfigManager config = EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager)).GetComponent<ConfigManager>();
 		// the screens that build in a coroutine behind the waiting panel (HudBase.OpenPanel, their InitByCoroutine)
-		config.NeedOpenWaitingPanelHuds.AddRange(new[] { HudType.Hud3vs3Ready, HudType.HudCaveRush, HudType.HudCaveRushSelect, HudType.HudFashionShop,
-			HudType.HudIntegralMatch, HudType.HudLove, HudType.HudPaiHangBang, HudType.HudResources, HudType.HudRoyalDuel, HudType.HudSelectOpponent,
-			HudType.HudWuXue, HudType.HudXiaKe, HudType.HudXiangQian, HudType.HudYaoQianShu });
+		config.NeedOpenWaitingPanelHuds.AddRange(new[] { HudType.Hud3vs3Ready, HudType.HudCaveRush, HudType.HudCaveRushSelect, HudType.HudEliteLevel,
+			HudType.HudEquip, HudType.HudFashionShop, HudType.HudIntegralMatch, HudType.HudLove, HudType.HudMail, HudType.HudNewLottery,
+			HudType.HudPaiHangBang, HudType.HudResources, HudType.HudRoyalDuel, HudType.HudSelectOpponent, HudType.HudWuXue, HudType.HudXiaKe,
+			HudType.HudXiangQian, HudType.HudYaoQianShu });
 		Huds(typeof(HudMainMenu));
 		const string menuPath = "HudRoot/AllHuds/ShowHudRoot/HudMainMenu";
 		HudMainMenu menu = GameObject.Find(menuPath).GetComponent<HudMainMenu>();
