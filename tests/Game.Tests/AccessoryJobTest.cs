@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "accessories": the player runs jobs/accessory.txt on a fresh save folder (a new player: the town, 青玉冠 put on,
+// a quench cancelled and one kept, awakened, taken off; the fragments sold; the refusals) and the save's
+// AccessorySummaryData holds what each step changed.
+public class AccessoryJobTest
+{
+	static int Label(string screen, string name)
+	{
+		Match m = Regex.Match(screen, "^ *" + name + " \"([0-9]+)\"", RegexOptions.Multiline);
+		Assert.True(m.Success, "no label " + name);
+		return int.Parse(m.Groups[1].Value);
+	}
+
+	[Fact]
+	public void AccessoryWornQuenchedAwakenedAndFragmentsSold()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "accessory-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "accessory.txt")).Skip(2).Take(town));
+			string output = StartJobTest.RunPlayer("accessory.txt", save, 300000);
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+
+			string[] screens = output.Substring(output.IndexOf("> send HudRoot/AllHuds/ShowHudRoot/HudMain/MainBottomPanel Invoke_OpenAccessory"))
+				.Split("> screen").Skip(1).ToArray();
+			Assert.Equal(10, screens.Length);
+			// the fighting power rises when 青玉冠 is worn and with its star, and falls back when it is off
+			int[] power = screens.Select(s => Label(s, "ZDL")).ToArray();
+			Assert.True(power[0] < power[1] && power[4] < power[6], string.Join(" ", power));
+			Assert.Equal(power[0], power[7]);
+			// the cancelled roll leaves the potential (20), the kept one spends some
+			Assert.Equal(20, Label(screens[3], "RemainLabel"));
+			Assert.InRange(Label(screens[4], "RemainLabel"), 0, 19);
+			// the refusals: no stone (the ways to get it), the awakening above the accessory's stars, no fragment chosen
+			Regex getPath = new Regex("^      HudGoodsGetPath$", RegexOptions.Multiline);
+			Assert.DoesNotMatch(getPath, screens[4]);
+			Assert.Matches(getPath, screens[5]);
+			Assert.Contains("[HudTips] 当前饰品已觉醒到最大等级", output);
+			Assert.Contains("[HudTips] 请至少选择一个碎片", output);
+			// the sale's offer: 10 fragments for 10 武林币
+			Assert.Contains("TitleLbl \"可获得武穆令数量：\\n10\"", screens[8]);
+
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
+			JObject was = (JObject)start["AccessorySummaryData"]["AccessorysDic"]["1"], acc = (JObject)user["AccessorySummaryData"]["AccessorysDic"]["1"];
+			// taken off again; one star; the kept roll moved potential into the values and nothing was lost
+			Assert.False(acc.Value<bool>("IsEquipped"));
+			Assert.Equal(1, acc.Value<int>("AwakeLevel"));
+			string[] parts = { "RemainPotential", "AttackPotential", "DefensePotential", "HpPotential" };
+			Assert.Equal(parts.Sum(p => was.Value<int>(p)), parts.Sum(p => acc.Value<int>(p)));
+			Assert.True(acc.Value<int>("RemainPotential") < was.Value<int>("RemainPotential"));
+			// both rolls spent a stone; the awakening's costs are kept for a later refund
+			Assert.Equal(2, acc.Value<int>("QuenchCostNum"));
+			Assert.Equal(0, user["Bag"].Value<int>("4301"));
+			Assert.Equal(new JObject { ["4350"] = 1, ["2"] = 5000, ["4001"] = 2 }, acc["DevelopedConstDic"]);
+			Assert.Equal(0, user["Bag"].Value<int>("4350"));
+			Assert.Equal(start.Value<int>("Silver") + 560 - 5000, user.Value<int>("Silver"));
+			// 12 fragments: 2 for the star, 10 sold for 10 武林币; the other accessory untouched
+			Assert.Equal(0, user["AccessorySummaryData"]["AccessoryFragmentsDic"].Value<int>("4001"));
+			Assert.Equal(start.Value<int>("WuMuCoin") + 10, user.Value<int>("WuMuCoin"));
+			Assert.Equal(start["AccessorySummaryData"]["AccessorysDic"]["2"].Value<int>("RemainPotential"), user["AccessorySummaryData"]["AccessorysDic"]["2"].Value<int>("RemainPotential"));
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}
