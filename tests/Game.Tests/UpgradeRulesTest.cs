@@ -92,4 +92,65 @@ public class UpgradeRulesTest
 		Assert.Equal(300, user.Silver);
 
 	}
+
+	// the accessory 1 of the new player's save (青玉冠), in the client's copy and the monitor's
+	static AccessorySavaInfo Mine() { return ProxyUser.Instance.RecLogin.UserInfo.AccessorySummaryData.AccessorysDic[1]; }
+	static AccessorySavaInfo Kept() { return WebServerMonitor.Instance.LoginData.UserInfo.AccessorySummaryData.AccessorysDic[1]; }
+
+	[Fact]
+	public void RefiningLevelFollowsTheRowsExpAndStopsAtTheAccessorysTop()
+	{
+		UserInfo user = Login(u => { });
+		ProxyAccessoryUser proxy = Singleton<ProxyAccessoryUser>.Instance;
+		AccessoryData data = DataManager.GetAccessoryDataById(128);
+		// a level is reached with the sum of the rows' NeedExp up to it (times the accessory's ExpAddRate 1): 50, 150 ...
+		int ToLevel(int level) { int sum = 0; for (int i = 0; i < level; i++) sum += DataManager.GetAccessoryUpgradeDataByLevel(i).NeedExp; return (int)(sum * data.ExpAddRate); }
+		Assert.Equal(50, ToLevel(1 + 1) - ToLevel(1));
+		Assert.Equal(1, proxy.GetRefineLevelByExp(ToLevel(2) - 1, 128));
+		Assert.Equal(2, proxy.GetRefineLevelByExp(ToLevel(2), 128));
+		Assert.Equal(3, proxy.GetRefineLevelByExp(ToLevel(3), 128));
+		Assert.Equal(data.UpgradeLevel, proxy.GetRefineLevelByExp(1000000, 128));
+
+		// a green stone (10 exp) is spent for its exp, in both copies once
+		Assert.Equal(0, (int)Mine().CurExp);
+		proxy.AccessoryUpgradeLevel(new System.Collections.Generic.Dictionary<int, int> { [4311] = 1 }, 1, 10);
+		Assert.Equal(10, (int)Mine().CurExp);
+		Assert.Equal(10, (int)Kept().CurExp);
+		Assert.Equal(9, (int)user.AccessorySummaryData.RefineStoneDic[RefineType.GreenRefine]);
+
+		// near the top, the exp beyond the last level's sum is not kept
+		int top = (int)(proxy.GetExpByLevel(data.UpgradeLevel - 1) * data.ExpAddRate);
+		Mine().CurExp = top - 5;
+		Kept().CurExp = top - 5;
+		proxy.AccessoryUpgradeLevel(new System.Collections.Generic.Dictionary<int, int> { [4311] = 1 }, 1, 10);
+		Assert.Equal(top, (int)Mine().CurExp);
+		Assert.Equal(top, (int)Kept().CurExp);
+	}
+
+	[Fact]
+	public void QuenchKeptMovesPotentialCancelledKeepsItBothSpendAStone()
+	{
+		UserInfo user = Login(u => u["Bag"]["4301"] = 5);
+		ProxyAccessoryUser proxy = Singleton<ProxyAccessoryUser>.Instance;
+		int remain = Mine().RemainPotential, attack = Mine().AttackPotential, defence = Mine().DefensePotential, hp = Mine().HpPotential;
+		int stone = (int)Common.GetStaticData(StaticDataEnum.CUILIANSHI_XIAOHAO_PUTONG);
+
+		// cancelled: the values stay, the stone is spent and counted
+		proxy.AccessoryQuench(1, 3, 4, -1, 0, false, QuenchType.Normal);
+		foreach (AccessorySavaInfo a in new[] { Mine(), Kept() })
+		{
+			Assert.Equal(new[] { remain, attack, defence, hp }, new[] { (int)a.RemainPotential, a.AttackPotential, a.DefensePotential, a.HpPotential });
+			Assert.Equal(stone, a.QuenchCostNum);
+		}
+		Assert.Equal(5 - stone, (int)user.Bag[4301]);
+
+		// kept: the roll's values are added and its sum leaves the remaining potential
+		proxy.AccessoryQuench(1, 3, 4, -1, 0, true, QuenchType.Normal);
+		foreach (AccessorySavaInfo a in new[] { Mine(), Kept() })
+		{
+			Assert.Equal(new[] { remain - 3, attack + 4, defence - 1, hp }, new[] { (int)a.RemainPotential, a.AttackPotential, a.DefensePotential, a.HpPotential });
+			Assert.Equal(2 * stone, a.QuenchCostNum);
+		}
+		Assert.Equal(5 - 2 * stone, (int)user.Bag[4301]);
+	}
 }
