@@ -253,7 +253,7 @@ public class HudAccessoryRecovery : HudBase
         tmp.transform.localPosition = _pos;
         tmp.RedPoint.gameObject.SetActive(false);
         tmp.transform.localScale = Vector3.one * 1.15f;
-        tmp.Init(_info, ProxyAccessoryUser.Instance.GetRefineLevelByExp((int)_info.CurExp, _info.AccessoryID));
+        tmp.Init(_info, ProxyAccessoryUser.Instance.GetRefineLevelByExp((int)_info.CurExp, _info.AccessoryID), false, true);
 
         _BagAccessoryDic.Add(_info.InstanceID, tmp);
     }

@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "accessories": the player runs jobs/accessory.txt on a fresh save folder (a new player: the town, 青玉冠 put on,
-// a quench cancelled and one kept, awakened, taken off; the fragments sold; the refusals) and the save's
+// a quench cancelled and one kept, awakened, taken off; the fragments sold, 护腕 smelted; the refusals) and the save's
 // AccessorySummaryData holds what each step changed.
 public class AccessoryJobTest
 {
@@ -33,7 +33,7 @@ public class AccessoryJobTest
 
 			string[] screens = output.Substring(output.IndexOf("> send HudRoot/AllHuds/ShowHudRoot/HudMain/MainBottomPanel Invoke_OpenAccessory"))
 				.Split("> screen").Skip(1).ToArray();
-			Assert.Equal(10, screens.Length);
+			Assert.Equal(13, screens.Length);
 			// the fighting power rises when 青玉冠 is worn and with its star, and falls back when it is off
 			int[] power = screens.Select(s => Label(s, "ZDL")).ToArray();
 			Assert.True(power[0] < power[1] && power[4] < power[6], string.Join(" ", power));
@@ -47,6 +47,8 @@ public class AccessoryJobTest
 			Assert.Matches(getPath, screens[5]);
 			Assert.Contains("[HudTips] 当前饰品已觉醒到最大等级", output);
 			Assert.Contains("[HudTips] 请至少选择一个碎片", output);
+			Assert.Contains("[HudTips] 请选择一个或多个饰品", output);
+			Assert.Contains("[HudTips] 剩余金砖不足", output);
 			// the sale's offer: 10 fragments for 10 武林币
 			Assert.Contains("TitleLbl \"可获得武穆令数量：\\n10\"", screens[8]);
 
@@ -66,10 +68,11 @@ public class AccessoryJobTest
 			Assert.Equal(new JObject { ["4350"] = 1, ["2"] = 5000, ["4001"] = 2 }, acc["DevelopedConstDic"]);
 			Assert.Equal(0, user["Bag"].Value<int>("4350"));
 			Assert.Equal(start.Value<int>("Silver") + 560 - 5000, user.Value<int>("Silver"));
-			// 12 fragments: 2 for the star, 10 sold for 10 武林币; the other accessory untouched
+			// 12 fragments: 2 for the star, 10 sold for 10 武林币; 护腕 smelted for 10 more; the renewal refused, so the gold stays
 			Assert.Equal(0, user["AccessorySummaryData"]["AccessoryFragmentsDic"].Value<int>("4001"));
-			Assert.Equal(start.Value<int>("WuMuCoin") + 10, user.Value<int>("WuMuCoin"));
-			Assert.Equal(start["AccessorySummaryData"]["AccessorysDic"]["2"].Value<int>("RemainPotential"), user["AccessorySummaryData"]["AccessorysDic"]["2"].Value<int>("RemainPotential"));
+			Assert.Null(user["AccessorySummaryData"]["AccessorysDic"]["2"]);
+			Assert.Equal(start.Value<int>("WuMuCoin") + 10 + DataManager.GetAccessoryDataById(129).WuMuNum, user.Value<int>("WuMuCoin"));
+			Assert.Equal(start.Value<int>("Gold") + 20, user.Value<int>("Gold"));
 		}
 		finally
 		{
