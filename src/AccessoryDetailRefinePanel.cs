@@ -12,8 +12,11 @@ public class AccessoryDetailRefinePanel : MonoBehaviour
     public UILabel AttackLabel;
     public UILabel DefanseLabel;
     public UILabel LifeLabel;
+    public Transform StoneRoot;
 
     private AccessorySavaInfo _AccessoryData;
+    //四种精炼石格子，点击即精炼
+    private System.Collections.Generic.List<AccessoryItem> _stoneItems = new System.Collections.Generic.List<AccessoryItem>();
 
     public void SetData(AccessorySavaInfo _AcceData)
     {
@@ -49,6 +52,24 @@ public class AccessoryDetailRefinePanel : MonoBehaviour
             int levelEndExp = (int)(Singleton<ProxyAccessoryUser>.Instance.GetExpByLevelFromDic(level) * tDat.ExpAddRate);
             ExpLabel.text = curExp + "/" + levelEndExp;
             ExpSlider.value = levelEndExp > levelStartExp ? Mathf.Clamp01((float)(curExp - levelStartExp) / (levelEndExp - levelStartExp)) : 1f;
+        }
+
+        // 精炼石格子：每种一格，数量为拥有的精炼石数
+        RefineType[] stones = { RefineType.GreenRefine, RefineType.BlueRefine, RefineType.VioletRefine, RefineType.OrangeRefine };
+        for (int i = 0; i < stones.Length; i++)
+        {
+            if (_stoneItems.Count <= i)
+            {
+                AccessoryItem item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+                item.m_alignment = AlignMentType.OnlyPicAndNum;
+                item.transform.parent = StoneRoot;
+                item.transform.localScale = Vector3.one;
+                item.transform.localPosition = new Vector3(i * 90, 0, 0);
+                _stoneItems.Add(item);
+            }
+            EncryptInt num;
+            Singleton<ProxyAccessoryUser>.Instance.GetProxyUserSummaryData().RefineStoneDic.TryGetValue(stones[i], out num);
+            _stoneItems[i].Init(_AccessoryData, (int)stones[i], (int)num);
         }
 
         Vector3 refine = Singleton<ProxyAccessoryUser>.Instance.CalculRefineLANSALIX(_AccessoryData);

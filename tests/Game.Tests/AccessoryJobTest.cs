@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "accessories": the player runs jobs/accessory.txt on a fresh save folder (a new player: the town, 青玉冠 put on,
-// a quench cancelled and one kept, awakened, taken off; the fragments sold, 护腕 smelted; the refusals) and the save's
+// a quench cancelled and one kept, awakened, refined, taken off; the fragments sold, 护腕 smelted; the refusals) and the save's
 // AccessorySummaryData holds what each step changed.
 public class AccessoryJobTest
 {
@@ -33,24 +33,27 @@ public class AccessoryJobTest
 
 			string[] screens = output.Substring(output.IndexOf("> send HudRoot/AllHuds/ShowHudRoot/HudMain/MainBottomPanel Invoke_OpenAccessory"))
 				.Split("> screen").Skip(1).ToArray();
-			Assert.Equal(13, screens.Length);
+			Assert.Equal(15, screens.Length);
 			// the fighting power rises when 青玉冠 is worn and with its star, and falls back when it is off
 			int[] power = screens.Select(s => Label(s, "ZDL")).ToArray();
 			Assert.True(power[0] < power[1] && power[4] < power[6], string.Join(" ", power));
-			Assert.Equal(power[0], power[7]);
+			Assert.Equal(power[0], power[9]);
 			// the cancelled roll leaves the potential (20), the kept one spends some
 			Assert.Equal(20, Label(screens[3], "RemainLabel"));
 			Assert.InRange(Label(screens[4], "RemainLabel"), 0, 19);
-			// the refusals: no stone (the ways to get it), the awakening above the accessory's stars, no fragment chosen
+			// two green stones refine it by 20 exp
+			Assert.Contains("ExpLabel \"20/50\"", screens[7]);
+			// the refusals: no quench stone and no blue refine stone (the ways to get them), the awakening above the accessory's stars, no fragment chosen
 			Regex getPath = new Regex("^      HudGoodsGetPath$", RegexOptions.Multiline);
 			Assert.DoesNotMatch(getPath, screens[4]);
 			Assert.Matches(getPath, screens[5]);
+			Assert.Matches(getPath, screens[8]);
 			Assert.Contains("[HudTips] 当前饰品已觉醒到最大等级", output);
 			Assert.Contains("[HudTips] 请至少选择一个碎片", output);
 			Assert.Contains("[HudTips] 请选择一个或多个饰品", output);
 			Assert.Contains("[HudTips] 剩余金砖不足", output);
 			// the sale's offer: 10 fragments for 10 武林币
-			Assert.Contains("TitleLbl \"可获得武穆令数量：\\n10\"", screens[8]);
+			Assert.Contains("TitleLbl \"可获得武穆令数量：\\n10\"", screens[10]);
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
@@ -59,6 +62,8 @@ public class AccessoryJobTest
 			// taken off again; one star; the kept roll moved potential into the values and nothing was lost
 			Assert.False(acc.Value<bool>("IsEquipped"));
 			Assert.Equal(1, acc.Value<int>("AwakeLevel"));
+			Assert.Equal(20, acc.Value<int>("CurExp"));
+			Assert.Equal(start["AccessorySummaryData"]["RefineStoneDic"].Value<int>("4311") - 2, user["AccessorySummaryData"]["RefineStoneDic"].Value<int>("GreenRefine"));
 			string[] parts = { "RemainPotential", "AttackPotential", "DefensePotential", "HpPotential" };
 			Assert.Equal(parts.Sum(p => was.Value<int>(p)), parts.Sum(p => acc.Value<int>(p)));
 			Assert.True(acc.Value<int>("RemainPotential") < was.Value<int>("RemainPotential"));
