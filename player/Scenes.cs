@@ -14,11 +14,11 @@ public static class Scenes
 	static void MainMenu()
 	{
 		ConfigManager config = EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager)).GetComponent<ConfigManager>();
-		// the screens that build in a coroutine behind the waiting panel (HudBase.OpenPanel, their InitByCoroutine)
-		config.NeedOpenWaitingPanelHuds.AddRange(new[] { HudType.Hud3vs3Ready, HudType.HudCaveRush, HudType.HudCaveRushSelect, HudType.HudEliteLevel,
-			HudType.HudEquip, HudType.HudFashionShop, HudType.HudIntegralMatch, HudType.HudLove, HudType.HudMail, HudType.HudNewLottery,
-			HudType.HudPaiHangBang, HudType.HudResources, HudType.HudRoyalDuel, HudType.HudSelectOpponent, HudType.HudWuXue, HudType.HudXiaKe,
-			HudType.HudXiangQian, HudType.HudYaoQianShu });
+		// the screens that finish opening in a coroutine (InitByCoroutine) behind the waiting panel
+		config.NeedOpenWaitingPanelHuds = new System.Collections.Generic.List<HudType>();
+		foreach (System.Type t in typeof(HudBase).Assembly.GetTypes())
+			if (t.IsSubclassOf(typeof(HudBase)) && t.GetMethod("InitByCoroutine").DeclaringType != typeof(HudBase) && System.Enum.TryParse(t.Name, out HudType hud))
+				config.NeedOpenWaitingPanelHuds.Add(hud);
 		Huds(typeof(HudMainMenu));
 		const string menuPath = "HudRoot/AllHuds/ShowHudRoot/HudMainMenu";
 		HudMainMenu menu = GameObject.Find(menuPath).GetComponent<HudMainMenu>();
@@ -46,6 +46,15 @@ public static class Scenes
 		// the town's six places for the Q figures (TownPopAwardPanel._maxNum)
 		main.TownPopAwardPanel._townPopAwardItemsPoss = new System.Collections.Generic.List<GameObject>(
 			System.Array.ConvertAll(Row<Transform>(mainPath + "/TownPopAwardPanel/Pos", 6), t => t.gameObject));
+		// the mail's icon in the town's right column (MainRightPanel sorts its icons into its grids)
+		HudButton mail = EngineHost.CreateObject(mainPath + "/MainRightPanel/MailIcon", typeof(HudButton)).GetComponent<HudButton>();
+		mail.hudType = HudType.HudMail;
+		main.MainRightPanel.AllIcons.Add(mail.gameObject);
+		// the red points of the town's buttons: the mail's count of unread mails, the tasks' point
+		EngineHost.CreateObject(mainPath + "/MainRightPanel/MailIcon/RedPointMail", typeof(RedPointMail));
+		RedPoint task = EngineHost.CreateObject(mainPath + "/MainBottomPanel/TaskRedPoint", typeof(RedPoint)).GetComponent<RedPoint>();
+		task.RedPointType = RedPointType.主界面_任务;
+		task.UpdateUI();
 		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
 		Start(SceneName.Level);
 	}

@@ -3,10 +3,13 @@ using System;
 
 namespace UnityEngine.Android
 {
-	// A local account that is signed in; billing that never reports a paid order; empty version and build-config values.
-	internal sealed class StandInActivity : AndroidJavaObject
+	// A local account that is signed in; billing that answers unpaid unless a test sets Paid; empty version and build-config values.
+	public sealed class StandInActivity : AndroidJavaObject
 	{
 		internal static readonly StandInActivity Current = new StandInActivity();
+
+		// set only by a test's own call: billing then answers paid
+		public static bool Paid;
 
 		const string LocalAccountId = "local";
 		const string LocalAccountName = "local";
@@ -23,9 +26,13 @@ namespace UnityEngine.Android
 
 		static readonly StandInWindow Window = new StandInWindow();
 
+		// the platform the Tencent sign-in holds (SDKPlatform; -1: none): the last one reported to TencentListener
+		static int _tencentPlatform = -1;
+
 		// Java -> Unity: UnityPlayer.UnitySendMessage, delivered on the main thread at the next frame
 		static void UnitySendMessage(string objectName, string method, string arg)
 		{
+			if (method == "OnLoginNotify") _tencentPlatform = int.Parse(arg);
 			EngineHost.RunOnMainThread(() =>
 			{
 				GameObject go = GameObject.Find(objectName);
@@ -44,7 +51,7 @@ namespace UnityEngine.Android
 				case "MgIsLogin": return true;
 				case "IsLogin": return true;
 				case "IsNeedLogin": return false;
-				case "IsAutoLogin": return GuestPlatform;
+				case "IsAutoLogin": return _tencentPlatform;
 				case "getUserId": return LocalAccountId;
 				case "getUserName": return LocalAccountName;
 				case "Login":
@@ -61,19 +68,17 @@ namespace UnityEngine.Android
 					UnitySendMessage("TencentListener", "OnLoginNotify", "2");
 					return null;
 
-				// billing: the purchase fails, no paid order is ever reported
+				// billing: the phone's pay platform (BuyData's MobileType 1, Android); unpaid, unless a test has set Paid
+				case "GetPhoneUseMobileType":
+					return 1;
 				case "Billing":
-					UnitySendMessage(Arg(args, 1), Arg(args, 2), "FAIL");
+					UnitySendMessage(Arg(args, 1), Arg(args, 2), Paid ? "SUCCESS" : "FAIL");
 					return null;
 
-				// the phone's billing platform (CallJavaManager.GetPhoneUseMobileType): Android, the BuyData rows of platform 1
-				case "GetPhoneUseMobileType": return 1;
-
-				// version and build-config getters: empty, so ConfigManager keeps its defaults
+				// version getters: empty, so ConfigManager keeps its defaults
 				case "getVersionCode":
 				case "getUIVersionCode":
 				case "getConfigVersionCode":
-				case "GetAndroidBuildConfig":
 				case "GetTDAppChannel":
 				case "getAbroadBillingPoint":
 				case "GetAppName":
@@ -90,8 +95,31 @@ namespace UnityEngine.Android
 				case "s2t":
 				case "t2s":
 					return Arg(args, 0);
+
+				// the Tencent sign-in's logout
+				case "letUserLogout":
+					UnitySendMessage("TencentListener", "OnLoginNotify", "-1");
+					return null;
+
+				// the build's config, as each channel's build carries its own, and whether the build binds
+				// channel accounts to game accounts
+				case "GetAndroidBuildConfig":
+					return BuildConfig().ToString();
+				case "IsBindingChannels":
+					return BuildConfig() is Newtonsoft.Json.Linq.JObject cfg && cfg.Value<bool>("IsBindingChannels");
 			}
 			return null;
+		}
+
+		// the JSON file the setting GAME_BUILD_CONFIG names, else empty (ConfigManager keeps its defaults);
+		// FakeBilling is never answered true, so billing stays unpaid
+		static Newtonsoft.Json.Linq.JToken BuildConfig()
+		{
+			string path = Environment.GetEnvironmentVariable("GAME_BUILD_CONFIG");
+			if (string.IsNullOrEmpty(path)) return "";
+			Newtonsoft.Json.Linq.JObject cfg = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path));
+			cfg["FakeBilling"] = false;
+			return cfg;
 		}
 	}
 }

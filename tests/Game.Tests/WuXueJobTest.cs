@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "martial arts": the player runs jobs/wuxue.txt on a fresh save folder (a new player: the town, two arts
-// learned with books, levels and a step for silver, the refusals, the slots, the art used in a battle) and the save
+// learned with books, levels and steps for silver, the refusals, the slots, the art used in a battle) and the save
 // holds the arts, the slots, the silver and the books left.
 public class WuXueJobTest
 {
@@ -43,14 +43,14 @@ public class WuXueJobTest
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
 
-			// 流云掌 at step 2, level 9; 金钟罩 at step 1, level 1; both on their slots
-			Assert.Equal(new JObject { ["1102"] = 9, ["1201"] = 1 }, user["WuGong"]);
-			Assert.Equal(new JArray(1102, 1201), user["EquipedWuGong"]);
-			// 40 books: 10 + 20 + 10; silver: the start's, 560 from the guide levels, less two learnings (2000 each), a
-			// step (5000) and the levels 1..4 and 5..8 (300 a level each)
+			// 流云掌 at step 3, level 8; 金钟罩 at step 1, level 1; both on their slots
+			Assert.Equal(new JObject { ["1103"] = 8, ["1201"] = 1 }, user["WuGong"]);
+			Assert.Equal(new JArray(1103, 1201), user["EquipedWuGong"]);
+			// 70 books: 10 + 20 + 30 + 10; silver: the start's, 560 from the guide levels, less two learnings (2000 each), two
+			// steps (5000, 3000) and the levels 1..4 and 5..7 (300 a level each)
 			Assert.Equal(0, user["Bag"].Value<int>("701"));
-			Assert.Equal(40, start["Bag"].Value<int>("701"));
-			Assert.Equal(start.Value<int>("Silver") + 560 - 2 * 2000 - 5000 - 300 * (1 + 2 + 3 + 4 + 5 + 6 + 7 + 8), user.Value<int>("Silver"));
+			Assert.Equal(70, start["Bag"].Value<int>("701"));
+			Assert.Equal(start.Value<int>("Silver") + 560 - 2 * 2000 - 5000 - 3000 - 300 * (1 + 2 + 3 + 4 + 5 + 6 + 7), user.Value<int>("Silver"));
 		}
 		finally
 		{
