@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,17 +6,8 @@ using Xunit;
 // The rules of the upgrades, in-process on a save of their own: a martial art's level (WebServerMonitor.OnWuGongUpgradeLevel,
 // the costs of WuGongUpgradeData), a piece of equipment's level (OnEquipUpgradeLevel, EquipUpgradeData), an accessory's
 // refining (ProxyAccessoryUser, AccessoryRefiningData) and its quench kept or cancelled.
-public class UpgradeRulesTest
+public class UpgradeRulesTest : InProcessTest
 {
-	public UpgradeRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
 	// a returning player whose save the edit changes logs in; returns the save the monitor keeps
 	static UserInfo Login(Action<JObject> edit)
 	{
@@ -37,14 +27,21 @@ public class UpgradeRulesTest
 		return reply.UserInfo;
 	}
 
-	// a request answered by the monitor; returns the reply's result (0: done)
-	static int Answer(ReqWebBase req)
+	// a level asked through ProxyUser as the screens ask it, answered by the monitor; true when it was done
+	static bool ArtLevel(int id, bool oneKey = false)
 	{
-		int result = int.MinValue;
-		req.ReqSuccessCallback = () => result = 0;
-		req.HttpRequest();
+		bool done = false;
+		ProxyUser.Instance.ReqWuGongUpgradeLevel(() => done = true, id, oneKey);
 		ReqWebBase.RequestingMsgTypes.Clear();
-		return result == 0 ? 0 : -1;
+		return done;
+	}
+
+	static bool EquipLevel(int id)
+	{
+		bool done = false;
+		ProxyUser.Instance.ReqEquipUpgradeLevel(() => done = true, id);
+		ReqWebBase.RequestingMsgTypes.Clear();
+		return done;
 	}
 
 	[Fact]
@@ -53,28 +50,30 @@ public class UpgradeRulesTest
 		UserInfo user = Login(u => { u["WuGong"] = new JObject { ["1101"] = 3 }; u["Silver"] = 1500; });
 
 		// level 3 to 4 costs row 3's silver (900)
-		Assert.Equal(0, Answer(new ReqWuGongUpgradeLevel { WuGongId = 1101 }));
+		Assert.True(ArtLevel(1101));
 		Assert.Equal(4, (int)user.WuGong[1101]);
+		Assert.Equal(4, (int)ProxyUser.Instance.RecLogin.UserInfo.WuGong[1101]);
 		Assert.Equal(1500 - DataManager.WuGongUpgradeData.GetObject(3).NeedSilverNumber, user.Silver);
 		Assert.Equal(600, user.Silver);
 
 		// row 4 wants 1200: refused, nothing taken
-		Assert.NotEqual(0, Answer(new ReqWuGongUpgradeLevel { WuGongId = 1101 }));
+		Assert.False(ArtLevel(1101));
 		Assert.Equal(4, (int)user.WuGong[1101]);
 		Assert.Equal(600, user.Silver);
 
 		// the last row of the table is the highest level: refused however much silver there is
 		int last = DataManager.WuGongUpgradeData[DataManager.WuGongUpgradeData.Count - 1].Id;
-		user.WuGong[1101] = last;
-		user.Silver = 10000000;
-		Assert.NotEqual(0, Answer(new ReqWuGongUpgradeLevel { WuGongId = 1101 }));
+		user.WuGong[1101] = ProxyUser.Instance.RecLogin.UserInfo.WuGong[1101] = last;
+		user.Silver = ProxyUser.Instance.RecLogin.UserInfo.Silver = 10000000;
+		Assert.False(ArtLevel(1101));
 		Assert.Equal(last, (int)user.WuGong[1101]);
 		Assert.Equal(10000000, user.Silver);
 
 		// the pack of full levels takes the art to its step's cap (UpgradeLvLimit), not beyond
-		user.WuGong[1101] = 2;
-		Assert.Equal(0, Answer(new ReqWuGongUpgradeLevel { WuGongId = 1101, IsOneKey = true }));
+		user.WuGong[1101] = ProxyUser.Instance.RecLogin.UserInfo.WuGong[1101] = 2;
+		Assert.True(ArtLevel(1101, true));
 		Assert.Equal(DataManager.WuGongData.GetObject(1101).UpgradeLvLimit, (int)user.WuGong[1101]);
+		Assert.Equal(user.WuGong[1101], ProxyUser.Instance.RecLogin.UserInfo.WuGong[1101]);
 		Assert.Contains(11, user.WuGongOneKeyMax);
 	}
 
@@ -84,10 +83,10 @@ public class UpgradeRulesTest
 		UserInfo user = Login(u => u["Silver"] = 500);
 
 		// 铁剑 at level 1, then 2: rows 1 and 2 (200, 400); the third level's 600 is more than is left
-		Assert.Equal(0, Answer(new ReqEquipUpgradeLevel { EquipId = 101 }));
+		Assert.True(EquipLevel(101));
 		Assert.Equal(2, (int)user.Equip[101]);
 		Assert.Equal(500 - DataManager.EquipUpgradeData.GetObject(1).NeedSilverNumber, user.Silver);
-		Assert.NotEqual(0, Answer(new ReqEquipUpgradeLevel { EquipId = 101 }));
+		Assert.False(EquipLevel(101));
 		Assert.Equal(2, (int)user.Equip[101]);
 		Assert.Equal(300, user.Silver);
 
