@@ -4,8 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// 支付管理: starts real-money purchases through the channel SDK (CallJavaManager.Buy) and reports
-/// how they end. A purchase started here is never reported paid: the SDK's answer, or the lack
-/// of an SDK, ends it as failed with the answer as the fail code.
+/// how they end: paid when the SDK answers "SUCCESS", else failed with the answer as the fail code.
 /// </summary>
 public class PGIAPManager : MonoBehaviour
 {
@@ -57,6 +56,7 @@ public class PGIAPManager : MonoBehaviour
     public string smsCallResultMethodName = "SmsCallResult";
 
     private PayStateInfo _payState;
+    private EventResultWithPayStateInfo _successCallback;
     private EventResultWithPayStateInfo _failedCallback;
     private Action<bool> _overCallback;
 
@@ -77,8 +77,8 @@ public class PGIAPManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts paying for the BuyData row buyDataId. failCallback and overCallback(false) run when
-    /// it ends; successCallback is never run, since no payment is reported made.
+    /// Starts paying for the BuyData row buyDataId. successCallback or failCallback, then
+    /// overCallback(paid), run when it ends.
     /// </summary>
     public void BuyItemTrigger(int buyDataId, EventResultWithPayStateInfo successCallback, EventResultWithPayStateInfo failCallback, Action<bool> overCallback = null)
     {
@@ -100,6 +100,7 @@ public class PGIAPManager : MonoBehaviour
         }
 
         _payState = new PayStateInfo(buyData);
+        _successCallback = successCallback;
         _failedCallback = failCallback;
         _overCallback = overCallback;
 
@@ -125,7 +126,7 @@ public class PGIAPManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The SDK's payment answer; it ends the order in progress as unpaid.
+    /// The SDK's payment answer ("SUCCESS" when paid); it ends the order in progress.
     /// </summary>
     public void SmsCallResult(string result)
     {
@@ -134,30 +135,33 @@ public class PGIAPManager : MonoBehaviour
         {
             return;
         }
-        _finish(string.IsNullOrEmpty(result) ? "UNPAID" : result);
+        _finish(result == "SUCCESS" ? null : string.IsNullOrEmpty(result) ? "UNPAID" : result);
     }
 
+    // failCode null: paid
     private void _finish(string failCode)
     {
         PayStateInfo info = _payState;
-        EventResultWithPayStateInfo failed = _failedCallback;
+        bool paid = failCode == null;
+        EventResultWithPayStateInfo done = paid ? _successCallback : _failedCallback;
         Action<bool> over = _overCallback;
         _payState = null;
+        _successCallback = null;
         _failedCallback = null;
         _overCallback = null;
 
         info.IsProcess = false;
         if (OnBillingFinished != null)
         {
-            OnBillingFinished(info.PayItem, false, failCode);
+            OnBillingFinished(info.PayItem, paid, failCode);
         }
-        if (failed != null)
+        if (done != null)
         {
-            failed(info);
+            done(info);
         }
         if (over != null)
         {
-            over(false);
+            over(paid);
         }
     }
 

@@ -3,10 +3,13 @@ using System;
 
 namespace UnityEngine.Android
 {
-	// A local account that is signed in; billing that never reports a paid order; empty version and build-config values.
-	internal sealed class StandInActivity : AndroidJavaObject
+	// A local account that is signed in; billing that answers unpaid unless a test sets Paid; empty version and build-config values.
+	public sealed class StandInActivity : AndroidJavaObject
 	{
 		internal static readonly StandInActivity Current = new StandInActivity();
+
+		// set only by a test's own call: billing then answers paid
+		public static bool Paid;
 
 		const string LocalAccountId = "local";
 		const string LocalAccountName = "local";
@@ -65,9 +68,9 @@ namespace UnityEngine.Android
 					UnitySendMessage("TencentListener", "OnLoginNotify", "2");
 					return null;
 
-				// billing: the purchase fails, no paid order is ever reported
+				// billing: unpaid, unless a test has set Paid
 				case "Billing":
-					UnitySendMessage(Arg(args, 1), Arg(args, 2), "FAIL");
+					UnitySendMessage(Arg(args, 1), Arg(args, 2), Paid ? "SUCCESS" : "FAIL");
 					return null;
 
 				// version getters: empty, so ConfigManager keeps its defaults
