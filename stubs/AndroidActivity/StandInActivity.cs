@@ -68,7 +68,9 @@ namespace UnityEngine.Android
 					UnitySendMessage("TencentListener", "OnLoginNotify", "2");
 					return null;
 
-				// billing: unpaid, unless a test has set Paid
+				// billing: the phone's pay platform (BuyData's MobileType 1, Android); unpaid, unless a test has set Paid
+				case "GetPhoneUseMobileType":
+					return 1;
 				case "Billing":
 					UnitySendMessage(Arg(args, 1), Arg(args, 2), Paid ? "SUCCESS" : "FAIL");
 					return null;
