@@ -10,6 +10,7 @@ public class HudVip : HudBase
 
     public GameObject m_RechargeRoot;   // 充值页
     public GameObject m_GiftBagRoot;    // Vip礼包页
+    public NewShopPanel m_RechargePanel; // 充值页的充值档位
 
     public UILabel m_CurVipLbl;         // 当前Vip
     public UILabel m_VipExpProgressLbl; // Vip进度
@@ -35,6 +36,10 @@ public class HudVip : HudBase
         m_ShopType = shopType;
         m_RechargeRoot.SetActive(shopType == HudVipShopType.Recharge);
         m_GiftBagRoot.SetActive(shopType == HudVipShopType.GiftBag);
+        if (shopType == HudVipShopType.Recharge)
+        {
+            m_RechargePanel.Init(HudShopType.ChongZhi);
+        }
         UpdateVipInfo();
     }
 
