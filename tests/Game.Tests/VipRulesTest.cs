@@ -143,6 +143,23 @@ public class VipRulesTest : IDisposable
 	}
 
 	[Fact]
+	public void PaidCardsAreHeld()
+	{
+		UserInfo user = Login();
+		// unpaid: no card
+		Assert.False(Buy(18));
+		Assert.False(user.HasSupremeCard);
+		StandInActivity.Paid = true;
+
+		// the supreme card (gift bag 111) is held for good; the month card (gift bag 8) runs MONTH_CARD_DAY days
+		Assert.True(Buy(18));
+		Assert.True(user.HasSupremeCard);
+		Assert.True(ProxyUser.Instance.RecLogin.UserInfo.HasSupremeCard);
+		Assert.True(Buy(4));
+		Assert.Equal(Common.MONTH_CARD_DAY, user.MonthCardRemindTime);
+	}
+
+	[Fact]
 	public void FirstChargeRewardIsTakenOnceAfterItsPurchase()
 	{
 		UserInfo user = Login();
