@@ -187,6 +187,7 @@ public class VipRulesTest : IDisposable
 		Assert.True(panel.m_HasGotBtnObj.activeSelf);
 		panel.Invoke_GetReward();
 		Assert.Equal(silver + 50000, user.Silver);
+		Assert.Contains("[HudTips] 该礼包已经领取过", _log.ToString());
 	}
 
 	[Fact]
