@@ -13,7 +13,12 @@ public static class Scenes
 
 	static void MainMenu()
 	{
-		EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager));
+		ConfigManager config = EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager)).GetComponent<ConfigManager>();
+		// the screens that finish opening in a coroutine (InitByCoroutine) behind the waiting panel
+		config.NeedOpenWaitingPanelHuds = new System.Collections.Generic.List<HudType>();
+		foreach (System.Type t in typeof(HudBase).Assembly.GetTypes())
+			if (t.IsSubclassOf(typeof(HudBase)) && t.GetMethod("InitByCoroutine").DeclaringType != typeof(HudBase) && System.Enum.TryParse(t.Name, out HudType hud))
+				config.NeedOpenWaitingPanelHuds.Add(hud);
 		Huds(typeof(HudMainMenu));
 		const string menuPath = "HudRoot/AllHuds/ShowHudRoot/HudMainMenu";
 		HudMainMenu menu = GameObject.Find(menuPath).GetComponent<HudMainMenu>();
