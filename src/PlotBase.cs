@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using PG;
 
 /// <summary>
-/// 剧情基类：Trigger读出该剧情的数据，End通知PlotManager剧情结束；子类负责打开对应的界面播放
+/// 剧情基类：Trigger读出该剧情的数据，End让暂停的战斗继续并通知PlotManager剧情结束；子类负责打开对应的界面播放
 /// </summary>
 public class PlotBase
 {
@@ -59,6 +59,12 @@ public class PlotBase
 
     public virtual void End()
     {
+        // 剧情开始时暂停的战斗继续
+        FightModeBase fightMode = FightManager.Instance.CurFightMode;
+        if (fightMode != null && (fightMode.FightRunningType == FightRunningType.CharPause || fightMode.FightRunningType == FightRunningType.FightBtnPause))
+        {
+            fightMode.SetFightRunningType(FightRunningType.Running);
+        }
         PlotManager.Instance.OnEndPlot(_plotId);
     }
 }
