@@ -46,6 +46,8 @@ public static class Scenes
 		// the town's six places for the Q figures (TownPopAwardPanel._maxNum)
 		main.TownPopAwardPanel._townPopAwardItemsPoss = new System.Collections.Generic.List<GameObject>(
 			System.Array.ConvertAll(Row<Transform>(mainPath + "/TownPopAwardPanel/Pos", 6), t => t.gameObject));
+		// the resource levels' button of the middle panel (Invoke_OpenResources), the guides' button 5
+		EngineHost.CreateObject(mainPath + "/MainMiddlePanel/ResourcesBtn", typeof(GuideBtn)).GetComponent<GuideBtn>().GuideBtnId = 5;
 		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
 		Start(SceneName.Level);
 	}
