@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The rules of a system's guide, in-process, with a release build's SystemAllOpen off: the system unlocks with the
+// level its table row names, its unlock starts its guide, only the button a step points at moves the guide on, the last
+// step saves the guide as passed and a passed guide does not start again.
+public class GuideRulesTest : IDisposable
+{
+	readonly bool _systemAllOpen = ConfigManager.Instance.SystemAllOpen;
+	GameObject _buttons;
+
+	public GuideRulesTest()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		PlayerPrefs.DeleteAll();
+		ReqWebBase.RequestingMsgTypes.Clear();
+	}
+
+	public void Dispose()
+	{
+		ConfigManager.Instance.SystemAllOpen = _systemAllOpen;
+		if (_buttons != null)
+			UnityEngine.Object.Destroy(_buttons);
+		EngineHost.RunFrames(2);
+	}
+
+	// a button of the guides with its id, registered as the screens' buttons are
+	GuideBtn Button(string name, int id)
+	{
+		GuideBtn b = EngineHost.CreateObject("GuideRulesButtons/" + name, typeof(GuideBtn)).GetComponent<GuideBtn>();
+		_buttons = b.transform.parent.gameObject;
+		b.GuideBtnId = id;
+		return b;
+	}
+
+	static void Unlock(SystemType system)
+	{
+		Broadcast.BroadcastMsg.Instance.Broadcast<SystemType>(GuideListenerMsg.UnlockSystem.ToString(), system);
+		EngineHost.RunFrames(3);
+	}
+
+	[Fact]
+	public void UnlockStartsTheGuideItsButtonsMoveItOnAndItEndsPassedForGood()
+	{
+		LevelRulesTest.Login();
+		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo;
+		if (HudRoot.Instance == null)
+			EngineHost.CreateObject("HudRoot", typeof(HudRoot));
+		ConfigManager.Instance.NeedOpenWaitingPanelHuds = new System.Collections.Generic.List<HudType>();
+		ConfigManager.Instance.SystemAllOpen = false;
+		GuideBtn town = Button("ResourcesBtn", 5), silver = Button("ResourcesShangJinPanel", 51);
+		EngineHost.RunFrames(2);
+
+		// the resource levels open with 1-2 (SystemData: UnlockLevel 2, by the level alone)
+		Assert.False(SystemUtil.IsUnlockSystem(SystemType.Resource_FuBen));
+		user.StageDic[1] = new StageProgress();
+		Assert.False(SystemUtil.IsUnlockSystem(SystemType.Resource_FuBen));
+		user.StageDic[2] = new StageProgress();
+		Assert.True(SystemUtil.IsUnlockSystem(SystemType.Resource_FuBen));
+
+		// the unlock starts guide 5001 at the town's button
+		Assert.False(GuideUtil.IsPassGuide(5001));
+		Unlock(SystemType.Resource_FuBen);
+		Assert.True(GuideManager.Instance.Guiding);
+		Assert.Equal(5001, GuideManager.Instance.CurGuideId);
+		Assert.Same(town, GuideManager.Instance.GuideBtn);
+		Assert.Same(town.transform, GuideManager.Instance.FingerObj.transform.parent);
+
+		// a tap on another button does not move it on; the pointed one does, to the silver level's
+		silver.OnClickGuideBtn();
+		EngineHost.RunFrames(3);
+		Assert.Same(town, GuideManager.Instance.GuideBtn);
+		town.OnClickGuideBtn();
+		EngineHost.RunFrames(3);
+		Assert.Same(silver, GuideManager.Instance.GuideBtn);
+		Assert.False(GuideUtil.IsPassGuide(5001));
+
+		// the last step's tap ends it, saved as passed
+		silver.OnClickGuideBtn();
+		EngineHost.RunFrames(3);
+		Assert.False(GuideManager.Instance.Guiding);
+		Assert.Null(GuideManager.Instance.GuideBtn);
+		Assert.Equal(1, PlayerPrefs.GetInt("Guide_5001", 0));
+
+		// unlocked again (a later visit of the town), it does not start again
+		Unlock(SystemType.Resource_FuBen);
+		Assert.False(GuideManager.Instance.Guiding);
+		Assert.Null(GuideManager.Instance.GuideBtn);
+	}
+}
