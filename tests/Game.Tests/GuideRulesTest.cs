@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // The rules of a system's guide, in-process, with a release build's SystemAllOpen off: the system unlocks with the
-// level its table row names, its unlock starts its guide, only the button a step points at moves the guide on, the last
-// step saves the guide as passed and a passed guide does not start again.
+// level its table row names, and from that level the town's showing starts its guide; only the button a step points
+// at moves the guide on, the last step saves the guide as passed and a passed guide does not start again.
 public class GuideRulesTest : IDisposable
 {
 	readonly bool _systemAllOpen = ConfigManager.Instance.SystemAllOpen;
@@ -37,9 +37,10 @@ public class GuideRulesTest : IDisposable
 		return b;
 	}
 
-	static void Unlock(SystemType system)
+	// the town shown alone (a screen over it closed)
+	static void ShowTown()
 	{
-		Broadcast.BroadcastMsg.Instance.Broadcast<SystemType>(GuideListenerMsg.UnlockSystem.ToString(), system);
+		Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.ONLY_SHOW_MAIN.ToString());
 		EngineHost.RunFrames(3);
 	}
 
@@ -54,17 +55,22 @@ public class GuideRulesTest : IDisposable
 		ConfigManager.Instance.SystemAllOpen = false;
 		GuideBtn town = Button("ResourcesBtn", 5), silver = Button("ResourcesShangJinPanel", 51);
 		EngineHost.RunFrames(2);
+		// the first showing of the town after the guide battle has its own work
+		ShowTown();
 
-		// the resource levels open with 1-2 (SystemData: UnlockLevel 2, by the level alone)
+		// the resource levels open with 1-2 (SystemData: UnlockLevel 2, by the level alone); before, the town's
+		// showing starts no guide
 		Assert.False(SystemUtil.IsUnlockSystem(SystemType.Resource_FuBen));
 		user.StageDic[1] = new StageProgress();
 		Assert.False(SystemUtil.IsUnlockSystem(SystemType.Resource_FuBen));
+		ShowTown();
+		Assert.False(GuideManager.Instance.Guiding);
 		user.StageDic[2] = new StageProgress();
 		Assert.True(SystemUtil.IsUnlockSystem(SystemType.Resource_FuBen));
 
-		// the unlock starts guide 5001 at the town's button
+		// then it starts guide 5001 at the town's button
 		Assert.False(GuideUtil.IsPassGuide(5001));
-		Unlock(SystemType.Resource_FuBen);
+		ShowTown();
 		Assert.True(GuideManager.Instance.Guiding);
 		Assert.Equal(5001, GuideManager.Instance.CurGuideId);
 		Assert.Same(town, GuideManager.Instance.GuideBtn);
@@ -86,8 +92,8 @@ public class GuideRulesTest : IDisposable
 		Assert.Null(GuideManager.Instance.GuideBtn);
 		Assert.Equal(1, PlayerPrefs.GetInt("Guide_5001", 0));
 
-		// unlocked again (a later visit of the town), it does not start again
-		Unlock(SystemType.Resource_FuBen);
+		// a later showing of the town does not start it again
+		ShowTown();
 		Assert.False(GuideManager.Instance.Guiding);
 		Assert.Null(GuideManager.Instance.GuideBtn);
 	}
