@@ -7,13 +7,14 @@ using Xunit;
 
 // The job "plots": the player runs jobs/plot.txt on a fresh save folder (a new player: the guide battle, the town,
 // the island's stage: its opening dialog paged through while the fight waits, the directed scene it leads into, the
-// fight, the closing dialog skipped, the result) and the save holds the stage won.
+// fight, the closing dialog skipped, the result; then 1-2 to 1-9, whose clear shows chapter 1's story in the town) and
+// the save holds the stages won.
 public class PlotJobTest
 {
 	static readonly Regex Dialog = new Regex("^      HudPlotDialog$", RegexOptions.Multiline), Director = new Regex("^      HudPlotDirector$", RegexOptions.Multiline);
 
 	[Fact]
-	public void StageDialogsPageAndSkipAroundADirectedScene()
+	public void StageDialogsAroundADirectedSceneAndTheChapterStory()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "plot-job-" + Guid.NewGuid().ToString("N"));
 		try
@@ -56,6 +57,20 @@ public class PlotJobTest
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			Assert.Equal(7, user["StageDic"]["201"].Value<int>("s") & 0xFFFF);
 			Assert.Equal(4, user.Value<int>("EliteCount"));
+
+			// chapter 1 cleared with 1-9 (its ninth stage): the story of chapter 1 (plot 100001) in the town, its two
+			// captions one after the other, then it ends on its own
+			for (int id = 2; id <= 9; id++)
+				Assert.NotNull(user["StageDic"][id.ToString()]);
+			Assert.Null(user["StageDic"]["10"]);
+			string story = output.Substring(output.IndexOf("MapItemsRoot/9(Clone) Invoke_Click"));
+			string[] cleared = story.Split("> screen");
+			Assert.Equal(4, cleared.Length);
+			Assert.Contains("DescriptLbls0 \"山贼已除，山道重归太平。\"", cleared[1]);
+			Assert.Contains("DescriptLbls0 \"然而山寨之中，另有隐情……\"", cleared[2]);
+			Assert.DoesNotMatch(new Regex("^      HudPlotStory$", RegexOptions.Multiline), cleared[3]);
+			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), cleared[3]);
+			Assert.DoesNotContain("HudPlotStory", output.Substring(0, output.IndexOf("MapItemsRoot/9(Clone) Invoke_Click")));
 		}
 		finally
 		{
