@@ -48,6 +48,15 @@ public static class Scenes
 			System.Array.ConvertAll(Row<Transform>(mainPath + "/TownPopAwardPanel/Pos", 6), t => t.gameObject));
 		// the resource levels' button of the middle panel (Invoke_OpenResources), the guides' button 5
 		EngineHost.CreateObject(mainPath + "/MainMiddlePanel/ResourcesBtn", typeof(GuideBtn)).GetComponent<GuideBtn>().GuideBtnId = 5;
+		// the mail's icon in the town's right column (MainRightPanel sorts its icons into its grids)
+		HudButton mail = EngineHost.CreateObject(mainPath + "/MainRightPanel/MailIcon", typeof(HudButton)).GetComponent<HudButton>();
+		mail.hudType = HudType.HudMail;
+		main.MainRightPanel.AllIcons.Add(mail.gameObject);
+		// the red points of the town's buttons: the mail's count of unread mails, the tasks' point
+		EngineHost.CreateObject(mainPath + "/MainRightPanel/MailIcon/RedPointMail", typeof(RedPointMail));
+		RedPoint task = EngineHost.CreateObject(mainPath + "/MainBottomPanel/TaskRedPoint", typeof(RedPoint)).GetComponent<RedPoint>();
+		task.RedPointType = RedPointType.主界面_任务;
+		task.UpdateUI();
 		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
 		Start(SceneName.Level);
 	}

@@ -6,32 +6,20 @@ using Xunit;
 // The rules of the elite sweep, in-process on the island's screen: three stars and an elite count before a sweep,
 // as many sweeps as both the count and the stage's passes allow, TiLi for all of them at once, and what the sweep's
 // pass request takes (count, TiLi) and records.
-public class EliteRulesTest : IDisposable
+public class EliteRulesTest : InProcessTest
 {
-	public EliteRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
-	public void Dispose()
+	public override void Dispose()
 	{
 		foreach (HudType t in new[] { HudType.HudBuyTips, HudType.HudMopping, HudType.HudMoppingComplete, HudType.HudAwardsPanel })
 			if (HudManager.Instance.GetHud(t) != null)
 				HudManager.Instance.CloseHud(t, false, null, false);
 		EngineHost.RunFrames(30);
+		base.Dispose();
 	}
 
 	// the island's screen as its prefab makes it, its panels set up as its opening does, the stage centred as a tap does
 	static HudEliteLevel OpenIsland()
 	{
-		if (HudRoot.Instance == null)
-			EngineHost.CreateObject("HudRoot", typeof(HudRoot));
-		// no screen of these opens behind the waiting panel
-		ConfigManager.Instance.NeedOpenWaitingPanelHuds = new System.Collections.Generic.List<HudType>();
 		HudEliteLevel island = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Hud/HudEliteLevel")).GetComponent<HudEliteLevel>();
 		island.EliteLevelMiddlePanel.Init(island);
 		island.EliteLevelBottomPanel.Init(island);

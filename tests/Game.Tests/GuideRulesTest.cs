@@ -6,26 +6,18 @@ using Xunit;
 // The rules of a system's guide, in-process, with a release build's SystemAllOpen off: the system unlocks with the
 // level its table row names, and from that level the town's showing starts its guide; only the button a step points
 // at moves the guide on, the last step saves the guide as passed and a passed guide does not start again.
-public class GuideRulesTest : IDisposable
+public class GuideRulesTest : InProcessTest
 {
 	readonly bool _systemAllOpen = ConfigManager.Instance.SystemAllOpen;
 	GameObject _buttons;
 
-	public GuideRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
-	public void Dispose()
+	public override void Dispose()
 	{
 		ConfigManager.Instance.SystemAllOpen = _systemAllOpen;
 		if (_buttons != null)
 			UnityEngine.Object.Destroy(_buttons);
 		EngineHost.RunFrames(2);
+		base.Dispose();
 	}
 
 	// a button of the guides with its id, registered as the screens' buttons are
@@ -49,9 +41,6 @@ public class GuideRulesTest : IDisposable
 	{
 		LevelRulesTest.Login();
 		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo;
-		if (HudRoot.Instance == null)
-			EngineHost.CreateObject("HudRoot", typeof(HudRoot));
-		ConfigManager.Instance.NeedOpenWaitingPanelHuds = new System.Collections.Generic.List<HudType>();
 		ConfigManager.Instance.SystemAllOpen = false;
 		GuideBtn town = Button("ResourcesBtn", 5), silver = Button("ResourcesShangJinPanel", 51);
 		EngineHost.RunFrames(2);

@@ -6,31 +6,20 @@ using Xunit;
 
 // The rules of the resource levels, in-process on their screen: a run's cool-down, and the one-key finish of VIP 1
 // that takes all runs left for gold in proportion to them.
-public class ResourcesRulesTest : IDisposable
+public class ResourcesRulesTest : InProcessTest
 {
-	public ResourcesRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
-	public void Dispose()
+	public override void Dispose()
 	{
 		foreach (HudType t in new[] { HudType.HudPrompt, HudType.HudLevelResult })
 			if (HudManager.Instance.GetHud(t) != null)
 				HudManager.Instance.CloseHud(t, false, null, false);
 		EngineHost.RunFrames(30);
+		base.Dispose();
 	}
 
 	// the silver level's panel of the screen as its prefab makes it, with the runs the monitor answers
 	static ResourcesLevelPanel SilverPanel(out HudResources hud)
 	{
-		if (HudRoot.Instance == null)
-			EngineHost.CreateObject("HudRoot", typeof(HudRoot));
-		ConfigManager.Instance.NeedOpenWaitingPanelHuds = new System.Collections.Generic.List<HudType>();
 		hud = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Hud/HudResources")).GetComponent<HudResources>();
 		ProxyUser.Instance.RecResourceLevelInfo = null;
 		new ReqResourceLevelInfo().HttpRequest();
