@@ -12,6 +12,12 @@ public class LevelRulesTest : InProcessTest
 	public override void Dispose()
 	{
 		FightManager.Instance.CurFightMode = null;
+		// the characters put on the field leave it, so that they do not fight on in the next test's frames
+		foreach (List<CharacterBase> chars in CharacterManager.Instance.AllCharacters.Values)
+			foreach (CharacterBase c in chars)
+				UnityEngine.Object.Destroy(c.gameObject);
+		CharacterManager.Instance.ClearCharacter();
+		EngineHost.RunFrames(1);
 		base.Dispose();
 	}
 

@@ -80,9 +80,13 @@ public class ResourcesRulesTest : InProcessTest
 		Assert.Equal(1, silver.CanPassTimes);
 		Assert.True(silver.CountDownRoot.activeSelf);
 		Assert.InRange(silver._remindSecond, 595, 600);
-		EngineHost.RunSeconds(590);
+		Assert.StartsWith("战斗冷却: 09:5", silver.CountDownLbl.text);
+		// a run 595 seconds ago leaves five seconds, counted down to the end
+		silver.SetData(1, ServerTime.Instance.GetTime(true).AddSeconds(-595));
 		Assert.True(silver.CountDownRoot.activeSelf);
-		EngineHost.RunSeconds(11);
+		EngineHost.RunSeconds(4);
+		Assert.True(silver.CountDownRoot.activeSelf);
+		EngineHost.RunSeconds(2);
 		Assert.False(silver.CountDownRoot.activeSelf);
 		Assert.Equal("战斗冷却: 00:00", silver.CountDownLbl.text);
 	}
