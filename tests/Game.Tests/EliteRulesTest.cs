@@ -90,13 +90,13 @@ public class EliteRulesTest : InProcessTest
 			Stage(u, 3, 1, 1);
 			Stage(u, 3, 1);
 			u.EliteCount = 5;
-			u.TiLi = 19;
 		}
 		HudEliteLevel island = OpenIsland();
 		HudMopping mopping = Mop(island);
 		Assert.Equal(2, mopping.CanMoppingNum);
 
 		// two sweeps of 10 TiLi need 20: refused with the offer to buy TiLi
+		user.TiLi = saved.TiLi = 19;
 		mopping.MoppingRunningPanel.Invoke_StartMopping();
 		EngineHost.RunFrames(10);
 		Assert.False(mopping.IsMopping);
