@@ -67,7 +67,7 @@ public class BagJobTest
 			Assert.Equal("萧寒碎片", Label(ways, "NameLbl"));
 			Assert.Contains(" 10[-]", Label(ways, "HasNumberLbl"));
 			string[] stages = ways.Split("            GoodsGetItem\n").Skip(1).Select(row => Label(row, "TitleLbl")).ToArray();
-			Assert.Equal(new[] { "1-2 林间伏击", "1-3 破庙夜战", "2-1 夜探山寨", "2-4 聚义厅前" }, stages);
+			Assert.Equal(new[] { "1-2 林间伏击", "1-3 破庙夜战", "1-6 夜探山寨", "1-9 聚义厅前" }, stages);
 			// a stage not cleared with three stars refused; the next stage's team screen opened
 			Assert.Contains("[HudTips] 关卡三星通关才能扫荡", output);
 			string last = output.Substring(output.LastIndexOf("> screen"));
