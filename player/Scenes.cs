@@ -13,7 +13,9 @@ public static class Scenes
 
 	static void MainMenu()
 	{
-		EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager));
+		ConfigManager config = EngineHost.CreateObject("ConfigManager___", typeof(ConfigManager)).GetComponent<ConfigManager>();
+		// the screens that finish opening in their InitByCoroutine behind the waiting panel
+		config.NeedOpenWaitingPanelHuds.AddRange(new[] { HudType.HudYaoQianShu, HudType.HudPaiHangBang, HudType.HudLove });
 		Huds(typeof(HudMainMenu));
 		const string menuPath = "HudRoot/AllHuds/ShowHudRoot/HudMainMenu";
 		HudMainMenu menu = GameObject.Find(menuPath).GetComponent<HudMainMenu>();

@@ -410,6 +410,11 @@ public class HudYaoQianShu : HudBase
 
 	public void OnOnceShakeFreeClick()
 	{
+		if (!this.IsFree)
+		{
+			HudTips.Instance.PlayTip(this.WaitTimeStr, 1f, 0f, false, null);
+			return;
+		}
 		this.isShaking = true;
 		ReqShakeFree reqShakeFree = new ReqShakeFree(DataManager.GetShakeBaseOutPut(ProxyUser.Instance.RecLogin.UserInfo.Lv, (int)this.TreeDataManager.TreeInfo.Level));
 		MonoSingleton<ProxyShakeTree>.instance.GainItem.Clear();

@@ -123,7 +123,6 @@ public class ProxyShakeTree : MonoSingleton<ProxyShakeTree>
         Rate = rec.Rate;
         RateMap = rec.RateMap ?? new Dictionary<int, float>();
         ActivityId = rec.ActivityId;
-        BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_HUDYAOQIANSHU_UI.ToString());
     }
 
     private void OnShakeRankList(RecWebBase msg)
