@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "rankings" (jobs/paihangbang.txt), run by two new players in turn on one server stand-in: each registers
+// from the rank button, the fighting-power ranks list the players the server holds with the player's own rank and
+// its reward (HudAwardsPanel), a praise of the first row gives its reward, a second praise the same day is refused,
+// the reward tiers show. The saves and the server's state hold the praises.
+public class PaiHangBangJobTest
+{
+	static string Temp(string name)
+	{
+		return Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
+	}
+
+	static void NoErrors(string output)
+	{
+		Assert.DoesNotContain("[Exception]", output);
+		Assert.DoesNotContain("[Error] Broadcast", output);
+		Assert.DoesNotContain("not found: ", output);
+	}
+
+	// the text of the screen printed after the given command line
+	static string ScreenAfter(string output, string command)
+	{
+		string rest = output.Substring(output.IndexOf(command));
+		rest = rest.Substring(rest.IndexOf("> screen"));
+		int end = rest.IndexOf("\n> ", 1);
+		return end < 0 ? rest : rest.Substring(0, end);
+	}
+
+	static int Coins(string screen)
+	{
+		return int.Parse(Regex.Match(screen, "CurCoins \"(\\d+)\"").Groups[1].Value);
+	}
+
+	[Fact]
+	public void RanksPraiseOnceADayAndRankReward()
+	{
+		string first = Temp("paihangbang-job"), second = Temp("paihangbang-job-2");
+		try
+		{
+			string dir = AppContext.BaseDirectory;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "paihangbang.txt")).Skip(3).Take(town));
+
+			string one, two;
+			JObject server;
+			using (GameServerRun run = new GameServerRun())
+			{
+				one = StartJobTest.RunPlayer("paihangbang.txt", first, 300000);
+				two = StartJobTest.RunPlayer("paihangbang.txt", second, 300000);
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+			}
+			NoErrors(one);
+			NoErrors(two);
+			JObject users = (JObject)server["Users"];
+			Assert.Equal(2, users.Count);
+			JObject a = (JObject)users.Properties().First().Value, b = (JObject)users.Properties().Last().Value;
+
+			// the first player alone: first place, its title and reward
+			string ranks = ScreenAfter(one, "HudRegistComplete Invoke_Ok");
+			Assert.Contains("name \"" + a.Value<string>("Name") + "\"", ranks);
+			Assert.Contains("ChengHao \"第一名\"", ranks);
+			Assert.Contains("我的排名：第[-][A12828]1[-]", ranks);
+			Assert.Contains("      HudAwardsPanel\n", ranks);
+			// the second player finds both; the praise of the first row raises its count and gives 2000 silver
+			ranks = ScreenAfter(two, "HudRegistComplete Invoke_Ok");
+			Assert.Contains("name \"" + a.Value<string>("Name") + "\"", ranks);
+			Assert.Contains("name \"" + b.Value<string>("Name") + "\"", ranks);
+			Assert.Contains("我的排名：第[-][A12828]2[-]", ranks);
+			Assert.Contains("Popularity \"1\"", ranks);
+			string praised = ScreenAfter(two, "LoopScrollView/0 Invoke_OnClick");
+			Assert.Contains("Popularity \"2\"", praised);
+			Assert.Equal(2000, Coins(praised) - Coins(ranks));
+			// a second praise the same day is refused
+			Assert.Contains("[HudTips] 今天次数已用完", two);
+			Assert.Contains("Rank \"第 1~2 名\"", ScreenAfter(two, "Invoke_OpenDetailPanel"));
+
+			Assert.Equal(2, a.Value<int>("Praised"));
+			Assert.Equal(0, b.Value<int>("Praised"));
+			Assert.Equal(a.Value<string>("Uid"), ((JObject)b["PraiseDay"]).Properties().Single().Name);
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(second, "PlayerPrefs.json")));
+			Assert.Equal(a.Value<string>("Uid"), prefs.Value<string>("DianZanList"));
+		}
+		finally
+		{
+			foreach (string d in new[] { first, second })
+				if (Directory.Exists(d))
+					Directory.Delete(d, true);
+		}
+	}
+}
