@@ -34,7 +34,7 @@ public class LevelRulesTest : IDisposable
 	}
 
 	// a returning player (the guide battle of level 0 cleared) logs in; returns the save the monitor keeps
-	static UserInfo Login()
+	internal static UserInfo Login()
 	{
 		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
 		JObject info = (JObject)save["UserInfo"];

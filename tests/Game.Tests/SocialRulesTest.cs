@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rules of the rank and money tree jobs, in-process: a praise is allowed once a day, a shake's silver is the tree
+// level's base output times the shake's rate.
+public class SocialRulesTest
+{
+	public SocialRulesTest()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		PlayerPrefs.DeleteAll();
+		ReqWebBase.RequestingMsgTypes.Clear();
+	}
+
+	[Fact]
+	public void APraiseIsAllowedOnceADay()
+	{
+		LevelRulesTest.Login();
+		ProxyUser.Instance.RecCombatPowerRankList = new RecCombatPowerRankList
+		{
+			ranklist = { new CombatPowerRankInfo { uid = 7, name = "甲", cp = 9000 }, new CombatPowerRankInfo { uid = 8, name = "乙", cp = 8000 } },
+			urank = 3,
+		};
+		PaiHangBangRank rank = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Hud/PaiHangBangRank"))).GetComponent<PaiHangBangRank>();
+		rank.UpdateUI();
+		Assert.Empty(rank.DianZanLst);
+		Assert.True(rank.ZanCollection[7] && rank.ZanCollection[8]);
+
+		// player 7 praised today (as the praise's answer saves it): today's one praise is spent, 7 can't be praised again
+		PlayerPrefsUtil.SetString(PlayerPrefsEnum.DianZanList.ToString(), "7");
+		PlayerPrefsUtil.SetString(PlayerPrefsEnum.LastDianZanTime.ToString(), ServerTime.Instance.GetTime(true).ToString("yyyy-MM-dd HH:mm:ss"));
+		rank.InitZanCondition();
+		Assert.Equal(new[] { 7 }, rank.DianZanLst);
+		Assert.True(rank.DianZanLst.Count >= Common.DianZanCiShu, "a second praise is allowed the same day");
+		Assert.False(rank.ZanCollection[7]);
+
+		// the next day the praise is allowed again
+		PlayerPrefsUtil.SetString(PlayerPrefsEnum.LastDianZanTime.ToString(), ServerTime.Instance.GetTime(true).AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+		rank.InitZanCondition();
+		Assert.Empty(rank.DianZanLst);
+		Assert.True(rank.ZanCollection[7]);
+		UnityEngine.Object.DestroyImmediate(rank.gameObject);
+	}
+
+	[Fact]
+	public void AShakesSilverIsTheTreeLevelsOutputTimesItsRate()
+	{
+		// the base output grows with the tree's level, as the table says
+		Assert.Equal(1000, DataManager.GetShakeBaseOutPut(1, 1));
+		Assert.Equal(2000, DataManager.GetShakeBaseOutPut(1, 2));
+		// the server's rate 0.2: 20 of each 100 shakes burst with a rate of its map, the others give the base once
+		ShakeRule rule = new ShakeRule();
+		Dictionary<int, float> map = new Dictionary<int, float> { { 60, 2f }, { 30, 3f }, { 10, 5f } };
+		rule.SetRate(0.2f, map);
+		List<float> rates = Enumerable.Range(0, 100).Select(i => rule.GetRate()).ToList();
+		Assert.Equal(80, rates.Count(r => r == 1f));
+		Assert.All(rates.Where(r => r != 1f), r => Assert.Contains(r, map.Values));
+	}
+}
