@@ -36,7 +36,15 @@ public partial class ProxyUser : ProxyBase
 
     public string NetworkKey
     {
-        get { return _networkKey; }
+        get
+        {
+            // on a restart the key is the one saved last
+            if (_networkKey == null)
+            {
+                _networkKey = PlayerPrefsUtil.GetString(PlayerPrefsEnum.ReqKey.ToString(), null, false);
+            }
+            return _networkKey;
+        }
         set
         {
             // Every assignment, including null or an unchanged value, is written to PlayerPrefs

@@ -281,7 +281,8 @@ namespace GameServer
                 {
                 }
             }
-            return new JObject { ["HeadIcon"] = 1, ["HeadFrame"] = 1 };
+            // a new player's head: the first icon in the default frame
+            return new JObject { ["HeadIcon"] = 1, ["HeadFrame"] = 8501 };
         }
 
         public static JToken IdleCards(User u)

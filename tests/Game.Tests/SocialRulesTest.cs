@@ -13,7 +13,6 @@ public class SocialRulesTest
 	{
 		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
 		PlayerPrefs.DeleteAll();
 		ReqWebBase.RequestingMsgTypes.Clear();
 	}

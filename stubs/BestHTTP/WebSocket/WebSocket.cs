@@ -85,7 +85,28 @@ namespace BestHTTP.WebSocket
             if (message == null)
                 return;
             byte[] data = Encoding.UTF8.GetBytes(message);
+            if (_socket == null)
+                return;
+            // the server answers each message: frames keep real time until the answer comes, as for a request
+            Awaiting(1);
             Enqueue(socket => socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Text, true, CancellationToken.None));
+        }
+
+        int _awaiting;
+
+        /// <summary>Counts the messages sent and not yet answered (a change of -1 on a message received, all on the end).</summary>
+        void Awaiting(int change)
+        {
+            lock (_lock)
+            {
+                if (change < 0)
+                    change = -Math.Min(-change, _awaiting);
+                _awaiting += change;
+            }
+            for (int i = 0; i < change; i++)
+                UnityEngine.EngineHost.OutsideWorkBegins();
+            for (int i = 0; i > change; i--)
+                UnityEngine.EngineHost.OutsideWorkEnds();
         }
 
         /// <summary>Starts the close handshake; OnClosed follows when it ends.</summary>
@@ -199,7 +220,7 @@ namespace BestHTTP.WebSocket
                     if (result.MessageType == WebSocketMessageType.Text)
                     {
                         string text = Encoding.UTF8.GetString(message.GetBuffer(), 0, (int)message.Length);
-                        Post(() => { OnWebSocketMessageDelegate h = OnMessage; if (h != null) h(this, text); });
+                        Post(() => { OnWebSocketMessageDelegate h = OnMessage; if (h != null) h(this, text); Awaiting(-1); });
                     }
                     message.SetLength(0);
                 }
@@ -226,6 +247,7 @@ namespace BestHTTP.WebSocket
                 }
             }
             socket.Dispose();
+            Awaiting(-int.MaxValue);
             if (error != null && !closing)
                 Post(() => { OnWebSocketErrorDelegate h = OnError; if (h != null) h(this, error); });
             else

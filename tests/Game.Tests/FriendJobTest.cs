@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "friends", two players in turn on one server stand-in (its WebSocket ChatHub): the first registers from the
+// friends button and opens the friends' screen (jobs/friend-a.txt); the second registers, an empty search is refused,
+// a search by id finds the first, who is asked (jobs/friend-b.txt); the first, back in the game, agrees and likes the
+// new friend, a second like is refused (jobs/friend-a2.txt). The server's state holds the friendship and the like.
+public class FriendJobTest
+{
+	static void NoErrors(string output)
+	{
+		Assert.DoesNotContain("[Exception]", output);
+		Assert.DoesNotContain("[Error] Broadcast", output);
+		Assert.DoesNotContain("not found: ", output);
+	}
+
+	// the text of the screen printed after the given command line
+	static string ScreenAfter(string output, string command)
+	{
+		string rest = output.Substring(output.IndexOf(command));
+		rest = rest.Substring(rest.IndexOf("> screen"));
+		int end = rest.IndexOf("\n> ", 1);
+		return end < 0 ? rest : rest.Substring(0, end);
+	}
+
+	[Fact]
+	public void SearchAskAgreeAndLike()
+	{
+		string first = Path.Combine(Path.GetTempPath(), "friend-job-" + Guid.NewGuid().ToString("N"));
+		string second = Path.Combine(Path.GetTempPath(), "friend-job-2-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			foreach (string job in new[] { "friend-a.txt", "friend-b.txt" })
+				Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", job)).Skip(2).Take(town));
+
+			string a, b, a2;
+			JObject server;
+			using (GameServerRun run = new GameServerRun())
+			{
+				a = StartJobTest.RunPlayer("friend-a.txt", first, 300000);
+				b = StartJobTest.RunPlayer("friend-b.txt", second, 300000);
+				a2 = StartJobTest.RunPlayer("friend-a2.txt", first, 300000);
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+			}
+			NoErrors(a);
+			NoErrors(b);
+			NoErrors(a2);
+			JObject users = (JObject)server["Users"];
+			JObject one = (JObject)users["10001"], two = (JObject)users["10002"];
+
+			// the first player's screen: no friends yet
+			Assert.Contains("FriendOnlineLbl \"好友：0/0\"", ScreenAfter(a, "MainBottomPanel Invoke_Friend\n> wait 3\n> screen"));
+			// the second: the recommendations, an empty search refused, the first player found and asked
+			Assert.Contains("Tips \"推荐好友\"", ScreenAfter(b, "_tabBtns1 OnClick"));
+			Assert.Contains("[HudTips] 请输入玩家ID！", b);
+			string found = ScreenAfter(b, "InputString 10001");
+			Assert.Contains("Tips \"搜索好友\"", found);
+			Assert.Contains("NameLbl \"" + one.Value<string>("Name") + "\"", found);
+			Assert.Contains("[HudTips] 申请成功", b);
+			// the first again: the request, agreed to; the new friend liked once, a second like refused
+			Assert.Contains("NameLbl \"" + two.Value<string>("Name") + "\"", ScreenAfter(a2, "_tabBtns2 OnClick"));
+			string liked = ScreenAfter(a2, "Invoke_AutoLike");
+			Assert.Contains("NameLbl \"" + two.Value<string>("Name") + "\"", liked);
+			Assert.Contains("FriendOnlineLbl \"好友：0/1\"", liked);
+			Assert.Contains("[HudTips] 点赞成功", a2);
+			Assert.Contains("[HudTips] 当前所有好友已经赠送", a2);
+
+			Assert.Equal(new[] { 10002 }, one["Friends"].Values<int>());
+			Assert.Equal(new[] { 10001 }, two["Friends"].Values<int>());
+			Assert.Empty(one["Applies"]);
+			Assert.Equal(new[] { 10001 }, two["PendingLikes"].Values<int>());
+			Assert.Equal(1, two.Value<int>("LikesReceived"));
+		}
+		finally
+		{
+			foreach (string d in new[] { first, second })
+				if (Directory.Exists(d))
+					Directory.Delete(d, true);
+		}
+	}
+}
