@@ -5,8 +5,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules of the rank and money tree jobs, in-process: a praise is allowed once a day, a shake's silver is the tree
-// level's base output times the shake's rate.
+// The rules of the friends, rank and money tree jobs, in-process: a friend request waits in the requests until it is
+// agreed to, a praise is allowed once a day, a shake's silver is the tree level's base output times the shake's rate.
 public class SocialRulesTest
 {
 	public SocialRulesTest()
@@ -15,6 +15,27 @@ public class SocialRulesTest
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
 		PlayerPrefs.DeleteAll();
 		ReqWebBase.RequestingMsgTypes.Clear();
+	}
+
+	[Fact]
+	public void AFriendRequestWaitsUntilAgreedTo()
+	{
+		ProxyFriend friends = Singleton<ProxyFriend>.Instance;
+		friends.RecFriendList = new RecFriendList();
+		friends.RecFriendApplyList = new RecFriendApplyList();
+		FriendInfo asker = new FriendInfo { UserId = 7, UserName = "甲" };
+
+		// a request comes in: the asker waits among the requests, not yet a friend
+		friends.OnRecFriendAddNotify(new RecFriendAddNotify { FriendInfo = asker });
+		Assert.Equal(new[] { 7 }, friends.RecFriendApplyList.FriendList.Select(f => f.UserId));
+		Assert.Empty(friends.RecFriendList.FriendList);
+
+		// the server takes the agreement: the asker leaves the requests and becomes a friend, not yet liked
+		friends.OnRecAgreeFriend(new RecAgreeFriend { Result = 1, UserId = 7, IsLike = false });
+		Assert.Empty(friends.RecFriendApplyList.FriendList);
+		MyFriendInfo friend = Assert.Single(friends.RecFriendList.FriendList);
+		Assert.Same(asker, friend.FriendInfo);
+		Assert.False(friend.IsLike);
 	}
 
 	[Fact]
