@@ -68,6 +68,9 @@ namespace UnityEngine
 
 		float Normalized(LayerState s) { return s.Offset + (Now() - s.Start) * _speed / s.Clip.length; }
 
+		// an enabled animator starts over in its controller's default state
+		internal override void EngineEnable() { if (m_Controller != null && m_Controller._default != null) Play(m_Controller._default, 0, 0f); }
+
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
 		public void Play(int stateNameHash) { Play(stateNameHash.ToString(), -1, float.NegativeInfinity); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
@@ -149,10 +152,11 @@ namespace UnityEngine
 	}
 
 	// Resources/<path>.controller.json: {"State": {"length": seconds, "events": [{"time": t, "function": "Name", "int"|"float"|"string": value}],
-	// "next": "State it exits to when the clip ends"}}
+	// "next": "State it exits to when the clip ends", "default": true for the state an enabled animator starts in}}
 	public class RuntimeAnimatorController : Object
 	{
 		[NonSerialized] internal readonly Dictionary<string, AnimationClip> _clips = new Dictionary<string, AnimationClip>();
+		[NonSerialized] internal string _default;
 
 		internal static RuntimeAnimatorController Load(string path, string name)
 		{
@@ -173,6 +177,7 @@ namespace UnityEngine
 				}
 				clip._events.Sort((x, y) => x.Time.CompareTo(y.Time));
 				clip._next = (string)data["next"];
+				if ((bool?)data["default"] == true) c._default = state.Name;
 				c._clips[state.Name] = clip;
 			}
 			return c;

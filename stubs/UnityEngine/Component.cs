@@ -11,6 +11,7 @@ namespace UnityEngine
 
 		// first activation of an engine component (play on awake)
 		internal virtual void EngineAwake() { }
+		internal virtual void EngineEnable() { }
 
 		public GameObject gameObject { get { return _gameObject; } }
 		public Transform transform { get { return _gameObject != null ? _gameObject.transform : null; } }

@@ -142,6 +142,7 @@ namespace UnityEngine
 			{
 				b._onEnableDone = true;
 				if (c is MonoBehaviour) Messages.CallLifecycle(c, "OnEnable");
+				else c.EngineEnable();
 			}
 		}
 
