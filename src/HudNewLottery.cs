@@ -253,7 +253,9 @@ public class HudNewLottery : HudBase
     public override System.Collections.IEnumerator InitByCoroutine()
     {
         // The controller must exist before InitCoroutine, which uses it directly. UpdateUI waits
-        // one frame after the items are built.
+        // one frame after the items are built. The screen draws from the pool the manager was
+        // set up for.
+        LotteryType = Singleton<LotteryPoolManager>.Instance.LotteryType;
         createLotteryScrpit();
         InitCoroutine();
         yield return waitForEndOfFrame;
