@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "weapons": the player runs jobs/weapons.txt on a fresh save folder against the server stand-in (a new player:
+// the weapon soul screen, 寒霜剑 refused for too few fragments, the weapon lottery with a free draw and ten draws
+// refused for too little gold, the weapon integral shop); then jobs/weapons-grown.txt on that save with fragments,
+// materials and silver (寒霜剑 made, the soul activated, 寒霜剑 polished, the soul forged).
+public class WeaponsJobTest
+{
+	// the screen printed by the first "> screen" after the command line that begins with this text
+	static string ScreenAfter(string output, string command)
+	{
+		int at = output.IndexOf("> " + command);
+		Assert.True(at >= 0, "no command " + command);
+		int screen = output.IndexOf("> screen", at);
+		int next = output.IndexOf("\n> ", screen + 1);
+		return output.Substring(screen, (next < 0 ? output.Length : next) - screen);
+	}
+
+	static void Shows(string screen, string name, string text)
+	{
+		Assert.Matches(new Regex("^ *" + Regex.Escape(name) + " \"" + Regex.Escape(text) + "\"$", RegexOptions.Multiline), screen);
+	}
+
+	// the fighting power in the town's top bar
+	static int Zdl(string screen)
+	{
+		return int.Parse(Regex.Match(screen, "^ *ZDL \"([0-9]+)\"$", RegexOptions.Multiline).Groups[1].Value);
+	}
+
+	static JObject User(string save, out JObject prefs)
+	{
+		prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+		return JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+	}
+
+	static int Count(JObject user, string item)
+	{
+		return user["Bag"].Value<int?>(item) ?? 0;
+	}
+
+	[Fact]
+	public void WeaponsOfANewPlayerAndOfThePlayerFurtherOn()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "weapons-job-" + Guid.NewGuid().ToString("N"));
+		const string B = "send HudRoot/AllHuds/ShowHudRoot/";
+		try
+		{
+			using (new GameServerRun())
+			{
+				string dir = AppContext.BaseDirectory;
+				// the first lines are the start job's, up to the town
+				string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+				int town = Array.IndexOf(startJob, "# a town button: the bag");
+				Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "weapons.txt")).Skip(3).Take(town));
+				string output = StartJobTest.RunPlayer("weapons.txt", save, 120000);
+				Assert.DoesNotContain("[Exception]", output);
+				Assert.DoesNotContain("[Error] Broadcast", output);
+				Assert.DoesNotContain("not found:", output);
+
+				// 萧寒's soul sealed: forging and polishing 青冥剑 refused; 寒霜剑 at 0 of 30 fragments, not made
+				Shows(ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenZhuanShu"), "ZhuanShuNameLbl", "青冥剑");
+				Assert.Contains("[HudTips] 未满足解锁条件", output);
+				Assert.Contains("[HudTips] 请先解封该专属神兵", output);
+				Shows(ScreenAfter(output, B + "HudWeaponForg/FashionRoot/FashionItem(Clone) Invoke_Click"), "FragmentJdLbl", "0/30");
+				Assert.Contains("[HudTips] 寒霜剑碎片或紫色万能碎片不足", output);
+				// the weapon lottery in weapon mode; the free draw gives 10 weapon integral
+				string lottery = ScreenAfter(output, B + "HudMain/MainRightPanel/MainLiBaoPanel OpenWeaponLottery");
+				Shows(lottery, "LotteryOneLbl", "抽奖一次");
+				Shows(lottery, "WeaponName", "寒霜剑");
+				string drawn = ScreenAfter(output, B + "HudNewLottery Invoke_OnceLottery");
+				Assert.Matches(new Regex("^      HudLotteryAnim$", RegexOptions.Multiline), drawn);
+				Shows(drawn, "WeaponIntegralLbl", "10");
+				// ten draws: 900 破风石 to buy, refused for too little gold
+				Shows(ScreenAfter(output, B + "HudNewLottery Invoke_TenLottery"), "CurBuyNumLbl", "900");
+				Shows(ScreenAfter(output, B + "HudFastBuyPanel Invoke_Buy"), "DescriptLbl", "当前所需元宝不足");
+				// the integral shop: its first offer bought for its integral
+				Shows(ScreenAfter(output, B + "HudNewLottery OpenIntegralStore"), "JiFengLbl", "10");
+				Assert.Matches(new Regex("^      HudAwardsPanel$", RegexOptions.Multiline), ScreenAfter(output, B + "HudWeaponIntegralShop/m_PagePanelList0/m_Grid/WeaponIntegralShopItem(Clone) Invoke_Buy"));
+
+				JObject prefs;
+				JObject login = User(save, out prefs);
+				JObject user = (JObject)login["UserInfo"];
+				JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
+				// no gold and no 破风石 spent, 寒霜剑 not made; the integral spent in the shop on 5 fragments or a pill
+				Assert.True(user.Value<int>("Gold") >= start.Value<int>("Gold"), "gold spent");
+				Assert.Equal(0, user.Value<int>("WeaponCoin"));
+				Assert.Null(user["WeaponsDic"]["10102"]);
+				Assert.True(Count(user, "7006") == 0 && Count(user, "11101") >= 5 || Count(user, "7006") == 5 && Count(user, "7002") >= 1, "the shop's offer not bought");
+
+				// the same player further on (fragments, materials and silver as levels and the lottery give them)
+				user["Cards"]["102"] = 1;
+				user["Bag"]["11101"] = 25;
+				user["Bag"]["7009"] = 10;
+				user["Bag"]["7002"] = 2;
+				user["Bag"]["7004"] = 1;
+				user["Bag"]["7003"] = 5;
+				user["Bag"]["7005"] = 10;
+				user["Silver"] = 30000;
+				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+				// polishing opens at 1-6
+				prefs["SystemUnlock_WeaponPolish"] = 1;
+				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+				output = StartJobTest.RunPlayer("weapons-grown.txt", save, 120000);
+				Assert.DoesNotContain("[Exception]", output);
+				Assert.DoesNotContain("[Error] Broadcast", output);
+
+				// 柳青's soul first, then 萧寒's
+				string first = ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenWeaponSoul");
+				Shows(first, "ZhuanShuNameLbl", "雁翎刀");
+				Shows(ScreenAfter(output, B + "HudWeaponForg GoRight"), "ZhuanShuNameLbl", "青冥剑");
+				// 寒霜剑 made with 5 universal fragments; the soul activated, 寒霜剑 polished, the soul forged: each raises
+				// the fighting power
+				Shows(ScreenAfter(output, B + "HudWeaponPolish Invoke_HeCheng"), "Tips", "确认消耗紫色万能碎片来替代寒霜剑碎片吗");
+				string made = ScreenAfter(output, B + "HudWeaponPolish/WeaponTipsPanel Invoke_Ok");
+				Assert.Matches(new Regex("^      HudGetFashion$", RegexOptions.Multiline), made);
+				string active = ScreenAfter(output, B + "HudWeaponForg WeaponActive");
+				Shows(active, "UnlockConditionLbl", "淬火条件:3把神兵均达到1级别");
+				string polished = ScreenAfter(output, B + "HudWeaponPolish Invoke_PoLish");
+				Shows(polished, "Level", "当前等级：1级");
+				string forged = ScreenAfter(output, B + "HudWeaponForg WeaponForg");
+				Shows(forged, "UnlockConditionLbl", "淬火条件:3把神兵均达到2级别");
+				Assert.True(Zdl(first) < Zdl(made) && Zdl(made) < Zdl(active) && Zdl(active) < Zdl(polished) && Zdl(polished) < Zdl(forged), "the fighting power does not rise");
+				// the second forging, 寒霜剑 at level 1 of 2: refused
+				string again = output.Substring(output.LastIndexOf("> " + B + "HudWeaponForg WeaponForg"));
+				Assert.StartsWith("> " + B + "HudWeaponForg WeaponForg\n[Log] [HudTips] 未满足解锁条件", again);
+
+				user = (JObject)User(save, out prefs)["UserInfo"];
+				Assert.Equal(1, user["WeaponsDic"].Value<int>("10102"));
+				Assert.Equal(0, user["WeaponsDic"].Value<int>("10103"));
+				Assert.Equal(1, user["WeaponsSoul"].Value<int>("10103"));
+				// spent: 25 + 10 fragments of the 25 and 10 universal; a pill; the scroll; the stones, dust; 5000 silver
+				Assert.Equal(0, Count(user, "11101"));
+				Assert.Equal(0, Count(user, "7009"));
+				Assert.Equal(1, Count(user, "7002"));
+				Assert.Equal(0, Count(user, "7004"));
+				Assert.Equal(0, Count(user, "7003"));
+				Assert.Equal(0, Count(user, "7005"));
+				Assert.Equal(25000, user.Value<int>("Silver"));
+			}
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}

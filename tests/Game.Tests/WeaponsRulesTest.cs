@@ -1,0 +1,128 @@
+using System;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rules of the weapons, in-process on a save built from the new player's template: making a weapon spends its
+// fragments; a polish spends the fragments, pills and silver its level's row asks for the next level
+// (WeaponPolishingData) and adds that level's attributes; a forging spends the stones, dust and silver of the soul's
+// level (WeaponForgingData) and raises the attributes of the soul's weapons by the next level's rate.
+public class WeaponsRulesTest : InProcessTest
+{
+	public WeaponsRulesTest()
+	{
+		// no screens here: the items a reply gives are not shown
+		GameRunningData.Instance.AttachRewardPop = false;
+	}
+
+	public override void Dispose()
+	{
+		GameRunningData.Instance.AttachRewardPop = true;
+		base.Dispose();
+	}
+
+	// a returning player whose save is the new player's with these changes logs in; returns the save the monitor keeps
+	static UserInfo Login(Action<JObject> change)
+	{
+		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
+		JObject info = (JObject)save["UserInfo"];
+		info["Uid"] = "-1";
+		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
+		change(info);
+		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
+		PlayerPrefs.SetInt("IsEncode", 2);
+		WebServerMonitor monitor = WebServerMonitor.Instance;
+		RecLogin reply = null;
+		ReqLogin req = new ReqLogin { UserId = -1 };
+		req.ReqSuccessCallback = () => reply = monitor.LoginData;
+		req.HttpRequest();
+		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
+		return reply.UserInfo;
+	}
+
+	// the player's attack, defence and health totals, as the town's fighting power takes them
+	static Vector3 Totals()
+	{
+		return Singleton<ProxyAttr>.Instance.ParseToMeasurements(
+			Singleton<ProxyAttr>.Instance.CalculateAttrDic(ProxyUser.Instance.UserId, ProxyUser.Instance.RecLogin.UserInfo.Lv));
+	}
+
+	static int Count(UserInfo user, int item)
+	{
+		return user.Bag.ContainsKey(item) ? (int)user.Bag[item] : 0;
+	}
+
+	[Fact]
+	public void WeaponIsMadeFromItsFragments()
+	{
+		UserInfo user = Login(info => info["Bag"]["11101"] = 35);
+		FashionData frost = DataManager.GetFashionDataByFashionId(ItemType.Weapon, 10102);
+		Vector3 before = Totals();
+
+		// 寒霜剑: 30 of its fragments (FragmentCompoundNum); its attributes count (+60 attack, +20 defence, +600 health)
+		Singleton<ProxyWeapon>.Instance.WeaponHeCheng(frost, null);
+		Assert.Equal(5, Count(user, 11101));
+		Assert.True(ProxyUser.Instance.RecLogin.UserInfo.WeaponsDic.ContainsKey(10102), "寒霜剑 not made");
+		Assert.Equal(before + new Vector3(60, 20, 600), Totals());
+	}
+
+	[Fact]
+	public void PolishSpendsTheCostsOfTheNextLevelAndAddsItsAttributes()
+	{
+		UserInfo user = Login(info =>
+		{
+			info["Bag"]["11101"] = 20;
+			info["Bag"]["7002"] = 4;
+			info["Silver"] = 10000;
+			info["Weapons"] = new JArray(10102);
+		});
+		Vector3 before = Totals();
+
+		// level 0 -> 1: 5 fragments, 1 pill, 2000 silver; 寒霜剑 gains +20 attack, +8 defence, +200 health
+		Singleton<ProxyWeapon>.Instance.UpGrade(10102);
+		Assert.Equal(1, ProxyUser.Instance.RecLogin.UserInfo.WeaponsDic[10102]);
+		Assert.Equal(15, Count(user, 11101));
+		Assert.Equal(3, Count(user, 7002));
+		Assert.Equal(8000, user.Silver);
+		Assert.Equal(before + new Vector3(20, 8, 200), Totals());
+
+		// level 1 -> 2: 10 fragments, 2 pills, 4000 silver
+		Singleton<ProxyWeapon>.Instance.UpGrade(10102);
+		Assert.Equal(2, ProxyUser.Instance.RecLogin.UserInfo.WeaponsDic[10102]);
+		Assert.Equal(5, Count(user, 11101));
+		Assert.Equal(1, Count(user, 7002));
+		Assert.Equal(4000, user.Silver);
+		Assert.Equal(before + new Vector3(40, 16, 400), Totals());
+	}
+
+	[Fact]
+	public void ForgingSpendsTheCostsOfTheSoulsLevelAndRaisesItsWeapons()
+	{
+		UserInfo user = Login(info =>
+		{
+			info["Bag"]["7003"] = 20;
+			info["Bag"]["7005"] = 40;
+			info["Silver"] = 10000;
+			info["Weapons"] = new JArray(10102);
+			info["WeaponsSoul"] = new JObject { ["10103"] = 0 };
+		});
+		Vector3 before = Totals();
+		Vector3 frost = new Vector3(60, 20, 600);
+
+		// 萧寒's soul (10103) from level 0 to 1: 5 stones, 10 dust, 3000 silver; 寒霜剑, its weapon, +5%
+		Singleton<ProxyWeapon>.Instance.Forg(10103);
+		Assert.Equal(1, ProxyUser.Instance.RecLogin.UserInfo.WeaponsSoul[10103]);
+		Assert.Equal(15, Count(user, 7003));
+		Assert.Equal(30, Count(user, 7005));
+		Assert.Equal(7000, user.Silver);
+		Assert.Equal(before + frost * 0.05f, Totals());
+
+		// 1 -> 2: 10 stones, 20 dust, 6000 silver; +10%
+		Singleton<ProxyWeapon>.Instance.Forg(10103);
+		Assert.Equal(2, ProxyUser.Instance.RecLogin.UserInfo.WeaponsSoul[10103]);
+		Assert.Equal(5, Count(user, 7003));
+		Assert.Equal(10, Count(user, 7005));
+		Assert.Equal(1000, user.Silver);
+		Assert.Equal(before + frost * 0.1f, Totals());
+	}
+}
