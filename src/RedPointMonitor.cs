@@ -1281,14 +1281,14 @@ public static class RedPointMonitor
 
     public static bool XiangQian()
     {
-        if (XiangQianBySystemType((int)SystemType.EquipStoneSystem)) return true;
-        if (XiangQianBySystemType((int)SystemType.WuGongStoneSystem)) return true;
+        if (XiangQianBySystemType((int)SystemType.EquipSystem)) return true;
+        if (XiangQianBySystemType((int)SystemType.WuXueSystem)) return true;
         return false;
     }
 
     public static bool XiangQianBySystemType(int systemType)
     {
-        if (systemType == (int)SystemType.EquipStoneSystem)
+        if (systemType == (int)SystemType.EquipSystem)
         {
             foreach (var keyValuePair in ProxyUser.Instance.RecLogin.UserInfo.Equip)
             {
@@ -1300,7 +1300,7 @@ public static class RedPointMonitor
                 }
             }
         }
-        else if (systemType == (int)SystemType.WuGongStoneSystem)
+        else if (systemType == (int)SystemType.WuXueSystem)
         {
             foreach (var keyValuePair in ProxyUser.Instance.RecLogin.UserInfo.WuGong)
             {
@@ -1316,7 +1316,7 @@ public static class RedPointMonitor
 
     public static bool XiangQianByBySystemSmallType(int systemType, int systemSmallType)
     {
-        if (systemType == (int)SystemType.WuGongStoneSystem)
+        if (systemType == (int)SystemType.WuXueSystem)
         {
             // Skill stones count only for families that own a skill above level 0.
             _tempBool = false;
@@ -1333,11 +1333,11 @@ public static class RedPointMonitor
         //查询该系统小类型下的装备或武功数量
         List<HunShiType> hunshiTypeLst = DataManager.GetHunShiTypes((SystemType)systemType, systemSmallType);
         Dictionary<int, List<int>> xiangqianDic = null;
-        if (systemType == (int)SystemType.EquipStoneSystem)
+        if (systemType == (int)SystemType.EquipSystem)
         {
             xiangqianDic = ProxyUser.Instance.RecLogin.UserInfo.XiangQianInfo.EquipXiangQianDic;
         }
-        else if (systemType == (int)SystemType.WuGongStoneSystem)
+        else if (systemType == (int)SystemType.WuXueSystem)
         {
             xiangqianDic = ProxyUser.Instance.RecLogin.UserInfo.XiangQianInfo.WuGongXiangQianDic;
         }
@@ -1373,7 +1373,7 @@ public static class RedPointMonitor
     /// <returns></returns>
     public static bool XiangQianItem(int systemType, int systemSmallType, int index, int hunShiInfoId)
     {
-        if (systemType == (int)SystemType.WuGongStoneSystem)
+        if (systemType == (int)SystemType.WuXueSystem)
         {
             _tempBool = false;
             foreach (var wugongkv2 in ProxyUser.Instance.RecLogin.UserInfo.WuGong)
