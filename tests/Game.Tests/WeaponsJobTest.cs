@@ -7,7 +7,7 @@ using Xunit;
 
 // The job "weapons": the player runs jobs/weapons.txt on a fresh save folder against the server stand-in (a new player:
 // the weapon soul screen, 寒霜剑 refused for too few fragments, the weapon lottery with a free draw and ten draws
-// refused for too little gold, the weapon integral shop); then jobs/weapons-grown.txt on that save with fragments,
+// refused for too little gold, the weapon integral shop, soul stones set, combined and taken out); then jobs/weapons-grown.txt on that save with fragments,
 // materials and silver (寒霜剑 made, the soul activated, 寒霜剑 polished, the soul forged).
 public class WeaponsJobTest
 {
@@ -81,13 +81,28 @@ public class WeaponsJobTest
 				// the integral shop: its first offer bought for its integral
 				Shows(ScreenAfter(output, B + "HudNewLottery OpenIntegralStore"), "JiFengLbl", "10");
 				Assert.Matches(new Regex("^      HudAwardsPanel$", RegexOptions.Multiline), ScreenAfter(output, B + "HudWeaponIntegralShop/m_PagePanelList0/m_Grid/WeaponIntegralShopItem(Clone) Invoke_Buy"));
+				// the inlay: a stone bought for 30 gold and set into the sword, the fighting power rises; combining
+				// refused without a stone chosen, then done with the second; taken out, the fighting power falls back
+				string inlay = ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenXiangQian");
+				Shows(inlay, "ItemName", "铁剑");
+				string set = ScreenAfter(output, B + "HudXiangQian/HunShiDetailPanel Invoke_XiangQian");
+				Shows(set, "AddAttack", "+30");
+				Assert.True(Zdl(set) > Zdl(inlay), "the set stone adds no fighting power");
+				Assert.Contains("[HudTips] 请放入魂石！", output);
+				Assert.Contains("[HudTips] 合成成功", output);
+				string taken = ScreenAfter(output, B + "HudXiangQian/XiangQianCombinePanel Invoke_Unpick");
+				Shows(taken, "AddAttack", "+0");
+				Assert.Equal(Zdl(inlay), Zdl(taken));
+				int gold = int.Parse(Regex.Match(inlay, "^ *GoldNum \"([0-9]+)\"$", RegexOptions.Multiline).Groups[1].Value);
 
 				JObject prefs;
 				JObject login = User(save, out prefs);
 				JObject user = (JObject)login["UserInfo"];
-				JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
-				// no gold and no 破风石 spent, 寒霜剑 not made; the integral spent in the shop on 5 fragments or a pill
-				Assert.True(user.Value<int>("Gold") >= start.Value<int>("Gold"), "gold spent");
+				// no gold spent on the lottery, only the two stones' 60; the combined stone (exp 10 + 10) back in the bag
+				Assert.Equal(gold - 60, user.Value<int>("Gold"));
+				Assert.Equal(1, user["UnUsedHunShiInfosDic"]["Hong"].Value<int>("20"));
+				Assert.Empty((JObject)user["XiangQianInfo"]["EquipXiangQianDic"]);
+				// no 破风石 spent, 寒霜剑 not made; the integral spent in the shop on 5 fragments or a pill
 				Assert.Equal(0, user.Value<int>("WeaponCoin"));
 				Assert.Null(user["WeaponsDic"]["10102"]);
 				Assert.True(Count(user, "7006") == 0 && Count(user, "11101") >= 5 || Count(user, "7006") == 5 && Count(user, "7002") >= 1, "the shop's offer not bought");
