@@ -6,7 +6,9 @@ using Xunit;
 // The rules of the weapons, in-process on a save built from the new player's template: making a weapon spends its
 // fragments; a polish spends the fragments, pills and silver its level's row asks for the next level
 // (WeaponPolishingData) and adds that level's attributes; a forging spends the stones, dust and silver of the soul's
-// level (WeaponForgingData) and raises the attributes of the soul's weapons by the next level's rate.
+// level (WeaponForgingData) and raises the attributes of the soul's weapons by the next level's rate; a soul stone
+// set adds the attributes of its level (HunShiData), and combining stones into it spends them for its exp, refused
+// without stones or with more than the bag holds.
 public class WeaponsRulesTest : InProcessTest
 {
 	public WeaponsRulesTest()
@@ -31,6 +33,8 @@ public class WeaponsRulesTest : InProcessTest
 		change(info);
 		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
 		PlayerPrefs.SetInt("IsEncode", 2);
+		// the save is past the stones' change of format
+		PlayerPrefs.SetInt("HunShiSaveInfoVersion", 1);
 		WebServerMonitor monitor = WebServerMonitor.Instance;
 		RecLogin reply = null;
 		ReqLogin req = new ReqLogin { UserId = -1 };
@@ -50,6 +54,31 @@ public class WeaponsRulesTest : InProcessTest
 	static int Count(UserInfo user, int item)
 	{
 		return user.Bag.ContainsKey(item) ? (int)user.Bag[item] : 0;
+	}
+
+	[Fact]
+	public void StonesAreCombinedIntoASetStoneForItsExp()
+	{
+		UserInfo user = Login(info => info["UnUsedHunShiInfosDic"] = JObject.Parse("{'Hong': {'10': 3}}"));
+		Vector3 before = Totals();
+
+		// a 2nd-level red stone (exp 10) set into the sword's first hole: +30 attack
+		ProxyUser.Instance.PxHunShi.ReqXiangQian(SystemType.EquipSystem, 1, 0, false, new UnequipedHunshiInfo(HunShiType.Hong, 10));
+		int id = Assert.Single(ProxyUser.Instance.RecLogin.UserInfo.UsedHunShiInfos.Keys);
+		Assert.Equal(2, user.UnUsedHunShiInfosDic[HunShiType.Hong][10]);
+		Assert.Equal(before + new Vector3(30, 0, 0), Totals());
+
+		// no stones, or three of the two left: refused, nothing spent
+		ProxyUser.Instance.PxHunShi.ReqHeCheng(id, new System.Collections.Generic.Dictionary<int, int>());
+		ProxyUser.Instance.PxHunShi.ReqHeCheng(id, new System.Collections.Generic.Dictionary<int, int> { { 10, 3 } });
+		Assert.Equal(10, ProxyUser.Instance.RecLogin.UserInfo.UsedHunShiInfos[id].Exp);
+		Assert.Equal(2, user.UnUsedHunShiInfosDic[HunShiType.Hong][10]);
+
+		// both: exp 10 + 2 x 10 = 30, the 3rd level: +60 attack
+		ProxyUser.Instance.PxHunShi.ReqHeCheng(id, new System.Collections.Generic.Dictionary<int, int> { { 10, 2 } });
+		Assert.Equal(30, ProxyUser.Instance.RecLogin.UserInfo.UsedHunShiInfos[id].Exp);
+		Assert.False(user.UnUsedHunShiInfosDic[HunShiType.Hong].ContainsKey(10) && user.UnUsedHunShiInfosDic[HunShiType.Hong][10] > 0);
+		Assert.Equal(before + new Vector3(60, 0, 0), Totals());
 	}
 
 	[Fact]
