@@ -8,7 +8,7 @@ using Xunit;
 // The job "weapons": the player runs jobs/weapons.txt on a fresh save folder against the server stand-in (a new player:
 // the weapon soul screen, 寒霜剑 refused for too few fragments, the weapon lottery with a free draw and ten draws
 // refused for too little gold, the weapon integral shop, soul stones set, combined and taken out); then jobs/weapons-grown.txt on that save with fragments,
-// materials and silver (寒霜剑 made, the soul activated, 寒霜剑 polished, the soul forged).
+// materials, silver and 破风石 (寒霜剑 made, the soul activated, 寒霜剑 polished, the soul forged, ten draws).
 public class WeaponsJobTest
 {
 	// the screen printed by the first "> screen" after the command line that begins with this text
@@ -116,6 +116,8 @@ public class WeaponsJobTest
 				user["Bag"]["7003"] = 5;
 				user["Bag"]["7005"] = 10;
 				user["Silver"] = 30000;
+				user["WeaponCoin"] = 900;
+				int integral = Count(user, "7006");
 				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
 				// polishing opens at 1-6
 				prefs["SystemUnlock_WeaponPolish"] = 1;
@@ -144,14 +146,19 @@ public class WeaponsJobTest
 				string again = output.Substring(output.LastIndexOf("> " + B + "HudWeaponForg WeaponForg"));
 				Assert.StartsWith("> " + B + "HudWeaponForg WeaponForg\n[Log] [HudTips] 未满足解锁条件", again);
 
+				// ten draws for 900 破风石: ten items and 100 weapon integral
+				string ten = ScreenAfter(output, B + "HudNewLottery Invoke_TenLottery");
+				Assert.Matches(new Regex("^        TenCards9$", RegexOptions.Multiline), ten);
+
 				user = (JObject)User(save, out prefs)["UserInfo"];
+				Assert.Equal(0, user.Value<int>("WeaponCoin"));
+				Assert.Equal(integral + 100, Count(user, "7006"));
 				Assert.Equal(1, user["WeaponsDic"].Value<int>("10102"));
 				Assert.Equal(0, user["WeaponsDic"].Value<int>("10103"));
 				Assert.Equal(1, user["WeaponsSoul"].Value<int>("10103"));
-				// spent: 25 + 10 fragments of the 25 and 10 universal; a pill; the scroll; the stones, dust; 5000 silver
-				Assert.Equal(0, Count(user, "11101"));
+				// spent: the 10 universal fragments (the 25 of 寒霜剑 and a pill too; the draws give more of both); the
+				// scroll; the stones, dust; 5000 silver
 				Assert.Equal(0, Count(user, "7009"));
-				Assert.Equal(1, Count(user, "7002"));
 				Assert.Equal(0, Count(user, "7004"));
 				Assert.Equal(0, Count(user, "7003"));
 				Assert.Equal(0, Count(user, "7005"));
