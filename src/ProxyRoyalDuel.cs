@@ -931,13 +931,13 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
         Vector3 tmpVec;
         tmpVec = new Vector3();
 
-        int[] enum1 = Util.GetIntArrayFromString(layerData.BuffGroup1, '|');
+        int[] enum1 = System.Array.ConvertAll(layerData.BuffGroup1.Split('|'), s => int.Parse(s.Split(';')[0]));
         int rand1 = enum1[UnityEngine.Random.Range(0, enum1.Length)];
 
-        int[] enum2 = Util.GetIntArrayFromString(layerData.BuffGroup2, '|');
+        int[] enum2 = System.Array.ConvertAll(layerData.BuffGroup2.Split('|'), s => int.Parse(s.Split(';')[0]));
         int rand2 = enum2[UnityEngine.Random.Range(0, enum2.Length)];
 
-        int[] enum3 = Util.GetIntArrayFromString(layerData.BuffGroup3, '|');
+        int[] enum3 = System.Array.ConvertAll(layerData.BuffGroup3.Split('|'), s => int.Parse(s.Split(';')[0]));
         int rand3 = enum3[UnityEngine.Random.Range(0, enum3.Length)];
 
         tmpVec = new Vector3(rand1, rand2, rand3);
@@ -2082,7 +2082,8 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
     private void RequestSuccessCallback(Callback _callback)
     {
         RecRankList = ProxyUser.Instance.RecRank;
-        int jiqirenNum = 50 - RoyalDuelRank.ranklist.Count;
+        // 机器人照搬竞技场同名次玩家的阵容，竞技场无人上榜时不补机器人
+        int jiqirenNum = RecRankList.ranklist.Count == 0 ? 0 : 50 - RoyalDuelRank.ranklist.Count;
         List<RoyalDuelRankInfo> jiqirenList = new List<RoyalDuelRankInfo>();
         for (int i = 0; i < jiqirenNum; i++)
         {
