@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "royal duel": with the server stand-in up, a new player's save (start.txt) once the player has passed
+// adventure level 10, where the royal duel opens; jobs/royalduel.txt registers from the town's button, changes the
+// team (an empty team refused), wins layers 1-5 in the Test scene (stars, first-pass silver), buys a buff after
+// layer 3 (one too dear for the stars held refused), takes an encounter's choice after layer 4, fights layer 6 with the fast battle (refused before five
+// layers) and loses layer 7, which ends the run; the rank server holds the layers and stars.
+public class RoyalDuelJobTest
+{
+	const string Duel = "HudRoot/AllHuds/ShowHudRoot/HudRoyalDuel";
+
+	[Fact]
+	public void LayersWonWithStarsBuffBoughtFastBattleAndTheLostLayerEndsTheRun()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "royalduel-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "royalduel.txt")).Skip(3).Take(town));
+
+			string output;
+			JObject server;
+			int silver;
+			using (GameServerRun run = new GameServerRun())
+			{
+				StartJobTest.RunPlayer("start.txt", save, 120000);
+				// the player further on: adventure levels up to 10 passed, the systems they unlock shown in the town
+				JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+				JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+				for (int i = 2; i <= 10; i++)
+					login["UserInfo"]["StageDic"][i.ToString()] = new JObject { ["s"] = 65543 };
+				silver = login["UserInfo"].Value<int>("Silver");
+				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+				prefs["SystemUnlock_RoyalDuel"] = 1;
+				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+
+				output = StartJobTest.RunPlayer("royalduel.txt", save, 300000);
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+			}
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+
+			// layer 1's three groups with their bosses; the refusals
+			string layer = BagJobTest.ScreenAfter(output, "send " + Duel + "/RoyalDuelEnterPanel Invoke_GoToLayer");
+			Assert.Matches("BossName \"山贼(头目)?\"", layer);
+			Assert.Contains("[HudTips] 大侠需先通过5波解锁快速战斗！", output);
+			Assert.Contains("[HudTips] 至少要派一名侠客上阵战斗", output);
+			Assert.Contains("[HudTips] 当前剩余星星数不足", output);
+			// layer 1 won: three stars, its first-pass silver
+			string won = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudRoyalDuelLevelResult Invoke_Close", true);
+			Assert.Equal("3", BagJobTest.Label(won, "CurCanUseStarsLbl"));
+			Assert.Equal("1000", BagJobTest.Label(won, "m_numLabel"));
+			// the buff offer after layer 3: 9 stars, the first bought for 3
+			string offer = BagJobTest.ScreenAfter(output, "send " + Duel + "/RoyalDuelBuffPanel/BuffItems1 Invoke_ClickItem");
+			Assert.Equal("9", BagJobTest.Label(offer, "CanUseStarNumLbl"));
+			Assert.Contains("CostStar \"20\"", offer);
+			Assert.Equal("6", BagJobTest.Label(BagJobTest.ScreenAfter(output, "send " + Duel + "/RoyalDuelBuffPanel/BuffItems0 Invoke_ClickItem"), "CurCanUseStarsLbl"));
+			// the fast battle's result; the lost layer's panel, then the run's end
+			Assert.Contains("RemainLbl \"[634037]我方剩余血量：", output);
+			Assert.Contains("LevelResultFailPanel", BagJobTest.ScreenAfter(output, "wait 196"));
+
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			JObject duel = (JObject)user["RoyalDuelSaveInfo"];
+			// six layers passed with three stars each, 3 spent on the buff; the lost layer ends the day's run
+			Assert.Equal(6, duel.Value<int>("MaxLayerAllTime"));
+			Assert.Equal(7, duel.Value<int>("CurrentLayer"));
+			Assert.Equal(18, duel.Value<int>("TotalStarNums"));
+			Assert.Equal(15, duel.Value<int>("CanUseStarNums"));
+			Assert.Equal(0.1f, duel["CurBuffDatas"].Value<float>("2401"));
+			Assert.Equal(0, duel.Value<int>("LeftBattleCount"));
+			Assert.Empty((JArray)duel["CanUseXiake"]);
+			// the encounter after layer 4 is finished; its first choice gave 2000 silver (choice 1) or nothing (choice 2),
+			// beside the first-pass silver of layers 1-3 (the encounter's pop-up is the last of the run)
+			JObject encounter = (JObject)duel["RoyalDuelEventSaveDic"]["1"];
+			Assert.True(encounter.Value<bool>("IsFinished"));
+			Assert.Equal(silver + 6000 + (encounter.Value<int>("ChooseID") == 1 ? 2000 : 0), user.Value<int>("Silver"));
+			// the rank server holds the layers and stars the player reached
+			JObject account = (JObject)server["Users"][user.Value<string>("Uid")];
+			Assert.Equal(6, account.Value<int>("RoyalLevelCount"));
+			Assert.Equal(18, account.Value<int>("RoyalStars"));
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}
