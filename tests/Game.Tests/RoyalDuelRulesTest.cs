@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using Xunit;
+
+// The royal duel's rules, in-process: a won layer's stars (its star conditions times the group's difficulty), the next
+// layer and the buff offer every third layer; a lost battle keeps the enemy's wound and, with no hero left, ends the run.
+// Both the client's save and the one WebServerMonitor keeps are checked.
+public class RoyalDuelRulesTest : InProcessTest
+{
+	static readonly List<LevelStarConditionType> ThreeStars = new List<LevelStarConditionType>
+	{
+		LevelStarConditionType.BeatEnemy, LevelStarConditionType.NoXiaKeDead, LevelStarConditionType.TimeRemind30Second,
+	};
+
+	// a player logs in and the server time is synced: the day's royal duel is set up (layer 1, one run, the heroes)
+	static ProxyRoyalDuel NewDay()
+	{
+		LevelRulesTest.Login();
+		bool synced = ServerTime.Instance.syncTimeFlag;
+		ServerTime.Instance.syncTimeFlag = true;
+		try
+		{
+			WebServerMonitor.Instance.HandleServerTime();
+		}
+		finally
+		{
+			ServerTime.Instance.syncTimeFlag = synced;
+		}
+		return ProxyRoyalDuel.Instance;
+	}
+
+	[Fact]
+	public void AWonLayerAddsItsStarsTimesTheDifficultyAndEveryThirdOffersABuff()
+	{
+		ProxyRoyalDuel duel = NewDay();
+		Assert.Equal(1, duel.LocalRoyalDuelSaveInfo.CurrentLayer);
+		for (int layer = 1; layer <= 3; layer++)
+		{
+			// the normal group (difficulty 2): three stars count twice
+			duel.ReqPassOneLayer(ThreeStars, (int)RoyalDuelStageDiffculty.Normal, 100, new List<int>());
+			foreach (RoyalDuelSaveInfo info in new[] { duel.LocalRoyalDuelSaveInfo, duel.WebRoyalDuelSaveInfo })
+			{
+				Assert.Equal(layer + 1, info.CurrentLayer);
+				Assert.Equal(layer, info.MaxLayerAllTime);
+				Assert.Equal(layer * 6, (int)info.CanUseStarNums);
+				Assert.Equal(layer * 6, info.TotalStarNums);
+				Assert.Equal(layer == 3, info.NeedPopBuffUI);
+				Assert.Equal(layer + 1, info.CurLayerInfo.Layer);
+			}
+		}
+	}
+
+	[Fact]
+	public void ALostBattleKeepsTheEnemysWoundAndWithNoHeroLeftEndsTheRun()
+	{
+		ProxyRoyalDuel duel = NewDay();
+		List<int> heroes = new List<int>(duel.LocalRoyalDuelSaveInfo.CanUseXiake);
+		Assert.NotEmpty(heroes);
+		// the easy group's first enemy fought from its spawner (as the battle's level sets it)
+		foreach (RoyalDuelSaveInfo info in new[] { duel.LocalRoyalDuelSaveInfo, duel.WebRoyalDuelSaveInfo })
+			info.CurLayerInfo.EasyGroupInfo.EnemysInfo[0].CharacterSpawnerID = 70004;
+
+		duel.ReqSaveRoyalDuelEnemyInfo((int)RoyalDuelStageDiffculty.Easy, 70004, 40);
+		duel.ReqRoyalDuelBattleLose(heroes);
+		foreach (RoyalDuelSaveInfo info in new[] { duel.LocalRoyalDuelSaveInfo, duel.WebRoyalDuelSaveInfo })
+		{
+			Assert.Equal(40, info.CurLayerInfo.EasyGroupInfo.EnemysInfo[0].CurHPPct);
+			Assert.Empty(info.CanUseXiake);
+			Assert.Equal(0, (int)info.LeftBattleCount);
+			Assert.Equal(1, info.CurrentLayer);
+		}
+	}
+}
