@@ -2,23 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Web;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
 // The rules the account job rests on, in-process: the server's answer to a name (taken, illegal, accepted) and a
 // loaded save (refused, or replacing the monitor's LoginData).
-public class AccountRulesTest
+public class AccountRulesTest : InProcessTest
 {
-	public AccountRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
 	// a save of the first-login template with the name and gold given
 	static JObject Save(string uid, string name, int gold)
 	{
@@ -50,11 +42,6 @@ public class AccountRulesTest
 	{
 		Login();
 		PlayerPrefs.SetString("IsReqName", "FALSE");
-		// the tips show on the screens' root (the scene's settings list no screen that opens behind the waiting panel)
-		if (GameObject.Find("HudRoot") == null)
-			EngineHost.CreateObject("HudRoot", typeof(HudRoot));
-		if (ConfigManager.Instance.NeedOpenWaitingPanelHuds == null)
-			ConfigManager.Instance.NeedOpenWaitingPanelHuds = new List<HudType>();
 
 		ProxyUser.Instance.OnRegName(new RecRegName { Result = -10, Uid = "10001", Name = "云中鹤" });
 		Assert.Equal("该昵称已存在", HudTips.Instance.TipLbl.text);
@@ -87,7 +74,12 @@ public class AccountRulesTest
 	public void LoadedSaveReplacesTheLoginData()
 	{
 		RecLogin before = Login();
-		string cloud = HttpUtility.UrlEncode(Save("10001", "云中鹤", 4321).ToString());
+		// the save as the game keeps and uploads it (the monitor's RecLogin as JSON), of another account
+		JObject kept = JObject.Parse(JsonConvert.SerializeObject(before));
+		kept["UserInfo"]["Uid"] = "10001";
+		kept["UserInfo"]["Name"] = MemoryTools.bianma("云中鹤");
+		kept["UserInfo"]["Gold"] = 4321;
+		string cloud = HttpUtility.UrlEncode(kept.ToString());
 
 		// a refused load (wrong key) leaves the save
 		ProxyUser.Instance.OnLoadUserSave(new RecLoadUserSave { Result = -161002, UserSave = cloud });

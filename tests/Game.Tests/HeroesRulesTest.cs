@@ -8,16 +8,8 @@ using Xunit;
 // The rules of the heroes screens, in-process on a save built from the new player's template: a star-up spends the
 // card table's fragments, a step at five stars the table's materials (Common.GetCardStepMaterial), a fashion its coins,
 // a bond needs its heroes; and the fighting power ProxyAttr computes grows with the stars, fashions and bonds.
-public class HeroesRulesTest
+public class HeroesRulesTest : InProcessTest
 {
-	public HeroesRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
 	// a returning player whose save is the new player's with these changes logs in; returns the save the monitor keeps
 	static UserInfo Login(Action<JObject> change)
 	{
@@ -45,7 +37,7 @@ public class HeroesRulesTest
 			Singleton<ProxyAttr>.Instance.CalculateAttrDic(ProxyUser.Instance.UserId, ProxyUser.Instance.RecLogin.UserInfo.Lv));
 	}
 
-	// the request, answered by the monitor on the save it keeps (what the client does with the answer needs the screens)
+	// a request the screens do not ask through ProxyUser, answered by the monitor on the save it keeps
 	static void Send(ReqWebBase req)
 	{
 		req.ForceReq = true;
@@ -58,12 +50,12 @@ public class HeroesRulesTest
 		UserInfo user = Login(info => info["Bag"]["101"] = 25);
 
 		// 萧寒 at one star: the second star costs 20 of his fragments (CardFragmentNum 10|20|50|...)
-		Send(new ReqCardUpgradeStar { CardId = 101 });
+		ProxyUser.Instance.ReqCardUpgradeStar(101);
 		Assert.Equal(2, (int)user.Cards[101]);
 		Assert.Equal(5, (int)user.Bag[101]);
 
 		// the third needs 50: refused, nothing spent
-		Send(new ReqCardUpgradeStar { CardId = 101 });
+		ProxyUser.Instance.ReqCardUpgradeStar(101);
 		Assert.Equal(2, (int)user.Cards[101]);
 		Assert.Equal(5, (int)user.Bag[101]);
 	}
@@ -81,18 +73,18 @@ public class HeroesRulesTest
 		// the first step: 5 突破丹 and 5000 silver; the second: 10 and 10000 (CardStepCost)
 		Assert.Equal(new Dictionary<int, int> { { 1401, 5 }, { 2, 5000 } }, Common.GetCardStepMaterial(101, 0));
 		Assert.Equal(new Dictionary<int, int> { { 1401, 10 }, { 2, 10000 } }, Common.GetCardStepMaterial(101, 1));
-		Send(new ReqCardStep { CardId = 101, Level = 0 });
+		ProxyUser.Instance.ReqCardStep(101, 0);
 		Assert.Equal(1, (int)user.CardsStepInfo[101]);
 		Assert.Equal(10, (int)user.Bag[1401]);
 		Assert.Equal(silver - 5000, user.Silver);
-		Send(new ReqCardStep { CardId = 101, Level = 1 });
+		ProxyUser.Instance.ReqCardStep(101, 1);
 		Assert.Equal(2, (int)user.CardsStepInfo[101]);
 		Assert.Equal(0, (int)user.Bag[1401]);
 		Assert.Equal(silver - 15000, user.Silver);
 
 		// 柳青 at five stars without the materials: refused
 		user.Cards[102] = 5;
-		Send(new ReqCardStep { CardId = 102, Level = 0 });
+		ProxyUser.Instance.ReqCardStep(102, 0);
 		Assert.Equal(0, (int)user.CardsStepInfo[102]);
 		Assert.Equal(silver - 15000, user.Silver);
 	}
@@ -104,17 +96,17 @@ public class HeroesRulesTest
 		SkinData white = DataManager.SkinData.GetObject(10102);
 
 		// 萧寒·白衣 costs 200 outfit coins: with 150 refused; not owned, it cannot be worn
-		Send(new ReqEquipGainFashion { FashionId = white.Id, ItemType = (int)ItemType.Skin, CostItemType = (int)ItemType.SkinCoin, CostValue = white.CostThisCoin });
+		ProxyUser.Instance.ReqGainFashion(white.Id, ItemType.SkinCoin, white.CostThisCoin, ItemType.Skin);
 		Assert.DoesNotContain(white.Id, user.Skins);
 		Assert.Equal(150, user.SkinCoin);
 		Send(new ReqEquipFashion { CardId = 101, FashionId = white.Id, ItemType = (int)ItemType.Skin });
 		Assert.False(user.EquipSkins.ContainsKey(101) && user.EquipSkins[101] == white.Id);
 
 		user.SkinCoin = 250;
-		Send(new ReqEquipGainFashion { FashionId = white.Id, ItemType = (int)ItemType.Skin, CostItemType = (int)ItemType.SkinCoin, CostValue = white.CostThisCoin });
+		ProxyUser.Instance.ReqGainFashion(white.Id, ItemType.SkinCoin, white.CostThisCoin, ItemType.Skin);
 		Assert.Contains(white.Id, user.Skins);
 		Assert.Equal(50, user.SkinCoin);
-		Send(new ReqEquipFashion { CardId = 101, FashionId = white.Id, ItemType = (int)ItemType.Skin });
+		ProxyUser.Instance.ReqEquipFashion(101, white.Id, ItemType.Skin);
 		Assert.Equal(white.Id, (int)user.EquipSkins[101]);
 	}
 

@@ -10,7 +10,7 @@ using Xunit;
 public abstract class InProcessTest : IDisposable
 {
 	static readonly string Save = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter _log = new StringWriter();
+	protected readonly StringWriter _log = new StringWriter();
 
 	[ModuleInitializer]
 	internal static void StartGame()

@@ -10,41 +10,14 @@ using Xunit;
 // brings its day's counts; a purchase that billing answers unpaid gives nothing, one it answers paid (set by the test
 // alone) gives the gift bag's reward, the VIP exp and the first-buy extra, and counts as consumption; the first-charge
 // reward is taken once after its purchase; the music and sound switches are saved.
-public class VipRulesTest : IDisposable
+public class VipRulesTest : InProcessTest
 {
-	readonly StringWriter _log = new StringWriter();
-
-	// the screens a purchase opens need the player's first scene, started as the player program starts it
-	static VipRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		if (UnityEngine.Object.FindObjectOfType<InitGame>() == null)
-		{
-			// a ConfigManager that a test made on its own, without the scene's settings, gives way to the scene's
-			ConfigManager made = UnityEngine.Object.FindObjectOfType<ConfigManager>();
-			if (made != null)
-				UnityEngine.Object.DestroyImmediate(made.gameObject);
-			Scenes.Register();
-			EngineHost.Start(SceneName.MainMenu.ToString());
-			EngineHost.RunFrames(30);
-		}
-	}
-
-	public VipRulesTest()
-	{
-		EngineHost.Execute("frames 0", _log);
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
-	public void Dispose()
+	public override void Dispose()
 	{
 		StandInActivity.Paid = false;
 		// what a paid purchase left to count is counted, as the game does when it quits
 		ProxyUser.Instance.HandleCachedPayItem();
-		Assert.DoesNotContain("[Exception]", _log.ToString());
-		Assert.DoesNotContain("[Error] Broadcast", _log.ToString());
+		base.Dispose();
 	}
 
 	// a returning player (the guide battle of level 0 cleared) logs in; returns the save the monitor keeps
