@@ -354,10 +354,11 @@ public class HudMain : HudBase
         // OpenPanel are left to the opening hud itself.
         if (_hud.DoTweenAtInitt)
         {
-            // If a hud already occupies the same level type, it is closed first and the new one
-            // opens from its close callback, skipping the OpenNestPanelEffects intro.
+            // If another hud already occupies the same level type, it is closed first and the new
+            // one opens from its close callback, skipping the OpenNestPanelEffects intro; a hud
+            // opened again over itself is not closed, as its close would end it once it is open.
             HudBase preHud = HudManager.Instance.GetHudByLevelType(hud.HudLevelType);
-            if (preHud != null)
+            if (preHud != null && preHud != hud)
             {
                 preHud.ClosePanel(OpenNestCommonPanelCallback);
             }
