@@ -29,7 +29,7 @@ public class IntegralShopJobTest
 			Assert.Equal(3, Regex.Matches(screens[1], "M_NameLbl \"").Count);
 			Assert.Equal(3, Regex.Matches(screens[1], "m_CostItemNumLbl \"[0-9]+\"").Count);
 			Assert.Equal(3, Regex.Matches(screens[1], "m_LimitBuyCountLbl \"[^\"]*今日可购买").Count);
-			Assert.Equal(2, Regex.Matches(screens[1], Regex.Escape("[HudTips] 破风石不足，可通过神兵抽奖获取!")).Count);
+			Assert.Equal(2, Regex.Matches(screens[1], Regex.Escape("[HudTips] 神兵积分不足，可通过神兵抽奖获取!")).Count);
 			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), screens[2]);
 			Assert.DoesNotMatch(new Regex("^      HudWeaponIntegralShop$", RegexOptions.Multiline), screens[2]);
 
