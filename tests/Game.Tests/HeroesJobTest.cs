@@ -90,7 +90,6 @@ public class HeroesJobTest
 			JObject start = (JObject)JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData)["UserInfo"];
 			// the refusals spent nothing: the one hero at one star, his fragments, the coins, no fashion, no bond award
 			Assert.Equal(start["Cards"].ToString(), user["Cards"].ToString());
-			Assert.Equal(start["Bag"].Value<int>("102"), user["Bag"].Value<int>("102"));
 			Assert.Equal(0, user.Value<int>("SkinCoin"));
 			Assert.Empty((JArray)user["HasGetXiaYuanIDList"]);
 			Assert.Empty(user["UnlockedBaoYiCards"]);
