@@ -20,9 +20,12 @@ public class ClientTest
         }
     }
 
+    private string _joinRoomData;
+
     public ClientTest()
     {
         BroadcastMsg.Instance.AddListener<RecWebBase>(WEB_MSG_TYPE.REQ_START_PVP.ToString(), OnStartPvp);
+        BroadcastMsg.Instance.AddListener(MSG_HUD.PHOTON_CONNECT.ToString(), OnPhotonConnect);
     }
 
     public void StartPVP()
@@ -44,8 +47,19 @@ public class ClientTest
             PGDebug.LogError("开始PVP失败");
             return;
         }
+        _joinRoomData = rec.joinroomdata;
         // 与ReqStartPvp上报的photonapplication一致
         string application = ConfigManager.Instance.PRD ? Ex.GetObject(DataManager.NetworkData, 1).ServerName : "CondorHeroesDev";
         PhotonSocket.Instance.Connect(rec.PvpServer.RoomIp, application);
+    }
+
+    /// <summary>
+    /// 连上Photon后带着服务器给的joinroomdata进入房间等待匹配
+    /// </summary>
+    private void OnPhotonConnect()
+    {
+        ReqJoinRoom req = new ReqJoinRoom();
+        req.JoinRoomData = _joinRoomData;
+        req.SendMessage();
     }
 }

@@ -272,10 +272,10 @@ public class Hud3vs3Ready : HudBase
         cardInfoList[1].SkinId = ProxyUser.Instance.GetCurrectFashionId(ProxyUser.Instance.RecPVPInfo.pvpinfo.card2.CardId, ItemType.Skin);
         cardInfoList[2].SkinId = ProxyUser.Instance.GetCurrectFashionId(ProxyUser.Instance.RecPVPInfo.pvpinfo.card3.CardId, ItemType.Skin);
 
-        // The indexer throws if a team card id is missing from CardsStepInfo.
-        cardInfoList[0].StepLv = (int)ProxyUser.Instance.RecLogin.UserInfo.CardsStepInfo[ProxyUser.Instance.RecPVPInfo.pvpinfo.card1.CardId];
-        cardInfoList[1].StepLv = (int)ProxyUser.Instance.RecLogin.UserInfo.CardsStepInfo[ProxyUser.Instance.RecPVPInfo.pvpinfo.card2.CardId];
-        cardInfoList[2].StepLv = (int)ProxyUser.Instance.RecLogin.UserInfo.CardsStepInfo[ProxyUser.Instance.RecPVPInfo.pvpinfo.card3.CardId];
+        // An empty slot (card id 0) has no step level.
+        cardInfoList[0].StepLv = cardInfoList[0].CardId == 0 ? 0 : (int)ProxyUser.Instance.RecLogin.UserInfo.CardsStepInfo[ProxyUser.Instance.RecPVPInfo.pvpinfo.card1.CardId];
+        cardInfoList[1].StepLv = cardInfoList[1].CardId == 0 ? 0 : (int)ProxyUser.Instance.RecLogin.UserInfo.CardsStepInfo[ProxyUser.Instance.RecPVPInfo.pvpinfo.card2.CardId];
+        cardInfoList[2].StepLv = cardInfoList[2].CardId == 0 ? 0 : (int)ProxyUser.Instance.RecLogin.UserInfo.CardsStepInfo[ProxyUser.Instance.RecPVPInfo.pvpinfo.card3.CardId];
 
         BattleReadyCharPanel.Init(cardInfoList, 217f, false);
         BattleReadyCharPanel.SetAnimData(new Vector3(-86.06f, 14.9f, 0f), Vector3.one, new Vector3(21.7f, 73.3f, 0f), Vector3.one, 155f);

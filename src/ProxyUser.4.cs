@@ -830,6 +830,11 @@ public partial class ProxyUser : ProxyBase
         }
         for (int k = 0; k < cardInfos.Count; k++)
         {
+            // 空位(CardId为0)不占阵容位置
+            if (cardInfos[k] != null && cardInfos[k].CardId == 0)
+            {
+                continue;
+            }
             if (cardInfos[k] != null && cardInfos[k].CardId == card1Id)
             {
                 Rescards.Add(1, cardInfos[k]);

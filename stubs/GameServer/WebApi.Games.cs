@@ -173,14 +173,13 @@ namespace GameServer
             {
                 List<User> others = Store.S.Users.Values.Where(u => u != c.U && u.PvpCards != null)
                     .OrderBy(u => Math.Abs(u.PvpPoint - c.U.PvpPoint)).Take(3).ToList();
-                if (others.Count == 0)
-                    return Fail(-505001, "no opponent");
-                User o = others[Rng.Next(others.Count)];
+                // With no other arena team on the server, the robot plays the player's own team under a robot's name.
+                User o = others.Count == 0 ? c.U : others[Rng.Next(others.Count)];
                 return new JObject
                 {
-                    ["name"] = o.Name, ["card1"] = DressedJson(o, o.PvpCards, 0), ["card2"] = DressedJson(o, o.PvpCards, 1),
+                    ["name"] = o == c.U ? Config.Str("Pvp.RobotName", "robot") : o.Name, ["card1"] = DressedJson(o, o.PvpCards, 0), ["card2"] = DressedJson(o, o.PvpCards, 1),
                     ["card3"] = DressedJson(o, o.PvpCards, 2), ["attack"] = o.Attack, ["defence"] = o.Defence,
-                    ["health"] = o.Health, ["uid"] = o.Uid, ["point"] = o.PvpPoint,
+                    ["health"] = o.Health, ["uid"] = o == c.U ? 0 : o.Uid, ["point"] = o.PvpPoint,
                 };
             });
 
