@@ -179,7 +179,7 @@ namespace GameServer
                 {
                     ["name"] = o == c.U ? Config.Str("Pvp.RobotName", "robot") : o.Name, ["card1"] = DressedJson(o, o.PvpCards, 0), ["card2"] = DressedJson(o, o.PvpCards, 1),
                     ["card3"] = DressedJson(o, o.PvpCards, 2), ["attack"] = o.Attack, ["defence"] = o.Defence,
-                    ["health"] = o.Health, ["uid"] = o == c.U ? 0 : o.Uid, ["point"] = o.PvpPoint,
+                    ["health"] = o.Health, ["uid"] = o == c.U ? Config.Int("Pvp.RobotUid", 1) : o.Uid, ["point"] = o.PvpPoint,
                 };
             });
 

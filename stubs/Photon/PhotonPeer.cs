@@ -92,6 +92,7 @@ namespace ExitGames.Client.Photon
                 if (_active)
                     return false;
                 _active = true;
+                UnityEngine.EngineHost.OutsideWorkBegins(); // while connected, frames keep real time, as on the device
                 connecting = new CancellationTokenSource();
                 _connecting = connecting;
             }
@@ -109,6 +110,7 @@ namespace ExitGames.Client.Photon
                 if (!_active)
                     return;
                 _active = false;
+                UnityEngine.EngineHost.OutsideWorkEnds();
                 if (_connecting != null)
                     _connecting.Cancel();
                 socket = _connection;
@@ -144,8 +146,12 @@ namespace ExitGames.Client.Photon
             try
             {
                 Action<IPhotonPeerListener> callback;
+                // handed to the engine's main thread, where the game's listeners touch its objects
                 while (_incoming.TryDequeue(out callback))
-                    callback(_listener);
+                {
+                    Action<IPhotonPeerListener> c = callback;
+                    UnityEngine.EngineHost.RunOnMainThread(() => c(_listener));
+                }
             }
             finally
             {
@@ -221,6 +227,7 @@ namespace ExitGames.Client.Photon
                         if (connecting.IsCancellationRequested || _connecting != connecting)
                             return; // Disconnect() was called meanwhile and has reported it.
                         _active = false;
+                        UnityEngine.EngineHost.OutsideWorkEnds();
                         _connecting = null;
                     }
                     connecting.Dispose();
@@ -359,6 +366,7 @@ namespace ExitGames.Client.Photon
                 _connection = null;
                 _stream = null;
                 _active = false;
+                UnityEngine.EngineHost.OutsideWorkEnds();
             }
             socket.Dispose();
             if (error != null)
