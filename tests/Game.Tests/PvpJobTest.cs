@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "pvp": with the server stand-in up, the player runs jobs/pvp.txt on a fresh save folder: the arena registers
+// the new player and opens with its info; one hero is too few for the team, a match without a team is refused and
+// times out. Then, the player holding three heroes, jobs/pvp-robot.txt sets the team, joins the match, meets nobody
+// within the server's time, fights the robot's team in the KOF battle and wins: the server counts the points and the win.
+public class PvpJobTest
+{
+	const string Ready = "HudRoot/AllHuds/ShowHudRoot/Hud3vs3Ready/BattleReadyBottomPanel";
+
+	[Fact]
+	public void ArenaRefusesNoTeamThenTheRobotMatchIsWonAndCounted()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "pvp-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string output, robot;
+			JObject server;
+			using (GameServerRun run = new GameServerRun())
+			{
+				output = StartJobTest.RunPlayer("pvp.txt", save, 180000);
+				Assert.DoesNotContain("[Exception]", output);
+				Assert.DoesNotContain("[Error] Broadcast", output);
+				// the arena of a new player: no points, no place; one hero is too few, no team is refused
+				string arena = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudRegistComplete Invoke_Ok");
+				Assert.Equal("积分：0", BagJobTest.Label(arena, "point"));
+				Assert.Equal("初入江湖", BagJobTest.Label(arena, "level"));
+				Assert.Contains("[HudTips] 请选中侠客数量3位", output);
+				Assert.Contains("[HudTips] 匹配超时", output);
+				Assert.Contains("HudPvpRank", BagJobTest.ScreenAfter(output, "send " + Ready + " OpenRankPanel"));
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+				JToken team = ((JObject)server["Users"].First.First)["PvpCards"];
+				Assert.True(team == null || team.Type == JTokenType.Null, "no arena team yet");
+
+				// the same player with three heroes (as lotteries and fragments give them)
+				string file = Path.Combine(save, "PlayerPrefs.json");
+				JObject prefs = JObject.Parse(File.ReadAllText(file));
+				JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+				login["UserInfo"]["Cards"]["102"] = 1;
+				login["UserInfo"]["Cards"]["103"] = 1;
+				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+				File.WriteAllText(file, prefs.ToString());
+				robot = StartJobTest.RunPlayer("pvp-robot.txt", save, 300000);
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+			}
+			Assert.DoesNotContain("[Exception]", robot);
+			Assert.DoesNotContain("[Error] Broadcast", robot);
+			// the KOF battle in the Test scene
+			Assert.Contains("HudKOF", BagJobTest.ScreenAfter(robot, "send " + Ready + " OpenFightPanel"));
+			// back in the arena: the win, its points and the first place
+			string after = robot.Substring(robot.LastIndexOf("> screen"));
+			Assert.Equal("积分：20", BagJobTest.Label(after, "point"));
+			Assert.Equal("第1名", BagJobTest.Label(after, "rank"));
+			Assert.Equal("1场", BagJobTest.Label(after, "winnum"));
+
+			// the server: the team of three, the win and its points
+			JObject user = (JObject)server["Users"].First.First;
+			Assert.Equal(new[] { 101, 102, 103 }, user["PvpCards"].Select(c => c.Value<int>("CardId")).ToArray());
+			Assert.Equal(20, user.Value<int>("PvpPoint"));
+			Assert.Equal(1, user.Value<int>("PvpWin"));
+			Assert.Equal(1, user.Value<int>("PvpTotal"));
+			// the save: the robot met (its id) and the battle over
+			JObject saved = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			Assert.Equal("TRUE", saved.Value<string>("JDC_Over"));
+			Assert.Equal(1, saved.Value<int>("JDC_LOUId"));
+			Assert.Equal(20, saved.Value<int>("PVP_POINT"));
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}
