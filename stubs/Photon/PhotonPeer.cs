@@ -41,7 +41,7 @@
 //   read/write failure or bad frame       -> Exception, then Disconnect
 //   Disconnect() called by the client     -> Disconnect
 // Every callback (status, response, event, DebugReturn) is queued by the network task and delivered
-// by Service() on the thread that calls Service().
+// by Service() to the engine's main thread; while the peer is connected the engine's frames keep real time.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
