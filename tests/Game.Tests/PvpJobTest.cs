@@ -7,7 +7,8 @@ using Xunit;
 // The job "pvp": with the server stand-in up, the player runs jobs/pvp.txt on a fresh save folder: the arena registers
 // the new player and opens with its info; one hero is too few for the team, a match without a team is refused and
 // times out. Then, the player holding three heroes, jobs/pvp-robot.txt sets the team, joins the match, meets nobody
-// within the server's time, fights the robot's team in the KOF battle and wins: the server counts the points and the win.
+// within the server's time, fights the robot's team in the KOF battle and wins: the server counts the points and the win;
+// the day's reward for taking part is taken once.
 public class PvpJobTest
 {
 	const string Ready = "HudRoot/AllHuds/ShowHudRoot/Hud3vs3Ready/BattleReadyBottomPanel";
@@ -52,10 +53,16 @@ public class PvpJobTest
 			// the KOF battle in the Test scene
 			Assert.Contains("HudKOF", BagJobTest.ScreenAfter(robot, "send " + Ready + " OpenFightPanel"));
 			// back in the arena: the win, its points and the first place
-			string after = robot.Substring(robot.LastIndexOf("> screen"));
+			string after = BagJobTest.ScreenAfter(robot, "send HudRoot/AllHuds/ShowHudRoot/Hud3vs3Ready/BattleReadyLeftPanel OpenDailyAwards");
 			Assert.Equal("积分：20", BagJobTest.Label(after, "point"));
 			Assert.Equal("第1名", BagJobTest.Label(after, "rank"));
 			Assert.Equal("1场", BagJobTest.Label(after, "winnum"));
+			// the day's reward for taking part: 5000 silver and 20 gold, once
+			string award = BagJobTest.ScreenAfter(robot, "send HudRoot/AllHuds/ShowHudRoot/Hud3vs3Ready/BattleReadyLeftPanel OpenDailyAwards");
+			string taken = BagJobTest.ScreenAfter(robot, "send HudRoot/AllHuds/ShowHudRoot/HudPvpAward/m_grid/AwardItem ReceiveButton", true);
+			Assert.Equal(int.Parse(BagJobTest.Label(award, "SilverNum")) + 5000, int.Parse(BagJobTest.Label(taken, "SilverNum")));
+			Assert.Equal(int.Parse(BagJobTest.Label(award, "GoldNum")) + 20, int.Parse(BagJobTest.Label(taken, "GoldNum")));
+			Assert.Contains("[HudTips] 已领取请勿重复领取", robot);
 
 			// the server: the team of three, the win and its points
 			JObject user = (JObject)server["Users"].First.First;
@@ -63,6 +70,7 @@ public class PvpJobTest
 			Assert.Equal(20, user.Value<int>("PvpPoint"));
 			Assert.Equal(1, user.Value<int>("PvpWin"));
 			Assert.Equal(1, user.Value<int>("PvpTotal"));
+			Assert.Equal(1, user["PvpFlags"].Value<int>("1"));
 			// the save: the robot met (its id) and the battle over
 			JObject saved = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			Assert.Equal("TRUE", saved.Value<string>("JDC_Over"));
