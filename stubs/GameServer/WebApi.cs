@@ -120,13 +120,16 @@ namespace GameServer
             return hash == form["hash"];
         }
 
+        /// <summary>Days the server's clock runs ahead (--days).</summary>
+        public static int ClockDays;
+
         static HttpResp ServerTime(HttpReq req)
         {
             // The test page answers the date it is given (dt=...), the other one the server's clock.
             string dt = HttpUtility.ParseQueryString(req.Query)["dt"];
             DateTime time;
             if (string.IsNullOrEmpty(dt) || !DateTime.TryParse(dt, CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
-                time = DateTime.Now;
+                time = DateTime.Now.AddDays(ClockDays);
             Console.WriteLine("[web] server time " + req.Path);
             return new HttpResp { Body = time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) };
         }

@@ -11,7 +11,7 @@ sealed class GameServerRun : IDisposable
 	readonly Process _process;
 	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "server-data-" + Guid.NewGuid().ToString("N"));
 
-	public GameServerRun()
+	public GameServerRun(params string[] args)
 	{
 		ProcessStartInfo psi = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
 		{
@@ -22,6 +22,8 @@ sealed class GameServerRun : IDisposable
 		psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GameServer.dll"));
 		psi.ArgumentList.Add("--data");
 		psi.ArgumentList.Add(DataDir);
+		foreach (string arg in args)
+			psi.ArgumentList.Add(arg);
 		psi.Environment["GAME_SERVER_HOST"] = StartJobTest.Host;
 		_process = Process.Start(psi);
 		_process.OutputDataReceived += (s, e) => { };
