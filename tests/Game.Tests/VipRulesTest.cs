@@ -33,6 +33,8 @@ public class VipRulesTest : IDisposable
 
 	public VipRulesTest()
 	{
+		// the save folder, which an in-process test before may have removed
+		Directory.CreateDirectory(Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
 		EngineHost.Execute("frames 0", _log);
 		PlayerPrefs.DeleteAll();
 		ReqWebBase.RequestingMsgTypes.Clear();
