@@ -37,7 +37,7 @@ public class HuoDongMultiLoginManager : Singleton<HuoDongMultiLoginManager>
         }
 
         return (bool)Singleton<HuoDongManager>.Instance.AddActivityData_Multi<HuoDongMultiLoginPanel, MultiDayLoginActivity>(hudHuoDong, activityDatas,
-            (int)HuoDongStyle.MultiLogin, (int)HuoDongStyle.MultiLogin, "HuoDongMultiLoginPanel", RedPointType.活动_多日连续登陆);
+            (int)HuoDongType.MultiLogin, (int)HuoDongType.MultiLogin, "HuoDongMultiLoginPanel", RedPointType.活动_多日连续登陆);
     }
 
     //拉取多日登陆保存数据

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "the events hub": with the server stand-in up (its server control runs a multi-day login), the player runs
+// jobs/events.txt on a fresh save folder: the town's events button opens the hub with the activity's tab, its panel
+// lists the days' rewards; the first day's is taken into the bag, the next days wait.
+public class EventsJobTest
+{
+	// a label's text in the output after the given position
+	static string Label(string output, int from, string name)
+	{
+		Match m = new Regex("^ *" + name + " \"([^\"]*)\"", RegexOptions.Multiline).Match(output, from);
+		Assert.True(m.Success, "no label " + name);
+		return m.Groups[1].Value;
+	}
+
+	[Fact]
+	public void TheMultiDayLoginsTabGivesTheFirstDaysRewardAndTheNextDaysWait()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "events-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string output;
+			using (new GameServerRun())
+				output = StartJobTest.RunPlayer("events.txt", save, 120000);
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+
+			// the tab's panel: the activity's title and the days, the first to take
+			int hub = output.IndexOf("\n          HuoDongMultiLoginPanel\n", output.IndexOf("HuoDongTabItem Invoke_Open"));
+			Assert.True(hub > 0, "no multi-day login panel");
+			Assert.Equal("连续登录送好礼", Label(output, hub, "m_TitleLbl"));
+			Assert.Equal(new[] { "领取", "待领取", "待领取" }, new[] { 0, 1, 2 }.Select(i => Label(output, output.IndexOf("MultiLoginScrollItem_" + i, hub), "m_BtnTextLbl")));
+			int silver = int.Parse(Label(output, hub, "SilverNum"));
+
+			// taken: 5000 silver, the day shows taken, the second still waits
+			int taken = output.IndexOf("\n> screen\n", output.IndexOf("MultiLoginScrollItem_0 Invoke_Click"));
+			Assert.Equal(silver + 5000 + "", Label(output, taken, "SilverNum"));
+			Assert.Equal("已领取", Label(output, output.IndexOf("MultiLoginScrollItem_0", taken), "m_BtnTextLbl"));
+			Assert.Equal("待领取", Label(output, output.IndexOf("MultiLoginScrollItem_1", taken), "m_BtnTextLbl"));
+
+			// the save: one day taken of the activity's period, the silver
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			Assert.Equal(new[] { 1, 1, silver + 5000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
+				user["MultiLoginInfo"].Value<int>("MultiLoginGetRewardCount"), user.Value<int>("Silver") });
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}
