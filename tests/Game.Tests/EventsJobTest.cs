@@ -5,9 +5,10 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "the events hub": with the server stand-in up (its server control runs a multi-day login), the player runs
-// jobs/events.txt on a fresh save folder: the town's events button opens the hub with the activity's tab, its panel
-// lists the days' rewards; the first day's is taken into the bag, the next days wait.
+// The job "the events hub": with the server stand-in up (its server control runs an exchange and a multi-day login),
+// the player runs jobs/events.txt on a fresh save folder: the town's events button opens the hub with a tab for each;
+// the multi-day login's first day is taken into the bag, the next days wait; the exchange takes 20000 silver for 30
+// gold once, then refuses a second time and an exchange whose material is short.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -19,7 +20,7 @@ public class EventsJobTest
 	}
 
 	[Fact]
-	public void TheMultiDayLoginsTabGivesTheFirstDaysRewardAndTheNextDaysWait()
+	public void EachActivitysTabTakesItsRewardWhenItsConditionHolds()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "events-job-" + Guid.NewGuid().ToString("N"));
 		try
@@ -31,7 +32,7 @@ public class EventsJobTest
 			Assert.DoesNotContain("[Error] Broadcast", output);
 
 			// the tab's panel: the activity's title and the days, the first to take
-			int hub = output.IndexOf("\n          HuoDongMultiLoginPanel\n", output.IndexOf("HuoDongTabItem Invoke_Open"));
+			int hub = output.IndexOf("\n          HuoDongMultiLoginPanel\n", output.IndexOf("HuoDongTabItem#1 Invoke_Open"));
 			Assert.True(hub > 0, "no multi-day login panel");
 			Assert.Equal("连续登录送好礼", Label(output, hub, "m_TitleLbl"));
 			Assert.Equal(new[] { "领取", "待领取", "待领取" }, new[] { 0, 1, 2 }.Select(i => Label(output, output.IndexOf("MultiLoginScrollItem_" + i, hub), "m_BtnTextLbl")));
@@ -43,10 +44,18 @@ public class EventsJobTest
 			Assert.Equal("已领取", Label(output, output.IndexOf("MultiLoginScrollItem_0", taken), "m_BtnTextLbl"));
 			Assert.Equal("待领取", Label(output, output.IndexOf("MultiLoginScrollItem_1", taken), "m_BtnTextLbl"));
 
+			// the exchange: silver for gold once, its count down to 0; again refused, and a short material
+			int exchanged = output.IndexOf("\n> screen\n", output.IndexOf("ExchangeScrollItem(Clone)#0 Invoke_Click"));
+			Assert.Equal(new[] { silver + 5000 - 20000 + "", Label(output, 0, "GoldNum") }, new[] { Label(output, exchanged, "SilverNum"), int.Parse(Label(output, exchanged, "GoldNum")) - 30 + "" });
+			Assert.Equal("[634037]还可兑换 :[-][A12828]0[-]", Label(output, exchanged, "m_LeftExchangeCntLbl"));
+			string after = output.Substring(exchanged);
+			Assert.Contains("[HudTips] 已经没有兑换次数", after);
+			Assert.Contains("[HudTips] 精铁不足", after);
+
 			// the save: one day taken of the activity's period, the silver
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
-			Assert.Equal(new[] { 1, 1, silver + 5000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
+			Assert.Equal(new[] { 1, 1, silver - 15000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
 				user["MultiLoginInfo"].Value<int>("MultiLoginGetRewardCount"), user.Value<int>("Silver") });
 		}
 		finally
