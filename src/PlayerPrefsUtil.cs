@@ -6,7 +6,8 @@ using System.Globalization;
 /// UserInfo.NetWorkPlayerTags, so they travel with it (ReqSaveUserTags writes them on the server
 /// side). isAccountBind marks the account-binding keys (UserId, UserName, LoginPWD, SName ...),
 /// which are read before any save is loaded and therefore live on the device first.
-/// Every write also goes to the device store, so a read finds the value in either place.
+/// Every write also goes to the device store, so a read finds the value in either place; but a
+/// key the client's loaded save no longer has (a daily value cleared) is gone, not read from the device.
 /// </summary>
 public static class PlayerPrefsUtil
 {
@@ -51,7 +52,7 @@ public static class PlayerPrefsUtil
                 return (int)f;
             }
         }
-        if (PGPlayerPrefs.HasKey(key))
+        if (_onDevice(key, isAccountBind, recLogin))
         {
             return PGPlayerPrefs.GetInt(key, defaultValue);
         }
@@ -75,7 +76,7 @@ public static class PlayerPrefsUtil
         {
             return f;
         }
-        if (PGPlayerPrefs.HasKey(key))
+        if (_onDevice(key, isAccountBind, recLogin))
         {
             return PGPlayerPrefs.GetFloat(key, defaultValue);
         }
@@ -94,7 +95,7 @@ public static class PlayerPrefsUtil
         {
             return tag;
         }
-        if (PGPlayerPrefs.HasKey(key))
+        if (_onDevice(key, isAccountBind, recLogin))
         {
             return PGPlayerPrefs.GetString(key, defaultValue);
         }
@@ -110,7 +111,7 @@ public static class PlayerPrefsUtil
     {
         string tag;
         return _tryGetTag(key, isAccountBind, recLogin, true, out tag)
-            || PGPlayerPrefs.HasKey(key)
+            || _onDevice(key, isAccountBind, recLogin)
             || _tryGetTag(key, isAccountBind, recLogin, false, out tag);
     }
 
@@ -145,6 +146,11 @@ public static class PlayerPrefsUtil
         }
         Dictionary<string, string> tags = _tags(recLogin ?? ProxyUser.Instance.RecLogin);
         return tags != null && tags.TryGetValue(key, out value) && value != null;
+    }
+
+    private static bool _onDevice(string key, bool isAccountBind, RecLogin recLogin)
+    {
+        return PGPlayerPrefs.HasKey(key) && (isAccountBind || recLogin != null || _tags(ProxyUser.Instance.RecLogin) == null);
     }
 
     private static Dictionary<string, string> _tags(RecLogin recLogin)

@@ -39,8 +39,8 @@ public static class Util
     }
 
     /// <summary>
-    /// Blank pieces are skipped. Null for null or empty text, for text with no numbers, or when a
-    /// piece is not a number.
+    /// Blank pieces are skipped; a piece that is not a number counts as 0 ("DVal_4" gives 0, 4).
+    /// Null for null or empty text or text with no pieces.
     /// </summary>
     public static int[] GetIntArrayFromString(this string str, char separator)
     {
@@ -125,10 +125,7 @@ public static class Util
                 continue;
             }
             int value;
-            if (!_tryInt(piece, out value))
-            {
-                return null;
-            }
+            _tryInt(piece, out value);
             result.Add(value);
         }
         return result.Count == 0 ? null : result.ToArray();

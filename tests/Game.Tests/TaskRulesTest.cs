@@ -3,7 +3,7 @@ using Xunit;
 
 // The rules of a daily task, in-process: what the player did counts toward the task of its statistics type, the
 // task can be taken once the count reaches its target, and the finish flag is kept under the task's key; the town's
-// task point shows while a finished task waits; a new day clears the taken tasks, boxes and activity.
+// task point shows while a finished task waits; a new day clears the taken tasks, boxes, activity and the tasks' progress.
 public class TaskRulesTest : InProcessTest
 {
 	[Fact]
@@ -67,5 +67,8 @@ public class TaskRulesTest : InProcessTest
 		Assert.DoesNotContain(Common.GetDailyTaskKey(upgrade), saved.HasFinishDailyTasks);
 		Assert.Empty(saved.HasFinishBoxRewardIds);
 		Assert.Equal(0, saved.ActiveValue);
+		// the day's progress: gone from the save, and the task counts from 0 again
+		Assert.DoesNotContain(PlayerPrefsEnum.DVal + "_" + Common.GetDailyTaskProgressKey(upgrade), saved.NetWorkPlayerTags.Keys);
+		Assert.Equal(0, ProxyUser.Instance.UserStatistics.GetStatistics(upgrade));
 	}
 }
