@@ -120,13 +120,13 @@ public partial class ProxyUser : ProxyBase
             return;
         RecJiFenShaiRefreshOpponent temRec = msg as RecJiFenShaiRefreshOpponent;
         RecJiFenShaiGetOpponent.Adversary = temRec.Adversary;
-        //扣除 inkCostPerJFSRefresh
+        //扣除刷新所需铜钱
         int refreshCount = Instance.GetJiFenShaiRefreshCount();
         Dictionary<int, int> costDic = new Dictionary<int, int>();
         // Each refresh today costs the configured base times the number of refreshes already made
         // plus one. With a base of 10, the first refresh costs 10 and the third costs 30.
         int needCost = ((int)Common.GetStaticData(StaticDataEnum.JIFENSHAI_REFRESH_OPPENENT_COST)) * (refreshCount + 1);
-        costDic.Add((int)ItemType.Ink, needCost);
+        costDic.Add((int)ItemType.Silver, needCost);
         Instance.ExChangeItemTip = "积分赛_刷新挑战队手";
         this.ReqExchangeItem(SourceGetChineseType.NONE, SourceGetChineseType.NONE, SourceUseChineseType.武林大会刷新, SourceUseChineseType.武林大会刷新, costDic, new Dictionary<int, int>());
         HudTips.Instance.PlayTip("刷新成功");
