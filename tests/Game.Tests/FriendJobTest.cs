@@ -7,7 +7,8 @@ using Xunit;
 // The job "friends", two players in turn on one server stand-in (its WebSocket ChatHub): the first registers from the
 // friends button and opens the friends' screen (jobs/friend-a.txt); the second registers, an empty search is refused,
 // a search by id finds the first, who is asked (jobs/friend-b.txt); the first, back in the game, agrees and likes the
-// new friend, a second like is refused (jobs/friend-a2.txt). The server's state holds the friendship and the like.
+// new friend, a second like is refused, the friend's profile shows and asking him again is refused (jobs/friend-a2.txt).
+// The server's state holds the friendship and the like.
 public class FriendJobTest
 {
 	static void NoErrors(string output)
@@ -27,7 +28,7 @@ public class FriendJobTest
 	}
 
 	[Fact]
-	public void SearchAskAgreeAndLike()
+	public void SearchAskAgreeLikeAndProfile()
 	{
 		string first = Path.Combine(Path.GetTempPath(), "friend-job-" + Guid.NewGuid().ToString("N"));
 		string second = Path.Combine(Path.GetTempPath(), "friend-job-2-" + Guid.NewGuid().ToString("N"));
@@ -70,6 +71,15 @@ public class FriendJobTest
 			Assert.Contains("FriendOnlineLbl \"好友：0/1\"", liked);
 			Assert.Contains("[HudTips] 点赞成功", a2);
 			Assert.Contains("[HudTips] 当前所有好友已经赠送", a2);
+			// the friend's profile from the server: his name and id, a friend, liked today, one like received
+			string profile = ScreenAfter(a2, "Invoke_FriendInfo");
+			Assert.Contains("UserNameLbl \"" + two.Value<string>("Name") + "\"", profile);
+			Assert.Contains("IdLbl \"ID:10002\"", profile);
+			Assert.Contains("FriendBtn \"删除好友\"", profile);
+			Assert.Contains("LikeLbl \"已点赞\"", profile);
+			Assert.Contains("UserLikeCountLbl \"1\"", profile);
+			// asking a friend again is refused
+			Assert.Contains("[HudTips] 已经是好友", a2.Substring(a2.IndexOf("InputString 10002")));
 
 			Assert.Equal(new[] { 10002 }, one["Friends"].Values<int>());
 			Assert.Equal(new[] { 10001 }, two["Friends"].Values<int>());
