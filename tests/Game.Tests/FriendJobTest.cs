@@ -7,8 +7,9 @@ using Xunit;
 // The job "friends", two players in turn on one server stand-in (its WebSocket ChatHub): the first registers from the
 // friends button and opens the friends' screen (jobs/friend-a.txt); the second registers, an empty search is refused,
 // a search by id finds the first, who is asked (jobs/friend-b.txt); the first, back in the game, agrees and likes the
-// new friend, a second like is refused, the friend's profile shows and asking him again is refused (jobs/friend-a2.txt).
-// The server's state holds the friendship and the like.
+// new friend, a second like is refused, the friend's profile shows and asking him again is refused (jobs/friend-a2.txt);
+// the second takes the TiLi given, taking again is refused, and removes the friend from the profile (jobs/friend-b2.txt).
+// The server's state holds the like given and taken and the friendship gone.
 public class FriendJobTest
 {
 	static void NoErrors(string output)
@@ -27,8 +28,15 @@ public class FriendJobTest
 		return end < 0 ? rest : rest.Substring(0, end);
 	}
 
+	// the TiLi shown in the town's top panel
+	static int TiLi(string screen)
+	{
+		string rest = screen.Substring(screen.IndexOf("TiLiZhiLbl \"") + 12);
+		return int.Parse(rest.Substring(0, rest.IndexOf('/')));
+	}
+
 	[Fact]
-	public void SearchAskAgreeLikeAndProfile()
+	public void SearchAskAgreeLikeTiLiAndRemove()
 	{
 		string first = Path.Combine(Path.GetTempPath(), "friend-job-" + Guid.NewGuid().ToString("N"));
 		string second = Path.Combine(Path.GetTempPath(), "friend-job-2-" + Guid.NewGuid().ToString("N"));
@@ -40,18 +48,20 @@ public class FriendJobTest
 			foreach (string job in new[] { "friend-a.txt", "friend-b.txt" })
 				Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", job)).Skip(2).Take(town));
 
-			string a, b, a2;
+			string a, b, a2, b2;
 			JObject server;
 			using (GameServerRun run = new GameServerRun())
 			{
 				a = StartJobTest.RunPlayer("friend-a.txt", first, 300000);
 				b = StartJobTest.RunPlayer("friend-b.txt", second, 300000);
 				a2 = StartJobTest.RunPlayer("friend-a2.txt", first, 300000);
+				b2 = StartJobTest.RunPlayer("friend-b2.txt", second, 300000);
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
 			NoErrors(a);
 			NoErrors(b);
 			NoErrors(a2);
+			NoErrors(b2);
 			JObject users = (JObject)server["Users"];
 			JObject one = (JObject)users["10001"], two = (JObject)users["10002"];
 
@@ -81,11 +91,24 @@ public class FriendJobTest
 			// asking a friend again is refused
 			Assert.Contains("[HudTips] 已经是好友", a2.Substring(a2.IndexOf("InputString 10002")));
 
-			Assert.Equal(new[] { 10002 }, one["Friends"].Values<int>());
-			Assert.Equal(new[] { 10001 }, two["Friends"].Values<int>());
+			// the second again: the first player's TiLi taken (2 more), taking again refused; the friend removed
+			string given = ScreenAfter(b2, "_MyFriendPanel Invoke_GetTiLi");
+			Assert.Contains("NameLbl \"" + one.Value<string>("Name") + "\"", given.Substring(given.IndexOf("_GetTiLiPanel")));
+			Assert.Contains("CanGetLbl \"今日可接收赠送40/40\"", given);
+			string taken = ScreenAfter(b2, "[HudTips] 没有体力可领取！");
+			Assert.Contains("CanGetLbl \"今日可接收赠送39/40\"", taken);
+			Assert.Equal(TiLi(given) + 2, TiLi(taken));
+			Assert.Contains("[HudTips] 没有体力可领取！", b2);
+			Assert.Contains("FriendBtn \"添加好友\"", ScreenAfter(b2, "HudDialog Invoke_Ok"));
+			Assert.Contains("[HudTips] 删除成功", b2);
+			Assert.Contains("FriendOnlineLbl \"好友：0/0\"", b2.Substring(b2.LastIndexOf("> screen")));
+
+			Assert.Empty(one["Friends"]);
+			Assert.Empty(two["Friends"]);
 			Assert.Empty(one["Applies"]);
-			Assert.Equal(new[] { 10001 }, two["PendingLikes"].Values<int>());
+			Assert.Empty(two["PendingLikes"]);
 			Assert.Equal(1, two.Value<int>("LikesReceived"));
+			Assert.Equal(1, two.Value<int>("LikesTakenToday"));
 		}
 		finally
 		{
