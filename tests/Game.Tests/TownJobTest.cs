@@ -115,17 +115,29 @@ public class TownJobTest
 				at++;
 			}
 			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips" }, screens[at]);
+			// the other systems' buttons: each screen alone over the town, the one before it closed; then the town alone
+			string[] others = { "HudPaiHangBang", "HudYaoQianShu", "Hud3vs3Ready", "HudRoyalDuel", "HudFriend", "HudFashionShop",
+				"HudLottery", "HudBuyGiftBag", "HudBuyGiftBag", "HudLottery", "HudNewLottery", "HudWuXue" };
+			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips", "HudPaiHangBang", "HudAwardsPanel" }, screens[++at]);
+			foreach (string hud in others.Skip(1))
+				Assert.Equal(new[] { "HudMain", "HudMask", "HudTips", hud }, screens[++at]);
+			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips" }, screens[++at]);
+			// the ranks give the rank's reward: its gold reaches the top bar
+			int ranks = output.IndexOf("Invoke_OpenHudPaiHangBang");
+			int rankGold = int.Parse(new Regex("m_numLabel \"([0-9]+)\"\n *m_itemname \"元宝\"").Match(output, ranks).Groups[1].Value);
+			Assert.True(rankGold > 0, "no gold in the rank's reward");
+			Assert.Equal(gold - 70 + rankGold + "", Label(output, ranks, "GoldNum"));
 			// systems not open are refused with their tips
 			Assert.Contains("[HudTips] 不在活动时间内", output);
 			Assert.Contains("[HudTips] 当前活动未开启！", output);
 
-			// the save: the registered player, TiLi grown and bought, gold spent, the day's purchases used
+			// the save: the registered player, TiLi grown and bought, gold spent and the rank's reward, the day's purchases used
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			Assert.Equal(10001, prefs.Value<int>("UserId"));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			int bought = (int)Common.GetStaticData(StaticDataEnum.BUY_TI_LI_COUNT);
 			Assert.Equal(tiLi + 1 + 2 * bought, user.Value<int>("TiLi"));
-			Assert.Equal(gold - 70, user.Value<int>("Gold"));
+			Assert.Equal(gold - 70 + rankGold, user.Value<int>("Gold"));
 			Assert.Equal(0, user["ResetCount"].Value<int>(((int)VipRefreshType.TiLiRefresh).ToString()));
 			Assert.Equal(8503, user["UserHead"].Value<int>("HeadFrame"));
 		}
