@@ -61,7 +61,7 @@ public class HuoDongLotteryManager : Singleton<HuoDongLotteryManager>
         }
         else
         {
-            _lotteryInfoItems.Clear();
+            _lotteryInfoItems = new List<LotteryInfoItem>();
             GiftBagData giftbagdata = null;
             LotteryInfoItem infoItem = null;
             foreach (LotteryData item in DataManager.LotteryData)

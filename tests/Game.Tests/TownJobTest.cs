@@ -117,7 +117,8 @@ public class TownJobTest
 			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips" }, screens[at]);
 			// the other systems' buttons: each screen alone over the town, the one before it closed; then the town alone
 			string[] others = { "HudPaiHangBang", "HudYaoQianShu", "Hud3vs3Ready", "HudRoyalDuel", "HudFriend", "HudFashionShop",
-				"HudLottery", "HudBuyGiftBag", "HudBuyGiftBag", "HudLottery", "HudNewLottery", "HudWuXue" };
+				"HudLottery", "HudBuyGiftBag", "HudBuyGiftBag", "HudLottery", "HudLottery",
+				"HudNewLottery", "HudWuXue" };
 			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips", "HudPaiHangBang", "HudAwardsPanel" }, screens[++at]);
 			foreach (string hud in others.Skip(1))
 				Assert.Equal(new[] { "HudMain", "HudMask", "HudTips", hud }, screens[++at]);
