@@ -2,7 +2,7 @@
 // environment variable GAME_SERVER_HOST, as the client is pointed) - web API and server time on
 // 2345, the chat WebSocket on 18888, the game socket on 8282 and 8989, the Photon room server on 5055 - and
 // keeps its state in a data folder (argument --data DIR, else the environment variable GAME_SERVER_DATA, else
-// ./server-data); --days N runs the server's clock N days ahead, as an operator tries the next days. gameserver.json and servercontrol.json are read from the program's folder.
+// ./server-data); --days N runs the server's clock N days ahead, as an operator tries the next days; --hours N moves it N hours (the hours of an activity). gameserver.json and servercontrol.json are read from the program's folder.
 using System;
 using System.IO;
 using System.Net;
@@ -21,12 +21,15 @@ namespace GameServer
         {
             string data = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
             int days = 0;
+            int hours = 0;
             for (int i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--data")
                     data = args[i + 1];
                 if (args[i] == "--days")
                     days = int.Parse(args[i + 1]);
+                if (args[i] == "--hours")
+                    hours = int.Parse(args[i + 1]);
             }
             if (string.IsNullOrEmpty(data))
                 data = "server-data";
@@ -36,6 +39,7 @@ namespace GameServer
             Store.Load(data);
             WebApi.DataDir = data;
             WebApi.ClockDays = days;
+            WebApi.ClockHours = hours;
 
             string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
             IPAddress ip = string.IsNullOrEmpty(host) ? IPAddress.Loopback : IPAddress.Parse(host);

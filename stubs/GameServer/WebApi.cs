@@ -122,6 +122,8 @@ namespace GameServer
 
         /// <summary>Days the server's clock runs ahead (--days).</summary>
         public static int ClockDays;
+        /// <summary>Hours the server's clock is moved (--hours).</summary>
+        public static int ClockHours;
 
         static HttpResp ServerTime(HttpReq req)
         {
@@ -129,7 +131,7 @@ namespace GameServer
             string dt = HttpUtility.ParseQueryString(req.Query)["dt"];
             DateTime time;
             if (string.IsNullOrEmpty(dt) || !DateTime.TryParse(dt, CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
-                time = DateTime.Now.AddDays(ClockDays);
+                time = DateTime.Now.AddDays(ClockDays).AddHours(ClockHours);
             Console.WriteLine("[web] server time " + req.Path);
             return new HttpResp { Body = time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) };
         }

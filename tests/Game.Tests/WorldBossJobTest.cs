@@ -4,14 +4,18 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "world boss": with the server stand-in up, a new player's save (start.txt) once the player has passed
-// adventure level 10, where the world boss opens; jobs/worldboss.txt registers from the town's button, the server's
-// activity (open, its boss and blood) opens HudWorldBoss, which starts the day's challenges; the challenge panel is
-// refused outside the challenge hours (12:00-22:00) with its tip.
+// The job "world boss": with the server stand-in up and its clock in the challenge hours (12:00-22:00), a new player's
+// save (start.txt) once the player has passed adventure level 10, where the world boss opens, with 10 gold;
+// jobs/worldboss.txt registers from the town's button, the server's activity opens HudWorldBoss with the boss's full
+// blood, the first challenge (free) fights the boss in the Test scene for a minute, the damage shows in
+// HudWorldBossResult and, sent to the server, in the boss's blood and the ranks; the second challenge's 20 gold is
+// more than the player holds: the offer to buy gold.
 public class WorldBossJobTest
 {
+	const string Boss = "HudRoot/AllHuds/ShowHudRoot/HudWorldBoss";
+
 	[Fact]
-	public void TheServersActivityOpensTheBossScreenAndTheDaysChallengesStart()
+	public void TheBossIsFoughtAndItsDamageKeptByTheServerAndAChallengeWithTooLittleGoldIsRefused()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "worldboss-job-" + Guid.NewGuid().ToString("N"));
 		try
@@ -19,38 +23,54 @@ public class WorldBossJobTest
 			string dir = AppContext.BaseDirectory;
 			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
 			int town = Array.IndexOf(startJob, "# a town button: the bag");
-			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "worldboss.txt")).Skip(3).Take(town));
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "worldboss.txt")).Skip(4).Take(town));
 
 			string output;
-			using (GameServerRun run = new GameServerRun())
+			JObject server;
+			using (GameServerRun run = new GameServerRun("--hours", (15 - DateTime.Now.Hour).ToString()))
 			{
 				StartJobTest.RunPlayer("start.txt", save, 120000);
 				JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 				JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
 				for (int i = 2; i <= 10; i++)
 					login["UserInfo"]["StageDic"][i.ToString()] = new JObject { ["s"] = 65543 };
+				login["UserInfo"]["Gold"] = 10;
 				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
 				prefs["SystemUnlock_WorldBoss"] = 1;
 				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
 
-				output = StartJobTest.RunPlayer("worldboss.txt", save, 120000);
+				output = StartJobTest.RunPlayer("worldboss.txt", save, 200000);
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
 			Assert.DoesNotContain("[Exception]", output);
 			Assert.DoesNotContain("[Error] Broadcast", output);
 
-			// the server's activity is open: the boss screen with the boss's full blood, no "activity not open" tip
-			Assert.DoesNotContain("[HudTips] 活动未开启", output);
+			// the server's activity opens the boss screen with the boss's full blood
+			Assert.Contains("HudWorldBoss", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudRegistComplete Invoke_Ok"));
 			Assert.Contains("[Error] BoSS当前血量->>>>>>10000000/10000000", output);
-			string screen = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudRegistComplete Invoke_Ok");
-			Assert.Contains("HudWorldBoss", screen);
-			TimeSpan now = DateTime.Now.TimeOfDay;
-			if (now < TimeSpan.FromHours(11.9) || now > TimeSpan.FromHours(22.1))
-				Assert.Contains("[HudTips] 未在挑战时间内", output);
+			// the fight's damage in the result, then in the blood, the day's rank and the last minute's damage
+			string damage = BagJobTest.Label(BagJobTest.ScreenAfter(output, "wait 50"), "m_DamageLb");
+			Assert.True(long.Parse(damage) > 0);
+			string back = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudWorldBossResult Invoke_Close");
+			Assert.Contains("[Error] BoSS当前血量->>>>>>" + (10000000 - long.Parse(damage)) + "/10000000", output);
+			Assert.Equal("1", BagJobTest.Label(back, "m_MyRank"));
+			Assert.Equal(damage, BagJobTest.Label(back, "m_MyDps"));
+			Assert.Equal(damage, BagJobTest.Label(back, "m_UserDpsLb"));
+			Assert.Equal("造成伤害" + damage, BagJobTest.Label(back, "m_ShowDamageLb"));
+			Assert.Equal("20", BagJobTest.Label(back, "m_CostLb"));
+			// the second challenge with 10 gold: the offer to buy gold
+			string refused = BagJobTest.ScreenAfter(output, "send " + Boss + "/m_ChooseBattleCardsPanel Invoke_Go");
+			Assert.Equal("当前所需元宝不足", BagJobTest.Label(refused, "DescriptLbl"));
 
-			// the day's challenges start at the first, kept in the save
+			// the save: one challenge made (the first free), the hero kept for the boss's level
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
-			Assert.Equal(1, user["m_WorldBossInfo"].Value<int>("m_Num"));
-			Assert.Equal(DateTime.Now.Date, DateTime.Parse(user["m_WorldBossInfo"].Value<string>("m_LastLoginTime")).Date);
+			Assert.Equal(2, user["m_WorldBossInfo"].Value<int>("m_Num"));
+			Assert.Equal(10, user.Value<int>("Gold"));
+			Assert.Equal(new[] { 101, 0, 0 }, user["m_WorldBosBattleCardDic"]["10001"].ToObject<int[]>());
+			// the server keeps the damage against the activity's boss
+			JObject record = (JObject)((JArray)server["BossDamage"]).Single();
+			Assert.Equal(1, record.Value<int>("BossId"));
+			Assert.Equal(long.Parse(damage), record.Value<long>("Damage"));
 		}
 		finally
 		{
