@@ -22,7 +22,7 @@ public class LevelRulesTest : InProcessTest
 	}
 
 	// a single-player fight running, without a level (what the battle's rules ask of the mode)
-	static FightModeSingleTest Fight()
+	internal static FightModeSingleTest Fight()
 	{
 		FightModeSingleTest fight = new FightModeSingleTest();
 		fight.FightModeType = FightModeType.SingleTest;
@@ -50,7 +50,7 @@ public class LevelRulesTest : InProcessTest
 	}
 
 	// a character of the table on the field (CharacterManager's rule; no attributes given: the player's own totals)
-	static CharacterBase OnField(int characterId, CharacterType type, int userId, Dictionary<AttrType, float> attr)
+	internal static CharacterBase OnField(int characterId, CharacterType type, int userId, Dictionary<AttrType, float> attr)
 	{
 		OneCharacterData data = new OneCharacterData(characterId, type);
 		data.UserId = userId;
@@ -62,7 +62,7 @@ public class LevelRulesTest : InProcessTest
 		return c;
 	}
 
-	static Dictionary<AttrType, float> Attr(int attack, int defence, int health)
+	internal static Dictionary<AttrType, float> Attr(int attack, int defence, int health)
 	{
 		return new Dictionary<AttrType, float> { { AttrType.Attack, attack }, { AttrType.Defence, defence }, { AttrType.Health, health } };
 	}
