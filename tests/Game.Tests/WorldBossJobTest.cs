@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "world boss": with the server stand-in up and its clock in the challenge hours (12:00-22:00), a new player's
+// save (start.txt) once the player has passed adventure level 10, where the world boss opens, with 10 gold;
+// jobs/worldboss.txt registers from the town's button, the server's activity opens HudWorldBoss with the boss's full
+// blood, the first challenge (free) fights the boss in the Test scene for a minute, the damage shows in
+// HudWorldBossResult and, sent to the server, in the boss's blood and the ranks; the second challenge's 20 gold is
+// more than the player holds: the offer to buy gold.
+public class WorldBossJobTest
+{
+	const string Boss = "HudRoot/AllHuds/ShowHudRoot/HudWorldBoss";
+
+	[Fact]
+	public void TheBossIsFoughtAndItsDamageKeptByTheServerAndAChallengeWithTooLittleGoldIsRefused()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "worldboss-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "worldboss.txt")).Skip(4).Take(town));
+
+			string output;
+			JObject server;
+			using (GameServerRun run = new GameServerRun("--hours", (15 - DateTime.Now.Hour).ToString()))
+			{
+				StartJobTest.RunPlayer("start.txt", save, 120000);
+				JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+				JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+				for (int i = 2; i <= 10; i++)
+					login["UserInfo"]["StageDic"][i.ToString()] = new JObject { ["s"] = 65543 };
+				login["UserInfo"]["Gold"] = 10;
+				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+				prefs["SystemUnlock_WorldBoss"] = 1;
+				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+
+				output = StartJobTest.RunPlayer("worldboss.txt", save, 200000);
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+			}
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+
+			// the server's activity opens the boss screen with the boss's full blood
+			Assert.Contains("HudWorldBoss", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudRegistComplete Invoke_Ok"));
+			Assert.Contains("[Error] BoSS当前血量->>>>>>10000000/10000000", output);
+			// the fight's damage in the result, then in the blood, the day's rank and the last minute's damage
+			string damage = BagJobTest.Label(BagJobTest.ScreenAfter(output, "wait 50"), "m_DamageLb");
+			Assert.True(long.Parse(damage) > 0);
+			string back = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudWorldBossResult Invoke_Close");
+			Assert.Contains("[Error] BoSS当前血量->>>>>>" + (10000000 - long.Parse(damage)) + "/10000000", output);
+			Assert.Equal("1", BagJobTest.Label(back, "m_MyRank"));
+			Assert.Equal(damage, BagJobTest.Label(back, "m_MyDps"));
+			Assert.Equal(damage, BagJobTest.Label(back, "m_UserDpsLb"));
+			Assert.Equal("造成伤害" + damage, BagJobTest.Label(back, "m_ShowDamageLb"));
+			Assert.Equal("20", BagJobTest.Label(back, "m_CostLb"));
+			// the second challenge with 10 gold: the offer to buy gold
+			string refused = BagJobTest.ScreenAfter(output, "send " + Boss + "/m_ChooseBattleCardsPanel Invoke_Go");
+			Assert.Equal("当前所需元宝不足", BagJobTest.Label(refused, "DescriptLbl"));
+
+			// the save: one challenge made (the first free), the hero kept for the boss's level
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			Assert.Equal(2, user["m_WorldBossInfo"].Value<int>("m_Num"));
+			Assert.Equal(10, user.Value<int>("Gold"));
+			Assert.Equal(new[] { 101, 0, 0 }, user["m_WorldBosBattleCardDic"]["10001"].ToObject<int[]>());
+			// the server keeps the damage against the activity's boss
+			JObject record = (JObject)((JArray)server["BossDamage"]).Single();
+			Assert.Equal(1, record.Value<int>("BossId"));
+			Assert.Equal(long.Parse(damage), record.Value<long>("Damage"));
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}
