@@ -41,7 +41,8 @@ public class TownJobTest
 			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "town.txt")).Skip(2).Take(town));
 			string output, collected;
 			JObject account;
-			using (GameServerRun server = new GameServerRun())
+			// the server's clock at 3 o'clock, outside the world boss's hours (12:00-22:00)
+			using (GameServerRun server = new GameServerRun("--hours", (3 - DateTime.Now.Hour).ToString()))
 			{
 				output = StartJobTest.RunPlayer("town.txt", save, 300000);
 				collected = File.ReadAllText(Path.Combine(server.DataDir, "collect.log"));
