@@ -44,7 +44,7 @@ public class BagRulesTest : InProcessTest
 	[Fact]
 	public void UsingMoreGiftsThanHeldIsRefusedAndChangesNothing()
 	{
-		UserInfo user = LevelRulesTest.Login();
+		UserInfo user = Login();
 		int gifts = user.Bag[5001], fragments = user.Bag.ContainsKey(102) ? (int)user.Bag[102] : 0;
 		Assert.True(gifts > 0, "no gift in the new player's bag");
 

@@ -53,7 +53,7 @@ public class EliteRulesTest : InProcessTest
 	[Fact]
 	public void SweepNeedsThreeStarsAndCountAndSweepsWhatBothAllow()
 	{
-		LevelRulesTest.Login();
+		Login();
 		// the client's copy and the monitor's save: the stage after 1-1, with two stars
 		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo, saved = WebServerMonitor.Instance.LoginData.UserInfo;
 		foreach (UserInfo u in new[] { user, saved })
@@ -83,7 +83,7 @@ public class EliteRulesTest : InProcessTest
 	[Fact]
 	public void SweepTakesTiLiForAllItsRunsAndSpendsCountAndPasses()
 	{
-		LevelRulesTest.Login();
+		Login();
 		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo, saved = WebServerMonitor.Instance.LoginData.UserInfo;
 		foreach (UserInfo u in new[] { user, saved })
 		{

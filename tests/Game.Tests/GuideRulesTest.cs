@@ -39,7 +39,7 @@ public class GuideRulesTest : InProcessTest
 	[Fact]
 	public void UnlockStartsTheGuideItsButtonsMoveItOnAndItEndsPassedForGood()
 	{
-		LevelRulesTest.Login();
+		Login();
 		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo;
 		ConfigManager.Instance.SystemAllOpen = false;
 		GuideBtn town = Button("ResourcesBtn", 5), silver = Button("ResourcesShangJinPanel", 51);

@@ -10,25 +10,6 @@ using Xunit;
 // a bond needs its heroes; and the fighting power ProxyAttr computes grows with the stars, fashions and bonds.
 public class HeroesRulesTest : InProcessTest
 {
-	// a returning player whose save is the new player's with these changes logs in; returns the save the monitor keeps
-	static UserInfo Login(Action<JObject> change)
-	{
-		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
-		JObject info = (JObject)save["UserInfo"];
-		info["Uid"] = "-1";
-		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
-		change(info);
-		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
-		PlayerPrefs.SetInt("IsEncode", 2);
-		WebServerMonitor monitor = WebServerMonitor.Instance;
-		RecLogin reply = null;
-		ReqLogin req = new ReqLogin { UserId = -1 };
-		req.ReqSuccessCallback = () => reply = monitor.LoginData;
-		req.HttpRequest();
-		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
-		return reply.UserInfo;
-	}
-
 	// the player's attack, defence and health totals, as the town's fighting power takes them, on a save with these changes
 	static Vector3 Totals(Action<JObject> change)
 	{

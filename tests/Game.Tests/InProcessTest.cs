@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -35,5 +36,25 @@ public abstract class InProcessTest : IDisposable
 		Directory.Delete(Save, true);
 		Assert.DoesNotContain("[Exception]", _log.ToString());
 		Assert.DoesNotContain("[Error] Broadcast", _log.ToString());
+	}
+
+	// a returning player (the guide battle of level 0 cleared) logs in with the new player's save, changed by change;
+	// returns the save the monitor keeps
+	internal static UserInfo Login(Action<JObject> change = null)
+	{
+		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
+		JObject info = (JObject)save["UserInfo"];
+		info["Uid"] = "-1";
+		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
+		change?.Invoke(info);
+		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
+		PlayerPrefs.SetInt("IsEncode", 2);
+		WebServerMonitor monitor = WebServerMonitor.Instance;
+		RecLogin reply = null;
+		ReqLogin req = new ReqLogin { UserId = -1 };
+		req.ReqSuccessCallback = () => reply = monitor.LoginData;
+		req.HttpRequest();
+		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
+		return reply.UserInfo;
 	}
 }

@@ -18,7 +18,7 @@ public class IntegralRulesTest : InProcessTest
 	[Fact]
 	public void NoChallengeLeftRefusesTheFightAndOffersToBuyMore()
 	{
-		LevelRulesTest.Login();
+		Login();
 		HudIntegralMatch match = new GameObject("HudIntegralMatch").AddComponent<HudIntegralMatch>();
 		match.HudType = HudType.HudIntegralMatch;
 		ProxyUser.Instance.RecGetUserIntegralData = new RecGetUserIntegralData { info = new UserIntegralData { dc = 0 } };

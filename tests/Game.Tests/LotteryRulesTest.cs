@@ -7,36 +7,8 @@ using Xunit;
 
 // The rules the lotteries and shops rest on, in-process: a draw's pool (and every tenth draw's), the first draws and the
 // free draw's count and time, and a limited shop item sold out for the day.
-public class LotteryRulesTest
+public class LotteryRulesTest : InProcessTest
 {
-	public LotteryRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
-	// a player logs in with the new player's save, changed by edit; returns the save the monitor keeps
-	static UserInfo Login(Action<JObject> edit)
-	{
-		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
-		JObject info = (JObject)save["UserInfo"];
-		info["Uid"] = "-1";
-		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
-		edit(info);
-		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
-		PlayerPrefs.SetInt("IsEncode", 2);
-		WebServerMonitor monitor = WebServerMonitor.Instance;
-		RecLogin reply = null;
-		ReqLogin req = new ReqLogin { UserId = -1 };
-		req.ReqSuccessCallback = () => reply = monitor.LoginData;
-		req.HttpRequest();
-		Assert.True(reply != null, "no login");
-		return reply.UserInfo;
-	}
-
 	static LotteryPoolManager HeroPool()
 	{
 		LotteryPoolManager pool = Singleton<LotteryPoolManager>.Instance;

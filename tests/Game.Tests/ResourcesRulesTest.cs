@@ -36,7 +36,7 @@ public class ResourcesRulesTest : InProcessTest
 	[Fact]
 	public void OneKeyFinishNeedsVipOneAndTakesAllRunsLeftForGold()
 	{
-		LevelRulesTest.Login();
+		Login();
 		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo, saved = WebServerMonitor.Instance.LoginData.UserInfo;
 		HudResources hud;
 		ResourcesLevelPanel silver = SilverPanel(out hud);
@@ -68,7 +68,7 @@ public class ResourcesRulesTest : InProcessTest
 	[Fact]
 	public void RunStartsTenMinutesOfCoolDown()
 	{
-		LevelRulesTest.Login();
+		Login();
 		HudResources hud;
 		ResourcesLevelPanel silver = SilverPanel(out hud);
 		Assert.False(silver.CountDownRoot.activeSelf);

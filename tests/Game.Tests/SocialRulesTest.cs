@@ -7,16 +7,8 @@ using Xunit;
 
 // The rules of the friends, rank and money tree jobs, in-process: a friend request waits in the requests until it is
 // agreed to, a praise is allowed once a day, a shake's silver is the tree level's base output times the shake's rate.
-public class SocialRulesTest
+public class SocialRulesTest : InProcessTest
 {
-	public SocialRulesTest()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
-	}
-
 	[Fact]
 	public void AFriendRequestWaitsUntilAgreedTo()
 	{

@@ -8,47 +8,35 @@ using Xunit;
 // day's next purchase), TiLi growing back (at login from the time it fell below its cap, and by the countdown in
 // the town, which is not counted again at the next login), the daily refresh of the day's purchases, and the weather
 // button against the first stages' fixed day and night.
-public class TownRulesTest : IDisposable
+public class TownRulesTest : InProcessTest
 {
 	public TownRulesTest()
 	{
-		if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
-		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-		PlayerPrefs.DeleteAll();
-		ReqWebBase.RequestingMsgTypes.Clear();
 		// no screens here: the items a reply gives are not shown
 		GameRunningData.Instance.AttachRewardPop = false;
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		ServerTime.Instance.syncTimeFlag = false;
 		GameRunningData.Instance.AttachRewardPop = true;
+		base.Dispose();
 	}
 
 	// a returning player with this TiLi, gold and tags logs in, then the server's time comes (the daily refresh and
 	// TiLi's clock wait for it); returns the save the monitor keeps
 	static UserInfo Login(int tiLi, int gold, int tiLiPurchasesLeft, JObject tags, params int[] stages)
 	{
-		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
-		JObject info = (JObject)save["UserInfo"];
-		info["Uid"] = "-1";
-		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
-		foreach (int stage in stages)
-			info["StageDic"][stage.ToString()] = new JObject { ["s"] = 65543 };
-		info["TiLi"] = tiLi;
-		info["Gold"] = gold;
-		((JObject)info["ResetCount"])[((int)VipRefreshType.TiLiRefresh).ToString()] = tiLiPurchasesLeft;
-		info["NetWorkPlayerTags"] = tags;
-		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
-		PlayerPrefs.SetInt("IsEncode", 2);
+		InProcessTest.Login(info =>
+		{
+			foreach (int stage in stages)
+				info["StageDic"][stage.ToString()] = new JObject { ["s"] = 65543 };
+			info["TiLi"] = tiLi;
+			info["Gold"] = gold;
+			((JObject)info["ResetCount"])[((int)VipRefreshType.TiLiRefresh).ToString()] = tiLiPurchasesLeft;
+			info["NetWorkPlayerTags"] = tags;
+		});
 		WebServerMonitor monitor = WebServerMonitor.Instance;
-		RecLogin reply = null;
-		ReqLogin req = new ReqLogin { UserId = -1 };
-		req.ReqSuccessCallback = () => reply = monitor.LoginData;
-		req.HttpRequest();
-		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
 		ServerTime.Instance.syncTimeFlag = true;
 		monitor.HandleServerTime();
 		return monitor.LoginData.UserInfo;

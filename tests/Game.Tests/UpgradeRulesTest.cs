@@ -8,25 +8,6 @@ using Xunit;
 // refining (ProxyAccessoryUser, AccessoryRefiningData) and its quench kept or cancelled.
 public class UpgradeRulesTest : InProcessTest
 {
-	// a returning player whose save the edit changes logs in; returns the save the monitor keeps
-	static UserInfo Login(Action<JObject> edit)
-	{
-		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
-		JObject info = (JObject)save["UserInfo"];
-		info["Uid"] = "-1";
-		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
-		edit(info);
-		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
-		PlayerPrefs.SetInt("IsEncode", 2);
-		WebServerMonitor monitor = WebServerMonitor.Instance;
-		RecLogin reply = null;
-		ReqLogin req = new ReqLogin { UserId = -1 };
-		req.ReqSuccessCallback = () => reply = monitor.LoginData;
-		req.HttpRequest();
-		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
-		return reply.UserInfo;
-	}
-
 	// a level asked through ProxyUser as the screens ask it, answered by the monitor; true when it was done
 	static bool ArtLevel(int id, bool oneKey = false)
 	{

@@ -20,24 +20,6 @@ public class VipRulesTest : InProcessTest
 		base.Dispose();
 	}
 
-	// a returning player (the guide battle of level 0 cleared) logs in; returns the save the monitor keeps
-	static UserInfo Login()
-	{
-		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
-		JObject info = (JObject)save["UserInfo"];
-		info["Uid"] = "-1";
-		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
-		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
-		PlayerPrefs.SetInt("IsEncode", 2);
-		WebServerMonitor monitor = WebServerMonitor.Instance;
-		RecLogin reply = null;
-		ReqLogin req = new ReqLogin { UserId = -1 };
-		req.ReqSuccessCallback = () => reply = monitor.LoginData;
-		req.HttpRequest();
-		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
-		return reply.UserInfo;
-	}
-
 	// items given as a gift code gives them
 	static void Gain(int id, int num)
 	{

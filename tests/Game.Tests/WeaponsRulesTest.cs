@@ -23,25 +23,10 @@ public class WeaponsRulesTest : InProcessTest
 		base.Dispose();
 	}
 
-	// a returning player whose save is the new player's with these changes logs in; returns the save the monitor keeps
+	// a returning player whose save is the new player's with these changes, past the stones' change of format, logs in
 	static UserInfo Login(Action<JObject> change)
 	{
-		JObject save = JObject.Parse(DataManager.UserInitData.GetObject((int)WEB_MSG_TYPE.REQ_LOGIN_WEB, true).JsonData);
-		JObject info = (JObject)save["UserInfo"];
-		info["Uid"] = "-1";
-		info["StageDic"] = new JObject { ["0"] = new JObject { ["s"] = 65543 } };
-		change(info);
-		PlayerPrefs.SetString("REQ_LOGIN_WEB", Base64Code.EncodeBase64(save.ToString()));
-		PlayerPrefs.SetInt("IsEncode", 2);
-		// the save is past the stones' change of format
-		PlayerPrefs.SetInt("HunShiSaveInfoVersion", 1);
-		WebServerMonitor monitor = WebServerMonitor.Instance;
-		RecLogin reply = null;
-		ReqLogin req = new ReqLogin { UserId = -1 };
-		req.ReqSuccessCallback = () => reply = monitor.LoginData;
-		req.HttpRequest();
-		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
-		return reply.UserInfo;
+		return InProcessTest.Login(info => { change(info); PlayerPrefs.SetInt("HunShiSaveInfoVersion", 1); });
 	}
 
 	// the player's attack, defence and health totals, as the town's fighting power takes them
