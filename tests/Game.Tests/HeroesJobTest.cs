@@ -12,17 +12,7 @@ using Xunit;
 // BaoYi, fashions bought and worn, a bond's award).
 public class HeroesJobTest
 {
-	// the screen printed by the first "> screen" after the command line that begins with this text
-	static string ScreenAfter(string output, string command)
-	{
-		int at = output.IndexOf("> " + command);
-		Assert.True(at >= 0, "no command " + command);
-		int screen = output.IndexOf("> screen", at);
-		int next = output.IndexOf("\n> ", screen + 1);
-		return output.Substring(screen, (next < 0 ? output.Length : next) - screen);
-	}
-
-	static void Shows(string screen, string name, string text)
+	internal static void Shows(string screen, string name, string text)
 	{
 		Assert.Matches(new Regex("^ *" + Regex.Escape(name) + " \"" + Regex.Escape(text) + "\"$", RegexOptions.Multiline), screen);
 	}
@@ -50,40 +40,40 @@ public class HeroesJobTest
 			Assert.DoesNotContain("not found:", output);
 
 			// the roster: the owned 萧寒 with his fighting power, the four heroes' cards
-			string roster = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainBottomPanel Invoke_OpenXiaKe");
+			string roster = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainBottomPanel Invoke_OpenXiaKe", true);
 			Shows(roster, "cardname", "萧寒");
 			Assert.Matches("RoleZhanLi \"战力: [0-9]+\"", roster);
 			Assert.Equal(4, Regex.Matches(roster, "^            Card\\(Clone\\)$", RegexOptions.Multiline).Count);
 			// a tap on 秦川 (not recruited), the next hero 柳青
-			string tapped = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeLeftPanel/Root1/Card(Clone)#1 Invoke_Click");
+			string tapped = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeLeftPanel/Root1/Card(Clone)#1 Invoke_Click", true);
 			Shows(tapped, "cardname", "秦川");
 			Shows(tapped, "RoleZhanLi", "战力: --");
 			Shows(tapped, "CurMaxSuiPianLbl", "0/10");
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_ChangeMemberR"), "cardname", "柳青");
-			Assert.Contains("HudCardPreview", ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_TuJian"));
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_ChangeMemberR", true), "cardname", "柳青");
+			Assert.Contains("HudCardPreview", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_TuJian", true));
 			// star-up with 0 of 20 fragments: the ways to get them
-			string path = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeTianFuPanel/ProgressPanel Invoke_Upgrade");
+			string path = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeTianFuPanel/ProgressPanel Invoke_Upgrade", true);
 			Shows(path, "NameLbl", "萧寒碎片");
 			Assert.Contains("TitleLbl \"1-3 破庙夜战\"", path);
 			// the talents of PassiveSkillData: 锋锐 at his star, 宗师 at full stars, 背刺 with BaoYi
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_TianFu"), "NameLbl", "锋锐 1");
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_JueXing"), "NameLbl", "宗师 1");
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_BaoYiAttribute"), "NameLbl", "背刺 1");
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_TianFu", true), "NameLbl", "锋锐 1");
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_JueXing", true), "NameLbl", "宗师 1");
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_BaoYiAttribute", true), "NameLbl", "背刺 1");
 			// BaoYi at one star of three: refused
 			Assert.Contains("[HudTips] 解锁条件不满足", output);
 			// the fashion 白衣 and its attributes; buying it refused for too few outfit coins, in the heroes screen and the shop
-			string white = ScreenAfter(output, "click HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeFashionPanel/ScrollView/ItemRoot/FashionItem(Clone)#1");
+			string white = BagJobTest.ScreenAfter(output, "click HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeFashionPanel/ScrollView/ItemRoot/FashionItem(Clone)#1", true);
 			Shows(white, "AddAttackLbl", "+40");
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeFashionPanel Invoke_LeftBtn"), "NotEnoughTips", "时装币不足通过活动获取");
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudFashionShop/FashionShopSkinPanel/ItemRoot/FashionShopItem(Clone) Invoke_Get"), "NotEnoughTips", "时装币不足通过活动获取");
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudFashionShop Invoke_WeaponPanel"), "NameLbl", "寒霜剑");
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeFashionPanel Invoke_LeftBtn", true), "NotEnoughTips", "时装币不足通过活动获取");
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudFashionShop/FashionShopSkinPanel/ItemRoot/FashionShopItem(Clone) Invoke_Get", true), "NotEnoughTips", "时装币不足通过活动获取");
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudFashionShop Invoke_WeaponPanel", true), "NameLbl", "寒霜剑");
 			// the bond 并肩作战 with one of its two heroes: no award to take
-			string bond = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaYuanPanel/UiGrid/ItemPref(Clone) OpenXiaYuanXiangQing");
+			string bond = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaYuanPanel/UiGrid/ItemPref(Clone) OpenXiaYuanXiangQing", true);
 			Shows(bond, "EventNameLbl", "并肩作战");
 			Assert.Matches(new Regex("^ *btnUnFinish$", RegexOptions.Multiline), bond);
 			Assert.DoesNotMatch(new Regex("^ *btnGet$", RegexOptions.Multiline), bond);
 			// after the try-out battle the heroes screen again
-			Assert.Matches(new Regex("^      HudXiaKe$", RegexOptions.Multiline), ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_Use"));
+			Assert.Matches(new Regex("^      HudXiaKe$", RegexOptions.Multiline), BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_Use", true));
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
@@ -113,20 +103,20 @@ public class HeroesJobTest
 			Assert.DoesNotContain("[Error] Broadcast", output);
 
 			// 柳青 recruited: his picture; 萧寒's second star and 石猛's step: their success panels
-			Assert.Contains("HudCardPreview", ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_BottomBtn"));
-			string star = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeTianFuPanel/ProgressPanel Invoke_Upgrade");
+			Assert.Contains("HudCardPreview", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel Invoke_BottomBtn", true));
+			string star = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeTianFuPanel/ProgressPanel Invoke_Upgrade", true);
 			Shows(star, "TipContent", "萧寒升星至2星咯");
 			Shows(star, "CurAddAttackLbl", "[634037]190[-][008058](+80)[-]");
 			Shows(star, "CurMaxSuiPianLbl", "0/50");
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeCardStepPanel Invoke_StepCard"), "TipContent", "石猛突破至+1咯");
-			Assert.Contains("HudBaoYi", ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudDialog Invoke_Ok"));
-			Shows(ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudBuyFashion Invoke_Buy"), "NameLbl", "萧寒·白衣");
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeCardStepPanel Invoke_StepCard", true), "TipContent", "石猛突破至+1咯");
+			Assert.Contains("HudBaoYi", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudDialog Invoke_Ok", true));
+			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudBuyFashion Invoke_Buy", true), "NameLbl", "萧寒·白衣");
 			// 白衣 worn: 萧寒's fighting power with its attributes (+40 attack, +20 defence, +500 health)
-			string worn = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudGetFashion Invoke_Close");
+			string worn = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudGetFashion Invoke_Close", true);
 			Shows(worn, "LeftBtnLbl", "已装备");
 			Shows(worn, "CurZDL", "[BCFFEE]战力: " + (int)Common.CalculateFightingCapacity(230, 93, 2400) + "[-]");
 			// the bond's award taken: +30 attack to each of its two heroes in the top bar's fighting power
-			string bonded = ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaYuanPanel/XiangQingPanel OnGetAwardClick");
+			string bonded = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaYuanPanel/XiangQingPanel OnGetAwardClick", true);
 			Assert.Matches(new Regex("^ *btnFinish$", RegexOptions.Multiline), bonded);
 			Assert.Equal(Zdl(worn) + (int)Common.CalculateFightingCapacity(60, 0, 0), Zdl(bonded));
 

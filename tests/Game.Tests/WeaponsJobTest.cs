@@ -11,21 +11,6 @@ using Xunit;
 // materials, silver and 破风石 (寒霜剑 made, the soul activated, 寒霜剑 polished, the soul forged, ten draws).
 public class WeaponsJobTest
 {
-	// the screen printed by the first "> screen" after the command line that begins with this text
-	static string ScreenAfter(string output, string command)
-	{
-		int at = output.IndexOf("> " + command);
-		Assert.True(at >= 0, "no command " + command);
-		int screen = output.IndexOf("> screen", at);
-		int next = output.IndexOf("\n> ", screen + 1);
-		return output.Substring(screen, (next < 0 ? output.Length : next) - screen);
-	}
-
-	static void Shows(string screen, string name, string text)
-	{
-		Assert.Matches(new Regex("^ *" + Regex.Escape(name) + " \"" + Regex.Escape(text) + "\"$", RegexOptions.Multiline), screen);
-	}
-
 	// the fighting power in the town's top bar
 	static int Zdl(string screen)
 	{
@@ -63,35 +48,35 @@ public class WeaponsJobTest
 				Assert.DoesNotContain("not found:", output);
 
 				// 萧寒's soul sealed: forging and polishing 青冥剑 refused; 寒霜剑 at 0 of 30 fragments, not made
-				Shows(ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenZhuanShu"), "ZhuanShuNameLbl", "青冥剑");
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenZhuanShu", true), "ZhuanShuNameLbl", "青冥剑");
 				Assert.Contains("[HudTips] 未满足解锁条件", output);
 				Assert.Contains("[HudTips] 请先解封该专属神兵", output);
-				Shows(ScreenAfter(output, B + "HudWeaponForg/FashionRoot/FashionItem(Clone) Invoke_Click"), "FragmentJdLbl", "0/30");
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudWeaponForg/FashionRoot/FashionItem(Clone) Invoke_Click", true), "FragmentJdLbl", "0/30");
 				Assert.Contains("[HudTips] 寒霜剑碎片或紫色万能碎片不足", output);
 				// the weapon lottery in weapon mode; the free draw gives 10 weapon integral
-				string lottery = ScreenAfter(output, B + "HudMain/MainRightPanel/MainLiBaoPanel OpenWeaponLottery");
-				Shows(lottery, "LotteryOneLbl", "抽奖一次");
-				Shows(lottery, "WeaponName", "寒霜剑");
-				string drawn = ScreenAfter(output, B + "HudNewLottery Invoke_OnceLottery");
+				string lottery = BagJobTest.ScreenAfter(output, B + "HudMain/MainRightPanel/MainLiBaoPanel OpenWeaponLottery", true);
+				HeroesJobTest.Shows(lottery, "LotteryOneLbl", "抽奖一次");
+				HeroesJobTest.Shows(lottery, "WeaponName", "寒霜剑");
+				string drawn = BagJobTest.ScreenAfter(output, B + "HudNewLottery Invoke_OnceLottery", true);
 				Assert.Matches(new Regex("^      HudLotteryAnim$", RegexOptions.Multiline), drawn);
-				Shows(drawn, "WeaponIntegralLbl", "10");
+				HeroesJobTest.Shows(drawn, "WeaponIntegralLbl", "10");
 				// ten draws: 900 破风石 to buy, refused for too little gold
-				Shows(ScreenAfter(output, B + "HudNewLottery Invoke_TenLottery"), "CurBuyNumLbl", "900");
-				Shows(ScreenAfter(output, B + "HudFastBuyPanel Invoke_Buy"), "DescriptLbl", "当前所需元宝不足");
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudNewLottery Invoke_TenLottery", true), "CurBuyNumLbl", "900");
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudFastBuyPanel Invoke_Buy", true), "DescriptLbl", "当前所需元宝不足");
 				// the integral shop: its first offer bought for its integral
-				Shows(ScreenAfter(output, B + "HudNewLottery OpenIntegralStore"), "JiFengLbl", "10");
-				Assert.Matches(new Regex("^      HudAwardsPanel$", RegexOptions.Multiline), ScreenAfter(output, B + "HudWeaponIntegralShop/m_PagePanelList0/m_Grid/WeaponIntegralShopItem(Clone) Invoke_Buy"));
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudNewLottery OpenIntegralStore", true), "JiFengLbl", "10");
+				Assert.Matches(new Regex("^      HudAwardsPanel$", RegexOptions.Multiline), BagJobTest.ScreenAfter(output, B + "HudWeaponIntegralShop/m_PagePanelList0/m_Grid/WeaponIntegralShopItem(Clone) Invoke_Buy", true));
 				// the inlay: a stone bought for 30 gold and set into the sword, the fighting power rises; combining
 				// refused without a stone chosen, then done with the second; taken out, the fighting power falls back
-				string inlay = ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenXiangQian");
-				Shows(inlay, "ItemName", "铁剑");
-				string set = ScreenAfter(output, B + "HudXiangQian/HunShiDetailPanel Invoke_XiangQian");
-				Shows(set, "AddAttack", "+30");
+				string inlay = BagJobTest.ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenXiangQian", true);
+				HeroesJobTest.Shows(inlay, "ItemName", "铁剑");
+				string set = BagJobTest.ScreenAfter(output, B + "HudXiangQian/HunShiDetailPanel Invoke_XiangQian", true);
+				HeroesJobTest.Shows(set, "AddAttack", "+30");
 				Assert.True(Zdl(set) > Zdl(inlay), "the set stone adds no fighting power");
 				Assert.Contains("[HudTips] 请放入魂石！", output);
 				Assert.Contains("[HudTips] 合成成功", output);
-				string taken = ScreenAfter(output, B + "HudXiangQian/XiangQianCombinePanel Invoke_Unpick");
-				Shows(taken, "AddAttack", "+0");
+				string taken = BagJobTest.ScreenAfter(output, B + "HudXiangQian/XiangQianCombinePanel Invoke_Unpick", true);
+				HeroesJobTest.Shows(taken, "AddAttack", "+0");
 				Assert.Equal(Zdl(inlay), Zdl(taken));
 				int gold = int.Parse(Regex.Match(inlay, "^ *GoldNum \"([0-9]+)\"$", RegexOptions.Multiline).Groups[1].Value);
 
@@ -127,27 +112,27 @@ public class WeaponsJobTest
 				Assert.DoesNotContain("[Error] Broadcast", output);
 
 				// 柳青's soul first, then 萧寒's
-				string first = ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenWeaponSoul");
-				Shows(first, "ZhuanShuNameLbl", "雁翎刀");
-				Shows(ScreenAfter(output, B + "HudWeaponForg GoRight"), "ZhuanShuNameLbl", "青冥剑");
+				string first = BagJobTest.ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenWeaponSoul", true);
+				HeroesJobTest.Shows(first, "ZhuanShuNameLbl", "雁翎刀");
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudWeaponForg GoRight", true), "ZhuanShuNameLbl", "青冥剑");
 				// 寒霜剑 made with 5 universal fragments; the soul activated, 寒霜剑 polished, the soul forged: each raises
 				// the fighting power
-				Shows(ScreenAfter(output, B + "HudWeaponPolish Invoke_HeCheng"), "Tips", "确认消耗紫色万能碎片来替代寒霜剑碎片吗");
-				string made = ScreenAfter(output, B + "HudWeaponPolish/WeaponTipsPanel Invoke_Ok");
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudWeaponPolish Invoke_HeCheng", true), "Tips", "确认消耗紫色万能碎片来替代寒霜剑碎片吗");
+				string made = BagJobTest.ScreenAfter(output, B + "HudWeaponPolish/WeaponTipsPanel Invoke_Ok", true);
 				Assert.Matches(new Regex("^      HudGetFashion$", RegexOptions.Multiline), made);
-				string active = ScreenAfter(output, B + "HudWeaponForg WeaponActive");
-				Shows(active, "UnlockConditionLbl", "淬火条件:3把神兵均达到1级别");
-				string polished = ScreenAfter(output, B + "HudWeaponPolish Invoke_PoLish");
-				Shows(polished, "Level", "当前等级：1级");
-				string forged = ScreenAfter(output, B + "HudWeaponForg WeaponForg");
-				Shows(forged, "UnlockConditionLbl", "淬火条件:3把神兵均达到2级别");
+				string active = BagJobTest.ScreenAfter(output, B + "HudWeaponForg WeaponActive", true);
+				HeroesJobTest.Shows(active, "UnlockConditionLbl", "淬火条件:3把神兵均达到1级别");
+				string polished = BagJobTest.ScreenAfter(output, B + "HudWeaponPolish Invoke_PoLish", true);
+				HeroesJobTest.Shows(polished, "Level", "当前等级：1级");
+				string forged = BagJobTest.ScreenAfter(output, B + "HudWeaponForg WeaponForg", true);
+				HeroesJobTest.Shows(forged, "UnlockConditionLbl", "淬火条件:3把神兵均达到2级别");
 				Assert.True(Zdl(first) < Zdl(made) && Zdl(made) < Zdl(active) && Zdl(active) < Zdl(polished) && Zdl(polished) < Zdl(forged), "the fighting power does not rise");
 				// the second forging, 寒霜剑 at level 1 of 2: refused
 				string again = output.Substring(output.LastIndexOf("> " + B + "HudWeaponForg WeaponForg"));
 				Assert.StartsWith("> " + B + "HudWeaponForg WeaponForg\n[Log] [HudTips] 未满足解锁条件", again);
 
 				// ten draws for 900 破风石: ten items and 100 weapon integral
-				string ten = ScreenAfter(output, B + "HudNewLottery Invoke_TenLottery");
+				string ten = BagJobTest.ScreenAfter(output, B + "HudNewLottery Invoke_TenLottery", true);
 				Assert.Matches(new Regex("^        TenCards9$", RegexOptions.Multiline), ten);
 
 				user = (JObject)User(save, out prefs)["UserInfo"];
