@@ -75,7 +75,7 @@ namespace UnityEngine
 
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
 		{
-			if (colors == null || colors.Length != blockWidth * blockHeight || x < 0 || y < 0 || x + blockWidth > _width || y + blockHeight > _height)
+			if (colors == null || colors.Length < blockWidth * blockHeight || x < 0 || y < 0 || x + blockWidth > _width || y + blockHeight > _height)
 				throw new ArgumentException("Texture2D.SetPixels: the block does not fit the texture or the data");
 			for (int j = 0; j < blockHeight; j++)
 				Array.Copy(colors, j * blockWidth, _pixels, (y + j) * _width + x, blockWidth);

@@ -161,6 +161,24 @@ namespace UnityEngine
 							Input._axes[axisName] = Mathf.Clamp(v, -1f, 1f);
 							break;
 						}
+					case "drag":
+						{
+							// a finger put down at (X1, Y1) in screen pixels, moved evenly to (X2, Y2) over SECONDS, then lifted
+							string[] a = rest.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+							float[] v = new float[5];
+							if (a.Length != 5 || !Array.TrueForAll(a, x => float.TryParse(x, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _))) { output.WriteLine("usage: drag X1 Y1 X2 Y2 SECONDS"); break; }
+							for (int k = 0; k < 5; k++) v[k] = float.Parse(a[k], System.Globalization.CultureInfo.InvariantCulture);
+							int n = Math.Max(1, (int)Math.Round(v[4] / Time.Step));
+							for (int k = 0; k <= n && !Engine.QuitRequested; k++)
+							{
+								float t = (float)k / n;
+								Input._touches = new[] { new Touch { position = new Vector2(v[0] + (v[2] - v[0]) * t, v[1] + (v[3] - v[1]) * t), phase = k == 0 ? TouchPhase.Began : k == n ? TouchPhase.Ended : TouchPhase.Moved } };
+								Engine.Frame();
+							}
+							Input._touches = new Touch[0];
+							Engine.Frame();
+							break;
+						}
 					case "type":
 						{
 							string r2;

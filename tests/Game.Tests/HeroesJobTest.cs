@@ -9,7 +9,7 @@ using Xunit;
 // hero, star-up refused with the ways to get fragments, the talents, BaoYi refused, the preview, fashions and their
 // shop refused for too few coins, the bonds, the try-out battle) and the save holds what the job left; then
 // jobs/heroes-grown.txt on that save with more fragments, materials, silver and coins (recruiting, star-up, step,
-// BaoYi, fashions bought and worn, a bond's award).
+// BaoYi and its mask wiped, fashions bought and worn, a bond's award).
 public class HeroesJobTest
 {
 	internal static void Shows(string screen, string name, string text)
@@ -109,7 +109,14 @@ public class HeroesJobTest
 			Shows(star, "CurAddAttackLbl", "[634037]190[-][008058](+80)[-]");
 			Shows(star, "CurMaxSuiPianLbl", "0/50");
 			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeRightPanel/XiaKeCardStepPanel Invoke_StepCard", true), "TipContent", "石猛突破至+1咯");
-			Assert.Contains("HudBaoYi", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudDialog Invoke_Ok", true));
+			// BaoYi's mask wiped by the finger past nine tenths: the picture instead of the mask, then the buttons to wipe again or close
+			string baoYi = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudDialog Invoke_Ok", true);
+			Regex mask = new Regex("^        NormalPic$", RegexOptions.Multiline), again = new Regex("^        ResetBtn$", RegexOptions.Multiline);
+			Assert.Matches(mask, baoYi);
+			Assert.DoesNotMatch(again, baoYi);
+			string revealed = BagJobTest.ScreenAfter(output, "drag 250 710 1030 710 1", true);
+			Assert.DoesNotMatch(mask, revealed);
+			Assert.Matches(again, revealed);
 			Shows(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudBuyFashion Invoke_Buy", true), "NameLbl", "萧寒·白衣");
 			// 白衣 worn: 萧寒's fighting power with its attributes (+40 attack, +20 defence, +500 health)
 			string worn = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudGetFashion Invoke_Close", true);

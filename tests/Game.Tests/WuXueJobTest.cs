@@ -33,6 +33,8 @@ public class WuXueJobTest
 			// silver (the offer to buy it), a locked art on a slot
 			foreach (string tip in new[] { "当前已经满级", "购买失败,请重新购买", "当前已经满阶", "绝学还未解锁" })
 				Assert.Contains("[HudTips] " + tip, wuxue);
+			// both packs, of full levels and of full steps, answered unpaid
+			Assert.Equal(2, Regex.Matches(wuxue, "\\[HudTips\\] 购买失败,请重新购买").Count);
 			Assert.Matches(new Regex("^      HudGoodsGetPath$", RegexOptions.Multiline), wuxue);
 			Assert.Contains("DescriptLbl \"当前所需铜钱不足\"", wuxue);
 			// the battle: the art's button cools down after its use
