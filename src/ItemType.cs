@@ -100,7 +100,7 @@ public enum ItemType
 
 	WuXueFragment = 10005,
 	HunShiFragment = 10006,
-	Accessory_Weared = 10007,
+	Accessory_Weared = 3000,	//获得的饰品: 加入饰品列表, 同Accessory
 	JiFenPiao = 10008,
 	Material_Card_Lv = 10009,
 	Material_PK_Service = 10010,

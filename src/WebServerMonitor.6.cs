@@ -834,7 +834,7 @@ public partial class WebServerMonitor : MonoBehaviour
                         attach.Add(item.Key, LoginData.UserInfo.AccessorySummaryData.AccessoryFragmentsDic[item.Key]);
                         break;
                     }
-                    else if (itemData.ItemType == (int)ItemType.Avater)
+                    else if (itemData.ItemType == (int)ItemType.Avater || itemData.ItemType == (int)ItemType.Accessory_Weared)//饰品: 客户端按数量新建
                     {
                         attach.Add(item.Key, item.Value);
                         break;

@@ -7,7 +7,8 @@ using Xunit;
 
 // The job "accessories": the player runs jobs/accessory.txt on a fresh save folder (a new player: the town, 青玉冠 put on,
 // a quench cancelled and one kept, awakened, refined, taken off, advanced (JingJie); the fragments sold, 护腕 smelted; the refusals) and the save's
-// AccessorySummaryData holds what each step changed.
+// AccessorySummaryData holds what each step changed; then jobs/accessory-grown.txt on that save with fragments, quench
+// stones and gold (a 青玉冠 made from fragments, the fast quench, 玄玉冠 renewed).
 public class AccessoryJobTest
 {
 	static int Label(string screen, string name)
@@ -83,6 +84,41 @@ public class AccessoryJobTest
 			Assert.Null(user["AccessorySummaryData"]["AccessorysDic"]["2"]);
 			Assert.Equal(start.Value<int>("WuMuCoin") + 10 + DataManager.GetAccessoryDataById(129).WuMuNum, user.Value<int>("WuMuCoin"));
 			Assert.Equal(start.Value<int>("Gold") + 20, user.Value<int>("Gold"));
+
+			// the same player further on: 10 fragments of 青玉冠, 5 quench stones, 2000 gold
+			JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+			JObject grown = (JObject)login["UserInfo"];
+			grown["AccessorySummaryData"]["AccessoryFragmentsDic"]["4001"] = 10;
+			grown["Bag"]["4301"] = 5;
+			grown["Gold"] = 2000;
+			prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+			File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+			output = StartJobTest.RunPlayer("accessory-grown.txt", save, 300000);
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+			// the fragments make a new 青玉冠; the fast quench for attack spends the 5 stones; the renewal's offer, 玄玉冠 back
+			Assert.Contains("Name \"青玉冠\"", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudGoodsGetPath/EquipDiaLeftPanel Synthesis"));
+			string fast = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudAccessoryDetail/_AccessoryDetailLeftPanel/_AccessoryDetailQuenchPanel/_AccessoryFastQuenchPanel SelectOk");
+			HeroesJobTest.Shows(fast, "CostStone", "5");
+			HeroesJobTest.Shows(fast, "RemainStone", "0");
+			Assert.Contains("m_itemname \"玄玉冠\"", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudAccessoryRecovery/BagAccessoryItemRoot/AccessoryItem(Clone)#0 OpenDetailPanel"));
+
+			prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			JObject made = (JObject)user["AccessorySummaryData"]["AccessorysDic"]["3"];
+			acc = (JObject)user["AccessorySummaryData"]["AccessorysDic"]["1"];
+			// the new 青玉冠 from the 10 fragments: the fast quench kept only rolls that raised attack, moving potential, for 5 stones
+			Assert.Equal(128, made.Value<int>("AccessoryID"));
+			Assert.Equal(5, made.Value<int>("QuenchCostNum"));
+			Assert.Equal(20 + parts.Skip(1).Sum(p => made.Value<int>("Init" + p)), parts.Sum(p => made.Value<int>(p)));
+			Assert.True(made.Value<int>("AttackPotential") >= made.Value<int>("InitAttackPotential"));
+			// 玄玉冠 renewed for 1000 gold: refining, awakening and quench undone, their costs given back (2 quench stones, 5000 silver ...)
+			Assert.Equal(new[] { 0, 0, 0 }, new[] { acc.Value<int>("CurExp"), acc.Value<int>("AwakeLevel"), acc.Value<int>("QuenchCostNum") });
+			Assert.Empty(acc["DevelopedConstDic"]);
+			Assert.Equal(1000, user.Value<int>("Gold"));
+			Assert.Equal(2, user["Bag"].Value<int>("4301"));
+			// the 10 fragments spent on 青玉冠; the renewal gave back the 2 of the awakening
+			Assert.Equal(2, user["AccessorySummaryData"]["AccessoryFragmentsDic"].Value<int>("4001"));
 		}
 		finally
 		{
