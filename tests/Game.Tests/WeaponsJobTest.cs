@@ -8,7 +8,8 @@ using Xunit;
 // The job "weapons": the player runs jobs/weapons.txt on a fresh save folder against the server stand-in (a new player:
 // the weapon soul screen, 寒霜剑 refused for too few fragments, the weapon lottery with a free draw and ten draws
 // refused for too little gold, the weapon integral shop, soul stones set, combined and taken out); then jobs/weapons-grown.txt on that save with fragments,
-// materials, silver and 破风石 (寒霜剑 made, the soul activated, 寒霜剑 polished, the soul forged, ten draws).
+// materials, silver, 破风石 and 流云掌 (寒霜剑 made, the soul activated, 寒霜剑 polished, the soul forged, ten draws, a soul
+// stone set into 流云掌 and taken out).
 public class WeaponsJobTest
 {
 	// the fighting power in the town's top bar
@@ -102,6 +103,7 @@ public class WeaponsJobTest
 				user["Bag"]["7005"] = 10;
 				user["Silver"] = 30000;
 				user["WeaponCoin"] = 900;
+				user["WuGong"]["1101"] = 1;
 				int integral = Count(user, "7006");
 				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
 				// polishing opens at 1-6
@@ -135,8 +137,22 @@ public class WeaponsJobTest
 				string ten = BagJobTest.ScreenAfter(output, B + "HudNewLottery Invoke_TenLottery", true);
 				Assert.Matches(new Regex("^        TenCards9$", RegexOptions.Multiline), ten);
 
+				// the inlay's martial-arts tab: the stone set into 流云掌 adds its attack and the fighting power; taken out,
+				// both fall back
+				string art = BagJobTest.ScreenAfter(output, B + "HudXiangQian Invoke_WuXueTag", true);
+				HeroesJobTest.Shows(art, "NameLbl", "流云掌");
+				string artSet = BagJobTest.ScreenAfter(output, B + "HudXiangQian/HunShiDetailPanel Invoke_XiangQian", true);
+				HeroesJobTest.Shows(artSet, "AttribValueLbl_1", "+30");
+				Assert.True(Zdl(artSet) > Zdl(art), "the stone in the martial art adds no fighting power");
+				string artTaken = BagJobTest.ScreenAfter(output, B + "HudXiangQian/XiangQianCombinePanel Invoke_Unpick", true);
+				HeroesJobTest.Shows(artTaken, "AttribValueLbl_1", " --");
+				Assert.Equal(Zdl(art), Zdl(artTaken));
+
 				user = (JObject)User(save, out prefs)["UserInfo"];
 				Assert.Equal(0, user.Value<int>("WeaponCoin"));
+				// the stone back in the bag, no martial art holding one
+				Assert.Equal(1, user["UnUsedHunShiInfosDic"]["Hong"].Value<int>("20"));
+				Assert.Empty((JObject)user["XiangQianInfo"]["WuGongXiangQianDic"]);
 				Assert.Equal(integral + 100, Count(user, "7006"));
 				Assert.Equal(1, user["WeaponsDic"].Value<int>("10102"));
 				Assert.Equal(0, user["WeaponsDic"].Value<int>("10103"));
