@@ -5,7 +5,8 @@ using Xunit;
 
 // The rules of the upgrades, in-process on a save of their own: a martial art's level (WebServerMonitor.OnWuGongUpgradeLevel,
 // the costs of WuGongUpgradeData), a piece of equipment's level (OnEquipUpgradeLevel, EquipUpgradeData), an accessory's
-// refining (ProxyAccessoryUser, AccessoryRefiningData) and its quench kept or cancelled.
+// refining (ProxyAccessoryUser, AccessoryRefiningData), its quench kept or cancelled, the fast quench, and
+// accessories made from fragments.
 public class UpgradeRulesTest : InProcessTest
 {
 	// a level asked through ProxyUser as the screens ask it, answered by the monitor; true when it was done
@@ -132,5 +133,51 @@ public class UpgradeRulesTest : InProcessTest
 			Assert.Equal(2 * stone, a.QuenchCostNum);
 		}
 		Assert.Equal(5 - 2 * stone, (int)user.Bag[4301]);
+	}
+
+	[Fact]
+	public void FastQuenchKeepsOnlyTheRollsThatRaiseItsAttributeUntilTheStonesRunOut()
+	{
+		UserInfo user = Login(u => u["Bag"]["4301"] = 20);
+		int stone = (int)Common.GetStaticData(StaticDataEnum.CUILIANSHI_XIAOHAO_PUTONG);
+		Func<AccessorySavaInfo, int> sum = a => (int)a.RemainPotential + a.AttackPotential + a.DefensePotential + a.HpPotential;
+		int total = sum(Mine()), last = Mine().AttackPotential;
+		// each roll as it is kept or undone, with the attack before and after it
+		var rolls = new System.Collections.Generic.List<(bool kept, int before, int after)>();
+		Broadcast.Callback<int, bool> seen = (id, kept) => { rolls.Add((kept, last, Mine().AttackPotential)); last = Mine().AttackPotential; };
+		Broadcast.BroadcastMsg.Instance.AddListener<int, bool>(MSG_HUD.ACCESSORY_QUENCH_SUCCESS.ToString(), seen);
+		HudAccessoryDetail detail = (HudAccessoryDetail)HudManager.Instance.OpenHud(HudType.HudAccessoryDetail, true);
+		detail.SetData(Mine(), null);
+		AccessoryDetailQuenchPanel quench = detail.GetComponentInChildren<AccessoryDetailQuenchPanel>();
+		quench.FastQuench();
+		quench.FastQuenchGo(FastQuenchType.attack);
+		EngineHost.RunFrames(300);
+		Broadcast.BroadcastMsg.Instance.ReleaseListener<int, bool>(MSG_HUD.ACCESSORY_QUENCH_SUCCESS.ToString(), seen);
+		HudManager.Instance.CloseHud(HudType.HudAccessoryDetail);
+
+		// a stone a roll until too few are left (or no potential); only the rolls that raised attack were kept
+		Assert.False(quench.isFastQuench);
+		Assert.NotEmpty(rolls);
+		Assert.Equal(20 - rolls.Count * stone, (int)user.Bag[4301]);
+		Assert.True((int)user.Bag[4301] < stone || Mine().RemainPotential <= 0);
+		Assert.All(rolls, r => Assert.Equal(r.kept, r.after > r.before));
+		Assert.Equal(total, sum(Mine()));
+		Assert.Equal(rolls.Count * stone, Kept().QuenchCostNum);
+	}
+
+	[Fact]
+	public void FragmentsMakeOneAccessoryEachTime()
+	{
+		UserInfo user = Login(u => u["AccessorySummaryData"]["AccessoryFragmentsDic"]["4001"] = 20);
+		int had = user.AccessorySummaryData.AccessorysDic.Count;
+		Singleton<ProxyAccessoryUser>.Instance.SynthesisAccessory(4001);
+		Singleton<ProxyAccessoryUser>.Instance.SynthesisAccessory(4001);
+		// two of 青玉冠, each for its 10 fragments, in the player's list and in the kept save alike
+		foreach (AccessorySummaryData d in new[] { ProxyUser.Instance.RecLogin.UserInfo.AccessorySummaryData, user.AccessorySummaryData })
+		{
+			Assert.Equal(had + 2, d.AccessorysDic.Count);
+			Assert.Equal(new[] { 128, 128 }, new[] { d.AccessorysDic[had + 1].AccessoryID, d.AccessorysDic[had + 2].AccessoryID });
+			Assert.Equal(0, (int)d.AccessoryFragmentsDic[4001]);
+		}
 	}
 }
