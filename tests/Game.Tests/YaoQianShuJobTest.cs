@@ -63,19 +63,34 @@ public class YaoQianShuJobTest
 			Assert.Contains("TitleLbl \"今日排行榜\"", rank);
 			Assert.Contains("NameLbl \"摇钱客\"", rank);
 
+			// the gift code's charms: ten shakes on the 至尊招财符 and one on the 锦绣华彩, each at its rate, no gold spent
+			string charms = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainTopPanel Invoke_OpenYaoQianShu");
+			Assert.Contains("[HudTips] 兑换成功", output);
+			Assert.Equal("[5dc94c]1[-]/1", BagJobTest.Label(charms, "ZhiZunZhaoCaiTieLbl"));
+			Assert.Equal("[5dc94c]1[-]/1", BagJobTest.Label(charms, "ZhaoCaiTieLbl"));
+			int opened = int.Parse(BagJobTest.Label(charms, "CurCoins"));
+			int tenCharm = int.Parse(BagJobTest.Label(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu OnTenSnakeClick"), "CurCoins")) - opened;
+			int onceCharm = int.Parse(BagJobTest.Label(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu OnOnceSnakeClick"), "CurCoins")) - opened - tenCharm;
+			Assert.True(tenCharm >= 10000 && tenCharm <= 50000 && tenCharm % 1000 == 0, "ten charm shakes gave " + tenCharm);
+			Assert.True(onceCharm >= 1000 && onceCharm <= 5000 && onceCharm % 1000 == 0, "the charm shake gave " + onceCharm);
+
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			JObject tree = (JObject)user["ShakeTreeInfo"];
-			Assert.Equal(12, tree.Value<int>("ShakeCount"));
-			Assert.Equal(12, tree.Value<int>("Exp"));
+			Assert.Equal(23, tree.Value<int>("ShakeCount"));
+			Assert.Equal(23, tree.Value<int>("Exp"));
 			Assert.Equal(2, tree.Value<int>("FreeCount"));
+			// the 锦绣华彩's shake counts among the charms' shakes
+			Assert.Equal(1, tree.Value<int>("ZhaoCaiTieCount"));
 			Assert.Equal(new[] { 1, 2 }, tree["TimeRewardsId"].Values<int>());
-			Assert.Equal(free + ten + once + 15000, user.Value<int>("Silver"));
-			// 120 gold less 85 for ten shakes at half price and 28 for the twelfth shake
+			Assert.Equal(opened + tenCharm + onceCharm, user.Value<int>("Silver"));
+			Assert.Equal(0, user["Bag"].Value<int>("21"));
+			Assert.Equal(0, user["Bag"].Value<int>("22"));
+			// 120 gold less 85 for ten shakes at half price and 28 for the twelfth shake; the charms' shakes cost none
 			Assert.Equal(7, user.Value<int>("Gold"));
 			JObject player = (JObject)((JObject)server["Users"]).Properties().First().Value;
-			Assert.Equal(ten + once, player["ShakeSilver"].Value<int>("1"));
-			Assert.Equal(11, player["ShakeCount"].Value<int>("1"));
+			Assert.Equal(ten + once + tenCharm + onceCharm, player["ShakeSilver"].Value<int>("1"));
+			Assert.Equal(22, player["ShakeCount"].Value<int>("1"));
 		}
 		finally
 		{
