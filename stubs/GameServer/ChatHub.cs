@@ -34,6 +34,9 @@ namespace GameServer
         /// <summary>Signed-in connections by user id (guarded by Store.Lock).</summary>
         static readonly Dictionary<int, Conn> Online = new Dictionary<int, Conn>();
 
+        /// <summary>The last world chat messages (sender, content), shown to each player who signs in.</summary>
+        static readonly List<KeyValuePair<int, string>> WorldLog = new List<KeyValuePair<int, string>>();
+
         public static bool IsOnline(int uid)
         {
             return Online.ContainsKey(uid);
@@ -165,6 +168,12 @@ namespace GameServer
                     NotifyFriends(who, RecOnLineNotify, new JObject { ["UserId"] = who.Uid });
                 }
                 Send(conn, RecUserAuthentication, id, new JObject { ["Result"] = ok ? 1 : 0 });
+                foreach (KeyValuePair<int, string> line in ok ? WorldLog : new List<KeyValuePair<int, string>>())
+                {
+                    User from = Store.Get(line.Key);
+                    if (from != null && from != who && !who.Black.Contains(from.Uid))
+                        Send(conn, RecWorldChatNotify, -1, new JObject { ["FriendInfo"] = WebApi.FriendInfo(from), ["Content"] = line.Value });
+                }
                 return;
             }
             User me = conn.Uid == 0 ? null : Store.Get(conn.Uid);
@@ -294,9 +303,12 @@ namespace GameServer
                     Send(conn, RecDisAgreeFriend, id, new JObject { ["Result"] = 1, ["Ids"] = new JArray(ids) });
                     break;
                 }
-                case 30: // ReqWorldChat: to everyone online who has not blocked the sender.
+                case 30: // ReqWorldChat: to everyone online who has not blocked the sender, and kept for those who sign in later.
                 {
                     string content = msg.Value<string>("Content") ?? string.Empty;
+                    WorldLog.Add(new KeyValuePair<int, string>(me.Uid, content));
+                    if (WorldLog.Count > Config.Int("Friends.WorldChats", 20))
+                        WorldLog.RemoveAt(0);
                     foreach (KeyValuePair<int, Conn> o in Online.ToList())
                     {
                         User other = Store.Get(o.Key);

@@ -8,8 +8,10 @@ using Xunit;
 // friends button and opens the friends' screen (jobs/friend-a.txt); the second registers, an empty search is refused,
 // a search by id finds the first, who is asked (jobs/friend-b.txt); the first, back in the game, agrees and likes the
 // new friend, a second like is refused, the friend's profile shows and asking him again is refused (jobs/friend-a2.txt);
-// the second takes the TiLi given, taking again is refused, and removes the friend from the profile (jobs/friend-b2.txt).
-// The server's state holds the like given and taken and the friendship gone.
+// the first also writes to the friend, who is away, and blacklists him from his world chat greeting (sent in
+// jobs/friend-b.txt, kept by the server), the blacklist tab lists him and he is taken off it; the second takes the TiLi
+// given, taking again is refused, reads the message left for him and removes the friend from the profile
+// (jobs/friend-b2.txt). The server's state holds the like given and taken, the friendship, blacklist and messages gone.
 public class FriendJobTest
 {
 	static void NoErrors(string output)
@@ -74,6 +76,8 @@ public class FriendJobTest
 			Assert.Contains("Tips \"搜索好友\"", found);
 			Assert.Contains("NameLbl \"" + one.Value<string>("Name") + "\"", found);
 			Assert.Contains("[HudTips] 申请成功", b);
+			// the second's greeting in the world chat
+			Assert.Contains("ContentLbl \"幸会幸会\"", ScreenAfter(b, "ChatContent 幸会幸会"));
 			// the first again: the request, agreed to; the new friend liked once, a second like refused
 			Assert.Contains("NameLbl \"" + two.Value<string>("Name") + "\"", ScreenAfter(a2, "_tabBtns2 OnClick"));
 			string liked = ScreenAfter(a2, "Invoke_AutoLike");
@@ -91,6 +95,20 @@ public class FriendJobTest
 			// asking a friend again is refused
 			Assert.Contains("[HudTips] 已经是好友", a2.Substring(a2.IndexOf("InputString 10002")));
 
+			// a message to the friend, who is away; his greeting kept by the server blacklists him; the blacklist lists him
+			string chat = ScreenAfter(a2, "ChatContent 改日再叙");
+			Assert.Contains("ChatNameLbl \"与" + two.Value<string>("Name") + "交谈中\"", chat);
+			Assert.Contains("ContentLbl \"改日再叙\"", chat);
+			string world = ScreenAfter(a2, "MainBottomPanel Invoke_Chat");
+			Assert.Contains("NameLbl \"" + two.Value<string>("Name") + "\"", world);
+			Assert.Contains("ContentLbl \"幸会幸会\"", world);
+			Assert.Contains("[HudTips] 拉黑成功", a2);
+			string black = ScreenAfter(a2, "_tabBtns3 OnClick");
+			Assert.Contains("NameLbl \"" + two.Value<string>("Name") + "\"", black.Substring(black.IndexOf("_FriendBlackPanel")));
+			string unblocked = ScreenAfter(a2, "Invoke_CancelBlack");
+			Assert.Contains("NoTips", unblocked);
+			Assert.DoesNotContain("FriendInfoItem(Clone)", unblocked);
+
 			// the second again: the first player's TiLi taken (2 more), taking again refused; the friend removed
 			string given = ScreenAfter(b2, "_MyFriendPanel Invoke_GetTiLi");
 			Assert.Contains("NameLbl \"" + one.Value<string>("Name") + "\"", given.Substring(given.IndexOf("_GetTiLiPanel")));
@@ -99,6 +117,10 @@ public class FriendJobTest
 			Assert.Contains("CanGetLbl \"今日可接收赠送39/40\"", taken);
 			Assert.Equal(TiLi(given) + 2, TiLi(taken));
 			Assert.Contains("[HudTips] 没有体力可领取！", b2);
+			// the message left while he was away
+			string left = ScreenAfter(b2, "MyFriendItem(Clone) Invoke_click");
+			Assert.Contains("NameLbl \"" + one.Value<string>("Name") + "\"", left.Substring(left.IndexOf("FriendChatItem(Clone)")));
+			Assert.Contains("ContentLbl \"改日再叙\"", left);
 			Assert.Contains("FriendBtn \"添加好友\"", ScreenAfter(b2, "HudDialog Invoke_Ok"));
 			Assert.Contains("[HudTips] 删除成功", b2);
 			Assert.Contains("FriendOnlineLbl \"好友：0/0\"", b2.Substring(b2.LastIndexOf("> screen")));
@@ -107,6 +129,8 @@ public class FriendJobTest
 			Assert.Empty(two["Friends"]);
 			Assert.Empty(one["Applies"]);
 			Assert.Empty(two["PendingLikes"]);
+			Assert.Empty(one["Black"]);
+			Assert.Empty(two["Offline"]);
 			Assert.Equal(1, two.Value<int>("LikesReceived"));
 			Assert.Equal(1, two.Value<int>("LikesTakenToday"));
 		}
