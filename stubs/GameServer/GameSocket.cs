@@ -184,12 +184,12 @@ namespace GameServer
                 {
                     // ReqBroadcastHorn {int HornType, int IntervalTime, int ShowTimes, int ServerId, char[128] Content}
                     // -> RecBroadcastHorn {int HornType, int ShowTimes, int IntervalTime, char[128] Content}, to every
-                    // player signed in on that server (all servers when it is 0).
+                    // player signed in on that server (all servers when it is -1).
                     int serverId = Int(body, 12);
                     byte[] horn = Ints(Int(body, 0), Int(body, 8), Int(body, 4)).Concat(Fixed(Text(body, 16, 128), 128)).ToArray();
                     List<Conn> targets;
                     lock (Conns)
-                        targets = Conns.Where(x => x.Uid != 0 && (serverId == 0 || x.ServerId == serverId)).ToList();
+                        targets = Conns.Where(x => x.Uid != 0 && (serverId == -1 || x.ServerId == serverId)).ToList();
                     foreach (Conn target in targets)
                         Send(target, RecBroadcastHorn, horn);
                     break;
