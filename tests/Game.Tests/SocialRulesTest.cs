@@ -6,7 +6,9 @@ using UnityEngine;
 using Xunit;
 
 // The rules of the friends, rank and money tree jobs, in-process: a friend request waits in the requests until it is
-// agreed to, a praise is allowed once a day, a shake's silver is the tree level's base output times the shake's rate.
+// agreed to, a blacklisting takes the player from the world chat, a friend message over the offline limit is not kept
+// and those kept while away come back unread in their own time, a praise is allowed once a day, a shake's silver is the
+// tree level's base output times the shake's rate.
 public class SocialRulesTest : InProcessTest
 {
 	[Fact]
@@ -28,6 +30,51 @@ public class SocialRulesTest : InProcessTest
 		MyFriendInfo friend = Assert.Single(friends.RecFriendList.FriendList);
 		Assert.Same(asker, friend.FriendInfo);
 		Assert.False(friend.IsLike);
+	}
+
+	[Fact]
+	public void ABlacklistingTakesThePlayerFromTheWorldChat()
+	{
+		ProxyFriend friends = Singleton<ProxyFriend>.Instance;
+		friends.RecFriendBlackList = new RecFriendBlackList { FriendList = new List<FriendInfo>() };
+		friends.WorldChatMsgList.Clear();
+		FriendInfo sender = new FriendInfo { UserId = 7, UserName = "甲" };
+		friends.WorldChatMsgList.Add(new WorldChatStruct(new RecWorldChatNotify(sender, "幸会"), DateTime.Now, false, ChatItemType.WorldFriendChatMsg));
+
+		// refused by the server: nobody is blacklisted
+		friends.OnRecPullFriendBlack(new RecPullFriendBlack { Result = 0, UserId = 7 });
+		Assert.Empty(friends.RecFriendBlackList.FriendList);
+		// accepted: the player his world message names; taken off again
+		friends.OnRecPullFriendBlack(new RecPullFriendBlack { Result = 1, UserId = 7 });
+		Assert.Same(sender, Assert.Single(friends.RecFriendBlackList.FriendList));
+		Assert.Contains("[HudTips] 拉黑成功", _log.ToString());
+		friends.OnRecPushFriendBlack(new RecPushFriendBlack { Result = 1, UserId = 7 });
+		Assert.Empty(friends.RecFriendBlackList.FriendList);
+	}
+
+	[Fact]
+	public void AFriendMessageOverTheOfflineLimitIsNotKept()
+	{
+		ProxyFriend friends = Singleton<ProxyFriend>.Instance;
+		friends.FriendChatDic.Clear();
+		friends.ReqFriendChat(7, 9001, "改日再叙");
+		friends.ReqFriendChat(7, 9002, "再会");
+
+		// the first is kept as sent and read; the second is over the friend's offline limit
+		friends.OnRecFriendChat(new RecFriendChat { Result = 1, UserId = 7, UniId = 9001, Content = "改日再叙" });
+		friends.OnRecFriendChat(new RecFriendChat { Result = 5, UserId = 7, UniId = 9002, Content = "再会" });
+		FriendChatStruct sent = Assert.Single(friends.FriendChatDic[7]);
+		Assert.True(sent.IsSelf && sent.IsRead);
+		Assert.Contains("[HudTips] 离线消息已达到最大发送次数", _log.ToString());
+
+		// the messages kept while away follow, unread, each in its own time
+		RecFriendChatOffLineNotify away = new RecFriendChatOffLineNotify();
+		away.Msg[7] = new List<RecFriendChatStruct> { new RecFriendChatStruct { Content = "幸会", Time = "2026-01-02 03:04:05" } };
+		friends.OnRecFriendChatOffLineNotify(away);
+		FriendChatStruct kept = friends.FriendChatDic[7][1];
+		Assert.Equal("幸会", kept.Content);
+		Assert.Equal(new DateTime(2026, 1, 2, 3, 4, 5), kept.StartTime);
+		Assert.False(kept.IsSelf || kept.IsRead);
 	}
 
 	[Fact]
