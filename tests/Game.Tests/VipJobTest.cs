@@ -6,7 +6,8 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "VIP" (jobs/vip.txt), on a server stand-in: the registered player's VIP detail pages the privileges of the
-// VIP levels and opens the recharge page; VIP exp from a gift code raises the VIP level and the TiLi cap.
+// VIP levels and opens the recharge page; VIP exp from a gift code raises the VIP level and the TiLi cap; VIP1's privilege
+// gift bag shows the VIP upgrade screen; VIP1's one-key finish runs the silver level's two runs.
 public class VipJobTest
 {
 	internal static string Temp(string name)
@@ -96,12 +97,28 @@ public class VipJobTest
 				Assert.EndsWith("/100", LabelAfter(output, "Invoke_OpenChargePanel", "TiLiZhiLbl"));
 				Assert.EndsWith("/110", LabelAfter(output, "HudSystemSetting Invoke_Close", "TiLiZhiLbl"));
 				Assert.Equal("1", LabelAfter(output, "HudSystemSetting Invoke_Close", "VipLbl"));
+				// the rise of the VIP level, with the recharge page still the top bar's screen: the VIP upgrade screen
+				Assert.Contains("        m_UpgradeTitle\n", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudSystemSetting Invoke_Close"));
+				Assert.Equal("VIP1", LabelAfter(output, "HudSystemSetting Invoke_Close", "m_VipLvLbl"));
 				Assert.Equal("VIP1", LabelAfter(output, "Invoke_OpenHudVipDetail", "m_CurVipLbl", null, true));
 				Assert.Equal("60/300", LabelAfter(output, "Invoke_OpenHudVipDetail", "m_VipExpProgressLbl", null, true));
+				// VIP1's privilege gift bag: the upgrade screen with its title and VIP1, closed again
+				string upgrade = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudVipDetail Invoke_Buy");
+				Assert.Contains("        m_TeQuanLiBaoTitle\n", upgrade);
+				Assert.Equal("VIP1", LabelAfter(output, "HudVipDetail Invoke_Buy", "m_VipLvLbl"));
+				Assert.DoesNotContain("HudVipUpgrade", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudVipUpgrade Invoke_Close"));
+				// VIP1's one-key finish of the silver level: its two runs for 20 gold, then none left
+				Assert.Equal("20", LabelAfter(output, "Invoke_YiJianWanCheng", "CostGoldLbl"));
+				Assert.Equal("x 4100", LabelAfter(output, "HudPrompt Invoke_Commit", "RewardNumLbl"));
+				Assert.Equal("[634037]今日次数已用完[-]", LabelAfter(output, "HudLevelResult Invoke_Close", "TipsLbl", null, true));
+				Assert.Contains("[HudTips] 今日次数已用完", output);
 
 				JObject user = SavedUser(Prefs(save));
 				Assert.Equal(1, user.Value<int>("VipLv"));
 				Assert.Equal(60, user.Value<int>("VipExp"));
+				// 120 gold, less the gift bag's 100 and the one-key finish's 20, and the bag's 40
+				Assert.Equal(40, user.Value<int>("Gold"));
+				Assert.Equal(2, user["StageDic"]["1001"].Value<int>("s") >> 16);
 			}
 		}
 		finally
