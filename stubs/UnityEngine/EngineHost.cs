@@ -161,6 +161,22 @@ namespace UnityEngine
 							Input._axes[axisName] = Mathf.Clamp(v, -1f, 1f);
 							break;
 						}
+					case "drag":
+						{
+							// one finger put on the screen at x FROM (pixels), moved to x TO over ten frames and lifted there
+							string r2;
+							float from, to;
+							if (!float.TryParse(Token(rest, out r2), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out from) || !float.TryParse(r2.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out to)) { output.WriteLine("usage: drag FROM TO"); break; }
+							for (int k = 0; k <= 11; k++)
+							{
+								float x = from + (to - from) * Mathf.Min(k, 10) / 10f;
+								Input.mousePosition = new Vector3(x, Screen.height / 2, 0);
+								Input._touches = new[] { new Touch { position = new Vector2(x, Screen.height / 2), phase = k == 0 ? TouchPhase.Began : k == 11 ? TouchPhase.Ended : TouchPhase.Moved } };
+								Engine.Frame();
+							}
+							Input._touches = new Touch[0];
+							break;
+						}
 					case "type":
 						{
 							string r2;

@@ -47,7 +47,7 @@ namespace UnityEngine
 		internal static void EndFixedStep() { _inFixed = false; }
 	}
 
-	public enum TouchPhase { Began = 0, Ended = 3 }
+	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 
 	public struct Touch
 	{
@@ -64,12 +64,13 @@ namespace UnityEngine
 		RightShift = 303, LeftShift = 304, LeftControl = 306
 	}
 
-	// No keyboard, mouse or touch: the text host stands in for the screen.
+	// No keyboard or mouse: the text host stands in for the screen; its "drag" command puts one finger on it.
 	public static class Input
 	{
 		public static Vector3 mousePosition { get; internal set; }
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
+		internal static Touch[] _touches = new Touch[0];
+		public static int touchCount { get { return _touches.Length; } }
+		public static Touch[] touches { get { return _touches; } }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKeyUp(KeyCode key) { return false; }

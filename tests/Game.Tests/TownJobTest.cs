@@ -50,6 +50,8 @@ public class TownJobTest
 			}
 			Assert.DoesNotContain("[Exception]", output);
 			Assert.DoesNotContain("[Error] Broadcast", output);
+			// the finger's drag of the town view is taken (what it moves the town rules' test checks)
+			Assert.Contains("> drag 700 400\n> wait 1\n", output);
 			string[][] screens = Screens(output);
 			int first = Array.FindLastIndex(screens, s => s.Contains("HudGongGao"));
 			Assert.True(first > 0, "no announcement");

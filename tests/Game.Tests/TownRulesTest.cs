@@ -166,4 +166,38 @@ public class TownRulesTest : InProcessTest
 			UnityEngine.Object.Destroy(middle.gameObject);
 		}
 	}
+
+	[Fact]
+	public void TheTownViewFollowsADragAndStopsAtItsEdges()
+	{
+		HudMain main = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Hud/HudMain")).GetComponent<HudMain>();
+		try
+		{
+			MainTownDrag drag = main.MainTownDrag;
+			drag.Init(main);
+			Transform view = drag.Target;
+			float start = view.localPosition.x;
+			// a finger moved 100 pixels to the left: the view follows it, then glides on with the last move's speed
+			// (10 pixels a frame) falling to nought in half a second
+			EngineHost.Execute("drag 700 600", _log);
+			EngineHost.Execute("wait 1", _log);
+			Assert.Equal(start - 100 - 10 * 14 / 2f, view.localPosition.x, 0);
+			// a long drag either way stops at the town's edge
+			EngineHost.Execute("drag 1200 0", _log);
+			EngineHost.Execute("wait 1", _log);
+			float right = view.localPosition.x;
+			EngineHost.Execute("drag 1200 0", _log);
+			EngineHost.Execute("wait 1", _log);
+			Assert.Equal(right, view.localPosition.x);
+			EngineHost.Execute("drag 0 1200", _log);
+			EngineHost.Execute("drag 0 1200", _log);
+			EngineHost.Execute("wait 1", _log);
+			float left = view.localPosition.x;
+			Assert.True(left > start && right < start, "the edges " + right + " and " + left);
+		}
+		finally
+		{
+			UnityEngine.Object.Destroy(main.gameObject);
+		}
+	}
 }
