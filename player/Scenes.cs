@@ -60,6 +60,11 @@ public static class Scenes
 		// the map button's system (a SystemBtn on the button, named after its system): opened in the town once its stage is passed
 		EngineHost.CreateObject(mainPath + "/MainBottomPanel/Level_FuBen", typeof(SystemTownUIBtn), typeof(SystemBtn))
 			.GetComponent<SystemBtn>().SystemBtnType = SystemBtnType.SystemTownUIBtn;
+		// the ranking's building (Invoke_OpenHudPaiHangBang), opened in the town once its stage is passed; the guides' button 12
+		GameObject rank = EngineHost.CreateObject(mainPath + "/MainMiddlePanel/PaiHangBangSystem", typeof(SystemTownUIBtn), typeof(SystemBtn), typeof(GuideBtn));
+		rank.GetComponent<SystemBtn>().SystemBtnType = SystemBtnType.SystemTownUIBtn;
+		rank.GetComponent<SystemBtn>().SystemType = SystemType.PaiHangBangSystem;
+		rank.GetComponent<GuideBtn>().GuideBtnId = 12;
 		EngineHost.CreateObject("TownWeatherManager", typeof(TownWeatherManager));
 		Start(SceneName.Level);
 	}

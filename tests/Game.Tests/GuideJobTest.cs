@@ -66,4 +66,37 @@ public class GuideJobTest
 				Directory.Delete(save, true);
 		}
 	}
+
+	// jobs/guide-fail.txt: past 1-6 the ranking is open and first of the fail guide's systems, so after the defeat of
+	// 1-7 the town plays its dialog and points at the ranking's building
+	[Fact]
+	public void RankingFailGuideAfterADefeatPastItsStage()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "guide-fail-job-" + Guid.NewGuid().ToString("N"));
+		string dir = AppContext.BaseDirectory;
+		Environment.SetEnvironmentVariable("GAME_BUILD_CONFIG", Path.Combine(dir, "Resources", "BuildConfig", "Release.json"));
+		try
+		{
+			VipJobTest.StartsAsTheStartJob("guide-fail.txt");
+			string output = StartJobTest.RunPlayer("guide-fail.txt", save, 300000);
+			VipJobTest.NoErrors(output);
+			string[] screens = output.Substring(output.LastIndexOf("HudLevelResult Invoke_Close")).Split("> screen");
+			Assert.Contains("ContentLbl \"胜败乃兵家常事，莫要灰心。\"", screens[1]);
+			Assert.Contains("ContentLbl \"去排行榜看看江湖高手，再来不迟！\"", screens[2]);
+			Assert.Contains("Finger(Clone)", Under(screens[3], "          PaiHangBangSystem"));
+			Assert.DoesNotContain("Finger(Clone)", Under(screens[3], "          ResourcesBtn"));
+
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			Assert.Equal(1, prefs.Value<int>("SystemUnlock_PaiHangBangSystem"));
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			Assert.NotNull(user["StageDic"]["6"]);
+			Assert.Null(user["StageDic"]["7"]);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_BUILD_CONFIG", null);
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
 }
