@@ -78,4 +78,33 @@ public class PlotJobTest
 				Directory.Delete(save, true);
 		}
 	}
+
+	// jobs/plot-chapter2.txt: chapter 1 cleared, then chapter 2's nine stages; the clear of 2-9 shows chapter 2's story
+	// (plot 100002) in the town, which ends on its own
+	[Fact]
+	public void ChapterTwosStoryAfterItsLastStage()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "plot-chapter2-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			VipJobTest.StartsAsTheStartJob("plot-chapter2.txt");
+			string output = StartJobTest.RunPlayer("plot-chapter2.txt", save, 300000);
+			VipJobTest.NoErrors(output);
+			int last = output.LastIndexOf("HudLevelResult Invoke_Close");
+			Assert.DoesNotContain("寨主伏诛", output.Substring(0, last));
+			string[] cleared = output.Substring(last).Split("> screen");
+			Assert.Contains("DescriptLbls0 \"寨主伏诛，江湖又添一段传说。\"", cleared[1]);
+			Assert.DoesNotMatch(new Regex("^      HudPlotStory$", RegexOptions.Multiline), cleared[2]);
+
+			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			for (int id = 10; id <= 18; id++)
+				Assert.NotNull(user["StageDic"][id.ToString()]);
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
 }
