@@ -41,6 +41,10 @@ public class ReqUseLottery : ReqWebBase
 {
 	public int LotteryNumber;
 	public int LotteryIntegral;
+	/// <summary>
+	/// The pool's state in the save (LotteryPoolSaveInfo as JSON): the server draws from it.
+	/// </summary>
+	public string SaveInfo;
 
 	public ReqUseLottery()
 	{
@@ -65,6 +69,7 @@ public class ReqUseLottery : ReqWebBase
 		HTTPRequest request = base.CreateRequest();
 		request.AddField("LotteryNumber", LotteryNumber.ToString());
 		request.AddField("LotteryIntegral", LotteryIntegral.ToString());
+		request.AddField("SaveInfo", SaveInfo);
 		// The client version goes with the draw along with the number and integral.
 		request.AddField("version", ConfigManager.Instance.Version);
 		return request;
@@ -74,6 +79,10 @@ public class ReqUseLottery : ReqWebBase
 public class RecUseLottery : RecWebBase
 {
 	public int LotteryNumber;
+	/// <summary>
+	/// The items the server drew, one per draw, in the order of the draws.
+	/// </summary>
+	public List<LotteryRewardsStruct> Items;
 }
 
 public class ReqOpenLottery : ReqWebBase

@@ -1214,6 +1214,12 @@ public class LotteryPoolManager : Singleton<LotteryPoolManager>
     /// <returns></returns>
     private LotteryRewardsStruct getLotteryItem(List<HeroLotteryStruct> _lotteryPool) 
     {
+        //服务器抽出的物品
+        if (serverItems.Count > 0)
+        {
+            return serverItems.Dequeue();
+        }
+
         //权重和
         int _weightCount = 0;
 
@@ -1400,6 +1406,8 @@ public class LotteryPoolManager : Singleton<LotteryPoolManager>
         reqUseLotterys.LotteryIntegral = LotteryType == LotteryType.Normal || LotteryType == LotteryType.Weapon? 0 : _num * 10;
         reqUseLotterys.ReqFailedCallback = lotteryFailed;
         reqUseLotterys.MustWebServer = mustServer;
+        WebSaveInfo.SerializedSaveInfo();
+        reqUseLotterys.SaveInfo = Newtonsoft.Json.JsonConvert.SerializeObject(WebSaveInfo);
         WeaponLotteryIntegral = LotteryType == LotteryType.Weapon? _num * 10 : 0;
         reqUseLotterys.HttpRequest();
     }
@@ -1642,6 +1650,9 @@ public class LotteryPoolManager : Singleton<LotteryPoolManager>
     //是几张招财令
     int lotteryNumber = -1;
 
+    //服务器抽出的物品，按抽的次序
+    Queue<LotteryRewardsStruct> serverItems = new Queue<LotteryRewardsStruct>();
+
 
     /// <summary>
     /// 收到获取卡池的回调
@@ -1656,6 +1667,7 @@ public class LotteryPoolManager : Singleton<LotteryPoolManager>
 
         var msg = _msg as RecUseLottery;
         lotteryNumber = msg.LotteryNumber;
+        serverItems = new Queue<LotteryRewardsStruct>(msg.Items ?? new List<LotteryRewardsStruct>());
         if(LotteryType == LotteryType.Weapon)
         {
             Dictionary<int, int> gainItem = new Dictionary<int, int>();

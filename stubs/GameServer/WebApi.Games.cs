@@ -375,13 +375,16 @@ namespace GameServer
             On(2711, c => Config.Obj("Lottery"), true);
             On(2721, c => Config.Obj("WeaponLottery"), true);
 
-            // REQ_LOTTERY_USELOTTERY: draws count towards the pool activity's integral ranking.
+            // REQ_LOTTERY_USELOTTERY: the server draws the items; draws count towards the pool activity's integral ranking.
             On(2712, c =>
             {
+                JObject drawn = Lottery.Draw(c);
+                if (drawn.Value<int?>("Result") != null)
+                    return drawn;
                 int act = Config.Int("Lottery.ActivityId", 0);
                 c.U.LotteryIntegral[act] = Value(c.U.LotteryIntegral, act) + Math.Max(0, c.Int("LotteryIntegral"));
                 Store.Changed();
-                return new JObject { ["LotteryNumber"] = c.Int("LotteryNumber") };
+                return drawn;
             });
 
             // REQ_LOTTERY_GET_RANKLIST.
