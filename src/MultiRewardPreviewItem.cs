@@ -29,7 +29,7 @@ public class MultiRewardPreviewItem : MonoBehaviour
         _rankValueStr = rankValueStr;
         _rewardsStr = rewardsStr;
 
-        _rewardsList = Singleton<SplitUtils>.Instance.ParseToNewItemStructLst(_rewardsStr);
+        _rewardsList = Singleton<SplitUtils>.Instance.ParseToNewItemStructLst(_rewardsStr, '|', ';');
 
         m_IntegralContext = integralContext;
         m_IntegralRewardID = id;

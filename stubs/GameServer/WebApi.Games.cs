@@ -372,7 +372,13 @@ namespace GameServer
         static void Activities()
         {
             // REQ_LOTTERY_OPEN_HUD / REQ_LOTTERY_OPEN_WEAPON_HUD: the pools configured for now (PoolId 0: the client's own).
-            On(2711, c => Config.Obj("Lottery"), true);
+            On(2711, c =>
+            {
+                // the integral the player's draws in the activity gave
+                JObject pool = Config.Obj("Lottery");
+                pool["GetIntegral"] = c.U == null ? 0 : Value(c.U.LotteryIntegral, pool.Value<int>("ActivityId"));
+                return pool;
+            }, true);
             On(2721, c => Config.Obj("WeaponLottery"), true);
 
             // REQ_LOTTERY_USELOTTERY: the server draws the items; draws count towards the pool activity's integral ranking.

@@ -7,9 +7,9 @@ using Xunit;
 
 // The job "the new lottery": with the game server stand-in running, the player runs jobs/newlottery.txt on a fresh
 // save folder (a new player, the town, the hero pool's free first draw on the device; registration, the special pool
-// of the activity with its free draw through the server and the integral rank; the hero pool's single and ten draws
-// through the server with their tokens bought for gold, a ten draw refused for too little gold) and the save holds the
-// draws, the free counts and the fragments.
+// of the activity with its free draw through the server, its integral reward and the integral rank; the hero pool's
+// single and ten draws through the server with their tokens bought for gold, a ten draw refused for too little gold)
+// and the save holds the draws, the free counts, the integral reward taken and the fragments.
 public class NewLotteryJobTest
 {
 	[Fact]
@@ -43,18 +43,24 @@ public class NewLotteryJobTest
 			Assert.Contains("TimeLbl \"活动时间：2000.1.1~2099.12.31\"", screens[4]);
 			Assert.Contains("FreeLbl \"本次免费\"", screens[4]);
 			Assert.Contains("HudLotteryAnim", screens[5]);
-			Assert.Contains("TitleLbl \"今日排行榜\"", screens[6]);
-			string name = Regex.Match(screens[6], "^ *PlayerName \"([^\"]+)\"", RegexOptions.Multiline).Groups[1].Value;
-			Assert.Matches(new Regex("IntegralLbl \"10\"\\s+NameLbl \"" + name + "\""), screens[6]);
+			// the draw's integral (10) opens the first integral reward, 5000 silver, which is taken; the second wants 100
+			Assert.Matches(new Regex("m_RankValLbl \"10\"\\s+m_GetBtnObj"), screens[6]);
+			Assert.Matches(new Regex("m_RankValLbl \"100\"\\s+m_NotCompleteObj"), screens[6]);
+			Assert.Matches(new Regex("m_RankValLbl \"10\"\\s+m_CompleteObj"), screens[7]);
+			Assert.Contains("[HudTips] 该奖励无法领取", screens[6]);
+			Assert.Equal(int.Parse(Regex.Match(screens[6], "SilverNum \"([0-9]+)\"").Groups[1].Value) + 5000, int.Parse(Regex.Match(screens[7], "SilverNum \"([0-9]+)\"").Groups[1].Value));
+			Assert.Contains("TitleLbl \"今日排行榜\"", screens[8]);
+			string name = Regex.Match(screens[8], "^ *PlayerName \"([^\"]+)\"", RegexOptions.Multiline).Groups[1].Value;
+			Assert.Matches(new Regex("IntegralLbl \"10\"\\s+NameLbl \"" + name + "\""), screens[8]);
 			// the hero pool again: the token offered at the day's discount, the ten draw's tokens bought, ten cards
-			Assert.Contains("TitleLbl \"6折购买侠客令\"", screens[7]);
-			Assert.Contains("HudLotteryAnim", screens[8]);
-			Assert.Contains("CostNumLbl \"60\"", screens[9]);
-			Assert.Equal(11, Regex.Matches(screens[10], "m_numLabel \"10\"").Count);
+			Assert.Contains("TitleLbl \"6折购买侠客令\"", screens[9]);
+			Assert.Contains("HudLotteryAnim", screens[10]);
+			Assert.Contains("CostNumLbl \"60\"", screens[11]);
+			Assert.Equal(11, Regex.Matches(screens[12], "m_numLabel \"10\"").Count);
 			// the refused ten draw, then the town
-			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", screens[11]);
-			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), screens[12]);
-			Assert.DoesNotMatch(new Regex("^      HudNewLottery$", RegexOptions.Multiline), screens[12]);
+			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", screens[13]);
+			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), screens[14]);
+			Assert.DoesNotMatch(new Regex("^      HudNewLottery$", RegexOptions.Multiline), screens[14]);
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
@@ -77,6 +83,7 @@ public class NewLotteryJobTest
 			Assert.Equal(3, special.Value<int>("PoolId"));
 			Assert.Equal(1, special.Value<int>("AccumulateNumberSpecial"));
 			Assert.Equal(0, special.Value<int>("FreeCountSpecial"));
+			Assert.Equal(new JArray(1), special["HasGotIntegralRewardIDLst"]);
 		}
 		finally
 		{
