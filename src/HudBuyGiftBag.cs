@@ -834,13 +834,10 @@ public class HudBuyGiftBag : HudBase
             }
             if (giftBagData.GiftBagType == GiftBagType.BuyGold)
             {
-                // This overwrites _rewards, the list SetData parsed for the shown bag. After
-                // RefreshBtnsShowLogic takes the VIP branch, Invoke_Buy and OnBuySuccess see the
-                // last BuyGold bag's rewards instead of this bag's.
-                _rewards = Common.GetRewardItemsByStr(giftBagData.Reward, '|', ';');
-                for (int i = 0; i < _rewards.Count; i++)
+                List<Vector2> rewards = Common.GetRewardItemsByStr(giftBagData.Reward, '|', ';');
+                for (int i = 0; i < rewards.Count; i++)
                 {
-                    if ((int)_rewards[i].x == 1)
+                    if ((int)rewards[i].x == 1)
                     {
                         targetBuyGoldGiftData = giftBagData;
 
@@ -848,7 +845,7 @@ public class HudBuyGiftBag : HudBase
                         // covers the gap, the last gold-giving BuyGold bag in the list is used.
                         // For example, with bags giving 60, 300 and 980 gold and a gap of 500, the
                         // 980 bag is picked; with a gap of 2000, the 980 bag is still the target.
-                        if (_rewards[i].y >= targetNeedGold)
+                        if (rewards[i].y >= targetNeedGold)
                         {
                             foundTarget = true;
                             break;

@@ -7,7 +7,8 @@ using Xunit;
 
 // The job "gift bags and the VIP shop": the player runs jobs/giftbag.txt on a fresh save folder (a new player, the
 // town, the top bar's VIP gift offered with its top-up, the VIP shop's VIP0 gift bag bought for gold, a second
-// purchase and the VIP1 bag refused) and the save holds the bag bought and its rewards.
+// purchase and the VIP1 bag refused) and the save holds the bag bought and its rewards; then jobs/giftbag-gold.txt on
+// that save with 600 gold (the top bar's VIP gift bought for gold).
 public class GiftBagJobTest
 {
 	[Fact]
@@ -47,6 +48,20 @@ public class GiftBagJobTest
 			Assert.Equal(gold - 50 + 20, user.Value<int>("Gold"));
 			Assert.Equal(silver + 10000, user.Value<int>("Silver"));
 			Assert.Equal(new JArray(16000), user["HasBoughtVipGiftBagIDList"]);
+
+			// with 600 gold the top bar's VIP4 gift bag is bought (500 gold at its half price): 50000 silver and 100 gold
+			JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+			login["UserInfo"]["Gold"] = 600;
+			prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+			File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+			output = StartJobTest.RunPlayer("giftbag-gold.txt", save, 300000);
+			Assert.DoesNotContain("[Exception]", output);
+			string bought = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudBuyGiftBag Invoke_Buy");
+			Assert.DoesNotMatch(new Regex("^      HudBuyGiftBag$", RegexOptions.Multiline), bought);
+			HeroesJobTest.Shows(bought, "m_numLabel", "5.0w");
+			user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			Assert.Equal(600 - 250 + 100, user.Value<int>("Gold"));
+			Assert.Equal(silver + 10000 + 50000, user.Value<int>("Silver"));
 		}
 		finally
 		{
