@@ -57,6 +57,9 @@ public static class Scenes
 		RedPoint task = EngineHost.CreateObject(mainPath + "/MainBottomPanel/TaskRedPoint", typeof(RedPoint)).GetComponent<RedPoint>();
 		task.RedPointType = RedPointType.主界面_任务;
 		task.UpdateUI();
+		// the money tree's point in the top bar: a free shake waits, or a reward of the tree
+		main.MainTopPanel.RedPoint_YaoQianShu.RedPointType = RedPointType.主界面_摇钱树;
+		main.MainTopPanel.RedPoint_YaoQianShu.UpdateUI();
 		// the map button's system (a SystemBtn on the button, named after its system): opened in the town once its stage is passed
 		EngineHost.CreateObject(mainPath + "/MainBottomPanel/Level_FuBen", typeof(SystemTownUIBtn), typeof(SystemBtn))
 			.GetComponent<SystemBtn>().SystemBtnType = SystemBtnType.SystemTownUIBtn;

@@ -7,7 +7,7 @@ using Xunit;
 // The rules the town rests on, in-process: TiLi bought for gold (WebServerMonitor.OnAddTiLi and the price of the
 // day's next purchase), TiLi growing back (at login from the time it fell below its cap, and by the countdown in
 // the town, which is not counted again at the next login), the daily refresh of the day's purchases, and the weather
-// button against the first stages' fixed day and night.
+// button against the first stages' fixed day and night; the money tree's point in the top bar.
 public class TownRulesTest : InProcessTest
 {
 	public TownRulesTest()
@@ -165,5 +165,28 @@ public class TownRulesTest : InProcessTest
 			UnityEngine.Object.Destroy(weather.gameObject);
 			UnityEngine.Object.Destroy(middle.gameObject);
 		}
+	}
+
+	[Fact]
+	public void TheMoneyTreesPointShowsWhileAFreeShakeOrABoxWaits()
+	{
+		InProcessTest.Login();
+		ShakeTreeSaveInfo tree = ProxyUser.Instance.RecLogin.UserInfo.ShakeTreeInfo;
+		Func<bool> point = () => RedPointManager.Instance.Pass(RedPointType.主界面_摇钱树, 0);
+		// a new player's free shakes: the first waits
+		Assert.True(point(), "no point for the free shake");
+		// one taken: the next waits its time, then shows
+		tree.FreeCount = 2;
+		tree.LastFreeTime = ServerTime.Instance.GetTime(true).ToString("yyyy-MM-dd HH:mm:ss");
+		Assert.False(point(), "a point while the free shake waits its time");
+		tree.LastFreeTime = ServerTime.Instance.GetTime(true).AddSeconds(-ShakeTreeDataManager.StaticWaitTime - 1).ToString("yyyy-MM-dd HH:mm:ss");
+		Assert.True(point(), "no point once the wait is over");
+		// none left: no point, until five shakes reach the first box; opened, the point goes
+		tree.FreeCount = 0;
+		Assert.False(point(), "a point with no free shake left");
+		tree.ShakeCount = 5;
+		Assert.True(point(), "no point for the box reached");
+		tree.TimeRewardsId.Add(1);
+		Assert.False(point(), "the point stays after the box is opened");
 	}
 }

@@ -8,7 +8,7 @@ using Xunit;
 // The job "money tree" (jobs/yaoqianshu.txt) on the server stand-in: the tree's button registers a new player and
 // opens the tree; the free shake, a second one refused before its wait, ten shakes at the server's discount, a gold
 // shake, the two shake-count boxes reached, the level box's rewards and the rank. The save and the server's state hold
-// the tree, the silver and the gold.
+// the tree, the silver and the gold; the top bar's point of the tree shows while a free shake or a box waits.
 public class YaoQianShuJobTest
 {
 	// the silver the common top bar shows in the screen printed after the given command line
@@ -41,6 +41,12 @@ public class YaoQianShuJobTest
 			Assert.DoesNotContain("[Error] Broadcast", output);
 			Assert.DoesNotContain("not found: ", output);
 
+			// the top bar's point of the tree: shown while a free shake or a box waits, gone when taken
+			Func<string, bool> point = screen => Regex.IsMatch(screen, "^ *RedPoint_YaoQianShu\n *RedPointObj$", RegexOptions.Multiline);
+			Assert.True(point(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudLevelResult Invoke_Close")));
+			Assert.False(point(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu OnOnceShakeFreeClick", true)));
+			Assert.True(point(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu OnTenSnakeClick")));
+			Assert.False(point(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu/shakeScrollPanel/awardsBoxs2 Invoke_Click")));
 			// the tree opens after the name is taken: three free shakes, the ten shakes at half price
 			Assert.Contains("CountDowmTimeLbl \"3/3\"", output);
 			Assert.Contains("DiscountLbl \"5\\n折\"", output);
