@@ -6,7 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // The rules the lotteries and shops rest on, in-process: a draw's pool (and every tenth draw's), the first draws and the
-// free draw's count and time, and a limited shop item sold out for the day.
+// free draw's count and time, the server's drawn item taken into the bag and the save's pool, and a limited shop item
+// sold out for the day.
 public class LotteryRulesTest : InProcessTest
 {
 	static LotteryPoolManager HeroPool()
@@ -70,6 +71,27 @@ public class LotteryRulesTest : InProcessTest
 		Assert.True(pool.GetIsFree());
 		pool.WebSaveInfo.LastFreeTime = ServerTime.Instance.GetTime(true).AddSeconds(-10).ToString("yyyy-MM-dd HH:mm:ss");
 		Assert.False(pool.GetIsFree());
+	}
+
+	[Fact]
+	public void TheServersDrawnItemReachesTheBagAndThePoolCountsFollowIt()
+	{
+		UserInfo user = Login(info => { });
+		LotteryPoolManager pool = HeroPool();
+		// past the first draws, a free draw waits
+		pool.WebSaveInfo.SingleFirstDrawLst.Clear();
+		pool.UserSaveInfo.SingleFirstDrawLst.Clear();
+		int fragments = user.Bag.ContainsKey(102) ? (int)user.Bag[102] : 0;
+		int drawn = pool.WebSaveInfo.AccumulateNumber;
+
+		// the server's answer: seven of hero 102's fragments, group 1 of the pool
+		RecUseLottery rec = new RecUseLottery { LotteryNumber = 1, Items = new System.Collections.Generic.List<LotteryRewardsStruct> { new LotteryRewardsStruct(102, 1, 1, 7, true, -10000) } };
+		Broadcast.BroadcastMsg.Instance.Broadcast<RecWebBase>(WEB_MSG_TYPE.REQ_LOTTERY_USELOTTERY.ToString(), rec);
+		Assert.Equal(fragments + 7, (int)user.Bag[102]);
+		Assert.Equal(drawn + 1, (int)pool.WebSaveInfo.AccumulateNumber);
+		Assert.Equal(0, (int)pool.WebSaveInfo.FreeCount);
+		// a draw counts down the tenth draw's pool in the save
+		Assert.All(pool.WebSaveData.itemPoolForTenDataNum, n => Assert.Equal(9, n));
 	}
 
 	[Fact]
