@@ -54,6 +54,7 @@ public class GiftBagJobTest
 			login["UserInfo"]["Gold"] = 600;
 			prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
 			File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "giftbag-gold.txt")).Skip(3).Take(town));
 			output = StartJobTest.RunPlayer("giftbag-gold.txt", save, 300000);
 			Assert.DoesNotContain("[Exception]", output);
 			string bought = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudBuyGiftBag Invoke_Buy");
