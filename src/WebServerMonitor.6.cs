@@ -799,11 +799,7 @@ public partial class WebServerMonitor : MonoBehaviour
                         }
                     }
 
-                    if (item.Key == (int)IdSpecialType.工会贡献)
-                    {
-                        break;
-                    }
-                    else if (itemData.ItemType == 1000) //光环解锁
+                    if (itemData.ItemType == 1000) //光环解锁
                     {
                         attach.Add(item.Key, item.Value);
                         break;

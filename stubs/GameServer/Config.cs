@@ -1,6 +1,7 @@
 // Stand-in for the game's server: its two documents beside the program, gameserver.json (the server's own rules:
 // server list, names, default mails, CD keys, scores, limits, activities) and servercontrol.json (the document
-// REQ_SERVER_CONTROL answers with). Both are read again when they change on disk.
+// REQ_SERVER_CONTROL answers with). Both are read again when they change on disk. The folder cdn beside them holds the
+// resource server's files (a blank picture for each activity's picture).
 using System;
 using System.IO;
 using Newtonsoft.Json.Linq;
@@ -31,6 +32,13 @@ namespace GameServer
                 }
                 return _rules;
             }
+        }
+
+        /// <summary>A file of the resource server (the pictures the activities name), from the folder cdn beside the program; null when it has none.</summary>
+        public static byte[] Resource(string path)
+        {
+            string file = Path.Combine(_dir, "cdn", path.TrimStart('/'));
+            return File.Exists(file) ? File.ReadAllBytes(file) : null;
         }
 
         /// <summary>A fresh copy of servercontrol.json for one reply.</summary>

@@ -28,6 +28,7 @@ namespace GameServer
         public int Status = 200;
         public string ContentType = "text/plain; charset=utf-8";
         public string Body = string.Empty;
+        public byte[] Data;
     }
 
     public static class MiniHttp
@@ -85,7 +86,7 @@ namespace GameServer
                             Console.WriteLine("[http] " + req.Method + " " + req.Path + " failed: " + e);
                             resp = new HttpResp { Status = 500, Body = "server error" };
                         }
-                        byte[] body = Encoding.UTF8.GetBytes(resp.Body ?? string.Empty);
+                        byte[] body = resp.Data ?? Encoding.UTF8.GetBytes(resp.Body ?? string.Empty);
                         string close;
                         bool keep = !(req.Headers.TryGetValue("Connection", out close) && close.Equals("close", StringComparison.OrdinalIgnoreCase));
                         string headText = "HTTP/1.1 " + resp.Status + " " + (resp.Status == 200 ? "OK" : resp.Status == 404 ? "Not Found" : "Error") + "\r\n"

@@ -61,6 +61,9 @@ namespace GameServer
         {
             if (req.Path.IndexOf("servertime", StringComparison.OrdinalIgnoreCase) >= 0)
                 return ServerTime(req);
+            byte[] resource = req.Method == "GET" ? Config.Resource(req.Path) : null;
+            if (resource != null)
+                return new HttpResp { ContentType = "application/octet-stream", Data = resource };
             if (req.Method != "POST")
                 return new HttpResp { Status = 404, Body = "not found" };
             NameValueCollection form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(req.Body));

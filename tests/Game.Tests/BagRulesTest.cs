@@ -33,7 +33,7 @@ public class BagRulesTest : InProcessTest
 	}
 
 	// the exchange a used gift sends (no screens here: without the reward pop-up); returns the reply's result
-	static int Exchange(int giftId, int count, int gainId, int gain)
+	internal static int Exchange(int giftId, int count, int gainId, int gain)
 	{
 		int result = 0;
 		ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.NONE, SourceGetChineseType.NONE, SourceUseChineseType.NONE, SourceUseChineseType.NONE,
