@@ -77,6 +77,11 @@ public class NewYearCeleItem : MonoBehaviour
         FinishBtn.SetActive(_result.status == SevenDayCeleStatus.Finish);
     }
 
+    public void GetRewards()
+    {
+        Singleton<ProxyNewYear>.Instance.GetItemRewards(CeleId, UpdateUI, Index);
+    }
+
     public void MoveTo(float posY)
     {
         transform.DOLocalMove(new Vector3(0, posY, 0), 0.5f).SetEase(Ease.InOutQuad);
