@@ -119,7 +119,7 @@ public class TownJobTest
 			// the other systems' buttons: each screen alone over the town, the one before it closed; then the town alone
 			string[] others = { "HudPaiHangBang", "HudYaoQianShu", "Hud3vs3Ready", "HudRoyalDuel", "HudFriend", "HudFashionShop",
 				"HudLottery", "HudBuyGiftBag", "HudBuyGiftBag", "HudLottery", "HudLottery",
-				"HudNewLottery", "HudWuXue" };
+				"HudNewLottery", "HudWuXue", "HudFesDrop", "HudNewYearCele" };
 			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips", "HudPaiHangBang", "HudAwardsPanel" }, screens[++at]);
 			foreach (string hud in others.Skip(1))
 				Assert.Equal(new[] { "HudMain", "HudMask", "HudTips", hud }, screens[++at]);
@@ -129,9 +129,10 @@ public class TownJobTest
 			int rankGold = int.Parse(new Regex("m_numLabel \"([0-9]+)\"\n *m_itemname \"元宝\"").Match(output, ranks).Groups[1].Value);
 			Assert.True(rankGold > 0, "no gold in the rank's reward");
 			Assert.Equal(gold - 70 + rankGold + "", Label(output, ranks, "GoldNum"));
-			// systems not open are refused with their tips
+			// the festival drop's button shows while its activity runs
+			Assert.Contains("FesDropBtnTrans", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainRightPanel/MainLiBaoPanel Invoke_FesDrop"));
+			// a system not open is refused with its tip
 			Assert.Contains("[HudTips] 不在活动时间内", output);
-			Assert.Contains("[HudTips] 当前活动未开启！", output);
 
 			// the save: the registered player, TiLi grown and bought, gold spent and the rank's reward, the day's purchases used
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
