@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The job "royal duel shop": with the server stand-in up, a new player's save (start.txt) once the player has passed
+// adventure level 10, where the royal duel opens, with 100 武林币; jobs/royalduel-shop.txt registers from the town's
+// button, opens the shop from the royal duel, buys the first item once for its price and is refused the second time
+// for too little 武林币. Run again after the shop's refresh day has passed (100 武林币 again): the shop is drawn anew
+// and the day's bought count starts over.
+public class RoyalDuelShopJobTest
+{
+	const string Shop = "send HudRoot/AllHuds/ShowHudRoot/HudRoyalDuel/RoyalDuelEnterPanel Invoke_ExchangeItems";
+
+	static JObject Login(string save, out JObject prefs)
+	{
+		prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+		return JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+	}
+
+	static void Save(string save, JObject prefs, JObject login)
+	{
+		prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+		File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+	}
+
+	[Fact]
+	public void AnItemIsBoughtForWuLinBiTooLittleIsRefusedAndTheNextDayRefreshesTheShop()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "royalduelshop-job-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Skip(1).Take(town - 1), File.ReadAllLines(Path.Combine(dir, "jobs", "royalduel-shop.txt")).Skip(4).Take(town - 1));
+
+			using (GameServerRun run = new GameServerRun())
+			{
+				StartJobTest.RunPlayer("start.txt", save, 120000);
+				JObject prefs;
+				JObject login = Login(save, out prefs);
+				for (int i = 2; i <= 10; i++)
+					login["UserInfo"]["StageDic"][i.ToString()] = new JObject { ["s"] = 65543 };
+				login["UserInfo"]["WuMuCoin"] = 100;
+				prefs["SystemUnlock_RoyalDuel"] = 1;
+				Save(save, prefs, login);
+
+				string output = StartJobTest.RunPlayer("royalduel-shop.txt", save, 120000);
+				Assert.DoesNotContain("[Exception]", output);
+				int price = int.Parse(BagJobTest.Label(BagJobTest.ScreenAfter(output, Shop), "m_CostItemNumLbl"));
+				Assert.Contains("[HudTips] 武林币不足", output);
+				JObject user = (JObject)Login(save, out prefs)["UserInfo"];
+				JObject shop = (JObject)user["RoyalDuelSaveInfo"]["ShopSaveInfo"];
+				Assert.Equal(100 - price, user.Value<int>("WuMuCoin"));
+				Assert.Equal(new[] { 1, 0, 0 }, shop["m_HasBoughtCountDic"]["Page1"].Values<int>());
+
+				// the refresh day has passed: the shop is drawn again and its counts start over
+				login = Login(save, out prefs);
+				login["UserInfo"]["NetWorkPlayerTags"]["RoyalDuelRefreshDayTime"] = DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd") + " 05:00:00";
+				login["UserInfo"]["WuMuCoin"] = 100;
+				Save(save, prefs, login);
+				output = StartJobTest.RunPlayer("royalduel-shop.txt", save, 120000);
+				Assert.DoesNotContain("[Exception]", output);
+				price = int.Parse(BagJobTest.Label(BagJobTest.ScreenAfter(output, Shop), "m_CostItemNumLbl"));
+				user = (JObject)Login(save, out prefs)["UserInfo"];
+				JObject again = (JObject)user["RoyalDuelSaveInfo"]["ShopSaveInfo"];
+				Assert.Equal(100 - price, user.Value<int>("WuMuCoin"));
+				Assert.Equal(new[] { 1, 0, 0 }, again["m_HasBoughtCountDic"]["Page1"].Values<int>());
+				Assert.NotEqual(shop.Value<int>("m_RandSeed"), again.Value<int>("m_RandSeed"));
+			}
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+}
