@@ -7,8 +7,9 @@ using Xunit;
 // The job "royal duel": with the server stand-in up, a new player's save (start.txt) once the player has passed
 // adventure level 10, where the royal duel opens; jobs/royalduel.txt registers from the town's button, changes the
 // team (an empty team refused), wins layers 1-5 in the Test scene (stars, first-pass silver), buys a buff after
-// layer 3 (one too dear for the stars held refused), takes an encounter's choice after layer 4, fights layer 6 with the fast battle (refused before five
-// layers) and loses layer 7, which ends the run; the rank server holds the layers and stars.
+// layer 3 (one too dear for the stars held refused), takes the choice of the encounter that opens after layer 4,
+// fights layer 6 with the fast battle (refused before five layers) and loses layer 7, which ends the run; the rank
+// server holds the layers and stars.
 public class RoyalDuelJobTest
 {
 	const string Duel = "HudRoot/AllHuds/ShowHudRoot/HudRoyalDuel";
@@ -61,6 +62,10 @@ public class RoyalDuelJobTest
 			Assert.Equal("9", BagJobTest.Label(offer, "CanUseStarNumLbl"));
 			Assert.Contains("CostStar \"20\"", offer);
 			Assert.Equal("6", BagJobTest.Label(BagJobTest.ScreenAfter(output, "send " + Duel + "/RoyalDuelBuffPanel/BuffItems0 Invoke_ClickItem"), "CurCanUseStarsLbl"));
+			// after layer 4 the encounter opens on its own (its animation's event), with no button pressed
+			int confirm = output.IndexOf("> send " + Duel + "/RoyalDuelEventPanel Invoke_Confirm");
+			int shown = output.LastIndexOf("> screen", confirm);
+			Assert.Matches("RoyalDuelEventPanel\n +TitleLbl \"[^\"]+\"", output.Substring(shown, confirm - shown));
 			// the fast battle's result; the lost layer's panel, then the run's end
 			Assert.Contains("RemainLbl \"[634037]我方剩余血量：", output);
 			Assert.Contains("LevelResultFailPanel", BagJobTest.ScreenAfter(output, "wait 196"));
