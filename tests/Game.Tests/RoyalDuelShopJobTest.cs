@@ -34,7 +34,7 @@ public class RoyalDuelShopJobTest
 			string dir = AppContext.BaseDirectory;
 			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
 			int town = Array.IndexOf(startJob, "# a town button: the bag");
-			Assert.Equal(startJob.Skip(1).Take(town - 1), File.ReadAllLines(Path.Combine(dir, "jobs", "royalduel-shop.txt")).Skip(4).Take(town - 1));
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "royalduel-shop.txt")).Skip(4).Take(town));
 
 			using (GameServerRun run = new GameServerRun())
 			{
