@@ -262,7 +262,7 @@ namespace GameServer
                 return Ok();
             });
 
-            // REQ_BUY_INTEGRAL_ITEM: paid with the integral medals.
+            // REQ_BUY_INTEGRAL_ITEM: paid with the integral medals; the medals left go back (item 3).
             On(603, c =>
             {
                 Store.RollIntegral(c.U, Config.Int("Integral.DailyChallenges", daily));
@@ -272,7 +272,7 @@ namespace GameServer
                 c.U.IntMetal -= cost;
                 c.U.IntFlags[c.Int("awid")] = 1;
                 Store.Changed();
-                return new JObject { ["id"] = c.Str("awid"), ["appr"] = true };
+                return new JObject { ["id"] = c.Str("awid"), ["appr"] = true, ["Attach"] = new JObject { ["3"] = c.U.IntMetal } };
             });
 
             // REQ_BUY_CHANNENGE_NUM: adds (or, with -1, uses) challenges of the day.
@@ -323,7 +323,7 @@ namespace GameServer
             // REQ_INTEGRAL_ZHANBAO.
             On(609, c => new JObject { ["history"] = JArray.FromObject(c.U.IntHistory) });
 
-            // REQ_JIFENSHAI_RESULT: both teams' points move; both players get a report.
+            // REQ_JIFENSHAI_RESULT: both teams' points move; both players get a report; the medals go back (item 3).
             On(612, c =>
             {
                 int winUid = c.Int("winuid"), loseUid = c.Int("loseuid");
@@ -353,7 +353,7 @@ namespace GameServer
                 }
                 c.U.IntHistory = c.U.IntHistory.Take(Config.Int("Integral.HistorySize", 20)).ToList();
                 Store.Changed();
-                return new JObject { ["WinAddScore"] = win, ["LoseAddScore"] = lose };
+                return new JObject { ["WinAddScore"] = win, ["LoseAddScore"] = lose, ["Attach"] = new JObject { ["3"] = c.U.IntMetal } };
             });
         }
 
