@@ -2,12 +2,13 @@ using UnityEngine;
 using Xunit;
 
 // The rules of the integral match's challenges, in-process: with challenges left the fight opens the opponents; with
-// none left it is refused and the offer to buy more challenges opens instead.
+// none left it is refused and the offer to buy more challenges opens instead. The duan wei change a result brings shows
+// when the match opens again: only when the integral has left its band since the last time, up or down.
 public class IntegralRulesTest : InProcessTest
 {
 	public override void Dispose()
 	{
-		foreach (HudType t in new[] { HudType.HudBuyTips, HudType.HudSelectOpponent })
+		foreach (HudType t in new[] { HudType.HudBuyTips, HudType.HudSelectOpponent, HudType.HudDuanWeiChange })
 			if (HudManager.Instance.GetHud(t) != null)
 				HudManager.Instance.CloseHud(t, false, null, false);
 		EngineHost.RunFrames(30);
@@ -36,6 +37,39 @@ public class IntegralRulesTest : InProcessTest
 		EngineHost.RunFrames(10);
 		Assert.Null(HudManager.Instance.GetHud(HudType.HudBuyTips));
 		Assert.Equal(match.HudType, GameRunningData.Instance.BattleToMainHud);
+		UnityEngine.Object.Destroy(match.gameObject);
+	}
+
+	[Fact]
+	public void AResultThatLeavesItsBandShowsTheDuanWeiGoingUpOrDown()
+	{
+		Login();
+		HudIntegralMatch match = new GameObject("HudIntegralMatch").AddComponent<HudIntegralMatch>();
+		ProxyUser.Instance.RecGetUserIntegralData = new RecGetUserIntegralData { info = new UserIntegralData { point = 990 } };
+		// the first visit only keeps the integral
+		match.gameObject.SendMessage("HandleHudChangeDuanWei");
+		EngineHost.RunFrames(5);
+		Assert.Null(HudManager.Instance.GetHud(HudType.HudDuanWeiChange));
+		Assert.Equal(990, PlayerPrefsUtil.GetInt(PlayerPrefsEnum.INTEGRAL_POINT.ToString(), -1));
+		// a win's 20 points cross into 白银: the duan wei goes up
+		ProxyUser.Instance.RecGetUserIntegralData.info.point = 1010;
+		match.gameObject.SendMessage("HandleHudChangeDuanWei");
+		EngineHost.RunFrames(5);
+		HudDuanWeiChange change = HudManager.Instance.GetHud(HudType.HudDuanWeiChange) as HudDuanWeiChange;
+		Assert.NotNull(change);
+		Assert.True(change.DuanWeiUpFlag.activeSelf && !change.DuanWeiDownFlag.activeSelf);
+		HudManager.Instance.CloseHud(HudType.HudDuanWeiChange, false, null, false);
+		EngineHost.RunFrames(15);
+		// another win within the band shows nothing; a loss back below 1000 shows it going down
+		ProxyUser.Instance.RecGetUserIntegralData.info.point = 1030;
+		match.gameObject.SendMessage("HandleHudChangeDuanWei");
+		EngineHost.RunFrames(5);
+		Assert.Null(HudManager.Instance.GetHud(HudType.HudDuanWeiChange));
+		ProxyUser.Instance.RecGetUserIntegralData.info.point = 990;
+		match.gameObject.SendMessage("HandleHudChangeDuanWei");
+		EngineHost.RunFrames(5);
+		change = HudManager.Instance.GetHud(HudType.HudDuanWeiChange) as HudDuanWeiChange;
+		Assert.True(change.DuanWeiDownFlag.activeSelf && !change.DuanWeiUpFlag.activeSelf);
 		UnityEngine.Object.Destroy(match.gameObject);
 	}
 }
