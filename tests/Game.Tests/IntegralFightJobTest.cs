@@ -13,17 +13,6 @@ public class IntegralFightJobTest
 {
 	const string Shop = "HudRoot/AllHuds/ShowHudRoot/HudIntegralShop";
 
-	static void GiveHeroes(string save)
-	{
-		string file = Path.Combine(save, "PlayerPrefs.json");
-		JObject prefs = JObject.Parse(File.ReadAllText(file));
-		JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
-		login["UserInfo"]["Cards"]["102"] = 1;
-		login["UserInfo"]["Cards"]["103"] = 1;
-		prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
-		File.WriteAllText(file, prefs.ToString());
-	}
-
 	[Fact]
 	public void TheChallengeIsFoughtAndCountedAndItsMedalsBuyInTheShop()
 	{
@@ -38,7 +27,7 @@ public class IntegralFightJobTest
 				foreach (string save in new[] { first, second })
 				{
 					StartJobTest.RunPlayer("integral.txt", save, 180000);
-					GiveHeroes(save);
+					PvpJobTest.GiveHeroes(save);
 				}
 				StartJobTest.RunPlayer("integral-fight.txt", first, 300000);
 				output = StartJobTest.RunPlayer("integral-fight.txt", second, 300000);

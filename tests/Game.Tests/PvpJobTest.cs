@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -12,6 +13,18 @@ using Xunit;
 public class PvpJobTest
 {
 	const string Ready = "HudRoot/AllHuds/ShowHudRoot/Hud3vs3Ready/BattleReadyBottomPanel";
+
+	// the player of a save holds 柳青 and 石猛 beside 萧寒
+	internal static void GiveHeroes(string save)
+	{
+		string file = Path.Combine(save, "PlayerPrefs.json");
+		JObject prefs = JObject.Parse(File.ReadAllText(file));
+		JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
+		login["UserInfo"]["Cards"]["102"] = 1;
+		login["UserInfo"]["Cards"]["103"] = 1;
+		prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+		File.WriteAllText(file, prefs.ToString());
+	}
 
 	[Fact]
 	public void ArenaRefusesNoTeamThenTheRobotMatchIsWonAndCounted()
@@ -38,13 +51,7 @@ public class PvpJobTest
 				Assert.True(team == null || team.Type == JTokenType.Null, "no arena team yet");
 
 				// the same player with three heroes (as lotteries and fragments give them)
-				string file = Path.Combine(save, "PlayerPrefs.json");
-				JObject prefs = JObject.Parse(File.ReadAllText(file));
-				JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
-				login["UserInfo"]["Cards"]["102"] = 1;
-				login["UserInfo"]["Cards"]["103"] = 1;
-				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
-				File.WriteAllText(file, prefs.ToString());
+				GiveHeroes(save);
 				robot = StartJobTest.RunPlayer("pvp-robot.txt", save, 300000);
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
@@ -81,6 +88,55 @@ public class PvpJobTest
 		{
 			if (Directory.Exists(save))
 				Directory.Delete(save, true);
+		}
+	}
+
+	// Two players run jobs/pvp-robot.txt at once, each on its own save prepared as above: they meet each other in a
+	// Photon room (no robot), fight the KOF battle to its end, and the server counts one win and one loss; each arena
+	// then shows its own points.
+	[Fact]
+	public void TwoPlayersAtOnceMeetInARoomAndTheServerCountsTheirMatch()
+	{
+		string[] saves = new[] { 0, 1 }.Select(i => Path.Combine(Path.GetTempPath(), "pvp-two-" + i + "-" + Guid.NewGuid().ToString("N"))).ToArray();
+		try
+		{
+			string[] outputs;
+			JObject server;
+			using (GameServerRun run = new GameServerRun())
+			{
+				foreach (string save in saves)
+				{
+					StartJobTest.RunPlayer("pvp.txt", save, 180000);
+					GiveHeroes(save);
+				}
+				Task<string>[] players = saves.Select(save => Task.Run(() => StartJobTest.RunPlayer("pvp-robot.txt", save, 900000))).ToArray();
+				outputs = Task.WhenAll(players).Result;
+				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+			}
+			int[] wins = new int[2];
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.DoesNotContain("[Exception]", outputs[i]);
+				Assert.DoesNotContain("[Error] Broadcast", outputs[i]);
+				JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(saves[i], "PlayerPrefs.json")));
+				// the match was against the other player: no robot was asked for
+				Assert.Null(prefs["JDC_LOUId"]);
+				JObject user = (JObject)server["Users"][prefs.Value<string>("UserId")];
+				Assert.Equal(1, user.Value<int>("PvpTotal"));
+				wins[i] = user.Value<int>("PvpWin");
+				Assert.Equal(wins[i] == 1 ? 20 : 0, user.Value<int>("PvpPoint"));
+				// back in the arena after the battle, with the points the server counted
+				string after = BagJobTest.ScreenAfter(outputs[i], "send HudRoot/AllHuds/ShowHudRoot/Hud3vs3Ready/BattleReadyLeftPanel OpenDailyAwards", true);
+				Assert.Equal("积分：" + user.Value<int>("PvpPoint"), BagJobTest.Label(after, "point"));
+				Assert.Equal(wins[i] + "场", BagJobTest.Label(after, "winnum"));
+			}
+			Assert.Equal(1, wins.Sum());
+		}
+		finally
+		{
+			foreach (string save in saves)
+				if (Directory.Exists(save))
+					Directory.Delete(save, true);
 		}
 	}
 }
