@@ -4,8 +4,8 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "cave rush": with the server stand-in up, a new player's save (start.txt) once the player has passed adventure
-// level 10, where the cave rush opens; jobs/caverush.txt registers from the chat button, chooses level 1 (floors 1-2),
+// The job "cave rush": with the server stand-in up, on the save plot-chapter2.txt leaves (chapter 2 cleared, past adventure
+// level 10, where the cave rush opens); jobs/caverush.txt registers from the chat button, chooses level 1 (floors 1-2),
 // is refused a path while the floor's boss stands, beats the boss in the Test scene, explores the five paths (a box of
 // 5000 silver, a healing vial, a trap, the door, an empty room), goes down with the floor's 2000 silver in the package,
 // takes the floor box and a chest of floor 2 (5000 silver each), ends the run with the package in full, buys a reset
@@ -28,16 +28,10 @@ public class CaveRushJobTest
 			int silver, gold;
 			using (GameServerRun run = new GameServerRun())
 			{
-				StartJobTest.RunPlayer("start.txt", save, 120000);
-				JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
-				JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
-				for (int i = 2; i <= 10; i++)
-					login["UserInfo"]["StageDic"][i.ToString()] = new JObject { ["s"] = 65543 };
+				StartJobTest.RunPlayer("plot-chapter2.txt", save, 300000);
+				JObject login = JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")));
 				silver = login["UserInfo"].Value<int>("Silver");
 				gold = login["UserInfo"].Value<int>("Gold");
-				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
-				prefs["SystemUnlock_CaveRush"] = 1;
-				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
 
 				output = StartJobTest.RunPlayer("caverush.txt", save, 200000);
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));

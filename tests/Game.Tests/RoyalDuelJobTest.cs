@@ -4,8 +4,8 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "royal duel": with the server stand-in up, a new player's save (start.txt) once the player has passed
-// adventure level 10, where the royal duel opens; jobs/royalduel.txt registers from the town's button, changes the
+// The job "royal duel": with the server stand-in up, on the save plot-chapter2.txt leaves (chapter 2 cleared, past
+// adventure level 10, where the royal duel opens); jobs/royalduel.txt registers from the town's button, changes the
 // team (an empty team refused), wins layers 1-5 in the Test scene (stars, first-pass silver), buys a buff after
 // layer 3 (one too dear for the stars held refused), takes the choice of the encounter that opens after layer 4,
 // fights layer 6 with the fast battle (refused before five layers) and loses layer 7, which ends the run; the rank
@@ -30,17 +30,8 @@ public class RoyalDuelJobTest
 			int silver;
 			using (GameServerRun run = new GameServerRun())
 			{
-				StartJobTest.RunPlayer("start.txt", save, 120000);
-				// the player further on: adventure levels up to 10 passed, the systems they unlock shown in the town
-				JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
-				JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
-				for (int i = 2; i <= 10; i++)
-					login["UserInfo"]["StageDic"][i.ToString()] = new JObject { ["s"] = 65543 };
-				silver = login["UserInfo"].Value<int>("Silver");
-				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
-				prefs["SystemUnlock_RoyalDuel"] = 1;
-				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
-
+				StartJobTest.RunPlayer("plot-chapter2.txt", save, 300000);
+				silver = JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"].Value<int>("Silver");
 				output = StartJobTest.RunPlayer("royalduel.txt", save, 300000);
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}

@@ -38,13 +38,10 @@ public class RoyalDuelShopJobTest
 
 			using (GameServerRun run = new GameServerRun())
 			{
-				StartJobTest.RunPlayer("start.txt", save, 120000);
+				StartJobTest.RunPlayer("plot-chapter2.txt", save, 300000);
 				JObject prefs;
 				JObject login = Login(save, out prefs);
-				for (int i = 2; i <= 10; i++)
-					login["UserInfo"]["StageDic"][i.ToString()] = new JObject { ["s"] = 65543 };
 				login["UserInfo"]["WuMuCoin"] = 100;
-				prefs["SystemUnlock_RoyalDuel"] = 1;
 				Save(save, prefs, login);
 
 				string output = StartJobTest.RunPlayer("royalduel-shop.txt", save, 120000);

@@ -4,12 +4,12 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "world boss": with the server stand-in up and its clock in the challenge hours (12:00-22:00), a new player's
-// save (start.txt) once the player has passed adventure level 10, where the world boss opens, with 10 gold;
+// The job "world boss": with the server stand-in up and its clock in the challenge hours (12:00-22:00), on the save
+// plot-chapter2.txt leaves (chapter 2 cleared, past adventure level 10, where the world boss opens; 730 gold);
 // jobs/worldboss.txt registers from the town's button, the server's activity opens HudWorldBoss with the boss's full
 // blood, the first challenge (free) fights the boss in the Test scene for a minute, the damage shows in
-// HudWorldBossResult and, sent to the server, in the boss's blood and the ranks; the second challenge's 20 gold is
-// more than the player holds: the offer to buy gold.
+// HudWorldBossResult and, sent to the server, in the boss's blood and the ranks; the lotteries' draws take the gold
+// down to 10, and the second challenge's 20 gold is more than the player holds: the offer to buy gold.
 public class WorldBossJobTest
 {
 	const string Boss = "HudRoot/AllHuds/ShowHudRoot/HudWorldBoss";
@@ -29,15 +29,7 @@ public class WorldBossJobTest
 			JObject server;
 			using (GameServerRun run = new GameServerRun("--hours", (15 - DateTime.Now.Hour).ToString()))
 			{
-				StartJobTest.RunPlayer("start.txt", save, 120000);
-				JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
-				JObject login = JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
-				for (int i = 2; i <= 10; i++)
-					login["UserInfo"]["StageDic"][i.ToString()] = new JObject { ["s"] = 65543 };
-				login["UserInfo"]["Gold"] = 10;
-				prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
-				prefs["SystemUnlock_WorldBoss"] = 1;
-				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+				StartJobTest.RunPlayer("plot-chapter2.txt", save, 300000);
 
 				output = StartJobTest.RunPlayer("worldboss.txt", save, 200000);
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
@@ -62,7 +54,7 @@ public class WorldBossJobTest
 			string refused = BagJobTest.ScreenAfter(output, "send " + Boss + "/m_ChooseBattleCardsPanel Invoke_Go");
 			Assert.Equal("当前所需元宝不足", BagJobTest.Label(refused, "DescriptLbl"));
 
-			// the save: one challenge made (the first free), the hero kept for the boss's level
+			// the save: one challenge made (the first free), the gold the draws left, the hero kept for the boss's level
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			Assert.Equal(2, user["m_WorldBossInfo"].Value<int>("m_Num"));
 			Assert.Equal(10, user.Value<int>("Gold"));
