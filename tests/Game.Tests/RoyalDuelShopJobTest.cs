@@ -4,11 +4,14 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "royal duel shop": with the server stand-in up, a new player's save (start.txt) once the player has passed
-// adventure level 10, where the royal duel opens, with 100 武林币; jobs/royalduel-shop.txt registers from the town's
+// The job "royal duel shop": with the server stand-in up, on the save plot-chapter2.txt leaves (chapter 2 cleared, past
+// adventure level 10, where the royal duel opens), with 100 武林币; jobs/royalduel-shop.txt registers from the town's
 // button, opens the shop from the royal duel, buys the first item once for its price and is refused the second time
 // for too little 武林币. Run again after the shop's refresh day has passed (100 武林币 again): the shop is drawn anew
-// and the day's bought count starts over.
+// and the day's bought count starts over. The 武林币 and the passed day stay written into the save: the game gives
+// 武林币 only for accessories and their fragments given back (AccessoryData WuMuNum, AccessoryFragmentData), which a
+// new player does not hold in a run (royal duel layers give silver, its achievements gold), and a run cannot move the
+// device's day.
 public class RoyalDuelShopJobTest
 {
 	const string Shop = "send HudRoot/AllHuds/ShowHudRoot/HudRoyalDuel/RoyalDuelEnterPanel Invoke_ExchangeItems";
