@@ -31,6 +31,9 @@ public class EventsJobTest
 			Assert.DoesNotContain("[Exception]", output);
 			Assert.DoesNotContain("[Error] Broadcast", output);
 
+			// the event pop-up after the announcement: the server's opening event with its dates
+			Assert.Equal("活动时间：1月1日 - 12月31日", Label(output, output.IndexOf("HudGongGao Invoke_Close"), "TimeLbl"));
+
 			// the tab's panel: the activity's title and the days, the first to take
 			int hub = output.IndexOf("\n          HuoDongMultiLoginPanel\n", output.IndexOf("HuoDongTabItem#1 Invoke_Open"));
 			Assert.True(hub > 0, "no multi-day login panel");

@@ -55,9 +55,10 @@ public class TownJobTest
 			Assert.True(first > 0, "no announcement");
 
 			// the login pop-ups in ProxyPopHud's order, each close bringing the next, then the town alone
-			Assert.Contains("HudDailyAward", screens[first + 1]);
-			Assert.Contains("HudDailyNoLoopAward", screens[first + 2]);
-			Assert.Equal(new[] { "HudMain", "HudMask" }, screens[first + 3]);
+			Assert.Contains("HudHuoDongPop", screens[first + 1]);
+			Assert.Contains("HudDailyAward", screens[first + 2]);
+			Assert.Contains("HudDailyNoLoopAward", screens[first + 3]);
+			Assert.Equal(new[] { "HudMain", "HudMask" }, screens[first + 4]);
 			// the sign-in's first day gives silver: the top bar follows
 			int silver = int.Parse(Label(output, 0, "SilverNum"));
 			Assert.Equal(silver + 10000 + "", Label(output, output.IndexOf("HudDailyAward Invoke_Close"), "SilverNum"));
