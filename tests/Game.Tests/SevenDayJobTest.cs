@@ -6,7 +6,8 @@ using Xunit;
 
 // The job "the seven-day celebration": with the server stand-in up, the player runs jobs/sevenday.txt on a fresh save
 // folder: TiLi bought once finishes the first day's mission, its reward gives 2000 silver and a point, and the first
-// total reward (three points) is refused.
+// total reward (three points) is refused; the unfinished missions offer their go-buttons, which open the money tree
+// and the level map.
 public class SevenDayJobTest
 {
 	// a label's text in the output after the given position
@@ -42,6 +43,18 @@ public class SevenDayJobTest
 			Assert.Equal(silver + 2000 + "", Label(output, taken, "SilverNum"));
 			Assert.Equal("1", Label(output, taken, "IntegralLbl"));
 			Assert.Contains("[HudTips] 当前积分不足", output.Substring(taken));
+
+			// the unfinished missions offer their go-buttons, no reward; each opens its screen
+			int go = -1, again = output.IndexOf("\n> screen\n", output.LastIndexOf("Invoke_SevenDayCele", output.IndexOf("GoToHud")));
+			string mission = output.Substring(output.IndexOf("TitleLbl \"通关冒险第3关\"", again));
+			mission = mission.Substring(0, mission.IndexOf("JdLbl"));
+			Assert.Contains("GoBtn", mission);
+			Assert.DoesNotContain("GetBtn", mission);
+			foreach (string hud in new[] { "HudYaoQianShu", "HudLevelMap" })
+			{
+				go = output.IndexOf("GoToHud", go + 1);
+				Assert.Contains("\n      " + hud + "\n", output.Substring(go, output.IndexOf("NestCommonPanel Invoke_Close", go) - go));
+			}
 
 			// the save: the mission taken, one point, no total reward
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
