@@ -5,10 +5,11 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "the events hub": with the server stand-in up (its server control runs an exchange and a multi-day login),
+// The job "the events hub": with the server stand-in up (its server control runs an exchange, a fund and a multi-day login),
 // the player runs jobs/events.txt on a fresh save folder: the town's events button opens the hub with a tab for each;
 // the multi-day login's first day is taken into the bag, the next days wait; the exchange takes 20000 silver for 30
-// gold once, then refuses a second time and an exchange whose material is short.
+// gold once, then refuses a second time and an exchange whose material is short; the fund's purchase goes to billing,
+// which answers unpaid, and nothing is bought. The event pop-up comes after the announcement.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -35,7 +36,7 @@ public class EventsJobTest
 			Assert.Equal("活动时间：1月1日 - 12月31日", Label(output, output.IndexOf("HudGongGao Invoke_Close"), "TimeLbl"));
 
 			// the tab's panel: the activity's title and the days, the first to take
-			int hub = output.IndexOf("\n          HuoDongMultiLoginPanel\n", output.IndexOf("HuoDongTabItem#1 Invoke_Open"));
+			int hub = output.IndexOf("\n          HuoDongMultiLoginPanel\n", output.IndexOf("HuoDongTabItem#2 Invoke_Open"));
 			Assert.True(hub > 0, "no multi-day login panel");
 			Assert.Equal("连续登录送好礼", Label(output, hub, "m_TitleLbl"));
 			Assert.Equal(new[] { "领取", "待领取", "待领取" }, new[] { 0, 1, 2 }.Select(i => Label(output, output.IndexOf("MultiLoginScrollItem_" + i, hub), "m_BtnTextLbl")));
@@ -55,11 +56,17 @@ public class EventsJobTest
 			Assert.Contains("[HudTips] 已经没有兑换次数", after);
 			Assert.Contains("[HudTips] 精铁不足", after);
 
+			// the fund: its price and its days; buying goes to billing, unpaid: nothing bought
+			int fund = output.IndexOf("\n          HuoDongFundPanel\n", output.IndexOf("HuoDongTabItem#1 Invoke_Open"));
+			Assert.Equal(new[] { "礼包价格 : ￥98.00", "30日返利", "购买" }, new[] { "m_PriceLbl", "m_DaysValueLbl", "m_BtnContentLbl" }.Select(n => Label(output, fund, n)));
+			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(fund));
+
 			// the save: one day taken of the activity's period, the silver
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			Assert.Equal(new[] { 1, 1, silver - 15000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
 				user["MultiLoginInfo"].Value<int>("MultiLoginGetRewardCount"), user.Value<int>("Silver") });
+			Assert.Null(user["FundActivityInfoDic"]?["4"]?["FundItemSaveInfoList"]?.First);
 		}
 		finally
 		{

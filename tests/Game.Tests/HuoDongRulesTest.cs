@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.Android;
+using Xunit;
+
+// The rules of the events hub's activities, in-process on the new player's save with the server's control document
+// (the server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test
+// alone), then gives its gold once a day, and cannot be bought twice.
+public class HuoDongRulesTest : InProcessTest
+{
+	public override void Dispose()
+	{
+		StandInActivity.Paid = false;
+		base.Dispose();
+	}
+
+	static void ServerControl()
+	{
+		ProxyUser.Instance.RecServerControl = JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json")));
+	}
+
+	// the fund row's purchase through billing, to its end; true if it was paid
+	static bool BuyFund()
+	{
+		bool? paid = null;
+		PGIAPManager.sharedInstance.BuyItemTrigger(Singleton<HuoDongFundManager>.Instance.m_BuyDataIDArr[0], ProxyUser.Instance.BuyByRmbSuccess, ProxyUser.Instance.BuyByRmbFailed, p => paid = p);
+		EngineHost.RunFrames(2);
+		Assert.True(paid.HasValue, "the purchase did not end");
+		return paid.Value;
+	}
+
+	static FundItemSaveInfo Fund()
+	{
+		return Singleton<HuoDongFundManager>.Instance.GetFundItemSaveInfo(4, 1, WebServerMonitor.Instance.LoginData.UserInfo.FundActivityInfoDic);
+	}
+
+	[Fact]
+	public void FundIsBoughtOnlyPaidAndGivesItsGoldOnceADay()
+	{
+		UserInfo user = Login();
+		ServerControl();
+		int gold = user.Gold;
+
+		// unpaid: not bought
+		Assert.False(BuyFund());
+		Assert.Null(Fund());
+
+		// paid: bought; the day's 100 gold taken once
+		StandInActivity.Paid = true;
+		Assert.True(BuyFund());
+		Assert.True(Fund().HasBought);
+		Assert.DoesNotContain("已经购买过了", _log.ToString());
+		Assert.False(Singleton<HuoDongFundManager>.Instance.CheckFundRewardHasGot(Fund()));
+		Singleton<HuoDongFundManager>.Instance.ReqGetFundReward(4, 1);
+		EngineHost.RunFrames(2);
+		Assert.Equal(gold + 100, user.Gold);
+		Assert.True(Singleton<HuoDongFundManager>.Instance.CheckFundRewardHasGot(Fund()));
+		Assert.Equal(1, Singleton<HuoDongFundManager>.Instance.GetAlreadyGetRewardCount(Fund()));
+
+		// bought again: refused
+		Assert.True(BuyFund());
+		Assert.Contains("[HudTips] 已经购买过了，无法进行补偿", _log.ToString());
+	}
+}
