@@ -549,8 +549,16 @@ namespace GameServer
                 };
             });
 
-            // REQ_MAX_PAY_USER: the top payers; the server records no payment (billing never pays), so none.
-            On(54, c => new JObject { ["MaxPayUser"] = new JObject() }, true);
+            // REQ_MAX_PAY_USER: the top payers (place -> name): the server records no payment (billing never pays), so it
+            // ranks the players by the VIP level they uploaded, which charges raise; the first ten.
+            On(54, c =>
+            {
+                JObject top = new JObject();
+                int place = 0;
+                foreach (User u in Store.Ranked(u => u.Data.ContainsKey(1002), u => Store.DataInt(u, 1002)).Take(10))
+                    top[(++place).ToString()] = u.Name;
+                return new JObject { ["MaxPayUser"] = top };
+            }, true);
         }
 
         static long BossBlood(int boss)

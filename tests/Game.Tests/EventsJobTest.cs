@@ -9,7 +9,8 @@ using Xunit;
 // the player runs jobs/events.txt on a fresh save folder: the town's events button opens the hub with a tab for each;
 // the multi-day login's first day is taken into the bag, the next days wait; the exchange takes 20000 silver for 30
 // gold once, then refuses a second time and an exchange whose material is short; the fund's purchase goes to billing,
-// which answers unpaid, and nothing is bought. The event pop-up comes after the announcement.
+// which answers unpaid, and nothing is bought. The event pop-up comes after the announcement; registered, the player
+// logs in again (jobs/events-again.txt): the pop-up's top payers, which the server ranks, list the player.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -26,11 +27,17 @@ public class EventsJobTest
 		string save = Path.Combine(Path.GetTempPath(), "events-job-" + Guid.NewGuid().ToString("N"));
 		try
 		{
-			string output;
+			string output, again;
 			using (new GameServerRun())
+			{
 				output = StartJobTest.RunPlayer("events.txt", save, 120000);
-			Assert.DoesNotContain("[Exception]", output);
-			Assert.DoesNotContain("[Error] Broadcast", output);
+				again = StartJobTest.RunPlayer("events-again.txt", save, 120000);
+			}
+			foreach (string run in new[] { output, again })
+			{
+				Assert.DoesNotContain("[Exception]", run);
+				Assert.DoesNotContain("[Error] Broadcast", run);
+			}
 
 			// the event pop-up after the announcement: the server's opening event with its dates
 			Assert.Equal("活动时间：1月1日 - 12月31日", Label(output, output.IndexOf("HudGongGao Invoke_Close"), "TimeLbl"));
@@ -67,6 +74,9 @@ public class EventsJobTest
 			Assert.Equal(new[] { 1, 1, silver - 15000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
 				user["MultiLoginInfo"].Value<int>("MultiLoginGetRewardCount"), user.Value<int>("Silver") });
 			Assert.Null(user["FundActivityInfoDic"]?["4"]?["FundItemSaveInfoList"]?.First);
+
+			// the returning player's event pop-up: the server's top payers, the registered player among them
+			Assert.Equal(Base64Code.DecodeBase64(user.Value<string>("Name")), Label(again, again.IndexOf("TuHaoPanel(Clone)"), "Lbl0"));
 		}
 		finally
 		{
