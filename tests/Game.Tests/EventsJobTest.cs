@@ -5,12 +5,13 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "the events hub": with the server stand-in up (its server control runs an exchange, a fund and a multi-day login),
-// the player runs jobs/events.txt on a fresh save folder: the town's events button opens the hub with a tab for each;
-// the multi-day login's first day is taken into the bag, the next days wait; the exchange takes 20000 silver for 30
-// gold once, then refuses a second time and an exchange whose material is short; the fund's purchase goes to billing,
-// which answers unpaid, and nothing is bought. The event pop-up comes after the announcement; registered, the player
-// logs in again (jobs/events-again.txt): the pop-up's top payers, which the server ranks, list the player.
+// The job "the events hub": with the server stand-in up (its server control runs an exchange, a fund, a multi-day
+// login and a consume-gain), the player runs jobs/events.txt on a fresh save folder: the event pop-up comes after the
+// announcement; the town's events button opens the hub with a tab for each; the multi-day login's first day is taken
+// into the bag, the next days wait; the exchange takes 20000 silver for 30 gold once, then refuses a second time and an
+// exchange whose material is short; that spending gives the consume-gain's gold, which before it offered nothing; the
+// fund's purchase goes to billing, which answers unpaid, and nothing is bought. Registered, the player logs in again
+// (jobs/events-again.txt): the pop-up's top payers, which the server ranks, list the player.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -63,6 +64,16 @@ public class EventsJobTest
 			Assert.Contains("[HudTips] 已经没有兑换次数", after);
 			Assert.Contains("[HudTips] 精铁不足", after);
 
+			// the consume-gain: 10000 silver to spend, none yet, no reward offered; after the exchange's 20000 its 20 gold
+			int consume = output.IndexOf("\n          XiaoHaoPanel\n", output.IndexOf("HuoDongTabItem#3 Invoke_Open"));
+			Assert.Equal(new[] { "[634037]累计消耗10000个铜钱[-]", "[A12828]0/10000[-]" }, new[] { Label(output, consume, "TitleLbl"), Label(output, consume, "ProgressLbl") });
+			Assert.Contains("UnFinishFlag", output.Substring(consume, output.IndexOf("DescriptLbl", consume) - consume));
+			int spent = output.IndexOf("\n          XiaoHaoPanel\n", output.LastIndexOf("HuoDongTabItem#3 Invoke_Open"));
+			Assert.Contains("CanGetFlag", output.Substring(spent, output.IndexOf("DescriptLbl", spent) - spent));
+			int got = output.IndexOf("\n> screen\n", output.IndexOf("DailyTaskItem(Clone) Invoke_Get"));
+			Assert.Equal(int.Parse(Label(output, spent, "GoldNum")) + 20, int.Parse(Label(output, got, "GoldNum")));
+			Assert.Contains("FinishFlag", output.Substring(got, output.IndexOf("DescriptLbl", got) - got));
+
 			// the fund: its price and its days; buying goes to billing, unpaid: nothing bought
 			int fund = output.IndexOf("\n          HuoDongFundPanel\n", output.IndexOf("HuoDongTabItem#1 Invoke_Open"));
 			Assert.Equal(new[] { "礼包价格 : ￥98.00", "30日返利", "购买" }, new[] { "m_PriceLbl", "m_DaysValueLbl", "m_BtnContentLbl" }.Select(n => Label(output, fund, n)));
@@ -74,6 +85,7 @@ public class EventsJobTest
 			Assert.Equal(new[] { 1, 1, silver - 15000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
 				user["MultiLoginInfo"].Value<int>("MultiLoginGetRewardCount"), user.Value<int>("Silver") });
 			Assert.Null(user["FundActivityInfoDic"]?["4"]?["FundItemSaveInfoList"]?.First);
+			Assert.Contains("33_", user["HasFinishDailyTasks"].First.ToString());
 
 			// the returning player's event pop-up: the server's top payers, the registered player among them
 			Assert.Equal(Base64Code.DecodeBase64(user.Value<string>("Name")), Label(again, again.IndexOf("TuHaoPanel(Clone)"), "Lbl0"));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -7,7 +8,8 @@ using Xunit;
 
 // The rules of the events hub's activities, in-process on the new player's save with the server's control document
 // (the server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test
-// alone), then gives its gold once a day, and cannot be bought twice.
+// alone), then gives its gold once a day, and cannot be bought twice; the consume-gain counts the silver spent, not
+// gained, and offers its gold once the count is reached.
 public class HuoDongRulesTest : InProcessTest
 {
 	public override void Dispose()
@@ -62,5 +64,30 @@ public class HuoDongRulesTest : InProcessTest
 		// bought again: refused
 		Assert.True(BuyFund());
 		Assert.Contains("[HudTips] 已经购买过了，无法进行补偿", _log.ToString());
+	}
+
+	// silver spent (deduct) or gained, as an exchange does it
+	static void Silver(int spent, int gained)
+	{
+		ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.任务及活动, SourceGetChineseType.任务及活动, SourceUseChineseType.NONE, SourceUseChineseType.NONE,
+			new Dictionary<int, int> { { 2, spent } }, new Dictionary<int, int> { { 2, gained } });
+		EngineHost.RunFrames(2);
+	}
+
+	[Fact]
+	public void ConsumeGainCountsTheSilverSpentNotGained()
+	{
+		Login(info => info["Silver"] = 50000);
+		ServerControl();
+		TaskManager.Instance.RefreshXiaoHaoTaskDatas();
+		DailyTaskData task = TaskManager.Instance.XiaohaoTaskDatas[6][0];
+		Assert.Equal(new[] { 10000, 2, 1, 20 }, new[] { task.AchieveValue1, task.AchieveValue2, task.RewardId1, task.RewardNum1 });
+
+		// gained silver does not count; 9999 spent is short of 10000
+		Silver(0, 20000);
+		Silver(9999, 0);
+		Assert.Equal(TaskItemStateType.UnFinished, TaskManager.Instance.GetDailyTaskItemStateType(task));
+		Silver(1, 0);
+		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(task));
 	}
 }
