@@ -6,12 +6,13 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "the events hub": with the server stand-in up (its server control runs an exchange, a fund, a multi-day
-// login and a consume-gain), the player runs jobs/events.txt on a fresh save folder: the event pop-up comes after the
-// announcement; the town's events button opens the hub with a tab for each; the multi-day login's first day is taken
-// into the bag, the next days wait; the exchange takes 20000 silver for 30 gold once, then refuses a second time and an
-// exchange whose material is short; that spending gives the consume-gain's gold, which before it offered nothing; the
-// fund's purchase goes to billing, which answers unpaid, and nothing is bought. Registered, the player logs in again
-// (jobs/events-again.txt): the pop-up's top payers, which the server ranks, list the player.
+// login, a consume-gain and a single charge), the player runs jobs/events.txt on a fresh save folder: the event pop-up
+// comes after the announcement; the town's events button opens the hub with a tab for each; the multi-day login's first
+// day is taken into the bag, the next days wait; the exchange takes 20000 silver for 30 gold once, then refuses a
+// second time and an exchange whose material is short; that spending gives the consume-gain's gold, which before it
+// offered nothing; the single charge's and the fund's purchases go to billing, which answers unpaid, and nothing is
+// given or bought. Registered, the player logs in again (jobs/events-again.txt): the pop-up's top payers, which the
+// server ranks, list the player.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -74,6 +75,13 @@ public class EventsJobTest
 			Assert.Equal(int.Parse(Label(output, spent, "GoldNum")) + 20, int.Parse(Label(output, got, "GoldNum")));
 			Assert.Contains("FinishFlag", output.Substring(got, output.IndexOf("DescriptLbl", got) - got));
 
+			// the single charge: 20000 silver for a charge of 6 yuan, none yet; charging goes to billing, unpaid
+			int single = output.IndexOf("\n          SingleChargeTaskPanel\n", output.IndexOf("HuoDongTabItem#4 Invoke_Open"));
+			int charge = output.IndexOf("SingleChargeItem(Clone)", single);
+			Assert.Equal(new[] { "单笔充值6元", "[A12828]0/1[-]" }, new[] { Label(output, charge, "m_TitleLbl"), Label(output, charge, "m_ProgressLbl") });
+			Assert.Contains("m_ChargeBtnObj", output.Substring(charge, output.IndexOf("m_Grid", charge) - charge));
+			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(single, output.IndexOf("HuoDongTabItem#1 Invoke_Open", single) - single));
+
 			// the fund: its price and its days; buying goes to billing, unpaid: nothing bought
 			int fund = output.IndexOf("\n          HuoDongFundPanel\n", output.IndexOf("HuoDongTabItem#1 Invoke_Open"));
 			Assert.Equal(new[] { "礼包价格 : ￥98.00", "30日返利", "购买" }, new[] { "m_PriceLbl", "m_DaysValueLbl", "m_BtnContentLbl" }.Select(n => Label(output, fund, n)));
@@ -86,6 +94,7 @@ public class EventsJobTest
 				user["MultiLoginInfo"].Value<int>("MultiLoginGetRewardCount"), user.Value<int>("Silver") });
 			Assert.Null(user["FundActivityInfoDic"]?["4"]?["FundItemSaveInfoList"]?.First);
 			Assert.Contains("33_", user["HasFinishDailyTasks"].First.ToString());
+			Assert.Empty((JObject)user["SingleChargeInfo"]["ChargeItemsInfoDic"]);
 
 			// the returning player's event pop-up: the server's top payers, the registered player among them
 			Assert.Equal(Base64Code.DecodeBase64(user.Value<string>("Name")), Label(again, again.IndexOf("TuHaoPanel(Clone)"), "Lbl0"));

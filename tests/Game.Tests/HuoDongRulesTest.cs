@@ -8,13 +8,16 @@ using Xunit;
 
 // The rules of the events hub's activities, in-process on the new player's save with the server's control document
 // (the server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test
-// alone), then gives its gold once a day, and cannot be bought twice; the consume-gain counts the silver spent, not
+// alone), then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its
+// own price only, up to its count, and is taken once; the consume-gain counts the silver spent, not
 // gained, and offers its gold once the count is reached.
 public class HuoDongRulesTest : InProcessTest
 {
 	public override void Dispose()
 	{
 		StandInActivity.Paid = false;
+		// what a paid purchase left to count is counted, as the game does when it quits
+		ProxyUser.Instance.HandleCachedPayItem();
 		base.Dispose();
 	}
 
@@ -23,11 +26,11 @@ public class HuoDongRulesTest : InProcessTest
 		ProxyUser.Instance.RecServerControl = JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json")));
 	}
 
-	// the fund row's purchase through billing, to its end; true if it was paid
-	static bool BuyFund()
+	// a purchase of the BuyData row through billing, to its end; true if it was paid
+	static bool Buy(int buyDataId)
 	{
 		bool? paid = null;
-		PGIAPManager.sharedInstance.BuyItemTrigger(Singleton<HuoDongFundManager>.Instance.m_BuyDataIDArr[0], ProxyUser.Instance.BuyByRmbSuccess, ProxyUser.Instance.BuyByRmbFailed, p => paid = p);
+		PGIAPManager.sharedInstance.BuyItemTrigger(buyDataId, ProxyUser.Instance.BuyByRmbSuccess, ProxyUser.Instance.BuyByRmbFailed, p => paid = p);
 		EngineHost.RunFrames(2);
 		Assert.True(paid.HasValue, "the purchase did not end");
 		return paid.Value;
@@ -46,12 +49,12 @@ public class HuoDongRulesTest : InProcessTest
 		int gold = user.Gold;
 
 		// unpaid: not bought
-		Assert.False(BuyFund());
+		Assert.False(Buy(Singleton<HuoDongFundManager>.Instance.m_BuyDataIDArr[0]));
 		Assert.Null(Fund());
 
 		// paid: bought; the day's 100 gold taken once
 		StandInActivity.Paid = true;
-		Assert.True(BuyFund());
+		Assert.True(Buy(Singleton<HuoDongFundManager>.Instance.m_BuyDataIDArr[0]));
 		Assert.True(Fund().HasBought);
 		Assert.DoesNotContain("已经购买过了", _log.ToString());
 		Assert.False(Singleton<HuoDongFundManager>.Instance.CheckFundRewardHasGot(Fund()));
@@ -62,7 +65,7 @@ public class HuoDongRulesTest : InProcessTest
 		Assert.Equal(1, Singleton<HuoDongFundManager>.Instance.GetAlreadyGetRewardCount(Fund()));
 
 		// bought again: refused
-		Assert.True(BuyFund());
+		Assert.True(Buy(Singleton<HuoDongFundManager>.Instance.m_BuyDataIDArr[0]));
 		Assert.Contains("[HudTips] 已经购买过了，无法进行补偿", _log.ToString());
 	}
 
@@ -89,5 +92,27 @@ public class HuoDongRulesTest : InProcessTest
 		Assert.Equal(TaskItemStateType.UnFinished, TaskManager.Instance.GetDailyTaskItemStateType(task));
 		Silver(1, 0);
 		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(task));
+	}
+
+	[Fact]
+	public void SingleChargeCountsItsOwnPaidChargeUpToItsCount()
+	{
+		Login();
+		ServerControl();
+		StandInActivity.Paid = true;
+		SingleChargeItemInfo item = ProxyUser.Instance.RecServerControl.SingleChargeActivity.SingleChargeList[0];
+		HuoDongSingleChargeManager charges = Singleton<HuoDongSingleChargeManager>.Instance;
+
+		// a charge of another price does not count; its own (BuyData 1) does
+		Assert.True(Buy(2));
+		Assert.Equal(SingleChargeItemState.Charge, charges.GetSingleChargeItemState(item));
+		Assert.True(Buy(1));
+		Assert.Equal(SingleChargeItemState.Get, charges.GetSingleChargeItemState(item));
+
+		// taken once: a further charge counts no more than its one
+		charges.SaveGetSingleChargeRewardsInfo(item.ID);
+		Assert.True(Buy(1));
+		Assert.Equal(SingleChargeItemState.HasGot, charges.GetSingleChargeItemState(item));
+		Assert.Equal(1, (int)WebServerMonitor.Instance.LoginData.UserInfo.SingleChargeInfo.ChargeItemsInfoDic[item.ID].ChargeCount);
 	}
 }
