@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Android;
@@ -9,7 +10,7 @@ using Xunit;
 // The rules of the events hub's activities, in-process on the new player's save with the server's control document
 // (the server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test
 // alone), then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its
-// own price only, up to its count, and is taken once; the consume-gain counts the silver spent, not
+// own price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the consume-gain counts the silver spent, not
 // gained, and offers its gold once the count is reached.
 public class HuoDongRulesTest : InProcessTest
 {
@@ -114,5 +115,27 @@ public class HuoDongRulesTest : InProcessTest
 		Assert.True(Buy(1));
 		Assert.Equal(SingleChargeItemState.HasGot, charges.GetSingleChargeItemState(item));
 		Assert.Equal(1, (int)WebServerMonitor.Instance.LoginData.UserInfo.SingleChargeInfo.ChargeItemsInfoDic[item.ID].ChargeCount);
+	}
+
+	[Fact]
+	public void RechargeTaskCountsPaidChargesButNotTheFund()
+	{
+		Login();
+		ServerControl();
+		TaskManager.Instance.CreateChongZhiTaskDatas();
+		DailyTaskData task = DataManager.DailyTaskData.First(t => t.DailyTaskType == DailyTaskType.ChongZhiTask && t.AdditionalKey == "0");
+		Assert.Equal(new[] { 6, 1, 60, 2, 10000 }, new[] { task.AchieveValue1, task.RewardId1, task.RewardNum1, task.RewardId2, task.RewardNum2 });
+
+		// unpaid: nothing counted; the fund's charge (98 yuan) raises consumption but not the task
+		Assert.False(Buy(1));
+		StandInActivity.Paid = true;
+		Assert.True(Buy(Singleton<HuoDongFundManager>.Instance.m_BuyDataIDArr[0]));
+		ProxyUser.Instance.ReqServerControlSuccess();
+		Assert.Equal(TaskItemStateType.NeedToDo, TaskManager.Instance.GetDailyTaskItemStateType(task));
+
+		// 6 yuan paid: the task is reached
+		Assert.True(Buy(1));
+		ProxyUser.Instance.ReqServerControlSuccess();
+		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(task));
 	}
 }
