@@ -6,14 +6,14 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "the events hub": with the server stand-in up (its server control runs an exchange, a fund, a multi-day
-// login, a consume-gain, a single charge and a recharge task), the player runs jobs/events.txt on a fresh save folder:
-// the event pop-up comes after the announcement; the town's events button opens the hub with a tab for each; the multi-
-// day login's first day is taken into the bag, the next days wait; the exchange takes 20000 silver for 30 gold once,
-// then refuses a second time and an exchange whose material is short; that spending gives the consume-gain's gold,
-// which before it offered nothing; the single charge's and the fund's purchases go to billing, which answers unpaid,
-// and nothing is given or bought; the recharge task, not reached, offers its go-button to the charge screen.
-// Registered, the player logs in again (jobs/events-again.txt): the pop-up's top payers, which the server ranks, list
-// the player.
+// login, a consume-gain, a single charge, a recharge task and a continuous recharge), the player runs jobs/events.txt
+// on a fresh save folder: the event pop-up comes after the announcement; the town's events button opens the hub with a
+// tab for each; the multi- day login's first day is taken into the bag, the next days wait; the exchange takes 20000
+// silver for 30 gold once, then refuses a second time and an exchange whose material is short; that spending gives the
+// consume-gain's gold, which before it offered nothing; the single charge's and the fund's purchases go to billing,
+// which answers unpaid, and nothing is given or bought; the recharge task, not reached, offers its go-button to the
+// charge screen, and so do the continuous recharge's days. Registered, the player logs in again (jobs/events-
+// again.txt): the pop-up's top payers, which the server ranks, list the player.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -46,7 +46,7 @@ public class EventsJobTest
 			Assert.Equal("活动时间：1月1日 - 12月31日", Label(output, output.IndexOf("HudGongGao Invoke_Close"), "TimeLbl"));
 
 			// the tab's panel: the activity's title and the days, the first to take
-			int hub = output.IndexOf("\n          HuoDongMultiLoginPanel\n", output.IndexOf("HuoDongTabItem#3 Invoke_Open"));
+			int hub = output.IndexOf("\n          HuoDongMultiLoginPanel\n", output.IndexOf("HuoDongTabItem#4 Invoke_Open"));
 			Assert.True(hub > 0, "no multi-day login panel");
 			Assert.Equal("连续登录送好礼", Label(output, hub, "m_TitleLbl"));
 			Assert.Equal(new[] { "领取", "待领取", "待领取" }, new[] { 0, 1, 2 }.Select(i => Label(output, output.IndexOf("MultiLoginScrollItem_" + i, hub), "m_BtnTextLbl")));
@@ -67,17 +67,17 @@ public class EventsJobTest
 			Assert.Contains("[HudTips] 精铁不足", after);
 
 			// the consume-gain: 10000 silver to spend, none yet, no reward offered; after the exchange's 20000 its 20 gold
-			int consume = output.IndexOf("\n          XiaoHaoPanel\n", output.IndexOf("HuoDongTabItem#4 Invoke_Open"));
+			int consume = output.IndexOf("\n          XiaoHaoPanel\n", output.IndexOf("HuoDongTabItem#5 Invoke_Open"));
 			Assert.Equal(new[] { "[634037]累计消耗10000个铜钱[-]", "[A12828]0/10000[-]" }, new[] { Label(output, consume, "TitleLbl"), Label(output, consume, "ProgressLbl") });
 			Assert.Contains("UnFinishFlag", output.Substring(consume, output.IndexOf("DescriptLbl", consume) - consume));
-			int spent = output.IndexOf("\n          XiaoHaoPanel\n", output.LastIndexOf("HuoDongTabItem#4 Invoke_Open"));
+			int spent = output.IndexOf("\n          XiaoHaoPanel\n", output.LastIndexOf("HuoDongTabItem#5 Invoke_Open"));
 			Assert.Contains("CanGetFlag", output.Substring(spent, output.IndexOf("DescriptLbl", spent) - spent));
 			int got = output.IndexOf("\n> screen\n", output.IndexOf("DailyTaskItem(Clone) Invoke_Get"));
 			Assert.Equal(int.Parse(Label(output, spent, "GoldNum")) + 20, int.Parse(Label(output, got, "GoldNum")));
 			Assert.Contains("FinishFlag", output.Substring(got, output.IndexOf("DescriptLbl", got) - got));
 
 			// the single charge: 20000 silver for a charge of 6 yuan, none yet; charging goes to billing, unpaid
-			int single = output.IndexOf("\n          SingleChargeTaskPanel\n", output.IndexOf("HuoDongTabItem#5 Invoke_Open"));
+			int single = output.IndexOf("\n          SingleChargeTaskPanel\n", output.IndexOf("HuoDongTabItem#6 Invoke_Open"));
 			int charge = output.IndexOf("SingleChargeItem(Clone)", single);
 			Assert.Equal(new[] { "单笔充值6元", "[A12828]0/1[-]" }, new[] { Label(output, charge, "m_TitleLbl"), Label(output, charge, "m_ProgressLbl") });
 			Assert.Contains("m_ChargeBtnObj", output.Substring(charge, output.IndexOf("m_Grid", charge) - charge));
@@ -93,6 +93,12 @@ public class EventsJobTest
 			Assert.Equal("[634037]累计充值[A12828]￥6.00[-][-]", Label(output, recharge, "TitleLbl"));
 			Assert.Contains("GoToFlag", output.Substring(recharge, output.IndexOf("HuoDongTimeLbl", recharge) - recharge));
 			Assert.Contains("\n      HudVip\n", output.Substring(output.IndexOf("DailyTaskItem(Clone) Invoke_GoTo")));
+
+			// the continuous recharge: its two days and the reward for both, none charged, each with its go-button
+			int days = output.IndexOf("\n          ContinueChargeTaskPanel\n", output.IndexOf("HuoDongTabItem#3 Invoke_Open"));
+			string daysPanel = output.Substring(days, output.IndexOf("HuoDongTimeLbl", days) - days);
+			Assert.Equal(new[] { "[634037]连续充值送好礼[-]", "[634037]第1天[-]", "[634037]第2天[-]" }, Regex.Matches(daysPanel, "(?m)^ *TitleLbl \"([^\"]*)\"").Select(m => m.Groups[1].Value));
+			Assert.Equal(3, Regex.Matches(daysPanel, "GoToFlag").Count);
 
 			// the save: one day taken of the activity's period, the silver
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));

@@ -10,7 +10,8 @@ using Xunit;
 // The rules of the events hub's activities, in-process on the new player's save with the server's control document
 // (the server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test
 // alone), then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its
-// own price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the consume-gain counts the silver spent, not
+// own price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the
+// continuous recharge reaches one day a day; the consume-gain counts the silver spent, not
 // gained, and offers its gold once the count is reached.
 public class HuoDongRulesTest : InProcessTest
 {
@@ -24,7 +25,8 @@ public class HuoDongRulesTest : InProcessTest
 
 	static void ServerControl()
 	{
-		ProxyUser.Instance.RecServerControl = JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json")));
+		ProxyUser.Instance.OnServerControl(JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json"))));
+		EngineHost.RunFrames(2);
 	}
 
 	// a purchase of the BuyData row through billing, to its end; true if it was paid
@@ -83,7 +85,6 @@ public class HuoDongRulesTest : InProcessTest
 	{
 		Login(info => info["Silver"] = 50000);
 		ServerControl();
-		TaskManager.Instance.RefreshXiaoHaoTaskDatas();
 		DailyTaskData task = TaskManager.Instance.XiaohaoTaskDatas[6][0];
 		Assert.Equal(new[] { 10000, 2, 1, 20 }, new[] { task.AchieveValue1, task.AchieveValue2, task.RewardId1, task.RewardNum1 });
 
@@ -122,7 +123,6 @@ public class HuoDongRulesTest : InProcessTest
 	{
 		Login();
 		ServerControl();
-		TaskManager.Instance.CreateChongZhiTaskDatas();
 		DailyTaskData task = DataManager.DailyTaskData.First(t => t.DailyTaskType == DailyTaskType.ChongZhiTask && t.AdditionalKey == "0");
 		Assert.Equal(new[] { 6, 1, 60, 2, 10000 }, new[] { task.AchieveValue1, task.RewardId1, task.RewardNum1, task.RewardId2, task.RewardNum2 });
 
@@ -137,5 +137,27 @@ public class HuoDongRulesTest : InProcessTest
 		Assert.True(Buy(1));
 		ProxyUser.Instance.ReqServerControlSuccess();
 		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(task));
+	}
+
+	[Fact]
+	public void ContinuousRechargeReachesOneDayADay()
+	{
+		Login();
+		ServerControl();
+		StandInActivity.Paid = true;
+		DailyTaskData[] days = DataManager.DailyTaskData.Where(t => t.DailyTaskType == DailyTaskType.ContinueChargeTask && t.TaskAchieveType == TaskAchieveType.ContinueCharge).OrderBy(t => t.Id).ToArray();
+		Assert.Equal(2, days.Length);
+
+		// 6 yuan paid today: the first day reached; a second charge the same day does not reach the second
+		Assert.True(Buy(1));
+		ProxyUser.Instance.ReqServerControlSuccess();
+		EngineHost.RunFrames(2);
+		Assert.Equal(1, ProxyUser.Instance.RecLogin.UserInfo.ContinueChargeInfoDic[0].HasAchievedCount);
+		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(days[0]));
+		Assert.True(Buy(1));
+		ProxyUser.Instance.ReqServerControlSuccess();
+		EngineHost.RunFrames(2);
+		Assert.Equal(1, ProxyUser.Instance.RecLogin.UserInfo.ContinueChargeInfoDic[0].HasAchievedCount);
+		Assert.NotEqual(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(days[1]));
 	}
 }
