@@ -10,10 +10,10 @@ using Xunit;
 // on a fresh save folder: the event pop-up comes after the announcement; the town's events button opens the hub with a
 // tab for each; the multi- day login's first day is taken into the bag, the next days wait; the exchange takes 20000
 // silver for 30 gold once, then refuses a second time and an exchange whose material is short; that spending gives the
-// consume-gain's gold, which before it offered nothing; the single charge's and the fund's purchases go to billing,
-// which answers unpaid, and nothing is given or bought; the recharge task, not reached, offers its go-button to the
-// charge screen, and so do the continuous recharge's days. Registered, the player logs in again (jobs/events-
-// again.txt): the pop-up's top payers, which the server ranks, list the player.
+// consume-gain's gold, which before it offered nothing; the single charge's, the big gift bag's and the fund's
+// purchases go to billing, which answers unpaid, and nothing is given or bought; the recharge task, not reached, offers
+// its go-button to the charge screen, and so do the continuous recharge's days. Registered, the player logs in again
+// (jobs/events- again.txt): the pop-up's top payers, which the server ranks, list the player.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -81,7 +81,12 @@ public class EventsJobTest
 			int charge = output.IndexOf("SingleChargeItem(Clone)", single);
 			Assert.Equal(new[] { "单笔充值6元", "[A12828]0/1[-]" }, new[] { Label(output, charge, "m_TitleLbl"), Label(output, charge, "m_ProgressLbl") });
 			Assert.Contains("m_ChargeBtnObj", output.Substring(charge, output.IndexOf("m_Grid", charge) - charge));
-			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(single, output.IndexOf("HuoDongTabItem#1 Invoke_Open", single) - single));
+			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(single, output.IndexOf("HuoDongTabItem#7 Invoke_Open", single) - single));
+
+			// the big gift bag: its reward for the hero gift bag bought once a day, none yet; buying goes to billing, unpaid
+			int bag = output.IndexOf("\n          BigLiBaoTaskPanel\n", output.IndexOf("HuoDongTabItem#7 Invoke_Open"));
+			Assert.Equal(new[] { "购买侠客礼包", "[A12828]0/1[-]", "侠客礼包" }, new[] { "TitleLbl", "ProgressLbl", "BtnGoLbl" }.Select(n => Label(output, bag, n)));
+			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(bag, output.IndexOf("HuoDongTabItem#1 Invoke_Open", bag) - bag));
 
 			// the fund: its price and its days; buying goes to billing, unpaid: nothing bought
 			int fund = output.IndexOf("\n          HuoDongFundPanel\n", output.IndexOf("HuoDongTabItem#1 Invoke_Open"));
@@ -92,7 +97,7 @@ public class EventsJobTest
 			int recharge = output.IndexOf("\n          ChongZhiTaskPanel\n", output.IndexOf("HuoDongTabItem#2 Invoke_Open"));
 			Assert.Equal("[634037]累计充值[A12828]￥6.00[-][-]", Label(output, recharge, "TitleLbl"));
 			Assert.Contains("GoToFlag", output.Substring(recharge, output.IndexOf("HuoDongTimeLbl", recharge) - recharge));
-			Assert.Contains("\n      HudVip\n", output.Substring(output.IndexOf("DailyTaskItem(Clone) Invoke_GoTo")));
+			Assert.Contains("\n      HudVip\n", output.Substring(output.LastIndexOf("DailyTaskItem(Clone) Invoke_GoTo")));
 
 			// the continuous recharge: its two days and the reward for both, none charged, each with its go-button
 			int days = output.IndexOf("\n          ContinueChargeTaskPanel\n", output.IndexOf("HuoDongTabItem#3 Invoke_Open"));
@@ -108,6 +113,7 @@ public class EventsJobTest
 			Assert.Null(user["FundActivityInfoDic"]?["4"]?["FundItemSaveInfoList"]?.First);
 			Assert.Contains("33_", user["HasFinishDailyTasks"].First.ToString());
 			Assert.Empty((JObject)user["SingleChargeInfo"]["ChargeItemsInfoDic"]);
+			Assert.Empty((JObject)user["BigLiBaoInfo"]["BigLiBaoItemdic"]);
 
 			// the returning player's event pop-up: the server's top payers, the registered player among them
 			Assert.Equal(Base64Code.DecodeBase64(user.Value<string>("Name")), Label(again, again.IndexOf("TuHaoPanel(Clone)"), "Lbl0"));

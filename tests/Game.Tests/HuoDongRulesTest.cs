@@ -11,7 +11,7 @@ using Xunit;
 // (the server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test
 // alone), then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its
 // own price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the
-// continuous recharge reaches one day a day; the consume-gain counts the silver spent, not
+// continuous recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase; the consume-gain counts the silver spent, not
 // gained, and offers its gold once the count is reached.
 public class HuoDongRulesTest : InProcessTest
 {
@@ -159,5 +159,20 @@ public class HuoDongRulesTest : InProcessTest
 		EngineHost.RunFrames(2);
 		Assert.Equal(1, ProxyUser.Instance.RecLogin.UserInfo.ContinueChargeInfoDic[0].HasAchievedCount);
 		Assert.NotEqual(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(days[1]));
+	}
+
+	[Fact]
+	public void BigGiftBagFollowsItsOwnGiftBagsPurchase()
+	{
+		Login();
+		ServerControl();
+		StandInActivity.Paid = true;
+		DailyTaskData task = DataManager.DailyTaskData.First(t => t.DailyTaskType == DailyTaskType.BigLiBaoTask);
+
+		// another charge: nothing to take; the hero gift bag (BuyData 11) bought: its reward to take
+		Assert.True(Buy(1));
+		Assert.Equal(TaskItemStateType.NeedToDo, TaskManager.Instance.GetDailyTaskItemStateType(task));
+		Assert.True(Buy(11));
+		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(task));
 	}
 }
