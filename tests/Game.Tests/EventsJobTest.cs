@@ -10,10 +10,11 @@ using Xunit;
 // on a fresh save folder: the event pop-up comes after the announcement; the town's events button opens the hub with a
 // tab for each; the multi- day login's first day is taken into the bag, the next days wait; the exchange takes 20000
 // silver for 30 gold once, then refuses a second time and an exchange whose material is short; that spending gives the
-// consume-gain's gold, which before it offered nothing; the single charge's, the big gift bag's and the fund's
-// purchases go to billing, which answers unpaid, and nothing is given or bought; the recharge task, not reached, offers
-// its go-button to the charge screen, and so do the continuous recharge's days. Registered, the player logs in again
-// (jobs/events- again.txt): the pop-up's top payers, which the server ranks, list the player.
+// consume-gain's gold, which before it offered nothing; a red packet opened for 20 gold gives 30 to 50, the next,
+// dearer than the gold held, is refused; the single charge's, the big gift bag's and the fund's purchases go to
+// billing, which answers unpaid, and nothing is given or bought; the recharge task, not reached, offers its go-button
+// to the charge screen, and so do the continuous recharge's days. Registered, the player logs in again (jobs/events-
+// again.txt): the pop-up's top payers, which the server ranks, list the player.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -76,6 +77,15 @@ public class EventsJobTest
 			Assert.Equal(int.Parse(Label(output, spent, "GoldNum")) + 20, int.Parse(Label(output, got, "GoldNum")));
 			Assert.Contains("FinishFlag", output.Substring(got, output.IndexOf("DescriptLbl", got) - got));
 
+			// the red packets: the first opened for 20 gold gives 30 to 50; the second, 500 gold, is refused for the gold short
+			int packets = output.IndexOf("\n> screen\n", output.IndexOf("HuoDongTabs0 Invoke_Open"));
+			int opened = output.IndexOf("\n> screen\n", output.IndexOf("HuoDongSecondPanels0 Invoke_Click"));
+			int gain = int.Parse(Label(output, opened, "RewardNumLbl").Substring(2)), held = int.Parse(Label(output, opened, "GoldNum"));
+			Assert.Equal(new[] { "2", "20" }, new[] { Label(output, packets, "RemindCountLbl"), Label(output, packets, "CostGoldLbl") });
+			Assert.InRange(gain, 30, 50);
+			Assert.Equal(int.Parse(Label(output, packets, "GoldNum")) - 20 + gain, held);
+			Assert.Equal("还需" + (500 - held) + "金砖,是否前往购买?", Label(output, output.LastIndexOf("HuoDongSecondPanels0 Invoke_Click"), "TitleLbl"));
+
 			// the single charge: 20000 silver for a charge of 6 yuan, none yet; charging goes to billing, unpaid
 			int single = output.IndexOf("\n          SingleChargeTaskPanel\n", output.IndexOf("HuoDongTabItem#6 Invoke_Open"));
 			int charge = output.IndexOf("SingleChargeItem(Clone)", single);
@@ -114,6 +124,7 @@ public class EventsJobTest
 			Assert.Contains("33_", user["HasFinishDailyTasks"].First.ToString());
 			Assert.Empty((JObject)user["SingleChargeInfo"]["ChargeItemsInfoDic"]);
 			Assert.Empty((JObject)user["BigLiBaoInfo"]["BigLiBaoItemdic"]);
+			Assert.Equal(1, prefs.Value<int>("ZCMCount"));
 
 			// the returning player's event pop-up: the server's top payers, the registered player among them
 			Assert.Equal(Base64Code.DecodeBase64(user.Value<string>("Name")), Label(again, again.IndexOf("TuHaoPanel(Clone)"), "Lbl0"));
