@@ -13,8 +13,9 @@ using Xunit;
 // consume-gain's gold, which before it offered nothing; a red packet opened for 20 gold gives 30 to 50, the next,
 // dearer than the gold held, is refused; the single charge's, the big gift bag's and the fund's purchases go to
 // billing, which answers unpaid, and nothing is given or bought; the recharge task, not reached, offers its go-button
-// to the charge screen, and so do the continuous recharge's days. Registered, the player logs in again (jobs/events-
-// again.txt): the pop-up's top payers, which the server ranks, list the player.
+// to the charge screen, and so do the continuous recharge's days and the recruitment, whose goes to the special pool.
+// Registered, the player logs in again (jobs/events- again.txt): the pop-up's top payers, which the server ranks, list
+// the player.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -91,10 +92,10 @@ public class EventsJobTest
 			int charge = output.IndexOf("SingleChargeItem(Clone)", single);
 			Assert.Equal(new[] { "单笔充值6元", "[A12828]0/1[-]" }, new[] { Label(output, charge, "m_TitleLbl"), Label(output, charge, "m_ProgressLbl") });
 			Assert.Contains("m_ChargeBtnObj", output.Substring(charge, output.IndexOf("m_Grid", charge) - charge));
-			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(single, output.IndexOf("HuoDongTabItem#7 Invoke_Open", single) - single));
+			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(single, output.IndexOf("HuoDongTabItem#8 Invoke_Open", single) - single));
 
 			// the big gift bag: its reward for the hero gift bag bought once a day, none yet; buying goes to billing, unpaid
-			int bag = output.IndexOf("\n          BigLiBaoTaskPanel\n", output.IndexOf("HuoDongTabItem#7 Invoke_Open"));
+			int bag = output.IndexOf("\n          BigLiBaoTaskPanel\n", output.IndexOf("HuoDongTabItem#8 Invoke_Open"));
 			Assert.Equal(new[] { "购买侠客礼包", "[A12828]0/1[-]", "侠客礼包" }, new[] { "TitleLbl", "ProgressLbl", "BtnGoLbl" }.Select(n => Label(output, bag, n)));
 			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(bag, output.IndexOf("HuoDongTabItem#1 Invoke_Open", bag) - bag));
 
@@ -107,7 +108,12 @@ public class EventsJobTest
 			int recharge = output.IndexOf("\n          ChongZhiTaskPanel\n", output.IndexOf("HuoDongTabItem#2 Invoke_Open"));
 			Assert.Equal("[634037]累计充值[A12828]￥6.00[-][-]", Label(output, recharge, "TitleLbl"));
 			Assert.Contains("GoToFlag", output.Substring(recharge, output.IndexOf("HuoDongTimeLbl", recharge) - recharge));
-			Assert.Contains("\n      HudVip\n", output.Substring(output.LastIndexOf("DailyTaskItem(Clone) Invoke_GoTo")));
+			Assert.Contains("\n      HudVip\n", output.Substring(output.IndexOf("ChongZhiTaskPanel/DailyTaskPanel/TaskItemsRoot/DailyTaskItem(Clone) Invoke_GoTo")));
+
+			// the recruitment: 50 gold and 10000 silver for a hero of the special pool, none yet; its go-button opens the pool
+			int recruit = output.IndexOf("\n          ZhaoMuTaskPanel\n", output.IndexOf("HuoDongTabItem#7 Invoke_Open"));
+			Assert.Equal(new[] { "[634037]招募:[A12828]1次[-][-]", "[A12828]0/1[-]" }, new[] { Label(output, recruit, "TitleLbl"), Label(output, recruit, "ProgressLbl") });
+			Assert.Contains("\n      HudNewLottery\n", output.Substring(output.IndexOf("ZhaoMuTaskPanel/DailyTaskPanel/TaskItemsRoot/DailyTaskItem(Clone) Invoke_GoTo")));
 
 			// the continuous recharge: its two days and the reward for both, none charged, each with its go-button
 			int days = output.IndexOf("\n          ContinueChargeTaskPanel\n", output.IndexOf("HuoDongTabItem#3 Invoke_Open"));
