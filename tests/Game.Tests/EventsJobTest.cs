@@ -14,8 +14,8 @@ using Xunit;
 // dearer than the gold held, is refused; the single charge's, the big gift bag's and the fund's purchases go to
 // billing, which answers unpaid, and nothing is given or bought; the recharge task, not reached, offers its go-button
 // to the charge screen, and so do the continuous recharge's days and the recruitment, whose goes to the special pool.
-// Registered, the player logs in again (jobs/events- again.txt): the pop-up's top payers, which the server ranks, list
-// the player.
+// The festival button opens the festival hub, whose exchange takes 10000 silver for 10 iron once. Registered, the
+// player logs in again (jobs/events- again.txt): the pop-up's top payers, which the server ranks, list the player.
 public class EventsJobTest
 {
 	// a label's text in the output after the given position
@@ -121,10 +121,17 @@ public class EventsJobTest
 			Assert.Equal(new[] { "[634037]连续充值送好礼[-]", "[634037]第1天[-]", "[634037]第2天[-]" }, Regex.Matches(daysPanel, "(?m)^ *TitleLbl \"([^\"]*)\"").Select(m => m.Groups[1].Value));
 			Assert.Equal(3, Regex.Matches(daysPanel, "GoToFlag").Count);
 
+			// the festival button: the festival exchange, 10000 silver for 10 iron once, a second time refused
+			int festival = output.IndexOf("\n      HudHuoDongFestival\n", output.IndexOf("Invoke_OpenFestival"));
+			Assert.Equal("节日兑换", Label(output, festival, "m_TitleLbl"));
+			int fesExchanged = output.IndexOf("\n> screen\n", output.IndexOf("HudHuoDongFestival/M_SecondWindowsRoot/HuoDongExchangePanel/m_Grid/ExchangeScrollItem(Clone) Invoke_Click"));
+			Assert.Equal(int.Parse(Label(output, festival, "SilverNum")) - 10000, int.Parse(Label(output, fesExchanged, "SilverNum")));
+			Assert.Contains("[HudTips] 已经没有兑换次数", output.Substring(fesExchanged));
+
 			// the save: one day taken of the activity's period, the silver
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
-			Assert.Equal(new[] { 1, 1, silver - 15000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
+			Assert.Equal(new[] { 1, 1, silver + 5000 - 20000 - 10000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
 				user["MultiLoginInfo"].Value<int>("MultiLoginGetRewardCount"), user.Value<int>("Silver") });
 			Assert.Null(user["FundActivityInfoDic"]?["4"]?["FundItemSaveInfoList"]?.First);
 			Assert.Contains("33_", user["HasFinishDailyTasks"].First.ToString());
