@@ -7,12 +7,12 @@ using UnityEngine;
 using UnityEngine.Android;
 using Xunit;
 
-// The rules of the events hub's activities, in-process on the new player's save with the server's control document
-// (the server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test
-// alone), then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its
-// own price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the
-// continuous recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase; the consume-gain counts the silver spent, not
-// gained, and offers its gold once the count is reached.
+// The rules of the events hub's activities, in-process on the new player's save with the server's control document (the
+// server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test alone),
+// then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its own
+// price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the continuous
+// recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase; the consume-gain
+// counts the silver spent, not gained, and offers its gold once the count is reached.
 public class HuoDongRulesTest : InProcessTest
 {
 	public override void Dispose()
