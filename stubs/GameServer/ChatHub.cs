@@ -29,7 +29,7 @@ namespace GameServer
             RecAgreeFriendNotify = 24, RecDisAgreeFriend = 26, RecDisAgreeFriendNotify = 27, RecOnLineNotify = 28,
             RecDownLineNotify = 29, RecWorldChat = 31, RecWorldChatNotify = 32, RecFriendChat = 34,
             RecFriendChatNotify = 35, RecPullFriendBlack = 37, RecPushFriendBlack = 39, RecFriendBlackList = 41,
-            RecSystemBroadcastNotify = 42, RecUserAuthentication = 45, RecFriendChatOffLineNotify = 48;
+            RecSystemBroadcastNotify = 42, RecUserAuthentication = 45, RecFriendChatOffLineNotify = 48, RecWorldBroadCast = 50;
 
         /// <summary>Signed-in connections by user id (guarded by Store.Lock).</summary>
         static readonly Dictionary<int, Conn> Online = new Dictionary<int, Conn>();
@@ -108,6 +108,37 @@ namespace GameServer
                 }
                 conn.Out.Writer.TryComplete();
                 await writer;
+            }
+        }
+
+        /// <summary>
+        /// The operators' marquee, gameserver.json's Marquee (a BroadcastTip: content, priority, showTimes, intervalTime):
+        /// each one they set while the server runs goes to every signed-in player, as RecWorldBroadCast.
+        /// </summary>
+        public static async Task SendMarquees()
+        {
+            string last = null;
+            while (true)
+            {
+                lock (Store.Lock)
+                {
+                    try
+                    {
+                        JObject marquee = Config.Get("Marquee") as JObject;
+                        string now = marquee == null ? null : marquee.ToString(Formatting.None);
+                        if (last != null && now != last && !string.IsNullOrEmpty(marquee.Value<string>("content")))
+                        {
+                            foreach (Conn o in Online.Values.ToList())
+                                Send(o, RecWorldBroadCast, -1, new JObject { ["m_BroadCastTips"] = marquee.DeepClone() });
+                        }
+                        last = now ?? string.Empty;
+                    }
+                    catch (JsonException)
+                    {
+                        // the operators are still writing the file
+                    }
+                }
+                await Task.Delay(1000);
             }
         }
 

@@ -48,6 +48,7 @@ namespace GameServer
             foreach (int port in SocketPorts)
                 GameSocket.Listen(ip, port);
             PhotonRooms.Listen(ip, PhotonPort);
+            _ = ChatHub.SendMarquees();
 
             Console.WriteLine("Game server stand-in on " + ip + ": http " + HttpPort + ", ws " + WebSocketPort + ", socket "
                 + string.Join("/", SocketPorts) + ", photon " + PhotonPort + "; data in " + data);

@@ -121,6 +121,16 @@ namespace UnityEngine
 							RunSeconds(s);
 							break;
 						}
+					case "live":
+						{
+							// as wait, but each frame takes its 1/30 s, as on the device: a player waiting for what another player or the server sends
+							float s;
+							if (!float.TryParse(rest.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out s)) { output.WriteLine("usage: live SECONDS"); break; }
+							Engine.Outside(1);
+							try { RunSeconds(s); }
+							finally { Engine.Outside(-1); }
+							break;
+						}
 					case "screen":
 						PrintScreen(output);
 						break;

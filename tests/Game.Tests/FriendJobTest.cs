@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -11,7 +12,10 @@ using Xunit;
 // the first also writes to the friend, who is away, and blacklists him from his world chat greeting (sent in
 // jobs/friend-b.txt, kept by the server), the blacklist tab lists him and he is taken off it; the second takes the TiLi
 // given, taking again is refused, reads the message left for him and removes the friend from the profile
-// (jobs/friend-b2.txt). The server's state holds the like given and taken, the friendship, blacklist and messages gone.
+// (jobs/friend-b2.txt); while he is in his chat with the first, both online at once, the first writes again and the
+// message comes at once, and a marquee the server's operators set in gameserver.json plays on both and shows in the
+// first's world chat (jobs/friend-a3.txt). The server's state holds the like given and taken, the friendship, blacklist
+// and messages gone.
 public class FriendJobTest
 {
 	static void NoErrors(string output)
@@ -50,19 +54,36 @@ public class FriendJobTest
 			foreach (string job in new[] { "friend-a.txt", "friend-b.txt" })
 				Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", job)).Skip(2).Take(town));
 
-			string a, b, a2, b2;
+			string a, b, a2, a3, b2;
 			JObject server;
+			string rules = Path.Combine(dir, "gameserver.json"), unchanged = File.ReadAllText(rules);
+			const string marquee = "今晚戌时，华山论剑";
 			using (GameServerRun run = new GameServerRun())
 			{
 				a = StartJobTest.RunPlayer("friend-a.txt", first, 300000);
 				b = StartJobTest.RunPlayer("friend-b.txt", second, 300000);
 				a2 = StartJobTest.RunPlayer("friend-a2.txt", first, 300000);
-				b2 = StartJobTest.RunPlayer("friend-b2.txt", second, 300000);
+				// both online at once; the operators set the marquee while the first waits in his world chat
+				try
+				{
+					Task<string> both = Task.Run(() => StartJobTest.RunPlayer("friend-a3.txt", first, 300000, line =>
+					{
+						if (line == "> live 5")
+							File.WriteAllText(rules, unchanged.Replace("\"Marquee\": { \"content\": \"\"", "\"Marquee\": { \"content\": \"" + marquee + "\""));
+					}));
+					b2 = StartJobTest.RunPlayer("friend-b2.txt", second, 300000);
+					a3 = both.Result;
+				}
+				finally
+				{
+					File.WriteAllText(rules, unchanged);
+				}
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
 			NoErrors(a);
 			NoErrors(b);
 			NoErrors(a2);
+			NoErrors(a3);
 			NoErrors(b2);
 			JObject users = (JObject)server["Users"];
 			JObject one = (JObject)users["10001"], two = (JObject)users["10002"];
@@ -117,10 +138,19 @@ public class FriendJobTest
 			Assert.Contains("CanGetLbl \"今日可接收赠送39/40\"", taken);
 			Assert.Equal(TiLi(given) + 2, TiLi(taken));
 			Assert.Contains("[HudTips] 没有体力可领取！", b2);
-			// the message left while he was away
+			// the message left while he was away; the next one, while both are online, comes at once; the marquee plays
 			string left = ScreenAfter(b2, "MyFriendItem(Clone) Invoke_click");
 			Assert.Contains("NameLbl \"" + one.Value<string>("Name") + "\"", left.Substring(left.IndexOf("FriendChatItem(Clone)")));
 			Assert.Contains("ContentLbl \"改日再叙\"", left);
+			Assert.DoesNotContain("ContentLbl \"久仰大名\"", left);
+			Assert.Contains("ContentLbl \"久仰大名\"", ScreenAfter(a3, "SendChat"));
+			string live = ScreenAfter(b2, "> live 15");
+			Assert.Contains("ContentLbl \"久仰大名\"", live.Substring(live.IndexOf("FriendChatItem(Clone)")));
+			Assert.Equal(marquee, BagJobTest.Label(live.Substring(live.IndexOf("HudBroadcastTips")), "m_ContentLbl"));
+			// the marquee on the first player too, and among the notices of his world chat
+			string world2 = ScreenAfter(a3, "> live 5");
+			Assert.Equal(marquee, BagJobTest.Label(world2.Substring(world2.IndexOf("HudBroadcastTips")), "m_ContentLbl"));
+			Assert.Matches("TypeLbl \"公告\"\n *ContentLbl \"" + marquee + "\"", world2);
 			Assert.Contains("FriendBtn \"添加好友\"", ScreenAfter(b2, "HudDialog Invoke_Ok"));
 			Assert.Contains("[HudTips] 删除成功", b2);
 			Assert.Contains("FriendOnlineLbl \"好友：0/0\"", b2.Substring(b2.LastIndexOf("> screen")));

@@ -7,8 +7,8 @@ using Xunit;
 
 // The rules of the friends, rank and money tree jobs, in-process: a friend request waits in the requests until it is
 // agreed to, a blacklisting takes the player from the world chat, a friend message over the offline limit is not kept
-// and those kept while away come back unread in their own time, a praise is allowed once a day, a shake's silver is the
-// tree level's base output times the shake's rate.
+// and those kept while away come back unread in their own time, the server's marquee on the login screen is dropped, a
+// praise is allowed once a day, a shake's silver is the tree level's base output times the shake's rate.
 public class SocialRulesTest : InProcessTest
 {
 	[Fact]
@@ -75,6 +75,27 @@ public class SocialRulesTest : InProcessTest
 		Assert.Equal("幸会", kept.Content);
 		Assert.Equal(new DateTime(2026, 1, 2, 3, 4, 5), kept.StartTime);
 		Assert.False(kept.IsSelf || kept.IsRead);
+	}
+
+	[Fact]
+	public void TheServersMarqueeOnTheLoginScreenIsDropped()
+	{
+		// the first scene, the login screen: the marquee neither plays nor joins the chat's notices
+		Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+		int notices = 0;
+		Broadcast.Callback<SystemChatStruct, bool> count = (c, top) => notices++;
+		Broadcast.BroadcastMsg.Instance.AddListener<SystemChatStruct, bool>(MSG_HUD.REQ_SEND_SYSTEM_GONGGAO.ToString(), count);
+		try
+		{
+			ProxyUser.Instance.Init();
+			new RecWorldBroadCastTips { opc = WEBSOCKET_MSG_TYPE.RecWorldBroadCast, m_BroadCastTips = new BroadcastTip("华山论剑", BroadcastTipPriority.System) }.Broadcast();
+		}
+		finally
+		{
+			Broadcast.BroadcastMsg.Instance.ReleaseListener<SystemChatStruct, bool>(MSG_HUD.REQ_SEND_SYSTEM_GONGGAO.ToString(), count);
+		}
+		Assert.Equal(0, notices);
+		Assert.Contains("[Error] 在登录界面，不进行广播", _log.ToString());
 	}
 
 	[Fact]

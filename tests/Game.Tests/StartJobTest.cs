@@ -13,8 +13,9 @@ public class StartJobTest
 	// the host of the game server the players are pointed at (GAME_SERVER_HOST, else 127.0.0.1)
 	internal static readonly string Host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1";
 
-	// runs the player in its own process on jobs/<job> with that save folder; returns what it printed
-	internal static string RunPlayer(string job, string saveDir, int waitMs)
+	// runs the player in its own process on jobs/<job> with that save folder; returns what it printed (each line also
+	// given to eachLine as it comes)
+	internal static string RunPlayer(string job, string saveDir, int waitMs, Action<string> eachLine = null)
 	{
 		string dir = AppContext.BaseDirectory;
 		ProcessStartInfo psi = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
@@ -31,7 +32,12 @@ public class StartJobTest
 		using (Process p = Process.Start(psi))
 		{
 			System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();
-			string output = p.StandardOutput.ReadToEnd();
+			System.Text.StringBuilder output = new System.Text.StringBuilder();
+			for (string line; (line = p.StandardOutput.ReadLine()) != null; )
+			{
+				output.Append(line).Append('\n');
+				eachLine?.Invoke(line);
+			}
 			Assert.True(p.WaitForExit(waitMs), "the player did not end");
 			return output + err.Result;
 		}
