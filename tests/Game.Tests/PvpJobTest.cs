@@ -109,8 +109,18 @@ public class PvpJobTest
 					StartJobTest.RunPlayer("pvp.txt", save, 180000);
 					GiveHeroes(save);
 				}
-				Task<string>[] players = saves.Select(save => Task.Run(() => StartJobTest.RunPlayer("pvp-robot.txt", save, 900000))).ToArray();
-				outputs = Task.WhenAll(players).Result;
+				// the operators' round time, shortened for the run: a round not won by then goes to the healthier hero
+				string rules = Path.Combine(AppContext.BaseDirectory, "gameserver.json"), unchanged = File.ReadAllText(rules);
+				try
+				{
+					File.WriteAllText(rules, unchanged.Replace("\"RoundSeconds\": 90", "\"RoundSeconds\": 20"));
+					Task<string>[] players = saves.Select(save => Task.Run(() => StartJobTest.RunPlayer("pvp-robot.txt", save, 900000))).ToArray();
+					outputs = Task.WhenAll(players).Result;
+				}
+				finally
+				{
+					File.WriteAllText(rules, unchanged);
+				}
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
 			int[] wins = new int[2];
