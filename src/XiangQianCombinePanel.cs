@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PG;
 using UnityEngine;
 
@@ -219,7 +220,7 @@ public class XiangQianCombinePanel : MonoBehaviour
 
 	public void Invoke_HeCheng()
 	{
-		if (this._hunShiMaterials == null || this._hunShiMaterials.Count == 0)
+		if (this._hunShiMaterials == null || this._hunShiMaterials.Values.All(m => m == null))
 		{
 			HudTips.Instance.PlayTip("没有放入可合成的魂石,请从背包放入!", 1f, 0f, false, null);
 			return;

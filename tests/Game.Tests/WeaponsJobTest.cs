@@ -75,6 +75,7 @@ public class WeaponsJobTest
 				HeroesJobTest.Shows(set, "AddAttack", "+30");
 				Assert.True(Zdl(set) > Zdl(inlay), "the set stone adds no fighting power");
 				Assert.Contains("[HudTips] 请放入魂石！", output);
+				Assert.Contains("[HudTips] 没有放入可合成的魂石,请从背包放入!", output);
 				Assert.Contains("[HudTips] 合成成功", output);
 				string taken = BagJobTest.ScreenAfter(output, B + "HudXiangQian/XiangQianCombinePanel Invoke_Unpick", true);
 				HeroesJobTest.Shows(taken, "AddAttack", "+0");
@@ -117,6 +118,8 @@ public class WeaponsJobTest
 				string first = BagJobTest.ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenWeaponSoul", true);
 				HeroesJobTest.Shows(first, "ZhuanShuNameLbl", "雁翎刀");
 				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudWeaponForg GoRight", true), "ZhuanShuNameLbl", "青冥剑");
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudWeaponForg GoLeft", true), "ZhuanShuNameLbl", "雁翎刀");
+				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudWeaponForg/WeaponXiakeChangePanel Invoke_Confirm", true), "ZhuanShuNameLbl", "青冥剑");
 				// 寒霜剑 made with 5 universal fragments; the soul activated, 寒霜剑 polished, the soul forged: each raises
 				// the fighting power
 				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudWeaponPolish Invoke_HeCheng", true), "Tips", "确认消耗紫色万能碎片来替代寒霜剑碎片吗");
