@@ -8,7 +8,8 @@ using Xunit;
 // The job "mail": with the server stand-in up, the player runs jobs/mail.txt on a fresh save folder: the town's mail
 // button registers the new player first; the server's welcome mails are listed, the one without an attachment offers
 // nothing to take, the gift's attachment goes into the bag, accept-all and a second delete are refused, delete
-// empties the mailbox on the server.
+// empties the mailbox on the server. A player of the old version who paid (the save's Consumption, the VIP points not yet
+// converted) logs in again through jobs/start.txt: the game sends the server its recharge feedback mail (ReqAddMail).
 public class MailJobTest
 {
 	const string Mail = "HudRoot/AllHuds/ShowHudRoot/HudMail";
@@ -28,11 +29,19 @@ public class MailJobTest
 		try
 		{
 			string output;
-			JObject server;
+			JObject server, again;
 			using (GameServerRun run = new GameServerRun())
 			{
 				output = StartJobTest.RunPlayer("mail.txt", save, 120000);
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+				JObject old = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+				JObject login = JObject.Parse(Base64Code.DecodeBase64(old.Value<string>("REQ_LOGIN_WEB")));
+				login["UserInfo"]["Consumption"] = 600;
+				login["UserInfo"]["NetWorkPlayerTags"]["VipExpConvertFlag"] = "0";
+				old["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
+				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), old.ToString());
+				Assert.DoesNotContain("[Exception]", StartJobTest.RunPlayer("start.txt", save, 120000));
+				again = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
 			Assert.DoesNotContain("[Exception]", output);
 			Assert.DoesNotContain("[Error] Broadcast", output);
@@ -71,6 +80,13 @@ public class MailJobTest
 			JObject account = (JObject)server["Users"][user.Value<string>("Uid")];
 			Assert.True(account.Value<bool>("DefaultMailGiven"));
 			Assert.Empty((JArray)account["Mails"]);
+			// 6.00 paid before: ten times the gold and twenty times the VIP points, mailed once; the conversion is marked done
+			JToken feedback = Assert.Single((JArray)again["Users"][user.Value<string>("Uid")]["Mails"]);
+			Assert.Equal("老版本充值用户回馈大礼", feedback.Value<string>("Title"));
+			Assert.Equal("18:120;1:60;848:1", feedback.Value<string>("Attachment"));
+			prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
+			user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			Assert.Equal("1", user["NetWorkPlayerTags"].Value<string>("VipExpConvertFlag"));
 		}
 		finally
 		{
