@@ -6,7 +6,8 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "martial arts": the player runs jobs/wuxue.txt on a fresh save folder (a new player: the town, two arts
-// learned with books, levels and steps for silver, the refusals, the slots, the art used in a battle) and the save
+// learned with books, levels and steps for silver, the refusals, the books' way to the shop, the slots, the art used in
+// a battle) and the save
 // holds the arts, the slots, the silver and the books left.
 public class WuXueJobTest
 {
@@ -36,6 +37,11 @@ public class WuXueJobTest
 			// both packs, of full levels and of full steps, answered unpaid
 			Assert.Equal(2, Regex.Matches(wuxue, "\\[HudTips\\] 购买失败,请重新购买").Count);
 			Assert.Matches(new Regex("^      HudGoodsGetPath$", RegexOptions.Multiline), wuxue);
+			// the books' way of the shop opens the shop on its items' tab; closed, back to the martial arts
+			string way = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudGoodsGetPath/EquipDiaRightPanel/Grid/GoodsGetItemSmall Invoke_Click");
+			Assert.Matches(new Regex("^      HudShop\n        DaoJvPanel$", RegexOptions.Multiline), way);
+			Assert.DoesNotMatch(new Regex("^      HudGoodsGetPath$", RegexOptions.Multiline), way);
+			Assert.Matches(new Regex("^      HudWuXue$", RegexOptions.Multiline), BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/NestCommonPanel Invoke_Close"));
 			Assert.Contains("DescriptLbl \"当前所需铜钱不足\"", wuxue);
 			// the battle: the art's button cools down after its use
 			string battle = wuxue.Substring(wuxue.LastIndexOf("> screen"));
