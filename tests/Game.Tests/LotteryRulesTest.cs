@@ -61,8 +61,9 @@ public class LotteryRulesTest : InProcessTest
 		Assert.Single(pool.WebSaveInfo.SingleFirstDrawLst);
 		Assert.False(pool.IsSingleFirst());
 		Assert.Equal(0, (int)pool.WebSaveInfo.FreeCount);
-		// the draw counts for the draw's daily task
+		// the draw counts for the draw's daily task and the seven-day celebration's draws
 		Assert.Equal(1, ProxyUser.Instance.UserStatistics.GetStatistics(DataManager.GetDailyTaskDataById((int)UserStatisticsType.XiaKeZhaoMu, TaskAchieveType.Normal, 0)));
+		Assert.Equal(1, ProxyUser.Instance.UserStatistics.GetSevenDayStatistics(SevenDayCeleType.ZhaoMuCount));
 
 		// the free draw waits its time, and needs a free count left
 		Assert.False(pool.GetIsFree());
