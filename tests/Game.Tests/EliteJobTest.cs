@@ -5,8 +5,8 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The job "elite levels": the player runs jobs/elite.txt on a fresh save folder (a new player: the guide battle, the
-// town, the island's screen, a refused sweep, the elite stage won, its sweeps, a reset of its passes, the sweep refused
-// for want of count, count bought) and the save holds what the stage left.
+// town, the island's screen, a refused sweep, the elite stage won, its sweeps and their end, a reset of its passes,
+// the sweep refused for want of count, count bought) and the save holds what the stage left.
 public class EliteJobTest
 {
 	[Fact]
@@ -36,6 +36,11 @@ public class EliteJobTest
 			Assert.Contains("CountLbl \"[BCFFEE]可挑战次数：[-][A12828]0[-][BCFFEE]/5[-]\"", island);
 			// the sweep of two, its rewards and the purchases
 			Assert.Contains("MoppingMultiplyLbl \"扫荡 [ffff00]2[-] 次\"", island);
+			// each sweep's row of rewards, then the sweep's end
+			string[] sweep = island.Substring(island.IndexOf("MoppingRunningPanel Invoke_StartMopping")).Split("> screen");
+			Assert.Contains("CountLbl \"第1次\"", sweep[1]);
+			Assert.Contains("CountLbl \"第2次\"", sweep[1]);
+			Assert.Contains("HudMoppingComplete", sweep[2]);
 			Assert.Contains("LevelResultVictoryPanel", island);
 			Assert.Contains("HudAwardsPanel", island);
 			Assert.Contains("[HudTips] 重置完成!", island);
