@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using Xunit;
 
 // The royal duel's rules, in-process: a won layer's stars (its star conditions times the group's difficulty), the next
-// layer and the buff offer every third layer; a lost battle keeps the enemy's wound and, with no hero left, ends the run.
+// layer and the buff offer every third layer; a buff bought with stars, or an encounter's choice, raises the attributes
+// the next fight takes; a lost battle keeps the enemy's wound and, with no hero left, ends the run.
 // Both the client's save and the one WebServerMonitor keeps are checked.
 public class RoyalDuelRulesTest : InProcessTest
 {
@@ -47,6 +48,51 @@ public class RoyalDuelRulesTest : InProcessTest
 				Assert.Equal(layer + 1, info.CurLayerInfo.Layer);
 			}
 		}
+	}
+
+	[Fact]
+	public void ABoughtBuffSpendsItsStarsAndRaisesTheNextFightsAttack()
+	{
+		ProxyRoyalDuel duel = NewDay();
+		foreach (RoyalDuelSaveInfo info in new[] { duel.LocalRoyalDuelSaveInfo, duel.WebRoyalDuelSaveInfo })
+			info.CanUseStarNums = 9;
+		// the attributes a royal duel fight takes its heroes' strength from (as the battle's level does), and the normal ones
+		float attack = ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.RoyalDuel)[AttrType.Attack];
+		float normal = ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.Normal)[AttrType.Attack];
+
+		// the buff offer's first (attack +10% of the heroes') for 3 stars
+		duel.GetBuff(3, new Dictionary<int, float> { { 2401, 0.1f } });
+		foreach (RoyalDuelSaveInfo info in new[] { duel.LocalRoyalDuelSaveInfo, duel.WebRoyalDuelSaveInfo })
+		{
+			Assert.Equal(6, (int)info.CanUseStarNums);
+			Assert.Equal(0.1f, info.CurBuffDatas[2401]);
+		}
+		// the next royal duel fight is stronger; outside the royal duel nothing changes
+		Assert.True(ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.RoyalDuel)[AttrType.Attack] > attack);
+		Assert.Equal(normal, ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.Normal)[AttrType.Attack]);
+	}
+
+	[Fact]
+	public void AnEncountersChoiceWithABuffRaisesTheNextFightsHealth()
+	{
+		ProxyRoyalDuel duel = NewDay();
+		// the spring met after a layer (its first choice, drinking, gives health +5% of the heroes')
+		foreach (RoyalDuelSaveInfo info in new[] { duel.LocalRoyalDuelSaveInfo, duel.WebRoyalDuelSaveInfo })
+			info.RoyalDuelEventSaveDic[1] = new RoyalDuelEventInfo(ServerTime.Instance.GetTime(true), 2, 3, 2, 1);
+		float health = ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.RoyalDuel)[AttrType.Health];
+
+		// the tower's encounter panel as its prefab makes it, the first choice taken
+		HudRoyalDuel tower = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>("Hud/HudRoyalDuel")).GetComponent<HudRoyalDuel>();
+		tower.RoyalDuelEventPanel.Init(tower);
+		tower.RoyalDuelEventPanel.SetData();
+		tower.RoyalDuelEventPanel.Invoke_Confirm();
+		foreach (RoyalDuelSaveInfo info in new[] { duel.LocalRoyalDuelSaveInfo, duel.WebRoyalDuelSaveInfo })
+		{
+			Assert.True(info.RoyalDuelEventSaveDic[1].IsFinished);
+			Assert.Equal(3, info.RoyalDuelEventSaveDic[1].ChooseID);
+			Assert.Equal(0.05f, info.CurBuffDatas[2405]);
+		}
+		Assert.True(ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.RoyalDuel)[AttrType.Health] > health);
 	}
 
 	[Fact]
