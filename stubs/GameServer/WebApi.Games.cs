@@ -512,7 +512,7 @@ namespace GameServer
                     ["ranklist"] = new JArray(ranked.Take(Config.Int("ActivityRankSize", 50)).Select((u, i) => new JObject
                     {
                         ["Rank"] = i + 1, ["Name"] = u.Name,
-                        ["TeamLst"] = new JArray(Enumerable.Range(0, 3).Select(k => new JObject { ["SkinID"] = u.RoyalSkins[k], ["StarLevel"] = u.RoyalStarLevels[k] })),
+                        ["TeamLst"] = new JArray(Enumerable.Range(0, 3).Where(k => u.RoyalSkins[k] != 0).Select(k => new JObject { ["SkinID"] = u.RoyalSkins[k], ["StarLevel"] = u.RoyalStarLevels[k] })),
                         ["uid"] = u.Uid, ["levelcount"] = u.RoyalLevelCount, ["starnum"] = u.RoyalStars, ["continueday"] = ContinueDays(u.RoyalDays),
                     })),
                 };
