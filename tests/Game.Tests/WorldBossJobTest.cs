@@ -8,8 +8,9 @@ using Xunit;
 // plot-chapter2.txt leaves (chapter 2 cleared, past adventure level 10, where the world boss opens; 730 gold);
 // jobs/worldboss.txt registers from the town's button, the server's activity opens HudWorldBoss with the boss's full
 // blood, the first challenge (free) fights the boss in the Test scene for a minute, the damage shows in
-// HudWorldBossResult and, sent to the server, in the boss's blood and the ranks; the lotteries' draws take the gold
-// down to 10, and the second challenge's 20 gold is more than the player holds: the offer to buy gold.
+// HudWorldBossResult and, sent to the server, in the boss's blood and the ranks; the second challenge pays its 20 gold
+// and adds its damage; the lotteries' draws take the gold down to 10, and the third challenge's 50 gold is more than
+// the player holds: the offer to buy gold.
 public class WorldBossJobTest
 {
 	const string Boss = "HudRoot/AllHuds/ShowHudRoot/HudWorldBoss";
@@ -41,28 +42,34 @@ public class WorldBossJobTest
 			Assert.Contains("HudWorldBoss", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudRegistComplete Invoke_Ok"));
 			Assert.Contains("[Error] BoSS当前血量->>>>>>10000000/10000000", output);
 			// the fight's damage in the result, then in the blood, the day's rank and the last minute's damage
-			string damage = BagJobTest.Label(BagJobTest.ScreenAfter(output, "wait 50"), "m_DamageLb");
+			string damage = BagJobTest.Label(BagJobTest.ScreenAfter(output, "wait 50", true), "m_DamageLb");
 			Assert.True(long.Parse(damage) > 0);
-			string back = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudWorldBossResult Invoke_Close");
+			string back = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudWorldBossResult Invoke_Close", true);
 			Assert.Contains("[Error] BoSS当前血量->>>>>>" + (10000000 - long.Parse(damage)) + "/10000000", output);
 			Assert.Equal("1", BagJobTest.Label(back, "m_MyRank"));
 			Assert.Equal(damage, BagJobTest.Label(back, "m_MyDps"));
 			Assert.Equal(damage, BagJobTest.Label(back, "m_UserDpsLb"));
 			Assert.Equal("造成伤害" + damage, BagJobTest.Label(back, "m_ShowDamageLb"));
 			Assert.Equal("20", BagJobTest.Label(back, "m_CostLb"));
-			// the second challenge with 10 gold: the offer to buy gold
+			// the second challenge, paid: its damage adds to the player's in the blood and the rank; the next costs 50
+			long second = long.Parse(BagJobTest.Label(BagJobTest.ScreenAfter(output, "wait 50"), "m_DamageLb"));
+			back = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudWorldBossResult Invoke_Close");
+			Assert.Contains("[Error] BoSS当前血量->>>>>>" + (10000000 - long.Parse(damage) - second) + "/10000000", output);
+			Assert.Equal((long.Parse(damage) + second).ToString(), BagJobTest.Label(back, "m_MyDps"));
+			Assert.Equal("50", BagJobTest.Label(back, "m_CostLb"));
+			// the third challenge with 10 gold: the offer to buy gold
 			string refused = BagJobTest.ScreenAfter(output, "send " + Boss + "/m_ChooseBattleCardsPanel Invoke_Go");
 			Assert.Equal("当前所需元宝不足", BagJobTest.Label(refused, "DescriptLbl"));
 
-			// the save: one challenge made (the first free), the gold the draws left, the hero kept for the boss's level
+			// the save: two challenges made (the first free), the gold the draws left, the hero kept for the boss's level
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
-			Assert.Equal(2, user["m_WorldBossInfo"].Value<int>("m_Num"));
+			Assert.Equal(3, user["m_WorldBossInfo"].Value<int>("m_Num"));
 			Assert.Equal(10, user.Value<int>("Gold"));
 			Assert.Equal(new[] { 101, 0, 0 }, user["m_WorldBosBattleCardDic"]["10001"].ToObject<int[]>());
-			// the server keeps the damage against the activity's boss
-			JObject record = (JObject)((JArray)server["BossDamage"]).Single();
-			Assert.Equal(1, record.Value<int>("BossId"));
-			Assert.Equal(long.Parse(damage), record.Value<long>("Damage"));
+			// the server keeps each challenge's damage against the activity's boss
+			JArray records = (JArray)server["BossDamage"];
+			Assert.All(records, r => Assert.Equal(1, r.Value<int>("BossId")));
+			Assert.Equal(new[] { long.Parse(damage), second }, records.Select(r => r.Value<long>("Damage")));
 		}
 		finally
 		{
