@@ -61,11 +61,11 @@ public class RoyalDuelRulesTest : InProcessTest
 		float normal = ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.Normal)[AttrType.Attack];
 
 		// the buff offer's first (attack +10% of the heroes') for 3 stars
-		duel.GetBuff(3, new Dictionary<int, float> { { 2401, 0.1f } });
+		duel.GetBuff(3, new Dictionary<int, float> { { 2102, 0.1f } });
 		foreach (RoyalDuelSaveInfo info in new[] { duel.LocalRoyalDuelSaveInfo, duel.WebRoyalDuelSaveInfo })
 		{
 			Assert.Equal(6, (int)info.CanUseStarNums);
-			Assert.Equal(0.1f, info.CurBuffDatas[2401]);
+			Assert.Equal(0.1f, info.CurBuffDatas[2102]);
 		}
 		// the next royal duel fight is stronger; outside the royal duel nothing changes
 		Assert.True(ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.RoyalDuel)[AttrType.Attack] > attack);
@@ -90,7 +90,7 @@ public class RoyalDuelRulesTest : InProcessTest
 		{
 			Assert.True(info.RoyalDuelEventSaveDic[1].IsFinished);
 			Assert.Equal(3, info.RoyalDuelEventSaveDic[1].ChooseID);
-			Assert.Equal(0.05f, info.CurBuffDatas[2405]);
+			Assert.Equal(0.05f, info.CurBuffDatas[2106]);
 		}
 		Assert.True(ProxyAttr.Instance.CalculateTotalAttr(ProxyUser.Instance.UserId, TotalAttrType.RoyalDuel)[AttrType.Health] > health);
 	}
