@@ -60,6 +60,9 @@ public class RoyalDuelJobTest
 			// the fast battle's result; the lost layer's panel, then the run's end
 			Assert.Contains("RemainLbl \"[634037]我方剩余血量：", output);
 			Assert.Contains("LevelResultFailPanel", BagJobTest.ScreenAfter(output, "wait 196"));
+			// the tower opened again: the bought buff, attack +10%
+			string again = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainMiddlePanel Invoke_OpenRoyalDuel");
+			Assert.Equal("10%", BagJobTest.Label(again, "AttackAddPctLbl"));
 
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			JObject duel = (JObject)user["RoyalDuelSaveInfo"];
@@ -68,13 +71,16 @@ public class RoyalDuelJobTest
 			Assert.Equal(7, duel.Value<int>("CurrentLayer"));
 			Assert.Equal(18, duel.Value<int>("TotalStarNums"));
 			Assert.Equal(15, duel.Value<int>("CanUseStarNums"));
-			Assert.Equal(0.1f, duel["CurBuffDatas"].Value<float>("2401"));
+			Assert.Equal(0.1f, duel["CurBuffDatas"].Value<float>("2102"));
 			Assert.Equal(0, duel.Value<int>("LeftBattleCount"));
 			Assert.Empty((JArray)duel["CanUseXiake"]);
-			// the encounter after layer 4 is finished; its first choice gave 2000 silver (choice 1) or nothing (choice 2),
-			// beside the first-pass silver of layers 1-3 (the encounter's pop-up is the last of the run)
+			// the encounter after layer 4 is finished; its first choice gave the merchant's 2000 silver (choice 1) beside the
+			// first-pass silver of layers 1-3 (the encounter's pop-up is the last of the run), or the spring's health +5%
+			// (choice 3)
 			JObject encounter = (JObject)duel["RoyalDuelEventSaveDic"]["1"];
 			Assert.True(encounter.Value<bool>("IsFinished"));
+			if (encounter.Value<int>("ChooseID") == 3)
+				Assert.Equal(0.05f, duel["CurBuffDatas"].Value<float>("2106"));
 			Assert.Equal(silver + 6000 + (encounter.Value<int>("ChooseID") == 1 ? 2000 : 0), user.Value<int>("Silver"));
 			// the rank server holds the layers and stars the player reached
 			JObject account = (JObject)server["Users"][user.Value<string>("Uid")];
