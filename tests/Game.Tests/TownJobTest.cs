@@ -153,6 +153,65 @@ public class TownJobTest
 		}
 	}
 
+	// jobs/town-next.txt on the town's save, the server's clock a day ahead: the daily refresh gave back the day's TiLi
+	// purchases, a sweep's exp and silver reach the top bar, the bottom bar's buttons leave the town alone
+	[Fact]
+	public void TheNextDayGivesBackTheDaysPurchasesAndTheTopBarFollowsASweep()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "town-next-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory, output;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "town-next.txt")).Skip(2).Take(town));
+			using (new GameServerRun("--hours", (3 - DateTime.Now.Hour).ToString()))
+				StartJobTest.RunPlayer("town.txt", save, 300000);
+			Func<JObject> user = () => (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(
+				Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			JObject before = user();
+			using (new GameServerRun("--days", "1"))
+				output = StartJobTest.RunPlayer("town-next.txt", save, 120000);
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+
+			// the day's purchases came back: the first costs 30 again and is bought, the top bar following
+			int buy = output.IndexOf("Invoke_BuyTiLi");
+			int gold = int.Parse(Label(output, buy, "GoldNum")), tiLi = int.Parse(Label(output, buy, "TiLiZhiLbl").Split('/')[0]);
+			Assert.Equal("30", Label(output, buy, "NoFreeCostLbl"));
+			int bought = output.IndexOf("[HudTips] 购买体力完成!");
+			Assert.True(bought > buy, "not bought");
+			int n = (int)Common.GetStaticData(StaticDataEnum.BUY_TI_LI_COUNT);
+			Assert.Equal(gold - 30 + "", Label(output, bought, "GoldNum"));
+			Assert.Equal(tiLi + n + "/100", Label(output, bought, "TiLiZhiLbl"));
+
+			// the sweep: exp, silver and TiLi change, and the town's top bar shows the saved values
+			JObject after = user();
+			Assert.True(after.Value<int>("Exp") > before.Value<int>("Exp"), "no exp from the sweep");
+			Assert.True(after.Value<int>("Silver") > before.Value<int>("Silver"), "no silver from the sweep");
+			int back = output.IndexOf("NestCommonPanel Invoke_Close", output.IndexOf("Invoke_StartMopping"));
+			int lv = after.Value<int>("Lv");
+			Assert.Equal(lv + "", Label(output, back, "PlayerLv"));
+			Assert.Equal(after.Value<int>("Exp") - DataManager.UserLevelData.First(l => l.Id == lv).Exp + "/", Label(output, back, "ExpLbl").Split('/')[0] + "/");
+			Assert.Equal(after.Value<string>("Silver"), Label(output, back, "SilverNum"));
+			Assert.Equal(after.Value<int>("TiLi") + "/100", Label(output, back, "TiLiZhiLbl"));
+			Assert.Equal(tiLi + n - 30, after.Value<int>("TiLi"));
+			// the bottom bar's fold and the red packet button (off on the server) leave the town alone
+			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips" }, Screens(output).Last());
+
+			// the save: one of the day's two purchases used, today written as their refresh time
+			Assert.Equal(gold - 30, after.Value<int>("Gold"));
+			Assert.Equal(1, after["ResetCount"].Value<int>(((int)VipRefreshType.TiLiRefresh).ToString()));
+			Assert.NotEqual(before["NetWorkPlayerTags"].Value<string>(PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh),
+				after["NetWorkPlayerTags"].Value<string>(PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh));
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+
 	[Fact]
 	public void ReleaseBuildRefusesLockedSystemsAndStagesPastTheNext()
 	{
