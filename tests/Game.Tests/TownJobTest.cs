@@ -154,9 +154,10 @@ public class TownJobTest
 	}
 
 	// jobs/town-next.txt on the town's save, the server's clock a day ahead: the daily refresh gave back the day's TiLi
-	// purchases, a sweep's exp and silver reach the top bar, the bottom bar's buttons leave the town alone
+	// purchases, a sweep's exp and silver reach the top bar, the bottom bar's buttons leave the town alone, the gold
+	// offer of the lottery's refresh leads to the recharge
 	[Fact]
-	public void TheNextDayGivesBackTheDaysPurchasesAndTheTopBarFollowsASweep()
+	public void TheNextDayGivesBackTheDaysPurchasesTheTopBarFollowsASweepAndTheGoldOfferLeadsToTheRecharge()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "town-next-" + Guid.NewGuid().ToString("N"));
 		try
@@ -185,22 +186,35 @@ public class TownJobTest
 			Assert.Equal(gold - 30 + "", Label(output, bought, "GoldNum"));
 			Assert.Equal(tiLi + n + "/100", Label(output, bought, "TiLiZhiLbl"));
 
-			// the sweep: exp, silver and TiLi change, and the town's top bar shows the saved values
+			// the lottery's refresh (100 gold) with too little gold left: the offer of a gold bag covering what is
+			// missing; its shop button leads to the recharge in the lottery's place, whose close goes back to the town
+			string offer = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudLottery Invoke_Refresh");
+			int left = int.Parse(BagJobTest.Label(offer, "GoldNum"));
+			Assert.Equal(gold - 30 - 20 - 100 - 20, left);
+			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", offer);
+			Assert.True(int.Parse(BagJobTest.Label(offer, "GetItemNumLbl")) >= 100 - left, "the bag offered does not cover the refresh");
+			string[][] screens = Screens(output);
+			int shop = Array.FindLastIndex(screens, h => h.Contains("HudVip"));
+			Assert.DoesNotContain("HudLottery", screens[shop]);
+			Assert.DoesNotContain("HudBuyGoldOrSilver", screens[shop]);
+			Assert.DoesNotContain(screens[shop + 1], h => h == "HudVip" || h == "HudLottery");
+			// the bottom bar's fold and the red packet button (off on the server) open nothing over the town
+			Assert.Equal(screens[shop + 1], screens[shop + 2]);
+
+			// the sweep: exp and silver up, TiLi down by five times 6; back in the town the top bar shows the saved values
 			JObject after = user();
 			Assert.True(after.Value<int>("Exp") > before.Value<int>("Exp"), "no exp from the sweep");
 			Assert.True(after.Value<int>("Silver") > before.Value<int>("Silver"), "no silver from the sweep");
-			int back = output.IndexOf("NestCommonPanel Invoke_Close", output.IndexOf("Invoke_StartMopping"));
+			Assert.Equal(tiLi + n - 30, after.Value<int>("TiLi"));
+			int back = output.LastIndexOf("NestCommonPanel Invoke_Close");
 			int lv = after.Value<int>("Lv");
 			Assert.Equal(lv + "", Label(output, back, "PlayerLv"));
-			Assert.Equal(after.Value<int>("Exp") - DataManager.UserLevelData.First(l => l.Id == lv).Exp + "/", Label(output, back, "ExpLbl").Split('/')[0] + "/");
+			Assert.Equal(after.Value<int>("Exp") - DataManager.UserLevelData.First(l => l.Id == lv).Exp + "", Label(output, back, "ExpLbl").Split('/')[0]);
 			Assert.Equal(after.Value<string>("Silver"), Label(output, back, "SilverNum"));
 			Assert.Equal(after.Value<int>("TiLi") + "/100", Label(output, back, "TiLiZhiLbl"));
-			Assert.Equal(tiLi + n - 30, after.Value<int>("TiLi"));
-			// the bottom bar's fold and the red packet button (off on the server) leave the town alone
-			Assert.Equal(new[] { "HudMain", "HudMask", "HudTips" }, Screens(output).Last());
 
 			// the save: one of the day's two purchases used, today written as their refresh time
-			Assert.Equal(gold - 30, after.Value<int>("Gold"));
+			Assert.Equal(left, user().Value<int>("Gold"));
 			Assert.Equal(1, after["ResetCount"].Value<int>(((int)VipRefreshType.TiLiRefresh).ToString()));
 			Assert.NotEqual(before["NetWorkPlayerTags"].Value<string>(PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh),
 				after["NetWorkPlayerTags"].Value<string>(PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh));
