@@ -155,7 +155,7 @@ public class TownJobTest
 
 	// jobs/town-next.txt on the town's save, the server's clock a day ahead: the daily refresh gave back the day's TiLi
 	// purchases, a sweep's exp and silver reach the top bar, the bottom bar's buttons leave the town alone, the gold
-	// offer of the lottery's refresh leads to the recharge
+	// offers of the lottery's refresh (to the recharge) and of a TiLi purchase with too little gold
 	[Fact]
 	public void TheNextDayGivesBackTheDaysPurchasesTheTopBarFollowsASweepAndTheGoldOfferLeadsToTheRecharge()
 	{
@@ -186,13 +186,15 @@ public class TownJobTest
 			Assert.Equal(gold - 30 + "", Label(output, bought, "GoldNum"));
 			Assert.Equal(tiLi + n + "/100", Label(output, bought, "TiLiZhiLbl"));
 
-			// the lottery's refresh (100 gold) with too little gold left: the offer of a gold bag covering what is
-			// missing; its shop button leads to the recharge in the lottery's place, whose close goes back to the town
+			// the lottery's draws (20 each) and refresh (100): the next refresh with too little gold left offers a gold
+			// bag covering what is missing; its shop button leads to the recharge in the lottery's place, whose close
+			// goes back to the town
 			string offer = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudLottery Invoke_Refresh");
 			int left = int.Parse(BagJobTest.Label(offer, "GoldNum"));
-			Assert.Equal(gold - 30 - 20 - 100 - 20, left);
+			Assert.Equal(gold - 30 - 20 - 100 - 3 * 20, left);
 			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", offer);
-			Assert.True(int.Parse(BagJobTest.Label(offer, "GetItemNumLbl")) >= 100 - left, "the bag offered does not cover the refresh");
+			int missing = int.Parse(BagJobTest.Label(offer, "RefreshCostLbl")) - left;
+			Assert.True(missing > 0 && int.Parse(BagJobTest.Label(offer, "GetItemNumLbl")) >= missing, "the bag offered does not cover the refresh");
 			string[][] screens = Screens(output);
 			int shop = Array.FindLastIndex(screens, h => h.Contains("HudVip"));
 			Assert.DoesNotContain("HudLottery", screens[shop]);
@@ -200,6 +202,13 @@ public class TownJobTest
 			Assert.DoesNotContain(screens[shop + 1], h => h == "HudVip" || h == "HudLottery");
 			// the bottom bar's fold and the red packet button (off on the server) open nothing over the town
 			Assert.Equal(screens[shop + 1], screens[shop + 2]);
+
+			// the day's second TiLi purchase (40 gold) with too little gold: refused, a gold bag for money offered instead,
+			// whose purchase answers unpaid
+			string tips = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainTopPanel Invoke_BuyTiLi");
+			Assert.Equal("立即购买", BagJobTest.Label(tips, "LeftBtnLbl"));
+			Assert.True(int.Parse(BagJobTest.Label(tips, "BuyGoldTips2")) >= 40 - left, "the gold bag does not cover the purchase");
+			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(output.LastIndexOf("Invoke_BuyTiLi")));
 
 			// the sweep: exp and silver up, TiLi down by five times 6; back in the town the top bar shows the saved values
 			JObject after = user();
