@@ -154,6 +154,88 @@ public class TownJobTest
 		}
 	}
 
+	// jobs/town-next.txt on the town's save, the server's clock a day ahead: the daily refresh gave back the day's TiLi
+	// purchases, a sweep's exp and silver reach the top bar, the bottom bar's buttons leave the town alone, the gold
+	// offers of the lottery's refresh (to the recharge) and of a TiLi purchase with too little gold
+	[Fact]
+	public void TheNextDayGivesBackTheDaysPurchasesTheTopBarFollowsASweepAndTheGoldOfferLeadsToTheRecharge()
+	{
+		string save = Path.Combine(Path.GetTempPath(), "town-next-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			string dir = AppContext.BaseDirectory, output;
+			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
+			int town = Array.IndexOf(startJob, "# a town button: the bag");
+			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "town-next.txt")).Skip(2).Take(town));
+			using (new GameServerRun("--hours", (3 - DateTime.Now.Hour).ToString()))
+				StartJobTest.RunPlayer("town.txt", save, 300000);
+			Func<JObject> user = () => (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(
+				Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
+			JObject before = user();
+			using (new GameServerRun("--days", "1"))
+				output = StartJobTest.RunPlayer("town-next.txt", save, 120000);
+			Assert.DoesNotContain("[Exception]", output);
+			Assert.DoesNotContain("[Error] Broadcast", output);
+
+			// the day's purchases came back: the first costs 30 again and is bought, the top bar following
+			int buy = output.IndexOf("Invoke_BuyTiLi");
+			int gold = int.Parse(Label(output, buy, "GoldNum")), tiLi = int.Parse(Label(output, buy, "TiLiZhiLbl").Split('/')[0]);
+			Assert.Equal("30", Label(output, buy, "NoFreeCostLbl"));
+			int bought = output.IndexOf("[HudTips] 购买体力完成!");
+			Assert.True(bought > buy, "not bought");
+			int n = (int)Common.GetStaticData(StaticDataEnum.BUY_TI_LI_COUNT);
+			Assert.Equal(gold - 30 + "", Label(output, bought, "GoldNum"));
+			Assert.Equal(tiLi + n + "/100", Label(output, bought, "TiLiZhiLbl"));
+
+			// the lottery's draws (20 each) and refresh (100): the next refresh with too little gold left offers a gold
+			// bag covering what is missing; its shop button leads to the recharge in the lottery's place, whose close
+			// goes back to the town
+			string offer = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudLottery Invoke_Refresh");
+			int left = int.Parse(BagJobTest.Label(offer, "GoldNum"));
+			Assert.Equal(gold - 30 - 20 - 100 - 3 * 20, left);
+			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", offer);
+			int missing = int.Parse(BagJobTest.Label(offer, "RefreshCostLbl")) - left;
+			Assert.True(missing > 0 && int.Parse(BagJobTest.Label(offer, "GetItemNumLbl")) >= missing, "the bag offered does not cover the refresh");
+			string[][] screens = Screens(output);
+			int shop = Array.FindLastIndex(screens, h => h.Contains("HudVip"));
+			Assert.DoesNotContain("HudLottery", screens[shop]);
+			Assert.DoesNotContain("HudBuyGoldOrSilver", screens[shop]);
+			Assert.DoesNotContain(screens[shop + 1], h => h == "HudVip" || h == "HudLottery");
+			// the bottom bar's fold and the red packet button (off on the server) open nothing over the town
+			Assert.Equal(screens[shop + 1], screens[shop + 2]);
+
+			// the day's second TiLi purchase (40 gold) with too little gold: refused, a gold bag for money offered instead,
+			// whose purchase answers unpaid
+			string tips = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainTopPanel Invoke_BuyTiLi");
+			Assert.Equal("立即购买", BagJobTest.Label(tips, "LeftBtnLbl"));
+			Assert.True(int.Parse(BagJobTest.Label(tips, "BuyGoldTips2")) >= 40 - left, "the gold bag does not cover the purchase");
+			Assert.Contains("[HudTips] 购买失败,请重新购买", output.Substring(output.LastIndexOf("Invoke_BuyTiLi")));
+
+			// the sweep: exp and silver up, TiLi down by five times 6; back in the town the top bar shows the saved values
+			JObject after = user();
+			Assert.True(after.Value<int>("Exp") > before.Value<int>("Exp"), "no exp from the sweep");
+			Assert.True(after.Value<int>("Silver") > before.Value<int>("Silver"), "no silver from the sweep");
+			Assert.Equal(tiLi + n - 30, after.Value<int>("TiLi"));
+			int back = output.LastIndexOf("NestCommonPanel Invoke_Close");
+			int lv = after.Value<int>("Lv");
+			Assert.Equal(lv + "", Label(output, back, "PlayerLv"));
+			Assert.Equal(after.Value<int>("Exp") - DataManager.UserLevelData.First(l => l.Id == lv).Exp + "", Label(output, back, "ExpLbl").Split('/')[0]);
+			Assert.Equal(after.Value<string>("Silver"), Label(output, back, "SilverNum"));
+			Assert.Equal(after.Value<int>("TiLi") + "/100", Label(output, back, "TiLiZhiLbl"));
+
+			// the save: one of the day's two purchases used, today written as their refresh time
+			Assert.Equal(left, user().Value<int>("Gold"));
+			Assert.Equal(1, after["ResetCount"].Value<int>(((int)VipRefreshType.TiLiRefresh).ToString()));
+			Assert.NotEqual(before["NetWorkPlayerTags"].Value<string>(PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh),
+				after["NetWorkPlayerTags"].Value<string>(PlayerPrefsEnum.VIPResetRefreshInfo.ToString() + (int)VipRefreshType.TiLiRefresh));
+		}
+		finally
+		{
+			if (Directory.Exists(save))
+				Directory.Delete(save, true);
+		}
+	}
+
 	[Fact]
 	public void ReleaseBuildRefusesLockedSystemsAndStagesPastTheNext()
 	{
