@@ -201,8 +201,10 @@ public class TownJobTest
 			Assert.DoesNotContain("HudLottery", screens[shop]);
 			Assert.DoesNotContain("HudBuyGoldOrSilver", screens[shop]);
 			Assert.DoesNotContain(screens[shop + 1], h => h == "HudVip" || h == "HudLottery");
-			// the bottom bar's fold and the red packet button (off on the server) open nothing over the town
+			// the bottom bar's fold opens nothing over the town; the red packet button opens the events, closed to the town
 			Assert.Equal(screens[shop + 1], screens[shop + 2]);
+			Assert.Contains("HudHuoDong", screens[shop + 3]);
+			Assert.Equal(screens[shop + 1], screens[shop + 4]);
 
 			// the day's second TiLi purchase (40 gold) with too little gold: refused, a gold bag for money offered instead,
 			// whose purchase answers unpaid
