@@ -591,6 +591,7 @@ public partial class ProxyUser : ProxyBase
         _unlockingLoveId = loveId;
         ReqUnlockLover req = new ReqUnlockLover();
         req.LoverId = loveId;
+        req.ReqSuccessCallback = OnUnlockLover;
 
         req.HttpRequest();
     }

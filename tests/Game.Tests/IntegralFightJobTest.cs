@@ -55,6 +55,12 @@ public class IntegralFightJobTest
 			Assert.Contains("m_name \"" + me.Value<string>("Name") + "\"", match);
 			Assert.Contains("m_name \"" + other.Value<string>("Name") + "\"", match);
 			// the shop: 还魂丹 for 5 medals is bought; 精铁 for 20 is refused; the refresh clears what was sold
+			// the battle report: the opponent, the result and the integral it brought
+			string zhanBao = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudIntegralMatch/m_IntegralBottomPanel OpenZhanBao");
+			int dt = report.Value<int>("dtpoint");
+			Assert.Contains("NameLbl \"" + other.Value<string>("Name") + "\"\n", zhanBao);
+			Assert.Contains("ResultLbl \"" + (won ? "胜利" : "失败") + "\"\n", zhanBao);
+			Assert.Contains("PointLbl \"" + (dt >= 0 ? "+" + dt : dt.ToString()) + "\"\n", zhanBao);
 			Assert.Equal(won ? "10" : "5", BagJobTest.Label(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudIntegralMatch/m_IntegralBottomPanel OpenIntegralShop"), "coinnum"));
 			Assert.Equal(won ? "5" : "0", BagJobTest.Label(BagJobTest.ScreenAfter(output, "send " + Shop + "/NewShopPanel/ShopItem(Clone)#0 Invoke_Click"), "coinnum"));
 			Assert.Contains("[HudTips] 竞技币数量不足", output);

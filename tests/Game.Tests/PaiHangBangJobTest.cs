@@ -8,7 +8,7 @@ using Xunit;
 // The job "rankings" (jobs/paihangbang.txt), run by two new players in turn on one server stand-in: each registers
 // from the rank button, the fighting-power ranks list the players the server holds with the player's own rank and
 // its reward (HudAwardsPanel), a praise of the first row gives its reward, a second praise the same day is refused,
-// the reward tiers show. The saves and the server's state hold the praises.
+// the reward tiers show, a row opens its player's profile. The saves and the server's state hold the praises.
 public class PaiHangBangJobTest
 {
 	static string Temp(string name)
@@ -81,6 +81,11 @@ public class PaiHangBangJobTest
 			Assert.Contains("[HudTips] 今天次数已用完", two);
 			Assert.Contains("Rank \"第 1~2 名\"", ScreenAfter(two, "Invoke_OpenDetailPanel"));
 
+			// a row's player: his profile from the server (his name, id, fighting power and arena duan wei)
+			string profile = ScreenAfter(two, "LoopScrollView/0 Invoke_FriendInfo");
+			Assert.Contains("UserNameLbl \"" + a.Value<string>("Name") + "\"", profile);
+			Assert.Contains("IdLbl \"ID:" + a.Value<string>("Uid") + "\"", profile);
+			Assert.Contains("HuaShanLbl \"初入江湖\"", profile);
 			Assert.Equal(2, a.Value<int>("Praised"));
 			Assert.Equal(0, b.Value<int>("Praised"));
 			Assert.Equal(a.Value<string>("Uid"), ((JObject)b["PraiseDay"]).Properties().Single().Name);

@@ -8,8 +8,8 @@ using Xunit;
 // The job "pvp": with the server stand-in up, the player runs jobs/pvp.txt on a fresh save folder: the arena registers
 // the new player and opens with its info; one hero is too few for the team, a match without a team is refused and
 // times out. Then, the player holding three heroes, jobs/pvp-robot.txt sets the team, joins the match, meets nobody
-// within the server's time, fights the robot's team in the KOF battle and wins: the server counts the points and the win;
-// the day's reward for taking part is taken once.
+// within the server's time, fights the robot's team in the KOF battle and wins: the settlement counts the match, the
+// server counts the points and the win, the ranks list the player; the day's reward for taking part is taken once.
 public class PvpJobTest
 {
 	const string Ready = "HudRoot/AllHuds/ShowHudRoot/Hud3vs3Ready/BattleReadyBottomPanel";
@@ -73,6 +73,10 @@ public class PvpJobTest
 
 			// the server: the team of three, the win and its points
 			JObject user = (JObject)server["Users"].First.First;
+			// the ranks list the player with his points and win
+			string ranks = BagJobTest.ScreenAfter(robot, "send " + Ready + " OpenRankPanel");
+			Assert.Contains("name \"" + user.Value<string>("Name") + "\"\n", ranks);
+			Assert.Contains("points \"20\"\n", ranks);
 			Assert.Equal(new[] { 101, 102, 103 }, user["PvpCards"].Select(c => c.Value<int>("CardId")).ToArray());
 			Assert.Equal(20, user.Value<int>("PvpPoint"));
 			Assert.Equal(1, user.Value<int>("PvpWin"));
@@ -82,6 +86,9 @@ public class PvpJobTest
 			JObject saved = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			Assert.Equal("TRUE", saved.Value<string>("JDC_Over"));
 			Assert.Equal(1, saved.Value<int>("JDC_LOUId"));
+			// the settlement after the battle (HudBattleSettle) counted the day's and the week's match on its way to the town
+			Assert.Equal(1, saved.Value<int>("PvpdayNum"));
+			Assert.Equal(1, saved.Value<int>("PvpweekNum"));
 			Assert.Equal(20, saved.Value<int>("PVP_POINT"));
 		}
 		finally
