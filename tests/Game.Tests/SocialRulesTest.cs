@@ -8,7 +8,8 @@ using Xunit;
 // The rules of the friends, rank and money tree jobs, in-process: a friend request waits in the requests until it is
 // agreed to, a blacklisting takes the player from the world chat, a friend message over the offline limit is not kept
 // and those kept while away come back unread in their own time, the server's marquee on the login screen is dropped, a
-// praise is allowed once a day, a shake's silver is the tree level's base output times the shake's rate.
+// praise is allowed once a day, a shake's silver is the tree level's base output times the shake's rate, the tree's
+// level box taken levels the tree once.
 public class SocialRulesTest : InProcessTest
 {
 	[Fact]
@@ -141,5 +142,27 @@ public class SocialRulesTest : InProcessTest
 		List<float> rates = Enumerable.Range(0, 100).Select(i => rule.GetRate()).ToList();
 		Assert.Equal(80, rates.Count(r => r == 1f));
 		Assert.All(rates.Where(r => r != 1f), r => Assert.Contains(r, map.Values));
+	}
+
+	[Fact]
+	public void TheLevelBoxTakenLevelsTheTreeOnce()
+	{
+		// 120 shakes on a level 1 tree: its level box (100 exp) is reached
+		UserInfo user = Login(info => info["ShakeTreeInfo"] = new Newtonsoft.Json.Linq.JObject
+		{
+			["Level"] = 1, ["Exp"] = 120, ["FreeCount"] = 3, ["ShakeCount"] = 120, ["ZhaoCaiTieCount"] = 0,
+			["TimeRewardsId"] = new Newtonsoft.Json.Linq.JArray(), ["LevelRewardsId"] = new Newtonsoft.Json.Linq.JArray(),
+		});
+		int taken = 0;
+		ProxyShakeTree.instance.ReqFinishShakeLevelBoxFlag(1, () => taken++);
+		// the tree is level 2, the level's exp spent, in the save and on the client; the same box again changes nothing
+		ProxyShakeTree.instance.ReqFinishShakeLevelBoxFlag(1, () => taken++);
+		Assert.Equal(2, taken);
+		foreach (ShakeTreeSaveInfo tree in new[] { user.ShakeTreeInfo, ProxyUser.Instance.RecLogin.UserInfo.ShakeTreeInfo })
+		{
+			Assert.Equal(2, (int)tree.Level);
+			Assert.Equal(20, (int)tree.Exp);
+			Assert.Equal(new[] { 1 }, tree.LevelRewardsId);
+		}
 	}
 }
