@@ -215,6 +215,8 @@ public class ProxyShakeTree : MonoSingleton<ProxyShakeTree>
         ShakeSilverList.Clear();
 
         int count = ShakeCount;
+        // 七日庆典的摇钱树任务计摇树次数
+        ProxyUser.Instance.UserStatistics.AddSevenDayStatistics(SevenDayCeleType.YaoQianShuCount, count, true);
         IsFree = false;
         IsZhaoCai = false;
         WebServerMonitor.Instance.SaveLoginMsgPerFrame = true;

@@ -12,7 +12,8 @@ using Xunit;
 // then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its own
 // price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the continuous
 // recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase; the consume-gain
-// counts the silver spent, not gained, and offers its gold once the count is reached.
+// counts the silver spent, not gained, and offers its gold once the count is reached. The seven-day celebration's
+// missions give a point each once what they count is done; its total reward opens at its points and is taken once.
 public class HuoDongRulesTest : InProcessTest
 {
 	public override void Dispose()
@@ -174,5 +175,45 @@ public class HuoDongRulesTest : InProcessTest
 		Assert.Equal(TaskItemStateType.NeedToDo, TaskManager.Instance.GetDailyTaskItemStateType(task));
 		Assert.True(Buy(11));
 		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(task));
+	}
+
+	[Fact]
+	public void SevenDayTotalRewardOpensAtItsPointsOnce()
+	{
+		UserInfo user = Login();
+		ProxySevenDay seven = ProxySevenDay.Instance;
+		seven.StartSevenDayCele();
+		UserStatistics done = ProxyUser.Instance.UserStatistics;
+
+		// the first day's missions: TiLi bought once finishes its mission; level 2 is short of level 3
+		Assert.Equal(SevenDayCeleStatus.UnFinish, seven.CheckSevenDayCeleStatus(1).status);
+		done.AddSevenDayStatistics(SevenDayCeleType.BuyTiLi, 1);
+		done.AddSevenDayStatistics(SevenDayCeleType.MaoXianPass, 2);
+		Assert.Equal(SevenDayCeleStatus.CanGet, seven.CheckSevenDayCeleStatus(1).status);
+		Assert.Equal(SevenDayCeleStatus.UnFinish, seven.CheckSevenDayCeleStatus(8).status);
+		done.AddSevenDayStatistics(SevenDayCeleType.MaoXianPass, 3);
+		// the money tree shaken once, free
+		Assert.Equal(SevenDayCeleStatus.UnFinish, seven.CheckSevenDayCeleStatus(9).status);
+		new ReqShakeFree(100).HttpRequest();
+		EngineHost.RunFrames(2);
+		Assert.Equal(SevenDayCeleStatus.CanGet, seven.CheckSevenDayCeleStatus(9).status);
+
+		// two points are short of the first total reward's three; the third opens it, not the second's five
+		seven.GetItemRewards(1, null, 0);
+		seven.GetItemRewards(8, null, 1);
+		EngineHost.RunFrames(2);
+		Assert.Equal(SevenDayCeleStatus.Finish, seven.CheckSevenDayCeleStatus(1).status);
+		Assert.Equal(SevenDayRewardStatus.UnFinish, seven.CheckSevenDayRewardStatus(1));
+		seven.GetItemRewards(9, null, 2);
+		EngineHost.RunFrames(2);
+		Assert.Equal(SevenDayRewardStatus.CanGet, seven.CheckSevenDayRewardStatus(1));
+		Assert.Equal(SevenDayRewardStatus.UnFinish, seven.CheckSevenDayRewardStatus(2));
+
+		// taken: its 50 gold, then marked taken
+		int gold = user.Gold;
+		seven.GetRewards(1, null);
+		EngineHost.RunFrames(2);
+		Assert.Equal(gold + 50, user.Gold);
+		Assert.Equal(SevenDayRewardStatus.Finish, seven.CheckSevenDayRewardStatus(1));
 	}
 }

@@ -98,20 +98,34 @@ public class VipRulesTest : InProcessTest
 	}
 
 	[Fact]
-	public void PaidCardsAreHeld()
+	public void PaidCardsAreHeldAndGiveTheirRewardsOnce()
 	{
 		UserInfo user = Login();
+		int gold = user.Gold;
+		HudSupremeCard card = (HudSupremeCard)HudManager.Instance.OpenHud(HudType.HudSupremeCard, false, null, true);
 		// unpaid: no card
-		Assert.False(Buy(18));
+		card.Invoke_Buy();
+		EngineHost.RunFrames(2);
 		Assert.False(user.HasSupremeCard);
 		StandInActivity.Paid = true;
 
-		// the supreme card (gift bag 111) is held for good; the month card (gift bag 8) runs MONTH_CARD_DAY days
-		Assert.True(Buy(18));
+		// the supreme card's screen (gift bag 111): held for good, with its 980 gold
+		card.Invoke_Buy();
+		EngineHost.RunFrames(2);
 		Assert.True(user.HasSupremeCard);
 		Assert.True(ProxyUser.Instance.RecLogin.UserInfo.HasSupremeCard);
+		Assert.Equal(gold + 980, user.Gold);
+
+		// the month card (gift bag 8) runs MONTH_CARD_DAY days; its day's gold (task 15) waits until taken, then is done
+		DailyTaskData daily = Ex.GetObject(DataManager.DailyTaskData, 15);
+		Assert.False(Common.CanGetMonthCardDailyTaskAward());
 		Assert.True(Buy(4));
 		Assert.Equal(Common.MONTH_CARD_DAY, user.MonthCardRemindTime);
+		Assert.True(Common.CanGetMonthCardDailyTaskAward());
+		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(daily));
+		ProxyUser.Instance.ReqFinishTaskFlag(daily);
+		Assert.False(Common.CanGetMonthCardDailyTaskAward());
+		Assert.Equal(TaskItemStateType.HasGet, TaskManager.Instance.GetDailyTaskItemStateType(daily));
 	}
 
 	[Fact]
