@@ -7,7 +7,7 @@ using Xunit;
 // The job "the seven-day celebration": with the server stand-in up, the player runs jobs/sevenday.txt on a fresh save
 // folder: TiLi bought once finishes the first day's mission, its reward gives 2000 silver and a point, and the first
 // total reward (three points) is refused; the unfinished missions offer their go-buttons, which open the money tree
-// and the level map.
+// and the level map; a free shake of the tree finishes its mission, whose reward gives 1000 silver and a second point.
 public class SevenDayJobTest
 {
 	// a label's text in the output after the given position
@@ -56,11 +56,21 @@ public class SevenDayJobTest
 				Assert.Contains("\n      " + hud + "\n", output.Substring(go, output.IndexOf("NestCommonPanel Invoke_Close", go) - go));
 			}
 
-			// the save: the mission taken, one point, no total reward
+			// the tree shaken once: its mission finished, its reward taken (1000 silver, the second point)
+			int shaken = output.IndexOf("\n> screen\n", output.IndexOf("OnOnceShakeFreeClick"));
+			string tree = output.Substring(output.IndexOf("TitleLbl \"摇钱树摇钱1次\"", shaken));
+			Assert.Contains("GetBtn", tree.Substring(0, tree.IndexOf("JdLbl")));
+			Assert.Equal("[634037][008058]1[-]/1", Label(tree, 0, "JdLbl"));
+			int treeTaken = output.IndexOf("\n> screen\n", output.IndexOf("GetRewards", shaken));
+			Assert.Equal(int.Parse(Label(output, shaken, "SilverNum")) + 1000 + "", Label(output, treeTaken, "SilverNum"));
+			Assert.Equal("2", Label(output, treeTaken, "IntegralLbl"));
+
+			// the save: the two missions taken, two points, no total reward
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject info = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"]["SevenDayCelebrationSaveInfo"];
 			Assert.Equal((int)SevenDayCeleStatus.Finish, info["Itemdic"].Value<int>("1"));
-			Assert.Equal(1, info.Value<int>("Integral"));
+			Assert.Equal((int)SevenDayCeleStatus.Finish, info["Itemdic"].Value<int>("9"));
+			Assert.Equal(2, info.Value<int>("Integral"));
 			Assert.Empty((JObject)info["RewardDic"]);
 		}
 		finally
