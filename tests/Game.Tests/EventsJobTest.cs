@@ -13,7 +13,8 @@ using Xunit;
 // consume-gain's gold, which before it offered nothing; a red packet opened for 20 gold gives 30 to 50, the next,
 // dearer than the gold held, is refused; the single charge's, the big gift bag's and the fund's purchases go to
 // billing, which answers unpaid, and nothing is given or bought; the recharge task, not reached, offers its go-button
-// to the charge screen, and so do the continuous recharge's days and the recruitment, whose goes to the special pool.
+// to the charge screen, and so do the continuous recharge's days and the recruitment, whose goes to the special pool;
+// its free draw there reaches the recruitment, whose 50 gold and 10000 silver are then taken.
 // The festival button opens the festival hub, whose exchange takes 10000 silver for 10 iron once. Registered, the
 // player logs in again (jobs/events- again.txt): the pop-up's top payers, which the server ranks, list the player.
 public class EventsJobTest
@@ -114,6 +115,14 @@ public class EventsJobTest
 			int recruit = output.IndexOf("\n          ZhaoMuTaskPanel\n", output.IndexOf("HuoDongTabItem#7 Invoke_Open"));
 			Assert.Equal(new[] { "[634037]招募:[A12828]1次[-][-]", "[A12828]0/1[-]" }, new[] { Label(output, recruit, "TitleLbl"), Label(output, recruit, "ProgressLbl") });
 			Assert.Contains("\n      HudNewLottery\n", output.Substring(output.IndexOf("ZhaoMuTaskPanel/DailyTaskPanel/TaskItemsRoot/DailyTaskItem(Clone) Invoke_GoTo")));
+			// the special pool's free draw reaches it; taken: its gold and silver, then done
+			int drawn = output.IndexOf("\n          ZhaoMuTaskPanel\n", output.LastIndexOf("HuoDongTabItem#7 Invoke_Open"));
+			Assert.Equal("[008058]1/1[-]", Label(output, drawn, "ProgressLbl"));
+			Assert.Contains("CanGetFlag", output.Substring(drawn, output.IndexOf("HuoDongTimeLbl", drawn) - drawn));
+			int recruited = output.IndexOf("\n> screen\n", output.IndexOf("ZhaoMuTaskPanel/DailyTaskPanel/TaskItemsRoot/DailyTaskItem(Clone) Invoke_Get"));
+			Assert.Equal(new[] { int.Parse(Label(output, drawn, "GoldNum")) + 50, int.Parse(Label(output, drawn, "SilverNum")) + 10000 },
+				new[] { int.Parse(Label(output, recruited, "GoldNum")), int.Parse(Label(output, recruited, "SilverNum")) });
+			Assert.Contains("FinishFlag", output.Substring(recruited, output.IndexOf("HuoDongTimeLbl", recruited) - recruited));
 
 			// the continuous recharge: its two days and the reward for both, none charged, each with its go-button
 			int days = output.IndexOf("\n          ContinueChargeTaskPanel\n", output.IndexOf("HuoDongTabItem#3 Invoke_Open"));
@@ -131,7 +140,7 @@ public class EventsJobTest
 			// the save: one day taken of the activity's period, the silver
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
-			Assert.Equal(new[] { 1, 1, silver + 5000 - 20000 - 10000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
+			Assert.Equal(new[] { 1, 1, silver + 5000 - 20000 + 10000 - 10000 }, new[] { user["MultiLoginInfo"].Value<int>("MultiLoginActivityID"),
 				user["MultiLoginInfo"].Value<int>("MultiLoginGetRewardCount"), user.Value<int>("Silver") });
 			Assert.Null(user["FundActivityInfoDic"]?["4"]?["FundItemSaveInfoList"]?.First);
 			Assert.Contains("33_", user["HasFinishDailyTasks"].First.ToString());
