@@ -10,10 +10,11 @@ using Xunit;
 // The rules of the events hub's activities, in-process on the new player's save with the server's control document (the
 // server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test alone),
 // then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its own
-// price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the continuous
-// recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase; the consume-gain
-// counts the silver spent, not gained, and offers its gold once the count is reached. The seven-day celebration's
-// missions give a point each once what they count is done; its total reward opens at its points and is taken once.
+// price only, up to its count, and its reward is taken once; the recharge task counts paid charges, not the fund's;
+// the continuous recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase;
+// the consume-gain counts the silver spent, not gained, and offers its gold once the count is reached. The seven-day
+// celebration's missions give a point each once what they count is done; its total reward opens at its points and is
+// taken once.
 public class HuoDongRulesTest : InProcessTest
 {
 	public override void Dispose()
@@ -100,7 +101,7 @@ public class HuoDongRulesTest : InProcessTest
 	[Fact]
 	public void SingleChargeCountsItsOwnPaidChargeUpToItsCount()
 	{
-		Login();
+		UserInfo user = Login();
 		ServerControl();
 		StandInActivity.Paid = true;
 		SingleChargeItemInfo item = ProxyUser.Instance.RecServerControl.SingleChargeActivity.SingleChargeList[0];
@@ -112,8 +113,13 @@ public class HuoDongRulesTest : InProcessTest
 		Assert.True(Buy(1));
 		Assert.Equal(SingleChargeItemState.Get, charges.GetSingleChargeItemState(item));
 
-		// taken once: a further charge counts no more than its one
-		charges.SaveGetSingleChargeRewardsInfo(item.ID);
+		// taken: its 20000 silver; once taken a further charge counts no more than its one
+		int silver = user.Silver;
+		SingleChargeItem get = new GameObject("SingleChargeItem").AddComponent<SingleChargeItem>();
+		typeof(SingleChargeItem).GetField("m_ItemInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(get, item);
+		get.Invoke_Get();
+		EngineHost.RunFrames(2);
+		Assert.Equal(silver + 20000, user.Silver);
 		Assert.True(Buy(1));
 		Assert.Equal(SingleChargeItemState.HasGot, charges.GetSingleChargeItemState(item));
 		Assert.Equal(1, (int)WebServerMonitor.Instance.LoginData.UserInfo.SingleChargeInfo.ChargeItemsInfoDic[item.ID].ChargeCount);
