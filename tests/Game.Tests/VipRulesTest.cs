@@ -9,7 +9,8 @@ using Xunit;
 // The rules of VIP and payment, in-process on the new player's save: the VIP level follows its exp (VipData) and
 // brings its day's counts; a purchase that billing answers unpaid gives nothing, one it answers paid (set by the test
 // alone) gives the gift bag's reward, the VIP exp and the first-buy extra, and counts as consumption; the first-charge
-// reward is taken once after its purchase; the music and sound switches are saved.
+// reward is taken once after its purchase; the supreme card's screen, paid, gives the card and its gold, and the month
+// card's daily gold is there to take once; the music and sound switches are saved.
 public class VipRulesTest : InProcessTest
 {
 	public override void Dispose()
