@@ -10,9 +10,11 @@ using Xunit;
 // The rules of the events hub's activities, in-process on the new player's save with the server's control document (the
 // server stand-in's servercontrol.json): the fund is bought only through billing answered paid (set by the test alone),
 // then gives its gold once a day, and cannot be bought twice; the single charge counts the paid charges of its own
-// price only, up to its count, and is taken once; the recharge task counts paid charges, not the fund's; the continuous
-// recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase; the consume-gain
-// counts the silver spent, not gained, and offers its gold once the count is reached.
+// price only, up to its count, and its reward is taken once; the recharge task counts paid charges, not the fund's;
+// the continuous recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase;
+// the consume-gain counts the silver spent, not gained, and offers its gold once the count is reached. The seven-day
+// celebration's missions give a point each once what they count is done; its total reward opens at its points and is
+// taken once.
 public class HuoDongRulesTest : InProcessTest
 {
 	public override void Dispose()
@@ -99,7 +101,7 @@ public class HuoDongRulesTest : InProcessTest
 	[Fact]
 	public void SingleChargeCountsItsOwnPaidChargeUpToItsCount()
 	{
-		Login();
+		UserInfo user = Login();
 		ServerControl();
 		StandInActivity.Paid = true;
 		SingleChargeItemInfo item = ProxyUser.Instance.RecServerControl.SingleChargeActivity.SingleChargeList[0];
@@ -111,8 +113,13 @@ public class HuoDongRulesTest : InProcessTest
 		Assert.True(Buy(1));
 		Assert.Equal(SingleChargeItemState.Get, charges.GetSingleChargeItemState(item));
 
-		// taken once: a further charge counts no more than its one
-		charges.SaveGetSingleChargeRewardsInfo(item.ID);
+		// taken: its 20000 silver; once taken a further charge counts no more than its one
+		int silver = user.Silver;
+		SingleChargeItem get = new GameObject("SingleChargeItem").AddComponent<SingleChargeItem>();
+		typeof(SingleChargeItem).GetField("m_ItemInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(get, item);
+		get.Invoke_Get();
+		EngineHost.RunFrames(2);
+		Assert.Equal(silver + 20000, user.Silver);
 		Assert.True(Buy(1));
 		Assert.Equal(SingleChargeItemState.HasGot, charges.GetSingleChargeItemState(item));
 		Assert.Equal(1, (int)WebServerMonitor.Instance.LoginData.UserInfo.SingleChargeInfo.ChargeItemsInfoDic[item.ID].ChargeCount);
@@ -174,5 +181,45 @@ public class HuoDongRulesTest : InProcessTest
 		Assert.Equal(TaskItemStateType.NeedToDo, TaskManager.Instance.GetDailyTaskItemStateType(task));
 		Assert.True(Buy(11));
 		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(task));
+	}
+
+	[Fact]
+	public void SevenDayTotalRewardOpensAtItsPointsOnce()
+	{
+		UserInfo user = Login();
+		ProxySevenDay seven = ProxySevenDay.Instance;
+		seven.StartSevenDayCele();
+		UserStatistics done = ProxyUser.Instance.UserStatistics;
+
+		// the first day's missions: TiLi bought once finishes its mission; level 2 is short of level 3
+		Assert.Equal(SevenDayCeleStatus.UnFinish, seven.CheckSevenDayCeleStatus(1).status);
+		done.AddSevenDayStatistics(SevenDayCeleType.BuyTiLi, 1);
+		done.AddSevenDayStatistics(SevenDayCeleType.MaoXianPass, 2);
+		Assert.Equal(SevenDayCeleStatus.CanGet, seven.CheckSevenDayCeleStatus(1).status);
+		Assert.Equal(SevenDayCeleStatus.UnFinish, seven.CheckSevenDayCeleStatus(8).status);
+		done.AddSevenDayStatistics(SevenDayCeleType.MaoXianPass, 3);
+		// the money tree shaken once, free
+		Assert.Equal(SevenDayCeleStatus.UnFinish, seven.CheckSevenDayCeleStatus(9).status);
+		new ReqShakeFree(100).HttpRequest();
+		EngineHost.RunFrames(2);
+		Assert.Equal(SevenDayCeleStatus.CanGet, seven.CheckSevenDayCeleStatus(9).status);
+
+		// two points are short of the first total reward's three; the third opens it, not the second's five
+		seven.GetItemRewards(1, null, 0);
+		seven.GetItemRewards(8, null, 1);
+		EngineHost.RunFrames(2);
+		Assert.Equal(SevenDayCeleStatus.Finish, seven.CheckSevenDayCeleStatus(1).status);
+		Assert.Equal(SevenDayRewardStatus.UnFinish, seven.CheckSevenDayRewardStatus(1));
+		seven.GetItemRewards(9, null, 2);
+		EngineHost.RunFrames(2);
+		Assert.Equal(SevenDayRewardStatus.CanGet, seven.CheckSevenDayRewardStatus(1));
+		Assert.Equal(SevenDayRewardStatus.UnFinish, seven.CheckSevenDayRewardStatus(2));
+
+		// taken: its 50 gold, then marked taken
+		int gold = user.Gold;
+		seven.GetRewards(1, null);
+		EngineHost.RunFrames(2);
+		Assert.Equal(gold + 50, user.Gold);
+		Assert.Equal(SevenDayRewardStatus.Finish, seven.CheckSevenDayRewardStatus(1));
 	}
 }

@@ -9,7 +9,8 @@ using Xunit;
 // The rules of VIP and payment, in-process on the new player's save: the VIP level follows its exp (VipData) and
 // brings its day's counts; a purchase that billing answers unpaid gives nothing, one it answers paid (set by the test
 // alone) gives the gift bag's reward, the VIP exp and the first-buy extra, and counts as consumption; the first-charge
-// reward is taken once after its purchase; the music and sound switches are saved.
+// reward is taken once after its purchase; the supreme card's screen, paid, gives the card and its gold, and the month
+// card's daily gold is there to take once; the music and sound switches are saved.
 public class VipRulesTest : InProcessTest
 {
 	public override void Dispose()
@@ -98,20 +99,34 @@ public class VipRulesTest : InProcessTest
 	}
 
 	[Fact]
-	public void PaidCardsAreHeld()
+	public void PaidCardsAreHeldAndGiveTheirRewardsOnce()
 	{
 		UserInfo user = Login();
+		int gold = user.Gold;
+		HudSupremeCard card = (HudSupremeCard)HudManager.Instance.OpenHud(HudType.HudSupremeCard, false, null, true);
 		// unpaid: no card
-		Assert.False(Buy(18));
+		card.Invoke_Buy();
+		EngineHost.RunFrames(2);
 		Assert.False(user.HasSupremeCard);
 		StandInActivity.Paid = true;
 
-		// the supreme card (gift bag 111) is held for good; the month card (gift bag 8) runs MONTH_CARD_DAY days
-		Assert.True(Buy(18));
+		// the supreme card's screen (gift bag 111): held for good, with its 980 gold
+		card.Invoke_Buy();
+		EngineHost.RunFrames(2);
 		Assert.True(user.HasSupremeCard);
 		Assert.True(ProxyUser.Instance.RecLogin.UserInfo.HasSupremeCard);
+		Assert.Equal(gold + 980, user.Gold);
+
+		// the month card (gift bag 8) runs MONTH_CARD_DAY days; its day's gold (task 15) waits until taken, then is done
+		DailyTaskData daily = Ex.GetObject(DataManager.DailyTaskData, 15);
+		Assert.False(Common.CanGetMonthCardDailyTaskAward());
 		Assert.True(Buy(4));
 		Assert.Equal(Common.MONTH_CARD_DAY, user.MonthCardRemindTime);
+		Assert.True(Common.CanGetMonthCardDailyTaskAward());
+		Assert.Equal(TaskItemStateType.CanGet, TaskManager.Instance.GetDailyTaskItemStateType(daily));
+		ProxyUser.Instance.ReqFinishTaskFlag(daily);
+		Assert.False(Common.CanGetMonthCardDailyTaskAward());
+		Assert.Equal(TaskItemStateType.HasGet, TaskManager.Instance.GetDailyTaskItemStateType(daily));
 	}
 
 	[Fact]
