@@ -278,9 +278,8 @@ public class HudBuyGoldOrSilver : HudBase
 
         HudBase hud = null;
         HudType hudType = HudType.None;
-        // The indexer throws if _sysType, including the default None, has no entry in the
-        // dictionary.
-        hudType = Common.SystemToHudsDict[_sysType];
+        // A caller with no system (None) leaves hudType at None: no hud to close.
+        Common.SystemToHudsDict.TryGetValue(_sysType, out hudType);
         hud = HudManager.Instance.GetHud(hudType);
         if (hud != null)
         {
@@ -308,7 +307,7 @@ public class HudBuyGoldOrSilver : HudBase
 
         HudBase hud = null;
         HudType hudType = HudType.None;
-        hudType = Common.SystemToHudsDict[_sysType];
+        Common.SystemToHudsDict.TryGetValue(_sysType, out hudType);
         hud = HudManager.Instance.GetHud(hudType);
         if (hud != null)
         {

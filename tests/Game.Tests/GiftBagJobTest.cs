@@ -35,12 +35,16 @@ public class GiftBagJobTest
 			Assert.Contains("ToBeVipLbl \"", screens[1]);
 			Assert.Contains("[HudTips] 购买失败,请重新购买", screens[1]);
 			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", screens[2]);
+			// the offer's shop button opens the recharge page in its place; its close goes back to the gift bag
+			Regex hud = new Regex("^      (\\S+)$", RegexOptions.Multiline);
+			Assert.Equal(new[] { "HudMain", "HudMask", "HudBuyGiftBag", "HudTips", "HudVip" }, hud.Matches(screens[3]).Select(m => m.Groups[1].Value));
+			Assert.Equal(new[] { "HudMain", "HudMask", "HudBuyGiftBag", "HudTips" }, hud.Matches(screens[4]).Select(m => m.Groups[1].Value));
 			// the VIP shop: VIP0's bag at half price, then bought; a second purchase refused; VIP1's refused for the level
-			Assert.Contains("m_NowPriceLbl \"50\"", screens[3]);
-			Assert.Contains("m_BuyBtnLbl \"已购买\"", screens[4]);
-			Assert.Contains("[HudTips] 已达限购次数", screens[4]);
-			Assert.Contains("DescriptLbl \"VIP等级不足，是否提升至VIP1\"", screens[5]);
-			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), screens[6]);
+			Assert.Contains("m_NowPriceLbl \"50\"", screens[5]);
+			Assert.Contains("m_BuyBtnLbl \"已购买\"", screens[6]);
+			Assert.Contains("[HudTips] 已达限购次数", screens[6]);
+			Assert.Contains("DescriptLbl \"VIP等级不足，是否提升至VIP1\"", screens[7]);
+			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), screens[8]);
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
