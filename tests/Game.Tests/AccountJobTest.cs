@@ -11,18 +11,6 @@ using Xunit;
 // (jobs/account-tencent.txt). The saves and the server's state hold what the steps changed.
 public class AccountJobTest
 {
-	static string Temp(string name)
-	{
-		return Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
-	}
-
-	static void NoErrors(string output)
-	{
-		Assert.DoesNotContain("[Exception]", output);
-		Assert.DoesNotContain("[Error] Broadcast", output);
-		Assert.DoesNotContain("not found: ", output);
-	}
-
 	// a label's text in the screen printed after the given command line (below the object named within, if given)
 	static string LabelAfter(string output, string command, string name, string within = null)
 	{
@@ -48,7 +36,7 @@ public class AccountJobTest
 	[Fact]
 	public void RegistrationPasswordCloudSaveAndChannelLogin()
 	{
-		string first = Temp("account-job"), second = Temp("account-load-job"), tencent = Temp("account-tencent-job");
+		string first = VipJobTest.Temp("account-job"), second = VipJobTest.Temp("account-load-job"), tencent = VipJobTest.Temp("account-tencent-job");
 		try
 		{
 			string dir = AppContext.BaseDirectory;
@@ -61,7 +49,7 @@ public class AccountJobTest
 			{
 				// the first player: the name screen's server list, the dice, the empty name refused, the name taken
 				string output = StartJobTest.RunPlayer("account.txt", first, 300000);
-				NoErrors(output);
+				VipJobTest.NoErrors(output);
 				Assert.Equal("一区 江湖", LabelAfter(output, "MainBottomPanel Invoke_Chat", "NameLbl", "ServerPanel"));
 				string before = LabelAfter(output, "MainBottomPanel Invoke_Chat", "NickNameInput");
 				string dice = LabelAfter(output, "Ivnoke_RandomName", "NickNameInput");
@@ -84,7 +72,7 @@ public class AccountJobTest
 
 				// the second device: a wrong password refused, then by id and by nickname; the cloud save loaded
 				output = StartJobTest.RunPlayer("account-load.txt", second, 300000);
-				NoErrors(output);
+				VipJobTest.NoErrors(output);
 				Assert.Contains("[HudTips] 用户名或密码错误", output);
 				Assert.Equal(2, Regex.Matches(output, Regex.Escape("[HudTips] 欢迎你回来，云中鹤")).Count);
 				Assert.Equal("1级", LabelAfter(output, "AccountManagePanel Invoke_Load", "LvLbl"));
@@ -107,7 +95,7 @@ public class AccountJobTest
 				{
 					Environment.SetEnvironmentVariable("GAME_BUILD_CONFIG", null);
 				}
-				NoErrors(output);
+				VipJobTest.NoErrors(output);
 				Assert.Contains("[HudTips] 该昵称已存在", output);
 				string bound = LabelAfter(output, "Ivnoke_RandomName", "NickNameInput");
 				Assert.Equal(bound, LabelAfter(output, "HudLevelResult Invoke_Close", "PlayerName"));

@@ -18,15 +18,8 @@ using Xunit;
 // and messages gone.
 public class FriendJobTest
 {
-	static void NoErrors(string output)
-	{
-		Assert.DoesNotContain("[Exception]", output);
-		Assert.DoesNotContain("[Error] Broadcast", output);
-		Assert.DoesNotContain("not found: ", output);
-	}
-
 	// the text of the screen printed after the given command line
-	static string ScreenAfter(string output, string command)
+	internal static string ScreenAfter(string output, string command)
 	{
 		string rest = output.Substring(output.IndexOf(command));
 		rest = rest.Substring(rest.IndexOf("> screen"));
@@ -80,11 +73,11 @@ public class FriendJobTest
 				}
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
-			NoErrors(a);
-			NoErrors(b);
-			NoErrors(a2);
-			NoErrors(a3);
-			NoErrors(b2);
+			VipJobTest.NoErrors(a);
+			VipJobTest.NoErrors(b);
+			VipJobTest.NoErrors(a2);
+			VipJobTest.NoErrors(a3);
+			VipJobTest.NoErrors(b2);
 			JObject users = (JObject)server["Users"];
 			JObject one = (JObject)users["10001"], two = (JObject)users["10002"];
 

@@ -11,27 +11,6 @@ using Xunit;
 // the reward tiers show, a row opens its player's profile. The saves and the server's state hold the praises.
 public class PaiHangBangJobTest
 {
-	static string Temp(string name)
-	{
-		return Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
-	}
-
-	static void NoErrors(string output)
-	{
-		Assert.DoesNotContain("[Exception]", output);
-		Assert.DoesNotContain("[Error] Broadcast", output);
-		Assert.DoesNotContain("not found: ", output);
-	}
-
-	// the text of the screen printed after the given command line
-	static string ScreenAfter(string output, string command)
-	{
-		string rest = output.Substring(output.IndexOf(command));
-		rest = rest.Substring(rest.IndexOf("> screen"));
-		int end = rest.IndexOf("\n> ", 1);
-		return end < 0 ? rest : rest.Substring(0, end);
-	}
-
 	static int Coins(string screen)
 	{
 		return int.Parse(Regex.Match(screen, "CurCoins \"(\\d+)\"").Groups[1].Value);
@@ -40,7 +19,7 @@ public class PaiHangBangJobTest
 	[Fact]
 	public void RanksPraiseOnceADayAndRankReward()
 	{
-		string first = Temp("paihangbang-job"), second = Temp("paihangbang-job-2");
+		string first = VipJobTest.Temp("paihangbang-job"), second = VipJobTest.Temp("paihangbang-job-2");
 		try
 		{
 			string dir = AppContext.BaseDirectory;
@@ -56,33 +35,33 @@ public class PaiHangBangJobTest
 				two = StartJobTest.RunPlayer("paihangbang.txt", second, 300000);
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
-			NoErrors(one);
-			NoErrors(two);
+			VipJobTest.NoErrors(one);
+			VipJobTest.NoErrors(two);
 			JObject users = (JObject)server["Users"];
 			Assert.Equal(2, users.Count);
 			JObject a = (JObject)users.Properties().First().Value, b = (JObject)users.Properties().Last().Value;
 
 			// the first player alone: first place, its title and reward
-			string ranks = ScreenAfter(one, "HudRegistComplete Invoke_Ok");
+			string ranks = FriendJobTest.ScreenAfter(one, "HudRegistComplete Invoke_Ok");
 			Assert.Contains("name \"" + a.Value<string>("Name") + "\"", ranks);
 			Assert.Contains("ChengHao \"第一名\"", ranks);
 			Assert.Contains("我的排名：第[-][A12828]1[-]", ranks);
 			Assert.Contains("      HudAwardsPanel\n", ranks);
 			// the second player finds both; the praise of the first row raises its count and gives 2000 silver
-			ranks = ScreenAfter(two, "HudRegistComplete Invoke_Ok");
+			ranks = FriendJobTest.ScreenAfter(two, "HudRegistComplete Invoke_Ok");
 			Assert.Contains("name \"" + a.Value<string>("Name") + "\"", ranks);
 			Assert.Contains("name \"" + b.Value<string>("Name") + "\"", ranks);
 			Assert.Contains("我的排名：第[-][A12828]2[-]", ranks);
 			Assert.Contains("Popularity \"1\"", ranks);
-			string praised = ScreenAfter(two, "LoopScrollView/0 Invoke_OnClick");
+			string praised = FriendJobTest.ScreenAfter(two, "LoopScrollView/0 Invoke_OnClick");
 			Assert.Contains("Popularity \"2\"", praised);
 			Assert.Equal(2000, Coins(praised) - Coins(ranks));
 			// a second praise the same day is refused
 			Assert.Contains("[HudTips] 今天次数已用完", two);
-			Assert.Contains("Rank \"第 1~2 名\"", ScreenAfter(two, "Invoke_OpenDetailPanel"));
+			Assert.Contains("Rank \"第 1~2 名\"", FriendJobTest.ScreenAfter(two, "Invoke_OpenDetailPanel"));
 
 			// a row's player: his profile from the server (his name, id, fighting power and arena duan wei)
-			string profile = ScreenAfter(two, "LoopScrollView/0 Invoke_FriendInfo");
+			string profile = FriendJobTest.ScreenAfter(two, "LoopScrollView/0 Invoke_FriendInfo");
 			Assert.Contains("UserNameLbl \"" + a.Value<string>("Name") + "\"", profile);
 			Assert.Contains("IdLbl \"ID:" + a.Value<string>("Uid") + "\"", profile);
 			Assert.Contains("HuaShanLbl \"初入江湖\"", profile);
