@@ -115,20 +115,15 @@ namespace UnityEngine
 							break;
 						}
 					case "wait":
-						{
-							float s;
-							if (!float.TryParse(rest.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out s)) { output.WriteLine("usage: wait SECONDS"); break; }
-							RunSeconds(s);
-							break;
-						}
 					case "live":
 						{
-							// as wait, but each frame takes its 1/30 s, as on the device: a player waiting for what another player or the server sends
+							// live: as wait, but each frame takes its 1/30 s, as on the device: a player waiting for what another player or the server sends
 							float s;
-							if (!float.TryParse(rest.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out s)) { output.WriteLine("usage: live SECONDS"); break; }
-							Engine.Outside(1);
+							if (!float.TryParse(rest.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out s)) { output.WriteLine("usage: " + cmd + " SECONDS"); break; }
+							bool live = cmd == "live";
+							if (live) Engine.Outside(1);
 							try { RunSeconds(s); }
-							finally { Engine.Outside(-1); }
+							finally { if (live) Engine.Outside(-1); }
 							break;
 						}
 					case "screen":
@@ -176,8 +171,9 @@ namespace UnityEngine
 							// a finger put down at (X1, Y1) in screen pixels, moved evenly to (X2, Y2) over SECONDS, then lifted there
 							string[] a = rest.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 							float[] v = new float[5];
-							if (a.Length != 5 || !Array.TrueForAll(a, x => float.TryParse(x, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _))) { output.WriteLine("usage: drag X1 Y1 X2 Y2 SECONDS"); break; }
-							for (int k = 0; k < 5; k++) v[k] = float.Parse(a[k], System.Globalization.CultureInfo.InvariantCulture);
+							bool parsed = a.Length == 5;
+							for (int k = 0; parsed && k < 5; k++) parsed = float.TryParse(a[k], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v[k]);
+							if (!parsed) { output.WriteLine("usage: drag X1 Y1 X2 Y2 SECONDS"); break; }
 							int n = Math.Max(1, (int)Math.Round(v[4] / Time.Step));
 							for (int k = 0; k <= n + 1 && !Engine.QuitRequested; k++)
 							{
