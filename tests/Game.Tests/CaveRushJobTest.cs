@@ -9,7 +9,8 @@ using Xunit;
 // is refused a path while the floor's boss stands, beats the boss in the Test scene, explores the five paths (a box of
 // 5000 silver, a healing vial, a trap, the door, an empty room), goes down with the floor's 2000 silver in the package,
 // takes the floor box and a chest of floor 2 (5000 silver each), ends the run with the package in full, buys a reset
-// for 30 gold, chooses the level again and sweeps the passed floors with a sweep key bought for 20 gold.
+// for 30 gold, chooses the level again and sweeps the passed floors with a sweep key bought for 20 gold from the offer
+// that opens over the cave.
 public class CaveRushJobTest
 {
 	[Fact]
@@ -45,6 +46,8 @@ public class CaveRushJobTest
 			Assert.Contains("[HudTips] [A12828]萧寒[-]减少[A12828]10%[-]血量", output);
 			Assert.Contains("[HudTips] 里面什么都没有~", output);
 			Assert.Equal("30", BagJobTest.Label(BagJobTest.ScreenAfter(output, "click HudRoot/AllHuds/ShowHudRoot/HudCaveRushSelect/_tabBtns0"), "CostNumLbl"));
+			// the sweep key bought from the offer over the cave, which stays open with the key
+			Assert.Equal("1", BagJobTest.Label(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudFastBuyPanel Invoke_Buy"), "m_MopCoinLbl"));
 
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			JObject cave = (JObject)user["CaveRushInfo"];
