@@ -57,6 +57,9 @@ public class WorldBossJobTest
 			Assert.Contains("[Error] BoSS当前血量->>>>>>" + (10000000 - long.Parse(damage) - second) + "/10000000", output);
 			Assert.Equal((long.Parse(damage) + second).ToString(), BagJobTest.Label(back, "m_MyDps"));
 			Assert.Equal("50", BagJobTest.Label(back, "m_CostLb"));
+			// the boss takes the server's blood: each challenge lasts its minute and deals more than a bandit's 1200 HP
+			Assert.Equal(3, output.Split("[TalkingData] Mission.OnFailed 世界Boss: 0-0 超时退出").Length);
+			Assert.True(long.Parse(damage) > 1200 && second > 1200);
 			// the third challenge with 10 gold: the offer to buy gold
 			string refused = BagJobTest.ScreenAfter(output, "send " + Boss + "/m_ChooseBattleCardsPanel Invoke_Go");
 			Assert.Equal("当前所需元宝不足", BagJobTest.Label(refused, "DescriptLbl"));
