@@ -9,7 +9,8 @@ using Xunit;
 // button registers the new player first; the server's welcome mails are listed, the one without an attachment offers
 // nothing to take, the gift's attachment goes into the bag, accept-all and a second delete are refused, delete
 // empties the mailbox on the server. A player of the old version who paid (the save's Consumption, the VIP points not yet
-// converted) logs in again through jobs/start.txt: the game sends the server its recharge feedback mail (ReqAddMail).
+// converted) runs jobs/mail.txt again: the game sends the server its recharge feedback mail (ReqAddMail), whose gold, VIP
+// points and weapon 龙吟剑 are taken into the bag.
 public class MailJobTest
 {
 	const string Mail = "HudRoot/AllHuds/ShowHudRoot/HudMail";
@@ -28,8 +29,9 @@ public class MailJobTest
 		string save = Path.Combine(Path.GetTempPath(), "mail-job-" + Guid.NewGuid().ToString("N"));
 		try
 		{
-			string output;
+			string output, feedbackRun;
 			JObject server, again;
+			int gold;
 			using (GameServerRun run = new GameServerRun())
 			{
 				output = StartJobTest.RunPlayer("mail.txt", save, 120000);
@@ -37,14 +39,18 @@ public class MailJobTest
 				JObject old = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 				JObject login = JObject.Parse(Base64Code.DecodeBase64(old.Value<string>("REQ_LOGIN_WEB")));
 				login["UserInfo"]["Consumption"] = 600;
+				gold = login["UserInfo"].Value<int>("Gold");
 				login["UserInfo"]["NetWorkPlayerTags"]["VipExpConvertFlag"] = "0";
 				old["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
 				File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), old.ToString());
-				Assert.DoesNotContain("[Exception]", StartJobTest.RunPlayer("start.txt", save, 120000));
+				feedbackRun = StartJobTest.RunPlayer("mail.txt", save, 120000);
 				again = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
 			}
-			Assert.DoesNotContain("[Exception]", output);
-			Assert.DoesNotContain("[Error] Broadcast", output);
+			foreach (string o in new[] { output, feedbackRun })
+			{
+				Assert.DoesNotContain("[Exception]", o);
+				Assert.DoesNotContain("[Error] Broadcast", o);
+			}
 
 			// the list: the gift shown with its two items to take, the welcome mail beside it
 			string list = BagJobTest.ScreenAfter(output, "click HudRoot/AllHuds/ShowHudRoot/HudMain/MainRightPanel/Grid1/0");
@@ -80,13 +86,20 @@ public class MailJobTest
 			JObject account = (JObject)server["Users"][user.Value<string>("Uid")];
 			Assert.True(account.Value<bool>("DefaultMailGiven"));
 			Assert.Empty((JArray)account["Mails"]);
-			// 6.00 paid before: ten times the gold and twenty times the VIP points, mailed once; the conversion is marked done
+			// 6.00 paid before: ten times the gold and twenty times the VIP points, mailed once and taken with the weapon
+			// 848 (龙吟剑, 10104), shown as 萧寒's new weapon; the conversion is marked done
 			JToken feedback = Assert.Single((JArray)again["Users"][user.Value<string>("Uid")]["Mails"]);
 			Assert.Equal("老版本充值用户回馈大礼", feedback.Value<string>("Title"));
 			Assert.Equal("18:120;1:60;848:1", feedback.Value<string>("Attachment"));
+			Assert.True(feedback.Value<bool>("IsPicked"));
+			Assert.Contains("NameLbl \"萧寒神兵\"", BagJobTest.ScreenAfter(feedbackRun, "send " + Mail + " RecivedItem"));
 			prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			Assert.Equal("1", user["NetWorkPlayerTags"].Value<string>("VipExpConvertFlag"));
+			Assert.Equal(gold + 60, user.Value<int>("Gold"));
+			Assert.Equal(120, user.Value<int>("VipExp"));
+			Assert.Equal(1, user["Bag"].Value<int>("848"));
+			Assert.NotNull(user["WeaponsDic"]["10104"]);
 		}
 		finally
 		{
