@@ -47,7 +47,7 @@ public class AccountJobTest
 
 			using (GameServerRun server = new GameServerRun())
 			{
-				// the first player: the name screen's server list, the dice, the empty name refused, the name taken
+				// the first player: the name screen's server list, the dice, the empty and the too wide name refused, the name taken
 				string output = StartJobTest.RunPlayer("account.txt", first, 300000);
 				VipJobTest.NoErrors(output);
 				Assert.Equal("一区 江湖", LabelAfter(output, "MainBottomPanel Invoke_Chat", "NameLbl", "ServerPanel"));
@@ -55,6 +55,7 @@ public class AccountJobTest
 				string dice = LabelAfter(output, "Ivnoke_RandomName", "NickNameInput");
 				Assert.True(dice.Length >= 2 && dice != before, "the dice gave no name");
 				Assert.Contains("[HudTips] 请输入昵称", output);
+				Assert.Contains("[HudTips] 昵称太长", output);
 				Assert.Equal("云中鹤", LabelAfter(output, "NickNameInput 云中鹤", "PlayerName"));
 				// the password: too short, unlike repeats, changed; the account page shows it; a save too soon refused
 				Assert.Contains("[HudTips] 密码过短,请重新输入", output);
