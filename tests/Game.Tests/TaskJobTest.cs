@@ -7,8 +7,8 @@ using Xunit;
 
 // The job "tasks": with the server stand-in up (the server time), the player runs jobs/task.txt on a fresh save
 // folder: the daily task of the two won levels is taken, the first activity box refused and then opened, the second
-// tab's unfinished task does nothing, the upgrade's task leads to the equipment screen; the town's task point goes when the task is taken; the save holds
-// the flags.
+// tab's unfinished task does nothing, the upgrade's task leads to the equipment screen, the recruit task's to the new
+// lottery, whose draw it counts; the town's task point goes when the task is taken; the save holds the flags.
 public class TaskJobTest
 {
 	const string Daily = "HudRoot/AllHuds/ShowHudRoot/HudTask/TaskSecondPanels0/DailyTaskPanel";
@@ -35,7 +35,7 @@ public class TaskJobTest
 			Assert.DoesNotContain("[Error] Broadcast", output);
 
 			// the daily tab: the two won levels finish the first task; no activity yet
-			string open = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainBottomPanel Invoke_OpenTask");
+			string open = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainBottomPanel Invoke_OpenTask", true);
 			int silver = int.Parse(BagJobTest.Label(open, "SilverNum")), gold = int.Parse(BagJobTest.Label(open, "GoldNum"));
 			Assert.Contains("ProgressLbl \"[008058]2/2[-]\"", FirstTask(open));
 			Assert.Contains("CanGetFlag", FirstTask(open));
@@ -57,9 +57,14 @@ public class TaskJobTest
 			Assert.Contains("TaskSecondPanels1", second);
 			Assert.Contains("UnFinishFlag", FirstTask(second));
 			// Go: the equipment screen, the tasks closed
-			string last = output.Substring(output.LastIndexOf("> screen"));
-			Assert.Matches(new Regex("^      HudEquip$", RegexOptions.Multiline), last);
-			Assert.DoesNotMatch(new Regex("^      HudTask$", RegexOptions.Multiline), last);
+			string equip = BagJobTest.ScreenAfter(output, "send " + Daily + "/TaskItemsRoot/DailyTaskItem(Clone)#1 Invoke_GoTo");
+			Assert.Matches(new Regex("^      HudEquip$", RegexOptions.Multiline), equip);
+			Assert.DoesNotMatch(new Regex("^      HudTask$", RegexOptions.Multiline), equip);
+			// the recruit task's Go: the new lottery; its draw counted, the task to take
+			Assert.Contains("HeroLotteryPanel(Clone)", BagJobTest.ScreenAfter(output, "send " + Daily + "/TaskItemsRoot/DailyTaskItem(Clone)#2 Invoke_GoTo"));
+			string recruit = output.Substring(output.LastIndexOf("TitleLbl \"[623323]英雄招募1次[-]\""));
+			Assert.Contains("ProgressLbl \"[008058]1/1[-]\"", recruit);
+			Assert.Contains("CanGetFlag", recruit);
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
