@@ -40,7 +40,8 @@ public class ChatJobTest
 			Assert.Contains("TypeLbl \"世界\"", sent);
 			Assert.Contains("NameLbl \"" + name + "\"", sent);
 			Assert.Contains("ContentLbl \"各位大侠好\"", sent);
-			Assert.Contains("[HudTips] 发言冷却中", output);
+			// the cool-down of WORLDCHATPAUSE_TIME, 10 s, not yet over
+			Assert.Matches(@"\[HudTips\] 发言冷却中，剩余时间:[1-9]秒", output);
 			Assert.DoesNotContain("ContentLbl \"再会\"", output);
 
 			// the system's notice in the world chat; the horn's announcement of the outfit in the marquee
