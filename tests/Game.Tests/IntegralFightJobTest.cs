@@ -54,6 +54,8 @@ public class IntegralFightJobTest
 			Assert.Equal("4/5", BagJobTest.Label(match, "ChallengeCountLbl"));
 			Assert.Contains("m_name \"" + me.Value<string>("Name") + "\"", match);
 			Assert.Contains("m_name \"" + other.Value<string>("Name") + "\"", match);
+			// the fight's rewards shown on the return: the medals the server credits
+			Assert.Matches("m_numLabel \"" + (won ? "10" : "5") + "\"\n *m_itemname \"竞技币\"", match);
 			// the shop: 还魂丹 for 5 medals is bought; 精铁 for 20 is refused; the refresh clears what was sold
 			// the battle report: the opponent, the result and the integral it brought
 			string zhanBao = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudIntegralMatch/m_IntegralBottomPanel OpenZhanBao");
