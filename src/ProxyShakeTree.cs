@@ -100,6 +100,7 @@ public class ProxyShakeTree : MonoSingleton<ProxyShakeTree>
         BroadcastMsg.Instance.AddListener<RecWebBase>(WEB_MSG_TYPE.REQ_SHAKETREE_RANK_LIST.ToString(), OnShakeRankList);
         BroadcastMsg.Instance.AddListener<RecWebBase>(WEB_MSG_TYPE.REQ_SEND_SHAKEDATA.ToString(), OnShakeExpend);
         BroadcastMsg.Instance.AddListener<RecWebBase>(WEB_MSG_TYPE.REQ_SEND_SHAKEDATA_FREE.ToString(), OnShakeFree);
+        BroadcastMsg.Instance.AddListener<RecWebBase>(WEB_MSG_TYPE.REQ_USE_ZHAOCAITIE.ToString(), OnUseZhaoCaiTie);
     }
 
     public void ReleaseListener()
@@ -108,6 +109,7 @@ public class ProxyShakeTree : MonoSingleton<ProxyShakeTree>
         BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_SHAKETREE_RANK_LIST.ToString(), OnShakeRankList);
         BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_SEND_SHAKEDATA.ToString(), OnShakeExpend);
         BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_SEND_SHAKEDATA_FREE.ToString(), OnShakeFree);
+        BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_USE_ZHAOCAITIE.ToString(), OnUseZhaoCaiTie);
     }
 
     private void OnOpenShakeTree(RecWebBase msg)
@@ -200,6 +202,18 @@ public class ProxyShakeTree : MonoSingleton<ProxyShakeTree>
         ProxyUser.Instance.ReqAddItems(ref gain);
 
         _OnShakeSuccess();
+    }
+
+    /// <summary>
+    /// 招财帖摇树后扣掉用掉的那张；服务器一份已由WebServerMonitor扣好
+    /// </summary>
+    private void OnUseZhaoCaiTie(RecWebBase msg)
+    {
+        if (msg == null || msg.Result != 0)
+        {
+            return;
+        }
+        ProxyUser.Instance.RecLogin.UserInfo.Bag[(msg as RecShakeUseZhaoCaiTie).ItemTypeId]--;
     }
 
     private void _OnShakeSuccess()

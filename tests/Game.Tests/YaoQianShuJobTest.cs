@@ -75,8 +75,15 @@ public class YaoQianShuJobTest
 			Assert.Equal("[5dc94c]1[-]/1", BagJobTest.Label(charms, "ZhiZunZhaoCaiTieLbl"));
 			Assert.Equal("[5dc94c]1[-]/1", BagJobTest.Label(charms, "ZhaoCaiTieLbl"));
 			int opened = int.Parse(BagJobTest.Label(charms, "CurCoins"));
-			int tenCharm = int.Parse(BagJobTest.Label(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu OnTenSnakeClick"), "CurCoins")) - opened;
-			int onceCharm = int.Parse(BagJobTest.Label(BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu OnOnceSnakeClick"), "CurCoins")) - opened - tenCharm;
+			string tenUsed = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu OnTenSnakeClick");
+			string onceUsed = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudYaoQianShu OnOnceSnakeClick");
+			int tenCharm = int.Parse(BagJobTest.Label(tenUsed, "CurCoins")) - opened;
+			int onceCharm = int.Parse(BagJobTest.Label(onceUsed, "CurCoins")) - opened - tenCharm;
+			// each charm used is gone from the tree: its button gives way to the gold one
+			Assert.DoesNotContain("ZhiZunZhaoCaiTieLbl", tenUsed);
+			Assert.Equal("[5dc94c]1[-]/1", BagJobTest.Label(tenUsed, "ZhaoCaiTieLbl"));
+			Assert.DoesNotContain("ZhaoCaiTieLbl", onceUsed);
+			Assert.Matches(new Regex("^ *OnceUseJinZhuan\n *TenUseJinZhuan$", RegexOptions.Multiline), onceUsed);
 			Assert.True(tenCharm >= 10000 && tenCharm <= 50000 && tenCharm % 1000 == 0, "ten charm shakes gave " + tenCharm);
 			Assert.True(onceCharm >= 1000 && onceCharm <= 5000 && onceCharm % 1000 == 0, "the charm shake gave " + onceCharm);
 
