@@ -30,6 +30,8 @@ public class LevelJobTest
 			foreach (string label in new[] { "1-2 林间伏击", "副本通关", "时间剩余30秒", "不使用药水", "\"420\"", "精铁", "[fee11b]6[-]", "萧寒" })
 				Assert.Contains(label, Shown(screen[11]));
 			Assert.Contains("[HudTips] 请至少选择一名侠客出战", screen[11]);
+			// the bottom bar's team button opens the team screen
+			Assert.Matches(new Regex("^      HudChangeMember$", RegexOptions.Multiline), Shown(screen[12]));
 			Assert.Contains("[HudTips] 请选中侠客数量3位", screen[12]);
 			// 1-2 won: the victory panel with the first-pass rewards; won again: without them
 			Assert.Contains("LevelResultVictoryPanel", Shown(screen[14]));
