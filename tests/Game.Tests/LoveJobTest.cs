@@ -42,7 +42,7 @@ public class LoveJobTest
 			Assert.Equal(0, user.Value<int>("ShuangXiuCnt"));
 			JObject beauty = (JObject)user["BeautyInfo"]["1"];
 			Assert.True(beauty.Value<bool>("IsActive"));
-			// 10 happiness a cultivation; the gift of 50 liking; the happiness reward of 0 taken
+			// 10 happiness a cultivation; the gift of 50 liking; the reward of happiness 0 taken when its box's opening ends
 			Assert.Equal(30, beauty.Value<int>("Happiness"));
 			Assert.Equal(50, beauty.Value<int>("Liking"));
 			Assert.Equal(new[] { 1 }, beauty["ReceivedRewards"].Values<int>());
