@@ -39,9 +39,12 @@ public class AccessoryJobTest
 			int[] power = screens.Select(s => Label(s, "ZDL")).ToArray();
 			Assert.True(power[0] < power[1] && power[4] < power[6], string.Join(" ", power));
 			Assert.Equal(power[0], power[9]);
-			// JingJie's offer: 青玉冠 into 玄玉冠 for 5000 silver
+			// the awakening's panel shows the new grade once its effect ends; JingJie's offer: 青玉冠 into 玄玉冠 for 5000
+			// silver, its panel closed once its effect ends
+			Assert.Contains("StarLevel \"0星1品\"", screens[6]);
 			Assert.Contains("SliverCost \"5000\"", screens[10]);
 			Assert.Contains("m_itemname \"玄玉冠\"", screens[10]);
+			Assert.DoesNotContain("_AccessoryJingJiePanel", screens[11]);
 			// the cancelled roll leaves the potential (20), the kept one spends some
 			Assert.Equal(20, Label(screens[3], "RemainLabel"));
 			Assert.InRange(Label(screens[4], "RemainLabel"), 0, 19);
@@ -76,7 +79,7 @@ public class AccessoryJobTest
 			// both rolls spent a stone; the awakening's costs are kept for a later refund
 			Assert.Equal(2, acc.Value<int>("QuenchCostNum"));
 			Assert.Equal(0, user["Bag"].Value<int>("4301"));
-			Assert.Equal(new JObject { ["4350"] = 1, ["2"] = 5000, ["4001"] = 2 }, acc["DevelopedConstDic"]);
+			Assert.Equal(new JObject { ["4350"] = 1, ["2"] = 5000, ["4001"] = 2, ["4002"] = 1 }, acc["DevelopedConstDic"]);
 			Assert.Equal(0, user["Bag"].Value<int>("4350"));
 			Assert.Equal(start.Value<int>("Silver") + 560 - 5000 - 5000, user.Value<int>("Silver"));
 			// 22 fragments: 2 for the star, 10 for JingJie, 10 sold for 10 武林币; 护腕 smelted for 10 more; the renewal refused, so the gold stays
