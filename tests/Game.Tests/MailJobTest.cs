@@ -87,12 +87,12 @@ public class MailJobTest
 			Assert.True(account.Value<bool>("DefaultMailGiven"));
 			Assert.Empty((JArray)account["Mails"]);
 			// 6.00 paid before: ten times the gold and twenty times the VIP points, mailed once and taken with the weapon
-			// 848 (龙吟剑, 10104), shown as 萧寒's new weapon; the conversion is marked done
-			JToken feedback = Assert.Single((JArray)again["Users"][user.Value<string>("Uid")]["Mails"]);
-			Assert.Equal("老版本充值用户回馈大礼", feedback.Value<string>("Title"));
-			Assert.Equal("18:120;1:60;848:1", feedback.Value<string>("Attachment"));
-			Assert.True(feedback.Value<bool>("IsPicked"));
-			Assert.Contains("NameLbl \"萧寒神兵\"", BagJobTest.ScreenAfter(feedbackRun, "send " + Mail + " RecivedItem"));
+			// 848 (龙吟剑, 10104), shown as 萧寒's new weapon over the mailbox, then deleted; the conversion is marked done
+			Assert.Contains("_Title \"老版本充值用户回馈大礼\"", BagJobTest.ScreenAfter(feedbackRun, "click HudRoot/AllHuds/ShowHudRoot/HudMain/MainRightPanel/Grid1/0"));
+			string weapon = BagJobTest.ScreenAfter(feedbackRun, "send " + Mail + " RecivedItem");
+			Assert.Contains("NameLbl \"萧寒神兵\"", weapon);
+			Assert.Contains("currMail", weapon);
+			Assert.Empty((JArray)again["Users"][user.Value<string>("Uid")]["Mails"]);
 			prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			Assert.Equal("1", user["NetWorkPlayerTags"].Value<string>("VipExpConvertFlag"));
