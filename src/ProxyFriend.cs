@@ -948,6 +948,7 @@ public class ProxyFriend : Singleton<ProxyFriend>
         var req = new ReqUpLoadData();
         req.DataType = (int)LoadDataType.UPLOAD_XI_AKE_IDLE;
         req.Data = Newtonsoft.Json.JsonConvert.SerializeObject(Cards); 
+        req.ForceReq = true;
         req.HttpRequest();
     }
     

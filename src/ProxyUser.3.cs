@@ -404,6 +404,10 @@ public partial class ProxyUser : ProxyBase
 
             Core.Singleton<ProxyFriend>.Instance.ReqUploadVip();
             Core.Singleton<ProxyFriend>.Instance.ReqUpLoadCaveRush();
+            Dictionary<int, XiakeFashion> battleCards = new Dictionary<int, XiakeFashion>();
+            foreach (int cardId in Instance.RecLogin.UserInfo.BattleCards)
+                battleCards[cardId] = new XiakeFashion(GetCurrectFashionId(cardId, ItemType.Weapon), GetCurrectFashionId(cardId, ItemType.Skin), Instance.RecLogin.UserInfo.Cards[cardId]);
+            Core.Singleton<ProxyFriend>.Instance.ReqUpLoadXiaKeIdle(battleCards);
 
             if (!Core.Singleton<HuoDongManager>.Instance.IsActDataInited && Instance.RecServerControl != null)
             {

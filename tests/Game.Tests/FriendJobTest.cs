@@ -11,10 +11,10 @@ using Xunit;
 // new friend, a second like is refused, the friend's profile shows and asking him again is refused (jobs/friend-a2.txt);
 // the first also writes to the friend, who is away, and blacklists him from his world chat greeting (sent in
 // jobs/friend-b.txt, kept by the server), the blacklist tab lists him and he is taken off it; the second takes the TiLi
-// given, taking again is refused, reads the message left for him and removes the friend from the profile
-// (jobs/friend-b2.txt); while he is in his chat with the first, both online at once, the first writes again and the
-// message comes at once, and a marquee the server's operators set in gameserver.json plays on both and shows in the
-// first's world chat (jobs/friend-a3.txt). The server's state holds the like given and taken, the friendship, blacklist
+// given, taking again is refused, reads the message left for him and removes the friend from his profile, which shows
+// the friend's team (jobs/friend-b2.txt); while he is in his chat with the first, both online at once, the first
+// writes again and the message comes at once, and a marquee the server's operators set in gameserver.json plays on
+// both and shows in the first's world chat (jobs/friend-a3.txt). The server's state holds the like given and taken, the friendship, blacklist
 // and messages gone.
 public class FriendJobTest
 {
@@ -144,7 +144,10 @@ public class FriendJobTest
 			string world2 = ScreenAfter(a3, "> live 5");
 			Assert.Equal(marquee, BagJobTest.Label(world2.Substring(world2.IndexOf("HudBroadcastTips")), "m_ContentLbl"));
 			Assert.Matches("TypeLbl \"公告\"\n *ContentLbl \"" + marquee + "\"", world2);
-			Assert.Contains("FriendBtn \"添加好友\"", ScreenAfter(b2, "HudDialog Invoke_Ok"));
+			// the friend's profile with the team his logins uploaded; the friend removed
+			string removed = ScreenAfter(b2, "HudDialog Invoke_Ok");
+			Assert.Contains("NameLbl \"萧寒\"", removed.Substring(removed.IndexOf("HudFriendInfo")));
+			Assert.Contains("FriendBtn \"添加好友\"", removed);
 			Assert.Contains("[HudTips] 删除成功", b2);
 			Assert.Contains("FriendOnlineLbl \"好友：0/0\"", b2.Substring(b2.LastIndexOf("> screen")));
 

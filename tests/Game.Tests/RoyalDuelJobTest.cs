@@ -9,7 +9,7 @@ using Xunit;
 // team (an empty team refused), wins layers 1-5 in the Test scene (stars, first-pass silver), buys a buff after
 // layer 3 (one too dear for the stars held refused), takes the choice of the encounter that opens after layer 4,
 // fights layer 6 with the fast battle (refused before five layers) and loses layer 7, which ends the run; the rank
-// server holds the layers and stars.
+// server holds the layers and stars, and the next day (jobs/royalduel-rank.txt) the tower's rank lists the player.
 public class RoyalDuelJobTest
 {
 	const string Duel = "HudRoot/AllHuds/ShowHudRoot/HudRoyalDuel";
@@ -23,10 +23,11 @@ public class RoyalDuelJobTest
 			string dir = AppContext.BaseDirectory;
 			string[] startJob = File.ReadAllLines(Path.Combine(dir, "jobs", "start.txt"));
 			int town = Array.IndexOf(startJob, "# a town button: the bag");
-			Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", "royalduel.txt")).Skip(3).Take(town));
+			foreach (string job in new[] { "royalduel.txt", "royalduel-rank.txt" })
+				Assert.Equal(startJob.Take(town), File.ReadAllLines(Path.Combine(dir, "jobs", job)).Skip(3).Take(town));
 
-			string output;
-			JObject server;
+			string output, next;
+			JObject server, prefs, login, user;
 			int silver;
 			using (GameServerRun run = new GameServerRun())
 			{
@@ -34,6 +35,12 @@ public class RoyalDuelJobTest
 				silver = JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"].Value<int>("Silver");
 				output = StartJobTest.RunPlayer("royalduel.txt", save, 300000);
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+				// the next day (its refresh time set back): the tower's first opening takes the day's rank from the server
+				login = RoyalDuelShopJobTest.Login(save, out prefs);
+				user = (JObject)login["UserInfo"];
+				login["UserInfo"]["NetWorkPlayerTags"]["RoyalDuelRefreshDayTime"] = DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd") + " 05:00:00";
+				RoyalDuelShopJobTest.Save(save, prefs, login);
+				next = StartJobTest.RunPlayer("royalduel-rank.txt", save, 120000);
 			}
 			Assert.DoesNotContain("[Exception]", output);
 			Assert.DoesNotContain("[Error] Broadcast", output);
@@ -64,7 +71,6 @@ public class RoyalDuelJobTest
 			string again = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainMiddlePanel Invoke_OpenRoyalDuel");
 			Assert.Equal("10%", BagJobTest.Label(again, "AttackAddPctLbl"));
 
-			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			JObject duel = (JObject)user["RoyalDuelSaveInfo"];
 			// six layers passed with three stars each, 3 spent on the buff; the lost layer ends the day's run
 			Assert.Equal(6, duel.Value<int>("MaxLayerAllTime"));
@@ -86,6 +92,12 @@ public class RoyalDuelJobTest
 			JObject account = (JObject)server["Users"][user.Value<string>("Uid")];
 			Assert.Equal(6, account.Value<int>("RoyalLevelCount"));
 			Assert.Equal(18, account.Value<int>("RoyalStars"));
+			// the next day the tower's rank lists the player first, with the waves and stars of his run
+			string rank = BagJobTest.ScreenAfter(next, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainMiddlePanel Invoke_OpenRoyalDuel");
+			Assert.Equal("[57230c]" + account.Value<string>("Name"), BagJobTest.Label(rank, "UserName"));
+			Assert.Equal("6", BagJobTest.Label(rank, "DefendWaves"));
+			Assert.Equal("18", BagJobTest.Label(rank, "GetStars"));
+			Assert.Equal("第1名", BagJobTest.Label(rank, "MyRankLabel"));
 		}
 		finally
 		{

@@ -16,13 +16,13 @@ public class RoyalDuelShopJobTest
 {
 	const string Shop = "send HudRoot/AllHuds/ShowHudRoot/HudRoyalDuel/RoyalDuelEnterPanel Invoke_ExchangeItems";
 
-	static JObject Login(string save, out JObject prefs)
+	internal static JObject Login(string save, out JObject prefs)
 	{
 		prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 		return JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")));
 	}
 
-	static void Save(string save, JObject prefs, JObject login)
+	internal static void Save(string save, JObject prefs, JObject login)
 	{
 		prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
 		File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());

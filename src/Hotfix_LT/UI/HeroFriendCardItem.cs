@@ -39,7 +39,7 @@ namespace Hotfix_LT.UI
 
         public void UpdateUI()
         {
-            if (data.ItemType == (int) ItemType.Card)
+            if (data.ItemType == (int) NewItemType.Card)
             {
                 CardInfo _info=new CardInfo();
                 _info.CardId = data.Id;
@@ -74,7 +74,7 @@ namespace Hotfix_LT.UI
         {
             // Only card items took a pooled card, so only they return one. Clearing the reference
             // stops a later Return from releasing it twice.
-            if (data!=null&&data.ItemType==(int)ItemType.Card)
+            if (data!=null&&data.ItemType==(int)NewItemType.Card)
             {
                 HeroCard.ReturnCardToPool();
                 HeroCard.card = null;
