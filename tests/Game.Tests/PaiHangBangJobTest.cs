@@ -50,17 +50,17 @@ public class PaiHangBangJobTest
 			Assert.Contains("ChengHao \"第一名\"", ranks);
 			Assert.Contains("我的排名：第[-][A12828]1[-]", ranks);
 			Assert.Contains("      HudAwardsPanel\n", ranks);
-			// its rank reward, no less than a lower rank's: 44000 silver, 220 gold
-			Assert.Contains("m_numLabel \"4.4w\"", ranks);
-			Assert.Contains("m_numLabel \"220\"", ranks);
+			// its rank reward, the tiers from its own down: 29000 silver, 160 gold
+			Assert.Contains("m_numLabel \"2.9w\"", ranks);
+			Assert.Contains("m_numLabel \"160\"", ranks);
 			// the second player finds both; the praise of the first row raises its count and gives 2000 silver
 			ranks = FriendJobTest.ScreenAfter(two, "HudRegistComplete Invoke_Ok");
 			Assert.Contains("name \"" + a.Value<string>("Name") + "\"", ranks);
 			Assert.Contains("name \"" + b.Value<string>("Name") + "\"", ranks);
 			Assert.Contains("我的排名：第[-][A12828]2[-]", ranks);
 			Assert.Contains("Popularity \"1\"", ranks);
-			Assert.Contains("m_numLabel \"3.9w\"", ranks);
-			Assert.Contains("m_numLabel \"200\"", ranks);
+			Assert.Contains("m_numLabel \"9000\"", ranks);
+			Assert.Contains("m_numLabel \"80\"", ranks);
 			string praised = FriendJobTest.ScreenAfter(two, "LoopScrollView/0 Invoke_OnClick");
 			Assert.Contains("Popularity \"2\"", praised);
 			Assert.Equal(2000, Coins(praised) - Coins(ranks));

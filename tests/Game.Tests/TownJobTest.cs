@@ -187,12 +187,12 @@ public class TownJobTest
 			Assert.Equal(gold - 30 + "", Label(output, bought, "GoldNum"));
 			Assert.Equal(tiLi + n + "/100", Label(output, bought, "TiLiZhiLbl"));
 
-			// the lottery's draws (20 each) and refreshes (100): the next refresh with too little gold left offers a gold
+			// the lottery's draws (20 each) and refresh (100): the next refresh with too little gold left offers a gold
 			// bag covering what is missing; its shop button leads to the recharge in the lottery's place, whose close
 			// goes back to the town
 			string offer = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudLottery Invoke_Refresh");
 			int left = int.Parse(BagJobTest.Label(offer, "GoldNum"));
-			Assert.Equal(gold - 30 - 3 * 20 - 2 * 100, left);
+			Assert.Equal(gold - 30 - 20 - 100 - 3 * 20, left);
 			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", offer);
 			int missing = int.Parse(BagJobTest.Label(offer, "RefreshCostLbl")) - left;
 			Assert.True(missing > 0 && int.Parse(BagJobTest.Label(offer, "GetItemNumLbl")) >= missing, "the bag offered does not cover the refresh");
