@@ -146,8 +146,8 @@ public class ProxyShopBase<T> : Singleton<T>, IProxyShop where T : ProxyShopBase
             return null;
         }
 
-        System.Random random = new System.Random(randSeed);
-        int randRes = random.Next(0, totalWeight);
+        UnityEngine.Random.seed = randSeed;
+        int randRes = UnityEngine.Random.Range(0, totalWeight);
         for (int i = 0; i < sectionList.Count; i++)
         {
             if (randRes < sectionList[i])

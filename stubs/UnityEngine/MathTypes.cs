@@ -164,22 +164,39 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int _seed = (int)(DateTime.Now.Ticks ^ Environment.TickCount);
-		static System.Random _rng = new System.Random(_seed);
+		static int _seed;
+		static uint _x, _y, _z, _w;
+		static Random() { seed = (int)(DateTime.Now.Ticks ^ Environment.TickCount); }
 
+		// xorshift128, its state mixed from the seed (splitmix64), so neighbouring seeds draw apart
 		public static int seed
 		{
 			get { return _seed; }
-			set { _seed = value; _rng = new System.Random(value); }
+			set { _seed = value; ulong s = (uint)value; _x = Mix(ref s); _y = Mix(ref s); _z = Mix(ref s); _w = Mix(ref s); }
 		}
 
-		public static float value { get { return (float)_rng.NextDouble(); } }
+		static uint Mix(ref ulong s)
+		{
+			ulong z = s += 0x9E3779B97F4A7C15UL;
+			z = (z ^ (z >> 30)) * 0xBF58476D1CE4E5B9UL;
+			z = (z ^ (z >> 27)) * 0x94D049BB133111EBUL;
+			return (uint)(z ^ (z >> 31));
+		}
+
+		static uint Next()
+		{
+			uint t = _x ^ (_x << 11);
+			_x = _y; _y = _z; _z = _w;
+			return _w = _w ^ (_w >> 19) ^ t ^ (t >> 8);
+		}
+
+		public static float value { get { return (Next() >> 8) / 16777216f; } }
 
 		// min and max inclusive
-		public static float Range(float min, float max) { return min + (float)_rng.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + value * (max - min); }
 
 		// max exclusive
-		public static int Range(int min, int max) { return max <= min ? min : _rng.Next(min, max); }
+		public static int Range(int min, int max) { return max <= min ? min : min + (int)(Next() % (uint)(max - min)); }
 	}
 
 	[Serializable]

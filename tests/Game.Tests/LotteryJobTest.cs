@@ -37,17 +37,17 @@ public class LotteryJobTest
 			Assert.Equal(new[] { 130, 100, 100, 130 }, Values(lottery, "RefreshCostLbl").Take(4));
 			Assert.Contains("TitleLbl \"是否消耗100金砖手动刷新?\"", lottery);
 			Assert.Contains("DescriptLbl \"当前所需元宝不足\"", lottery);
-			// the drawn bag's reward as the award panel shows it
-			Match award = Regex.Match(lottery, "m_numLabel \"([0-9]+)\"\\s+m_itemname \"([^\"]+)\"");
+			// the drawn bag's reward as the award panel shows it, or a weapon (one) as the new weapon's screen does
+			Match award = Regex.Match(lottery, "m_numLabel \"(?<n>[0-9]+)\"\\s+m_itemname \"(?<name>[^\"]+)\"|HudGetFashion\\s+FashionItemRoot\\s+FashionItem\\(Clone\\)\\s+NameLbl \"(?<name>[^\"]+)\"");
 			Assert.True(award.Success, "no award shown");
-			int item = DataManager.NewItemData.First(d => d.Name == award.Groups[2].Value).Id;
+			int item = DataManager.NewItemData.First(d => d.Name == award.Groups["name"].Value).Id;
 			// back in the town
 			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), output.Substring(output.LastIndexOf("> screen")));
 
 			JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
 			JObject user = (JObject)JObject.Parse(Base64Code.DecodeBase64(prefs.Value<string>("REQ_LOGIN_WEB")))["UserInfo"];
 			Assert.Equal(gold[0] - 120, user.Value<int>("Gold"));
-			Assert.True(user["Bag"].Value<int>(item.ToString()) >= int.Parse(award.Groups[1].Value), "the reward is not in the bag");
+			Assert.True(user["Bag"].Value<int>(item.ToString()) >= (award.Groups["n"].Success ? int.Parse(award.Groups["n"].Value) : 1), "the reward is not in the bag");
 			// the refresh cleared the board's draws
 			Assert.False(user["DrawedGifts"]["101"]?.HasValues ?? false, "the board's draws are kept");
 		}

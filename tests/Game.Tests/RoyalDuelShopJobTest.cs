@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -11,7 +12,8 @@ using Xunit;
 // and the day's bought count starts over. The 武林币 and the passed day stay written into the save: the game gives
 // 武林币 only for accessories and their fragments given back (AccessoryData WuMuNum, AccessoryFragmentData), which a
 // new player does not hold in a run (royal duel layers give silver, its achievements gold), and a run cannot move the
-// device's day.
+// device's day. The save's shop seeds are set too, so that both draws are known and show other items: the shop's own,
+// and the weapon integral shop's, whose rebuild on loading is the last seed before the refresh draws the new one.
 public class RoyalDuelShopJobTest
 {
 	const string Shop = "send HudRoot/AllHuds/ShowHudRoot/HudRoyalDuel/RoyalDuelEnterPanel Invoke_ExchangeItems";
@@ -26,6 +28,14 @@ public class RoyalDuelShopJobTest
 	{
 		prefs["REQ_LOGIN_WEB"] = Base64Code.EncodeBase64(login.ToString(Newtonsoft.Json.Formatting.None));
 		File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), prefs.ToString());
+	}
+
+	// the names of the shop's three items
+	static string Items(string output)
+	{
+		MatchCollection names = Regex.Matches(BagJobTest.ScreenAfter(output, Shop), "M_NameLbl \"([^\"]+)\"");
+		Assert.Equal(3, names.Count);
+		return string.Join(" ", names.Select(m => m.Groups[1].Value));
 	}
 
 	[Fact]
@@ -45,11 +55,14 @@ public class RoyalDuelShopJobTest
 				JObject prefs;
 				JObject login = Login(save, out prefs);
 				login["UserInfo"]["WuMuCoin"] = 100;
+				login["UserInfo"]["RoyalDuelSaveInfo"]["ShopSaveInfo"]["m_RandSeed"] = 1000;
+				login["UserInfo"]["WeaponIntegralShopSaveInfo"]["m_RandSeed"] = 2000;
 				Save(save, prefs, login);
 
 				string output = StartJobTest.RunPlayer("royalduel-shop.txt", save, 120000);
 				Assert.DoesNotContain("[Exception]", output);
 				int price = int.Parse(BagJobTest.Label(BagJobTest.ScreenAfter(output, Shop), "m_CostItemNumLbl"));
+				string items = Items(output);
 				Assert.Contains("[HudTips] 武林币不足", output);
 				JObject user = (JObject)Login(save, out prefs)["UserInfo"];
 				JObject shop = (JObject)user["RoyalDuelSaveInfo"]["ShopSaveInfo"];
@@ -69,6 +82,7 @@ public class RoyalDuelShopJobTest
 				Assert.Equal(100 - price, user.Value<int>("WuMuCoin"));
 				Assert.Equal(new[] { 1, 0, 0 }, again["m_HasBoughtCountDic"]["Page1"].Values<int>());
 				Assert.NotEqual(shop.Value<int>("m_RandSeed"), again.Value<int>("m_RandSeed"));
+				Assert.NotEqual(items, Items(output));
 			}
 		}
 		finally
