@@ -52,7 +52,10 @@ public class WeaponsJobTest
 				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudMain/MainBottomPanel Invoke_OpenZhuanShu", true), "ZhuanShuNameLbl", "青冥剑");
 				Assert.Contains("[HudTips] 未满足解锁条件", output);
 				Assert.Contains("[HudTips] 请先解封该专属神兵", output);
-				HeroesJobTest.Shows(BagJobTest.ScreenAfter(output, B + "HudWeaponForg/FashionRoot/FashionItem(Clone) Invoke_Click", true), "FragmentJdLbl", "0/30");
+				string polish = BagJobTest.ScreenAfter(output, B + "HudWeaponForg/FashionRoot/FashionItem(Clone) Invoke_Click", true);
+				HeroesJobTest.Shows(polish, "FragmentJdLbl", "0/30");
+				// its tips panel hidden until the universal fragments are offered
+				Assert.DoesNotMatch(new Regex("^ +WeaponTipsPanel$", RegexOptions.Multiline), polish);
 				Assert.Contains("[HudTips] 寒霜剑碎片或紫色万能碎片不足", output);
 				// the weapon lottery in weapon mode; the free draw gives 10 weapon integral
 				string lottery = BagJobTest.ScreenAfter(output, B + "HudMain/MainRightPanel/MainLiBaoPanel OpenWeaponLottery", true);
