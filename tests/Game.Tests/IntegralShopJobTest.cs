@@ -38,6 +38,8 @@ public class IntegralShopJobTest
 			Assert.Equal(3, Regex.Matches(screens[1], "m_CostItemNumLbl \"[0-9]+\"").Count);
 			Assert.Equal(3, Regex.Matches(screens[1], "m_LimitBuyCountLbl \"[^\"]*今日可购买").Count);
 			Assert.Equal(2, Regex.Matches(output, Regex.Escape("[HudTips] 神兵积分不足，可通过神兵抽奖获取!")).Count);
+			// the second tab: its page's three items
+			Assert.Equal(3, Regex.Matches(screens[^2].Substring(screens[^2].IndexOf("m_PagePanelList1")), "M_NameLbl \"").Count);
 			Assert.Matches(new Regex("^      HudMain$", RegexOptions.Multiline), screens[^1]);
 			Assert.DoesNotMatch(new Regex("^      HudWeaponIntegralShop$", RegexOptions.Multiline), screens[^1]);
 
