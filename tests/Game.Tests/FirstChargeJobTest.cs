@@ -3,9 +3,9 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// The job "first charge and cards" (jobs/firstcharge.txt): the first-charge screen shows its gift and price; its
-// recharge, the supreme card and the month card go to billing, which answers unpaid: each fails with its tip, nothing
-// is given and nothing is marked bought.
+// The job "first charge and cards" (jobs/firstcharge.txt): the first-charge screen shows its gift and price on each of
+// its three tabs; its recharge, the supreme card and the month card go to billing, which answers unpaid: each fails with
+// its tip, nothing is given and nothing is marked bought.
 public class FirstChargeJobTest
 {
 	[Fact]
@@ -19,6 +19,9 @@ public class FirstChargeJobTest
 			VipJobTest.NoErrors(output);
 			Assert.Equal("首充礼包", VipJobTest.LabelAfter(output, "Invoke_FirstCharge", "m_CharNameLbl", "m_XiaShiPanel"));
 			Assert.Equal("￥6.00购买          120金砖", VipJobTest.LabelAfter(output, "Invoke_FirstCharge", "m_BtnCostLbl", "m_XiaShiPanel"));
+			// the other tabs, each with its gift and price
+			Assert.Equal("￥30.00购买          600金砖", VipJobTest.LabelAfter(output, "HudShouChong/_tabBtns1", "m_BtnCostLbl", "m_JueShiPanel"));
+			Assert.Equal("至尊首充", VipJobTest.LabelAfter(output, "HudShouChong/_tabBtns2", "m_CharNameLbl", "m_ZhiZunPanel"));
 			// three purchases, three refusals; the first charge still offers its recharge, the gold is as it was
 			Assert.Equal(3, Regex.Matches(output, Regex.Escape("[HudTips] 购买失败,请重新购买")).Count);
 			string after = output.Substring(output.IndexOf("m_XiaShiPanel Invoke_Recharge"));
