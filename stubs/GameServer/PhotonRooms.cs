@@ -229,7 +229,8 @@ namespace GameServer
                 case ReqCharAttack:
                 {
                     int damaged = V(p, 0).Value<int>(), attacker = V(p, 2).Value<int>();
-                    long health = V(p, 13).Value<long>();
+                    // The health after the hit: the damaged hero's health as the attacker sent it, plus the hit's (negative) value.
+                    long health = V(p, 13).Value<long>() + V(p, 6).Value<int>();
                     ToRoom(room, RecAttack, new JObject
                     {
                         ["0"] = p["0"], ["1"] = p["1"], ["2"] = p["2"], ["3"] = p["3"], ["4"] = p["4"], ["5"] = p["6"],
@@ -347,6 +348,7 @@ namespace GameServer
             foreach (JObject info in room.Infos)
                 info["UserState"] = 1;
             int li = room.IndexOf(loser);
+            Console.WriteLine("[photon] round: " + winner + " beat " + loser + " (" + flag + ")");
             room.Round[li]++;
             if (room.Round[li] >= Math.Min(Heroes, ((JArray)room.Infos[li]["CharacterId"]).Count))
                 GameOver(room, winner, loser, flag);

@@ -10,6 +10,8 @@ sealed class GameServerRun : IDisposable
 {
 	readonly Process _process;
 	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "server-data-" + Guid.NewGuid().ToString("N"));
+	// what the server printed so far
+	public readonly System.Text.StringBuilder Output = new System.Text.StringBuilder();
 
 	public GameServerRun(params string[] args)
 	{
@@ -26,7 +28,7 @@ sealed class GameServerRun : IDisposable
 			psi.ArgumentList.Add(arg);
 		psi.Environment["GAME_SERVER_HOST"] = StartJobTest.Host;
 		_process = Process.Start(psi);
-		_process.OutputDataReceived += (s, e) => { };
+		_process.OutputDataReceived += (s, e) => { lock (Output) Output.AppendLine(e.Data); };
 		_process.BeginOutputReadLine();
 		// ready once the web port answers
 		for (int i = 0; i < 100; i++)

@@ -99,8 +99,8 @@ public class PvpJobTest
 	}
 
 	// Two players run jobs/pvp-robot.txt at once, each on its own save prepared as above: they meet each other in a
-	// Photon room (no robot), fight the KOF battle to its end, and the server counts one win and one loss; each arena
-	// then shows its own points.
+	// Photon room (no robot), fight the KOF battle to its end, a round is won by a knock-out (the hero's health reaches 0),
+	// and the server counts one win and one loss; each arena then shows its own points.
 	[Fact]
 	public void TwoPlayersAtOnceMeetInARoomAndTheServerCountsTheirMatch()
 	{
@@ -108,6 +108,7 @@ public class PvpJobTest
 		try
 		{
 			string[] outputs;
+			string printed;
 			JObject server;
 			using (GameServerRun run = new GameServerRun())
 			{
@@ -116,11 +117,12 @@ public class PvpJobTest
 					StartJobTest.RunPlayer("pvp.txt", save, 180000);
 					GiveHeroes(save);
 				}
-				// the operators' round time, shortened for the run: a round not won by then goes to the healthier hero
+				// the operators' round time, shortened for the run (long enough for heroes that meet to knock one out):
+				// a round not won by then goes to the healthier hero
 				string rules = Path.Combine(AppContext.BaseDirectory, "gameserver.json"), unchanged = File.ReadAllText(rules);
 				try
 				{
-					File.WriteAllText(rules, unchanged.Replace("\"RoundSeconds\": 90", "\"RoundSeconds\": 20"));
+					File.WriteAllText(rules, unchanged.Replace("\"RoundSeconds\": 90", "\"RoundSeconds\": 45"));
 					Task<string>[] players = saves.Select(save => Task.Run(() => StartJobTest.RunPlayer("pvp-robot.txt", save, 900000))).ToArray();
 					outputs = Task.WhenAll(players).Result;
 				}
@@ -129,7 +131,11 @@ public class PvpJobTest
 					File.WriteAllText(rules, unchanged);
 				}
 				server = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "state.json")));
+				lock (run.Output)
+					printed = run.Output.ToString();
 			}
+			// a round ended by a knock-out (flag 0, normal), not by the round time (2)
+			Assert.Matches(@"\[photon\] round: \d+ beat \d+ \(0\)", printed);
 			int[] wins = new int[2];
 			for (int i = 0; i < 2; i++)
 			{
