@@ -15,30 +15,12 @@ using Xunit;
 // the consume-gain counts the silver spent, not gained, and offers its gold once the count is reached. The seven-day
 // celebration's missions give a point each once what they count is done; its total reward opens at its points and is
 // taken once.
-public class HuoDongRulesTest : InProcessTest
+public class HuoDongRulesTest : PaidInProcessTest
 {
-	public override void Dispose()
-	{
-		StandInActivity.Paid = false;
-		// what a paid purchase left to count is counted, as the game does when it quits
-		ProxyUser.Instance.HandleCachedPayItem();
-		base.Dispose();
-	}
-
 	static void ServerControl()
 	{
 		ProxyUser.Instance.OnServerControl(JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json"))));
 		EngineHost.RunFrames(2);
-	}
-
-	// a purchase of the BuyData row through billing, to its end; true if it was paid
-	static bool Buy(int buyDataId)
-	{
-		bool? paid = null;
-		PGIAPManager.sharedInstance.BuyItemTrigger(buyDataId, ProxyUser.Instance.BuyByRmbSuccess, ProxyUser.Instance.BuyByRmbFailed, p => paid = p);
-		EngineHost.RunFrames(2);
-		Assert.True(paid.HasValue, "the purchase did not end");
-		return paid.Value;
 	}
 
 	static FundItemSaveInfo Fund()

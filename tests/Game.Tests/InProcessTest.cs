@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Android;
 using Xunit;
 
 // The tests that run the game in the test process: set up as the player program sets it up (its first scene, started
@@ -56,5 +57,28 @@ public abstract class InProcessTest : IDisposable
 		req.HttpRequest();
 		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
 		return reply.UserInfo;
+	}
+}
+
+// The in-process tests whose purchases billing may answer paid (set by the test alone): billing answers unpaid again
+// after each.
+public abstract class PaidInProcessTest : InProcessTest
+{
+	public override void Dispose()
+	{
+		StandInActivity.Paid = false;
+		// what a paid purchase left to count is counted, as the game does when it quits
+		ProxyUser.Instance.HandleCachedPayItem();
+		base.Dispose();
+	}
+
+	// a purchase of the BuyData row through billing, to its end; true if it was paid
+	protected static bool Buy(int buyDataId)
+	{
+		bool? paid = null;
+		PGIAPManager.sharedInstance.BuyItemTrigger(buyDataId, ProxyUser.Instance.BuyByRmbSuccess, ProxyUser.Instance.BuyByRmbFailed, p => paid = p);
+		EngineHost.RunFrames(2);
+		Assert.True(paid.HasValue, "the purchase did not end");
+		return paid.Value;
 	}
 }

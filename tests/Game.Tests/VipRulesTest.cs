@@ -11,32 +11,14 @@ using Xunit;
 // alone) gives the gift bag's reward, the VIP exp and the first-buy extra, and counts as consumption; the first-charge
 // reward is taken once after its purchase; the supreme card's screen, paid, gives the card and its gold, and the month
 // card's daily gold is there to take once; the music and sound switches are saved.
-public class VipRulesTest : InProcessTest
+public class VipRulesTest : PaidInProcessTest
 {
-	public override void Dispose()
-	{
-		StandInActivity.Paid = false;
-		// what a paid purchase left to count is counted, as the game does when it quits
-		ProxyUser.Instance.HandleCachedPayItem();
-		base.Dispose();
-	}
-
 	// items given as a gift code gives them
 	static void Gain(int id, int num)
 	{
 		ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.兑换码兑换, SourceGetChineseType.兑换码兑换, SourceUseChineseType.NONE, SourceUseChineseType.NONE,
 			new Dictionary<int, int>(), new Dictionary<int, int> { { id, num } });
 		EngineHost.RunFrames(2);
-	}
-
-	// a purchase of the BuyData row through billing, to its end; true if it was paid
-	static bool Buy(int buyDataId)
-	{
-		bool? paid = null;
-		PGIAPManager.sharedInstance.BuyItemTrigger(buyDataId, ProxyUser.Instance.BuyByRmbSuccess, ProxyUser.Instance.BuyByRmbFailed, p => paid = p);
-		EngineHost.RunFrames(2);
-		Assert.True(paid.HasValue, "the purchase did not end");
-		return paid.Value;
 	}
 
 	[Fact]
