@@ -2082,8 +2082,8 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
     private void RequestSuccessCallback(Callback _callback)
     {
         RecRankList = ProxyUser.Instance.RecRank;
-        // 机器人照搬竞技场同名次玩家的阵容，竞技场无人上榜时不补机器人
-        int jiqirenNum = RecRankList.ranklist.Count == 0 ? 0 : 50 - RoyalDuelRank.ranklist.Count;
+        // 机器人照搬竞技场同名次玩家的阵容，机器人与榜上玩家合计不超过竞技场上榜人数
+        int jiqirenNum = Math.Min(RecRankList.ranklist.Count, 50) - RoyalDuelRank.ranklist.Count;
         List<RoyalDuelRankInfo> jiqirenList = new List<RoyalDuelRankInfo>();
         for (int i = 0; i < jiqirenNum; i++)
         {

@@ -9,7 +9,8 @@ using Xunit;
 // team (an empty team refused), wins layers 1-5 in the Test scene (stars, first-pass silver), buys a buff after
 // layer 3 (one too dear for the stars held refused), takes the choice of the encounter that opens after layer 4,
 // fights layer 6 with the fast battle (refused before five layers) and loses layer 7, which ends the run; the rank
-// server holds the layers and stars, and the next day (jobs/royalduel-rank.txt) the tower's rank lists the player.
+// server holds the layers and stars, and the next day (jobs/royalduel-rank.txt) the tower's rank lists the player,
+// though another player is ranked in the arena, whose ranks the tower's robots copy.
 public class RoyalDuelJobTest
 {
 	const string Duel = "HudRoot/AllHuds/ShowHudRoot/HudRoyalDuel";
@@ -18,6 +19,7 @@ public class RoyalDuelJobTest
 	public void LayersWonWithStarsBuffBoughtFastBattleAndTheLostLayerEndsTheRun()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "royalduel-job-" + Guid.NewGuid().ToString("N"));
+		string arena = save + "-arena";
 		try
 		{
 			string dir = AppContext.BaseDirectory;
@@ -31,6 +33,10 @@ public class RoyalDuelJobTest
 			int silver;
 			using (GameServerRun run = new GameServerRun())
 			{
+				// another player fought in the arena first: the arena ranks him, so the tower's rank takes robots from it
+				StartJobTest.RunPlayer("pvp.txt", arena, 180000);
+				PvpJobTest.GiveHeroes(arena);
+				StartJobTest.RunPlayer("pvp-robot.txt", arena, 300000);
 				StartJobTest.RunPlayer("plot-chapter2.txt", save, 300000);
 				silver = JObject.Parse(Base64Code.DecodeBase64(JObject.Parse(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json"))).Value<string>("REQ_LOGIN_WEB")))["UserInfo"].Value<int>("Silver");
 				output = StartJobTest.RunPlayer("royalduel.txt", save, 300000);
@@ -92,6 +98,8 @@ public class RoyalDuelJobTest
 			JObject account = (JObject)server["Users"][user.Value<string>("Uid")];
 			Assert.Equal(6, account.Value<int>("RoyalLevelCount"));
 			Assert.Equal(18, account.Value<int>("RoyalStars"));
+			// the arena ranks the other player (his team set), the tower's robots copy no more ranks than it has
+			Assert.Single(((JObject)server["Users"]).Properties(), u => u.Value["PvpCards"]?.Type == JTokenType.Array);
 			// the next day the tower's rank lists the player first, with the waves and stars of his run
 			string rank = BagJobTest.ScreenAfter(next, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainMiddlePanel Invoke_OpenRoyalDuel");
 			Assert.Equal("[57230c]" + account.Value<string>("Name"), BagJobTest.Label(rank, "UserName"));
@@ -101,8 +109,9 @@ public class RoyalDuelJobTest
 		}
 		finally
 		{
-			if (Directory.Exists(save))
-				Directory.Delete(save, true);
+			foreach (string folder in new[] { save, arena })
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
 		}
 	}
 }
