@@ -7,7 +7,7 @@ using Xunit;
 // The job "world boss": with the server stand-in up and its clock in the challenge hours (12:00-22:00), on the save
 // plot-chapter2.txt leaves (chapter 2 cleared, past adventure level 10, where the world boss opens; 730 gold);
 // jobs/worldboss.txt registers from the town's button, the server's activity opens HudWorldBoss with the boss's full
-// blood, the first challenge (free) fights the boss in the Test scene for a minute, the damage shows in
+// blood (无敌大猩猩), the first challenge (free) fights the boss in the Test scene for a minute, the damage shows in
 // HudWorldBossResult and, sent to the server, in the boss's blood and the ranks; the second challenge pays its 20 gold
 // and adds its damage; the lotteries' draws take the gold down to 10, and the third challenge's 50 gold is more than
 // the player holds: the offer to buy gold.
@@ -39,8 +39,13 @@ public class WorldBossJobTest
 			Assert.DoesNotContain("[Error] Broadcast", output);
 
 			// the server's activity opens the boss screen with the boss's full blood
-			Assert.Contains("HudWorldBoss", BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudRegistComplete Invoke_Ok"));
+			string opened = BagJobTest.ScreenAfter(output, "send HudRoot/AllHuds/ShowHudRoot/HudRegistComplete Invoke_Ok");
+			Assert.Contains("HudWorldBoss", opened);
 			Assert.Contains("[Error] BoSS当前血量->>>>>>10000000/10000000", output);
+			// the boss is named as its level names it, on the boss screen's card and on the fight's boss bar
+			Assert.Equal("无敌大猩猩", BagJobTest.Label(opened, "cardname"));
+			string fight = BagJobTest.ScreenAfter(output, "send " + Boss + "/m_ChooseBattleCardsPanel/m_GridRoot/WorldBossCard Invoke_Click");
+			Assert.Matches("FightCharacterPanel_Boss\n +NameLbl \"无敌大猩猩\"", fight);
 			// the fight's damage in the result, then in the blood, the day's rank and the last minute's damage
 			string damage = BagJobTest.Label(BagJobTest.ScreenAfter(output, "wait 50", true), "m_DamageLb");
 			Assert.True(long.Parse(damage) > 0);
