@@ -98,7 +98,7 @@ public class RoyalDuelJobTest
 			JObject account = (JObject)server["Users"][user.Value<string>("Uid")];
 			Assert.Equal(6, account.Value<int>("RoyalLevelCount"));
 			Assert.Equal(18, account.Value<int>("RoyalStars"));
-			// the arena ranks the other player (his team set), the tower's robots copy no more ranks than it has
+			// the arena ranks the other player alone (his team set): one rank for the tower's robots to copy
 			Assert.Single(((JObject)server["Users"]).Properties(), u => u.Value["PvpCards"]?.Type == JTokenType.Array);
 			// the next day the tower's rank lists the player first, with the waves and stars of his run
 			string rank = BagJobTest.ScreenAfter(next, "send HudRoot/AllHuds/ShowHudRoot/HudMain/MainMiddlePanel Invoke_OpenRoyalDuel");
