@@ -23,6 +23,11 @@ public class AIGetValueWithOperation : AIGetValueBase{
 		return this._getValue(_data, methodParams, ref index).ToString();
 	}
 	
+	public override float GetResultWithFloat(object[] methodParams) {
+		int index = 0;
+		return this._getValue(_data, methodParams, ref index);
+	}
+	
 	/// <summary>
 	/// Walks left then right, depth first; a side with leaf text is a leaf, otherwise it recurses
 	/// into the child node.
