@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 /// <summary>
 /// AccessoryDB
 /// </summary>
@@ -265,21 +266,21 @@ public class AccessoryData:IClassInit<AccessoryData>
         }
         if (!string.IsNullOrEmpty(sArray[13]))
         {
-            // float.Parse follows the current culture, so a row such as "1.5" depends on the
-            // decimal separator of the running locale.
-            _ExpAddRate = float.Parse(sArray[13]);
+            // float.Parse uses the invariant culture, so a row such as "1.5" reads the same
+            // under any running locale.
+            _ExpAddRate = float.Parse(sArray[13], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(sArray[14]))
         {
-            _LevelAttackAddRate = float.Parse(sArray[14]);
+            _LevelAttackAddRate = float.Parse(sArray[14], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(sArray[15]))
         {
-            _LevelDefenceAddRate = float.Parse(sArray[15]);
+            _LevelDefenceAddRate = float.Parse(sArray[15], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(sArray[16]))
         {
-            _LevelHealthAddRate = float.Parse(sArray[16]);
+            _LevelHealthAddRate = float.Parse(sArray[16], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(sArray[17]))
         {
@@ -303,15 +304,15 @@ public class AccessoryData:IClassInit<AccessoryData>
         }
         if (!string.IsNullOrEmpty(sArray[22]))
         {
-            _AwakeAttackAddRate = float.Parse(sArray[22]);
+            _AwakeAttackAddRate = float.Parse(sArray[22], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(sArray[23]))
         {
-            _AwakeDefenceAddRate = float.Parse(sArray[23]);
+            _AwakeDefenceAddRate = float.Parse(sArray[23], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(sArray[24]))
         {
-            _AwakelHealthAddRate = float.Parse(sArray[24]);
+            _AwakelHealthAddRate = float.Parse(sArray[24], CultureInfo.InvariantCulture);
         }
         return this;
     }
