@@ -84,7 +84,9 @@ public class AccessoryDetailLeftPanel : MonoBehaviour
 
     public void SetData(AccessorySavaInfo _AcceData, HudAccessoryType _type)
     {
-        // Adds the handler again on each SetData call; the shown code never removes it.
+        // Removed before adding, so repeated SetData calls keep a single handler; the detail screen
+        // removes it when it closes.
+        MainButton.OnGroupButtonClick -= OnButtonClick;
         MainButton.OnGroupButtonClick += OnButtonClick;
 
         for (int i = 0; i < _tabBtns.Count; i++)
