@@ -128,6 +128,7 @@ public class AccessoryRefineJTPanel : MonoBehaviour {
                     AccessorySavaInfo _temp = _list[i];
                     _list[i] = _list[j];
                     _list[j] = _temp;
+                    T1 = T2;
                 }
 
             }
