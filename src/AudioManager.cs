@@ -298,7 +298,7 @@ public class AudioManager : MonoBehaviour
 			}
 
 			if(_volume > 0.5f) {
-					if(_audioSource.GetComponent<AudioSource>() == null) {
+					if(_audioSource.clip == null) {
 						PlayMusic (LogoBgMusicFilePath, 0.0f);
 					} else {
 						PauseMusic(false);
