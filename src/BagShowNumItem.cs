@@ -34,10 +34,12 @@ public class BagShowNumItem : MonoBehaviour
         _notEnoughColor = notEnoughColor;
 
 
-        // _itemData is dereferenced here before the null check below, so an itemId with no table
-        // entry fails at this point.
-        QualitySprite.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + (QUALITY_EMUM)_itemData.ItemQuality);
-        Icon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _itemData.IconName);
+        // Quality and icon sprites are only set when the itemId has a table entry.
+        if (_itemData != null)
+        {
+            QualitySprite.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + (QUALITY_EMUM)_itemData.ItemQuality);
+            Icon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _itemData.IconName);
+        }
 
 
         int size = 0;
@@ -60,7 +62,7 @@ public class BagShowNumItem : MonoBehaviour
         // whatever the item type.
         if (Icon != null)
         {
-            if (Icon.sprite2D.rect.width == 96)
+            if (Icon.sprite2D != null && Icon.sprite2D.rect.width == 96)
             {
                 size = 54;
             }
@@ -70,11 +72,11 @@ public class BagShowNumItem : MonoBehaviour
 
         // Redundant with UpdateNumDisplay, which recounts by _itemId; both read the same id after
         // Init.
-        _haveNum = Common.GetItemNumber(_itemData.Id);
+        _haveNum = Common.GetItemNumber(_itemId);
         if (showName)
         {
             NameLbl.gameObject.SetActive(true);
-            NameLbl.text = _itemData.Name;
+            NameLbl.text = _itemData != null ? _itemData.Name : string.Empty;
         }
         else
         {
