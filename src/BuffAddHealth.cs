@@ -34,8 +34,11 @@ public class BuffAddHealth : BuffBase
     public override void Update()
     {
         base.Update();
-        // This keeps counting even before the buff triggers, because there is no _using check
-        // here.
+        // Counting only starts once the buff has triggered.
+        if (!_using)
+        {
+            return;
+        }
         _intervalTiming += Time.deltaTime;
         if (_intervalTiming >= _paramB.Interval)
         {
