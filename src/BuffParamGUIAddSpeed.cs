@@ -44,10 +44,10 @@ public class BuffParamGUIAddSpeed : BuffParamGUIBase
     }
 
     /// <summary>
-    /// Declared virtual rather than override, so a call through the base type reaches the base
-    /// NGUIParse and skips this one.
+    /// Declared override, so a call through the base type reaches this NGUIParse after the
+    /// base one.
     /// </summary>
-    public virtual void NGUIParse(StateParamBase stateParam, string[] strs, ref int index)
+    public override void NGUIParse(StateParamBase stateParam, string[] strs, ref int index)
     {
         base.NGUIParse(stateParam, strs, ref index);
         BuffAddSpeedParam param = _buffParam as BuffAddSpeedParam;
