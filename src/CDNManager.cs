@@ -328,7 +328,6 @@ public class CDNManager
         if (downDifferentFileSuccess != null)
         {
             downDifferentFileSuccess(resourceType, fileName, convertStr);
-            downDifferentFileSuccess = null;
         }
 
         PGPlayerPrefs.SetString(resourceType + "_" + fileName, version);
