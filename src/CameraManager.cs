@@ -184,7 +184,7 @@ public class CameraManager : MonoBehaviour
 		}
 
 		// -99 means keep the current size; an equal size also skips the size tween.
-		if (size != -99 && size != _orthographicSize)
+		if (size != -99 && size != Camera.orthographicSize)
 		{
 			// Seed the tweened value with the current size so the first UpdateDisplay does not
 			// jump.
