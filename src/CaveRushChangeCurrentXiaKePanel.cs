@@ -178,22 +178,25 @@ public class CaveRushChangeCurrentXiaKePanel : MonoBehaviour
 		m_BattleList.Sort(CaveRushUtils.CompareChuZhanFightXiaKe);
 
         //需要排除已经死掉的侠客
-        m_OldOnBattleXiaKeIDList = ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.CurBattleXiaKeIDList;
+        m_OldOnBattleXiaKeIDList = new List<int>(ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.CurBattleXiaKeIDList);
+        // The edits go to a separate copy, so Invoke_Confirm can compare them against the stored
+        // selection.
+        m_NewOnBattleXiaKeIDList = new List<int>(m_OldOnBattleXiaKeIDList);
         // Walks backwards so RemoveAt does not shift an unvisited entry into the current index.
-        for (int i = m_OldOnBattleXiaKeIDList.Count - 1; i >= 0; i--)
+        for (int i = m_NewOnBattleXiaKeIDList.Count - 1; i >= 0; i--)
         {
-            float hpPercent = CaveRushUtils.GetCurHPPercentByID(m_OldOnBattleXiaKeIDList[i]);
+            float hpPercent = CaveRushUtils.GetCurHPPercentByID(m_NewOnBattleXiaKeIDList[i]);
             if (CaveRushUtils.IsFloatValueLessEqual(hpPercent, 0))
             {
                 //该侠客已经死亡
-                m_OldOnBattleXiaKeIDList.RemoveAt(i);
+                m_NewOnBattleXiaKeIDList.RemoveAt(i);
             }
         }
 
 
         // If every current fighter is dead, the first living hero in sorted order is chosen. If
         // none is alive, the list stays empty and Invoke_Confirm will refuse.
-        if (m_OldOnBattleXiaKeIDList.Count == 0)
+        if (m_NewOnBattleXiaKeIDList.Count == 0)
         {
             //需要寻找一个活着的侠客补上
             int battleCount = m_BattleList.Count;
@@ -205,27 +208,18 @@ public class CaveRushChangeCurrentXiaKePanel : MonoBehaviour
                 if (xiaKeData.CurHPAbsolute > 0)
                 {
                     //该侠客还活着，则取该侠客
-                    m_OldOnBattleXiaKeIDList.Add(xiaKeData.m_CardInfo.CardId);
+                    m_NewOnBattleXiaKeIDList.Add(xiaKeData.m_CardInfo.CardId);
                     break;
                 }
             }
-        }
-
-        // A separate copy holds the edits, so Invoke_Confirm can compare it against the starting
-        // selection.
-        m_NewOnBattleXiaKeIDList.Clear();
-
-        for (int i = 0, count = m_OldOnBattleXiaKeIDList.Count; i < count; i++)
-        {
-            m_NewOnBattleXiaKeIDList.Add(m_OldOnBattleXiaKeIDList[i]);
         }
 
 
 
         int dataCount = m_BattleList.Count;
         int childCount = m_ItemRoot.childCount;
-        // Cards are only ever added, never removed. Extra cards from an earlier, larger list keep
-        // their old content.
+        // Cards are only ever added, never removed. Extra cards from an earlier, larger list are
+        // hidden after the layout below.
         if (childCount < dataCount)
         {
             //说明需要创建新的Item
@@ -256,6 +250,11 @@ public class CaveRushChangeCurrentXiaKePanel : MonoBehaviour
             column = i % m_ColumnLimit;
             row = i / m_ColumnLimit;
             m_BattleCardList[i].transform.localPosition = new Vector3(m_CellWidth * column, m_CellHeight * row, 0);
+        }
+
+        for (int i = dataCount, count = m_BattleCardList.Count; i < count; i++)
+        {
+            m_BattleCardList[i].gameObject.SetActive(false);
         }
 
         OpenPanel();
