@@ -114,7 +114,7 @@ public class CaveRushChangeMemberPanel : MonoBehaviour
             m_CardItemPrefObj.SetActive(false);
         }
 
-        // Grows the card pool only. Cards beyond the current ID count are left as they were.
+        // Grows the card pool only. Cards beyond the current ID count are hidden below.
         int dataCount = m_SubstitutionIDList.Count;
         int childCount = m_ItemRoot.childCount;
         if (childCount < dataCount)
@@ -161,6 +161,11 @@ public class CaveRushChangeMemberPanel : MonoBehaviour
             {
                 Invoke_ClickCardIcon(card, xiaKeCardInfo);
             }));
+        }
+
+        for (int i = m_SubstitutionIDList.Count; i < m_SubstitutionCardList.Count; i++)
+        {
+            m_SubstitutionCardList[i].gameObject.SetActive(false);
         }
 
         OpenPanel();
