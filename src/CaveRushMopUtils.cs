@@ -110,8 +110,8 @@ public class CaveRushMopUtils : Singleton<CaveRushMopUtils>
     }
 
     /// <summary>
-    /// IsMopping is set to true before the hero check, so a failed check returns while the flag is
-    /// still true.
+    /// IsMopping is set to true before the hero check and cleared again if the check fails; a
+    /// refused ticket request clears it in ReqCaveRushUseMopCoin.
     /// </summary>
     public void StartMopping()
     {
@@ -122,6 +122,7 @@ public class CaveRushMopUtils : Singleton<CaveRushMopUtils>
         if (curOnBattleFightXiaKe == null || curOnBattleFightXiaKe.CurHPAbsolute <= 0)
         {
             HudTips.Instance.PlayTip("当前没有可以进行扫荡的侠客", 1);
+            EndMopping();
             return;
         }
         //扫荡之前使用一次扫荡券
@@ -356,6 +357,11 @@ public class CaveRushMopUtils : Singleton<CaveRushMopUtils>
                     //跳转到下一层
                     CaveRushReqUtils.Instance.ReqCaveRushGotoNextLayer(OnGotoNextLayer);
                 }
+                else
+                {
+                    EndMopping();
+                    Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.CAVE_RUSH_MOP_COMPLETED.ToString());
+                }
             }
             else
             {
@@ -374,6 +380,11 @@ public class CaveRushMopUtils : Singleton<CaveRushMopUtils>
             {
                 //跳转到下一层
                 CaveRushReqUtils.Instance.ReqCaveRushGotoNextLayer(OnGotoNextLayer);
+            }
+            else
+            {
+                EndMopping();
+                Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.CAVE_RUSH_MOP_COMPLETED.ToString());
             }
         }
         else
