@@ -84,9 +84,8 @@ public class CaveRushPackagePanel : MonoBehaviour
             item.gameObject.SetActive(true);
             item.m_icon.gameObject.SetActive(true);
             item.Collider2D.enabled = true;
-            // A new UIDragScrollView is added on every refresh, so the components pile up on items
-            // that are reused.
-            item.Collider2D.gameObject.AddComponent<UIDragScrollView>();
+            // A UIDragScrollView is added only when missing, so reused items keep a single one.
+            if (item.Collider2D.gameObject.GetComponent<UIDragScrollView>() == null) item.Collider2D.gameObject.AddComponent<UIDragScrollView>();
 
             count++;
         }
@@ -126,7 +125,7 @@ public class CaveRushPackagePanel : MonoBehaviour
         item.gameObject.SetActive(true);
         item.SetSpritesColor(Color.black);
         item.m_icon.gameObject.SetActive(false);
-        item.Collider2D.gameObject.AddComponent<UIDragScrollView>();
+        if (item.Collider2D.gameObject.GetComponent<UIDragScrollView>() == null) item.Collider2D.gameObject.AddComponent<UIDragScrollView>();
         item.Collider2D.enabled = true;
     }
 
