@@ -109,6 +109,7 @@ public class CaveRushReqUtils
 		BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_CAVE_RUSH_MOP_BATTLE.ToString(), _OnCaveRushMopBattle);
 		BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_CAVE_RUSH_USE_MOP_COIN.ToString(), _OnCaveRushUseMopCoin);
 		BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_CAVE_RUSH_SAVE_BATTLE_INFO.ToString(), _OnCaveRushSaveLevelBattleInfo);
+		BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_CAVE_RUSH_ADD_RESET_COUNT.ToString(), _OnCaveRushAddResetCount);
 		BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_CAVE_RUSH_ADD_REWARDS.ToString(), _OnReqAddRewardsToPackage);
 		BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_CAVE_RUSH_FLOOR_REWARD.ToString(), _OnCaveRushFloorReward);
 		BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_CAVE_RUSH_UPDATE_BATTLE_LIST.ToString(), _OnCaveRushUpdateBattleList);
