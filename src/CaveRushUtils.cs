@@ -143,11 +143,11 @@ public class CaveRushUtils
             CaveRushXiaKeSaveInfo saveInfo = saveInfoList[i];
             if (saveInfo.ID == oldID)
             {
-                // A replacement hero starts at full health: the new card's Health is written into
-                // CurHPPercent.
+                // A replacement hero starts at full health: the new card's full-health percent is
+                // written into CurHPPercent.
                 CaveRushXiaKeData xiaKeData = new CaveRushXiaKeData(newID);
                 saveInfo.ID = newID;
-                saveInfo.CurHPPercent = xiaKeData.Health;
+                saveInfo.CurHPPercent = xiaKeData.CurHPPercent;
                 break;
             }
         }
@@ -735,10 +735,14 @@ public class CaveRushUtils
                     {
                         randomIndexList.Add((int)ratesLis[i].y);
 
-                        // Removing a bucket subtracts its cumulative bound instead of its own
-                        // rate, and later buckets keep their old cumulative bounds, so total can
-                        // fall below the remaining bounds.
-                        total -= (int)ratesLis[i].x;
+                        // Removing a bucket subtracts its own rate from total and from the
+                        // cumulative bounds of the buckets after it.
+                        float width = ratesLis[i].x - (i > 0 ? ratesLis[i - 1].x : 0f);
+                        total -= (int)width;
+                        for (int k = i + 1; k < ratesLis.Count; ++k)
+                        {
+                            ratesLis[k] = new Vector2(ratesLis[k].x - width, ratesLis[k].y);
+                        }
                         ratesLis.RemoveAt(i);
                         break;
                     }
