@@ -65,7 +65,7 @@ public class CharBodyController
                 _bodyCollider = _character.AnimaCtrl.gameObject.AddComponent<BoxCollider2D>();
                 // Worked example: Weight 100 gives size x 1.5 and offset y 2, so the 4-high box
                 // sits on the pivot.
-                _bodyCollider.offset = new Vector3(0, 4 * _character.OneCharacterData.SceneCharacterData.Weight / 100f / 2f, 0);
+                _bodyCollider.offset = new Vector3(0, 4f / 2f, 0);
                 _bodyCollider.size = new Vector3(1.5f * _character.OneCharacterData.SceneCharacterData.Weight / 100f, 4f, 1.5f);
             }
         }
