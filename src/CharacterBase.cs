@@ -615,9 +615,9 @@ public class CharacterBase : WorldGoods
         CharacterUnit.DmgCutRate = Singleton<ProxyAttr>.Instance.GetAttrValueByType(attrDic, AttrType.DmgCut_Rate);     // 角色造成伤害的下降比率
 
         CharacterUnit.BeHitLevelBase = CharacterData.BeHitLevel; // 被击等级
-        // The PVE or PVP stagger limit is chosen from CurFightMode, which is read here without a
-        // null check.
-        var forceLandingValue = FightManager.Instance.CurFightMode.ChallengeType == ChallengeType.PVE ? CharacterData.ForceLandingValue : CharacterData.ForceLandingValuePVP;
+        // The PVE or PVP stagger limit is chosen from CurFightMode. Without a fight mode the PVE
+        // value is used.
+        var forceLandingValue = FightManager.Instance.CurFightMode == null || FightManager.Instance.CurFightMode.ChallengeType == ChallengeType.PVE ? CharacterData.ForceLandingValue : CharacterData.ForceLandingValuePVP;
         CharacterUnit.ForceLandingValue = forceLandingValue;  // 硬直极限
 
         // 设置血量
@@ -1362,9 +1362,12 @@ public class CharacterBase : WorldGoods
                 } 
             }
 
-            // The attacker's passives are notified for every health-damaging hit. This uses
-            // attackCharacter without a null check.
-            attackCharacter.PassiveSkillCtrl.OnAttackToDamge(new Vector3(damagePoint.x, damagePoint.y, transform.position.z), this);
+            // The attacker's passives are notified for every health-damaging hit when the attacker
+            // is still registered.
+            if (attackCharacter != null)
+            {
+                attackCharacter.PassiveSkillCtrl.OnAttackToDamge(new Vector3(damagePoint.x, damagePoint.y, transform.position.z), this);
+            }
             // 击中音效
             if (!string.IsNullOrEmpty(skillCompCtrl.Data.HitSound))
             {
