@@ -152,7 +152,8 @@ public class CharacterNetWorkController
             // Scales by the attacker's add rate minus the defender's cut rate, floored at -0.75 so
             // a hit keeps at least 25%. For example, 1000 damage with add 0.2 and cut 1.5 gives
             // 1000 * 0.25 = 250.
-            damageValue = (int)(damageValue * (1 + Mathf.Max(-0.75f, _character.CharacterUnit.DmgAddRate - damageCharacter.CharacterUnit.DmgCutRate)));
+            if (damageCharacter != null)
+                damageValue = (int)(damageValue * (1 + Mathf.Max(-0.75f, _character.CharacterUnit.DmgAddRate - damageCharacter.CharacterUnit.DmgCutRate)));
             ReqCharAttack reqCharAttack = new ReqCharAttack();
             reqCharAttack.DamageUserId = damageUserId;
             reqCharAttack.DamageCharId = damageCharId;
@@ -173,8 +174,8 @@ public class CharacterNetWorkController
             {
                 reqCharAttack.DamagePosX = (short)(int)(damageCharacter.transform.position.x * 100);
                 reqCharAttack.DamagePosY = (short)(int)(damageCharacter.transform.position.y * 100);
+                reqCharAttack.DamageCurHealth = damageCharacter.CharacterUnit.CurHealth;
             }
-            reqCharAttack.DamageCurHealth = damageCharacter.CharacterUnit.CurHealth;
             reqCharAttack.SendMessage();
         }
         else if (_character.OneCharacterData.CommucationType == MSG_COMMUCATION_TYPE.SINGLE)
@@ -187,13 +188,13 @@ public class CharacterNetWorkController
             {
                 _singleRecAttack.UserId = damageUserId;
                 _singleRecAttack.CharacterId = damageCharId;
+                damageValue = (int)(damageValue * (1 + Mathf.Max(-0.75f, _character.CharacterUnit.DmgAddRate - damagedCharacter.CharacterUnit.DmgCutRate)));
+                damageValue = FightManager.Instance.CurFightMode.DmgModify(_character, damagedCharacter, damageValue);
+
                 _singleRecAttack.CurHealth = damagedCharacter.CharacterUnit.CurHealth + System.Convert.ToInt64(damageValue);
 
                 if (_singleRecAttack.CurHealth > damagedCharacter.CharacterUnit.MaxHealth)
                     _singleRecAttack.CurHealth = damagedCharacter.CharacterUnit.MaxHealth;
-
-                damageValue = (int)(damageValue * (1 + Mathf.Max(-0.75f, _character.CharacterUnit.DmgAddRate - damagedCharacter.CharacterUnit.DmgCutRate)));
-                damageValue = FightManager.Instance.CurFightMode.DmgModify(_character, damagedCharacter, damageValue);
                 _singleRecAttack.DamageHealth = damageValue;
                 _singleRecAttack.AttackUserId = attackUserId;
                 _singleRecAttack.AttackCharId = attackCharId;
