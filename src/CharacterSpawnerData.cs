@@ -477,13 +477,15 @@ public class CharacterSpawnerData : IClassInit<CharacterSpawnerData>, System.ICl
     }
 
     /// <summary>
-    /// MemberwiseClone is shallow, so the clone shares appearDelayLst, spawnPoss and
-    /// rangeScreenOffsetArr with the source. A GetSpawnPosLst call on either one clears and refills
-    /// the list both of them hold.
+    /// MemberwiseClone is shallow, so the clone shares appearDelayLst and
+    /// rangeScreenOffsetArr with the source. spawnPoss is copied into a new list, so a
+    /// GetSpawnPosLst call on either one refills only its own list.
     /// </summary>
     public CharacterSpawnerData Clone()
     {
-        return (CharacterSpawnerData)this.MemberwiseClone();
+        CharacterSpawnerData _clone = (CharacterSpawnerData)this.MemberwiseClone();
+        _clone.spawnPoss = new List<Vector2>(spawnPoss);
+        return _clone;
     }
 
     #endregion
