@@ -59,12 +59,14 @@ public class ChatPanel : MonoBehaviour {
 		{
 			if (TopItemLisk [i].StartTime.AddSeconds (TopItemLisk [i].TopTime) <= CurTime)
 			{
+				float removedOffset = TopItemLisk [i].Offset;
 				Destroy (TopItemLisk [i].gameObject);
 				TopItemLisk.RemoveAt (i--);
 				imax--;
-				// After i--, i + 1 is the removed index; each later notice shifts by its own
-				// Offset.
-				MoveItems (i + 1);
+				// After i--, i + 1 is the removed index; each later notice shifts by the removed
+				// notice's Offset.
+				for (int j = i + 1; j < imax; j++)
+					MoveTo (TopItemLisk [j], removedOffset);
 			}
 		}
 
@@ -88,6 +90,7 @@ public class ChatPanel : MonoBehaviour {
 			// Top notices stack downward: each goes below the last one by that one's Offset, or at
 			// 0 when none exist.
 			obj.transform.localPosition = new Vector3 (0, TopItemLisk.Count == 0 ? 0 : TopItemLisk [TopItemLisk.Count - 1].transform.localPosition.y - TopItemLisk [TopItemLisk.Count - 1].Offset, 0);
+			obj.TargetPos = obj.transform.localPosition;
 			obj.transform.localScale = Vector3.one;
 			TopItemLisk.Add (obj);
 		} else {
