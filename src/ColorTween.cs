@@ -96,8 +96,8 @@ public class ColorTween : MonoBehaviour
                     _uiTexture = Trans.GetComponent<UITexture>();
                     if (_uiTexture == null)
                     {
-                        // This lookup uses this object, not Trans, unlike the lookups above.
-                        _uiLabel = GetComponent<UILabel>();
+                        // This lookup uses Trans, like the lookups above.
+                        _uiLabel = Trans.GetComponent<UILabel>();
                     }
                 }
             }
@@ -145,6 +145,7 @@ public class ColorTween : MonoBehaviour
         // early.
         if(_stop)
         {
+            _tween.Kill(false);
             PlayCallback();
             _stop = false;
         }
