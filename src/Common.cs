@@ -131,7 +131,7 @@ public class Common
 
     public static Color BlueHealthColor = new Color(0.3254902f, 0.4117647f, 0.8784314f, 1f);
     public static Color GreenHealthColor = new Color(0.64705884f, 0.9098039f, 0.3647059f, 1f);
-    public static Color RedHealthColor = new Color(0.88235295f, 0f, float.NaN, 1f);
+    public static Color RedHealthColor = new Color(0.88235295f, 0f, 0f, 1f);
 
     public static Vector3 CardReturnPos = new Vector3(10000f, 10000f, 1000f);
 
