@@ -239,12 +239,13 @@ public class ConfirmPanel : MonoBehaviour
 
 	public void Invoke_Confirm()
 	{
-		// The callback is cleared after it runs, so a second confirm on a panel kept open by
+		// The callback is cleared before it runs, so a second confirm on a panel kept open by
 		// confirmClose = false does nothing more than close it if allowed.
 		if (m_ConfirmCallback != null)
 		{
-			m_ConfirmCallback();
+			Action callback = m_ConfirmCallback;
 			m_ConfirmCallback = null;
+			callback();
 		}
 
 		// With confirmClose false the panel stays open after confirm, for example while the
@@ -264,8 +265,9 @@ public class ConfirmPanel : MonoBehaviour
 
 		if (m_CancelCallback != null)
 		{
-			m_CancelCallback();
+			Action callback = m_CancelCallback;
 			m_CancelCallback = null;
+			callback();
 		}
 	}
 
@@ -276,8 +278,9 @@ public class ConfirmPanel : MonoBehaviour
 
 		if (m_CloseCallback != null)
 		{
-			m_CloseCallback();
+			Action callback = m_CloseCallback;
 			m_CloseCallback = null;
+			callback();
 		}
 	}
 
