@@ -26,7 +26,7 @@ public class CongratulatePanel : MonoBehaviour {
 
 		// Playback only starts for the first message. Later ones wait for the timer or for a
 		// close.
-		if (_textLst.Count == 1) {
+		if (_textLst.Count == 1 && _timing >= _tingLiuTime) {
 			PlayNext();
 		}
 	}
@@ -34,6 +34,7 @@ public class CongratulatePanel : MonoBehaviour {
 	public void PlayNext(bool force = false) {
 		if (null == _textLst || (_textLst.Count == 0 && _autoClose) || (_textLst.Count == 0 && force)) {
 			//隐藏
+			_timing = _tingLiuTime;
 			HudManager.Instance.CloseHud(HudType.HudCongratulate);
 			return;
 		}
