@@ -38,11 +38,14 @@ public class ContinueChargeActivity : ActivityBase
         for (int i = 0, length = hasFinishDailyTasks.Count; i < length; i++)
         {
             string key = hasFinishDailyTasks[i];
-            // Final reward keys are counted on their task-type prefix alone and do not check
-            // CliID.
+            // Final reward keys are counted on their task-type prefix and must end with this
+            // activity's CliID.
             if (key.StartsWith((int)DailyTaskType.ContinueChargeTaskFinalReward + "_"))
             {
-                mark++;
+                if (key.EndsWith("_" + ActivityInfo.CliID))
+                {
+                    mark++;
+                }
             }
             else
             {
