@@ -303,8 +303,12 @@ public class CsvData<T> where T : new()
         if (debug)
         {
             PGDebug.LogError("key : " + id);
-            foreach (KeyValuePair<object, T> k in _objectsById)
-                dic.Add(int.Parse((string)k.Key), k.Value);
+        }
+        foreach (KeyValuePair<object, T> k in _objectsById)
+        {
+            int key;
+            if (int.TryParse(Convert.ToString(k.Key), out key))
+                dic[key] = k.Value;
         }
 
         if (dic.ContainsKey(id))
@@ -368,7 +372,7 @@ public class CsvData<T> where T : new()
     /// </summary>
     public T RandomObject()
     {
-        return GetObject(UnityEngine.Random.Range(0, Length));
+        return Length > 0 ? _objects[UnityEngine.Random.Range(0, Length)] : default(T);
     }
 
     public void None()
