@@ -42,18 +42,13 @@ public class DefaultServer : MonoBehaviour
 
         ServerInfo info = null;
 
+        // A saved choice is used as it is. Without one, the PRD setting picks entry 1 or entry 0,
+        // so the list must have two entries when PRD is set.
         if (PlayerPrefsUtil.HasKey(PlayerPrefsEnum.ServerInfo.ToString()))
         {
             info = JsonConvert.DeserializeObject<ServerInfo>(PlayerPrefsUtil.GetString(PlayerPrefsEnum.ServerInfo.ToString()));
         }
-        else
-        {
-            info = ProxyPath.Instance.RecGetSeverList.serverlist[0];
-        }
-
-        // Whatever server was saved or defaulted above is replaced here. The PRD setting alone
-        // picks entry 1 or entry 0, so the list must have two entries when PRD is set.
-        if (ConfigManager.Instance.PRD)//是否选择正式服
+        else if (ConfigManager.Instance.PRD)//是否选择正式服
         {
             info = ProxyPath.Instance.RecGetSeverList.serverlist[1];
         }
@@ -77,19 +72,19 @@ public class DefaultServer : MonoBehaviour
         }
 
         //0：维护，1：流畅，2：拥挤，3：爆满 
-        if (ProxyPath.Instance.RecGetSeverList.serverlist[0].status == 1)
+        if (info.status == 1)
         {
             pointgreen.color = Color.green;
             serverstate.color = Color.green;
             serverstate.text = "流畅";
         }
-        else if (ProxyPath.Instance.RecGetSeverList.serverlist[0].status == 2)
+        else if (info.status == 2)
         {
             pointgreen.color = Color.yellow;
             serverstate.color = Color.yellow;
             serverstate.text = "拥挤";
         }
-        else if (ProxyPath.Instance.RecGetSeverList.serverlist[0].status == 3)
+        else if (info.status == 3)
         {
             pointgreen.color = Color.red;
             serverstate.color = Color.red;
