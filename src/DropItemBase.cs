@@ -37,6 +37,11 @@ public class DropItemManager
             dropItem = go.GetComponent<DropItemBase>();
         }
 
+        if (dropItem == null)
+        {
+            return null;
+        }
+
 		dropItem.Drop(ResourceType.Model.ToString() + "/$" + "DropItem" + "/" + itemType, initPos, itemId, itemNumber);
 
         _dropItems.Add(dropItem);
@@ -50,6 +55,7 @@ public class DropItemManager
 
     public void ReturnDropItem(DropItemBase dropItem)
     {
+        _dropItems.Remove(dropItem);
         Singleton<PoolManager>.Instance.ReturnResource(dropItem.path, dropItem.gameObject, true);
     }
 
@@ -57,13 +63,14 @@ public class DropItemManager
     {
         if (_dropItems != null)
         {
-            for (int i = 0; i < _dropItems.Count; i++)
+            for (int i = _dropItems.Count - 1; i >= 0; i--)
             {
                 if (_dropItems[i] != null)
                 {
                     ReturnDropItem(_dropItems[i]);
                 }
             }
+            _dropItems.Clear();
         }
     }
 }
