@@ -67,6 +67,8 @@ public class DuanWeiItem : MonoBehaviour
     {
         this.DuanWeiLbl.text = this._newData.AwardName;
         this.DuanWeiLbl.color = Common.GetQualityColor(this._newData.ItemQuality);
+        this._data = this._newData;
+        this.ChangeFinish();
     }
 
     /// <summary>
