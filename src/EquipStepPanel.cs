@@ -196,9 +196,9 @@ public class EquipStepPanel : MonoBehaviour
 
     if (!_canStep)
     {
-      // With too few materials this opens the material sources screen; the request below is still
-      // sent afterwards.
+      // With too few materials this opens the material sources screen and no request is sent.
       Invoke_AddMaterials();
+      return;
     }
     
     ProxyUser.Instance.ReqEquipStep(new Callback(() =>
