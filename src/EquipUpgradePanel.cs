@@ -239,6 +239,7 @@ public class EquipUpgradePanel : MonoBehaviour
         bool NeedSilver = false;
         UpgradeOneKeyResult result = UpgradeOneKeyResult.None;
         int costGold = 0;
+        int needGoldSum = 0;
         for (int i = 0; i < _manager.EquipItems.Count; i++)
         {
             int costGoldSingle = 0;
@@ -251,16 +252,16 @@ public class EquipUpgradePanel : MonoBehaviour
             else if (result == UpgradeOneKeyResult.NeedSilver)
             {
                 NeedSilver = true;
+                needGoldSum = needGoldSum + _manager.EquipItems[i].EquipUpgradeData.NeedSilverNumber;
             }
         }
         // Buying is offered only when nothing was upgraded and at least one item lacked silver.
-        // The cost sum includes only successful items, so here the requested amount comes out as
-        // zero or negative.
+        // The requested amount is the silver the items lacking it need, less the current balance.
         if (AllMaxLevel && NeedSilver)
         {
             //游戏币不足
             HudBuyGoldOrSilver _buyGoldOrSilver = HudManager.Instance.OpenHud(HudType.HudBuyGoldOrSilver) as HudBuyGoldOrSilver;
-            _buyGoldOrSilver.SetData(2, costGold - ProxyUser.Instance.RecLogin.UserInfo.Silver, SystemType.EquipSystem);
+            _buyGoldOrSilver.SetData(2, needGoldSum - ProxyUser.Instance.RecLogin.UserInfo.Silver, SystemType.EquipSystem);
         }
 
         else if (AllMaxLevel)
