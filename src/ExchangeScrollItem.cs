@@ -33,13 +33,13 @@ public class ExchangeScrollItem : MonoBehaviour
         m_ExchangeItemData = exchangeItemData;
         m_ExchangePanel = exchangePanel;
 
-        // Item views are built only on the first Init; later calls reuse them, so a new entry with
-        // more cost or gain items shows only the original count.
-        if (m_LeftExchangeItemList == null || m_LeftExchangeItemList.Count == 0)
+        // Item views are created on demand and reused; views beyond the current entry's item count
+        // are hidden.
+        if (m_LeftExchangeItemList == null || m_LeftExchangeItemList.Count < Mathf.Min(4, exchangeItemData.m_CostItemList.Count))
         {
             GameObject itemPrefab = GameRunningData.Instance.Load(ResourceType.Hud+"/$Items/BagShowNumItem") as GameObject;
-            m_LeftExchangeItemList = new List<BagShowNumItem>();
-            for (int i = 0, maxI = Mathf.Min(4, exchangeItemData.m_CostItemList.Count); i < maxI; i++)
+            if (m_LeftExchangeItemList == null) m_LeftExchangeItemList = new List<BagShowNumItem>();
+            for (int i = m_LeftExchangeItemList.Count, maxI = Mathf.Min(4, exchangeItemData.m_CostItemList.Count); i < maxI; i++)
             {
                 BagShowNumItem item = (GameObject.Instantiate(itemPrefab) as GameObject).GetComponent<BagShowNumItem>();
                 item.transform.parent = m_LeftGrid.transform;
@@ -49,11 +49,11 @@ public class ExchangeScrollItem : MonoBehaviour
             }
             m_LeftGrid.repositionNow = true;
         }
-        if (m_RightExchangeItemList == null || m_RightExchangeItemList.Count == 0)
+        if (m_RightExchangeItemList == null || m_RightExchangeItemList.Count < Mathf.Min(3, exchangeItemData.m_GainItemList.Count))
         {
             GameObject itemPrefab = GameRunningData.Instance.Load(ResourceType.Hud+"/$Items/HuoDongExchangeItem") as GameObject;
-            m_RightExchangeItemList = new List<HuoDongExchangeItem>();
-            for (int i = 0, maxI = Mathf.Min(3, exchangeItemData.m_GainItemList.Count); i < maxI; i++)
+            if (m_RightExchangeItemList == null) m_RightExchangeItemList = new List<HuoDongExchangeItem>();
+            for (int i = m_RightExchangeItemList.Count, maxI = Mathf.Min(3, exchangeItemData.m_GainItemList.Count); i < maxI; i++)
             {
                 HuoDongExchangeItem item = (GameObject.Instantiate(itemPrefab) as GameObject).GetComponent<HuoDongExchangeItem>();
                 item.transform.parent = m_RightGrid.transform;
@@ -63,13 +63,19 @@ public class ExchangeScrollItem : MonoBehaviour
             }
             m_RightGrid.repositionNow = true;
         }
+        for (int i = 0; i < m_LeftExchangeItemList.Count; i++)
+            m_LeftExchangeItemList[i].gameObject.SetActive(i < exchangeItemData.m_CostItemList.Count);
+        for (int i = 0; i < m_RightExchangeItemList.Count; i++)
+            m_RightExchangeItemList[i].gameObject.SetActive(i < exchangeItemData.m_GainItemList.Count);
+        m_LeftGrid.repositionNow = true;
+        m_RightGrid.repositionNow = true;
         _UpdateUI();
     }
 
     private void _UpdateUI()
     {
-        int leftItemCnt = m_LeftExchangeItemList.Count;
-        int rightItemCnt = m_RightExchangeItemList.Count;
+        int leftItemCnt = Mathf.Min(4, m_ExchangeItemData.m_CostItemList.Count);
+        int rightItemCnt = Mathf.Min(3, m_ExchangeItemData.m_GainItemList.Count);
         for (int i = 0; i < leftItemCnt; i++)
         {
             NewItemStruct itemStruct = m_ExchangeItemData.m_CostItemList[i];
@@ -93,7 +99,7 @@ public class ExchangeScrollItem : MonoBehaviour
 
         // The reward grid is placed by left item count; at least one cost item is assumed, since 0
         // gives index -1.
-        m_RightGrid.transform.parent = m_RightItemRootPosArr[m_LeftExchangeItemList.Count-1];
+        m_RightGrid.transform.parent = m_RightItemRootPosArr[leftItemCnt-1];
         m_RightGrid.transform.localPosition = Vector3.zero;
 
         // Clamped to 0..3, so the equals sign stays valid even for an empty cost list.
