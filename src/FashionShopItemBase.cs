@@ -65,8 +65,8 @@ public class FashionShopItemBase : MonoBehaviour
         FashionType           = itemType;
         FashionItem.Init(_manager.Manager, data, 1.29f);
         FashionItem.SetData(data, true, false);
-        // _cardData may be null. The role name is then left unchanged, but Invoke_Click still
-        // reads _cardData.Id.
+        // _cardData may be null. The role name is then left unchanged, and Invoke_Click opens the
+        // character screen without selecting a card.
         _cardData             = Ex.GetObject(DataManager.CardData, _fashionData.CharacterId);
 
         UpdateUI();
@@ -255,7 +255,8 @@ public class FashionShopItemBase : MonoBehaviour
         HudXiaKe hudXiaKe = HudManager.Instance.OpenHud(HudType.HudXiaKe, false) as HudXiaKe;
         if (hudXiaKe != null)
         {
-            hudXiaKe.SelectFirstCardItem(_cardData.Id);
+            if (_cardData != null)
+                hudXiaKe.SelectFirstCardItem(_cardData.Id);
             hudXiaKe.XiaKeGuidePanel.SetInitClickPanelIndex(showFashionPart);
             hudXiaKe.XiaKeFashionPanel.SetInitSelectFashionId(fashionShowData.Id);
 
