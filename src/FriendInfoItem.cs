@@ -23,7 +23,7 @@ public class FriendInfoItem : MonoBehaviour
     private FriendItemType Type;
 
     /// <summary>
-    /// Card objects are created only the first time and reused on later refreshes.
+    /// Card objects are created only when more are needed and reused on later refreshes.
     /// </summary>
     List<Card> ShowCards=new List<Card>();  // 用来作为预设物, 避免重复实例化
 
@@ -64,11 +64,10 @@ public class FriendInfoItem : MonoBehaviour
                 Line.transform.localPosition = new Vector3(183, 5f, 0);
                 break;
         }
-        // The count is fixed by the first friend shown; if a later friend has more cards,
-        // ShowCards[j] goes out of range, and if fewer, the extra cards keep their old data.
-        if (ShowCards.Count == 0)
+        // More cards are created when a friend has more than before; unused cards are hidden.
+        if (ShowCards.Count < _FriendInfo.Cards.Keys.Count)
         {
-            for (int i = 0; i < _FriendInfo.Cards.Keys.Count; i++)
+            for (int i = ShowCards.Count; i < _FriendInfo.Cards.Keys.Count; i++)
             {
                 var card = ((GameObject)Instantiate(((GameObject)GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/Card"))) as GameObject).GetComponent<Card>();
                 card.transform.parent = Grid.transform;
@@ -80,8 +79,13 @@ public class FriendInfoItem : MonoBehaviour
         int j = 0;
         foreach (var keyValuePair in _FriendInfo.Cards)
         {
+            ShowCards[j].gameObject.SetActive(true);
             ShowCards[j].Init(DataManager.CharacterData.GetObject(keyValuePair.Key), keyValuePair.Value.Star);
             j++;
+        }
+        for (; j < ShowCards.Count; j++)
+        {
+            ShowCards[j].gameObject.SetActive(false);
         }
         Grid.repositionNow = true;
     }
