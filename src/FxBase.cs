@@ -162,10 +162,9 @@ public class FxBase : FxAnimCacheBase
         Timing += Time.deltaTime;
 
         // A negative DestroyTime disables timed return; Return must then be called from outside.
-        if (Timing >= DestroyTime && DestroyTime >= 0)
+        if (Timing >= DestroyTime && DestroyTime >= 0 && !_returning)
         {
-            // Return runs again every frame after the lifetime passes, restarting the exit timer
-            // while the object stays active.
+            // Return runs once after the lifetime passes; the exit timer then runs on.
             Return();
         }
 
