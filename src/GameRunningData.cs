@@ -522,9 +522,8 @@ public class GameRunningData : MonoBehaviour
         }
         else
         {
-            // Invoke cannot pass arguments, so the delayed call has no levelName. It depends on
-            // Invoke resolving a method with that name.
-            Invoke("LoadLevelAsync", delay);
+            // The delayed call runs through a coroutine so that levelName reaches the load.
+            WaitTime_DoCoroutine(delay, () => LoadLevelAsync(levelName));
 
             return null;
         }
@@ -543,7 +542,7 @@ public class GameRunningData : MonoBehaviour
         }
         else
         {
-            Invoke("LoadLevel", delay);
+            WaitTime_DoCoroutine(delay, () => LoadLevel(levelName));
             return null;
         }
     }
