@@ -34,7 +34,7 @@ public class GuideListener
 		{
 			if (GameRunningData.Instance.GetLoadedLevelName() == Framework.SceneName.Level.ToString())
 			{ 
-				// Only the first unlocked system with an unpassed guide is started; the break
+				// Only the first unlocked system whose unpassed guide's condition passes is started; the break
 				// stops later ones from starting in the same frame and overwriting it.
 				foreach (SystemData item in DataManager.SystemData)
 				{
@@ -49,8 +49,12 @@ public class GuideListener
 
 								if (!passGuide)
 								{
+									bool startGuide = GuideCondition.PassGuideCondition(item.NewCondition);
 									OnUnlockSystem(item.SystemType);
-									break;
+									if (startGuide)
+									{
+										break;
+									}
 								}
 							}
 						}
