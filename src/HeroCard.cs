@@ -325,7 +325,7 @@ public class HeroCard : MonoBehaviour
         else if (_cardId == 152)
         {
             // Card 152 has no card data but still gets child 3 and the B background.
-            CardLevelRoot.SetChildActive(3);
+            if (null != CardLevelRoot) CardLevelRoot.SetChildActive(3);
             if (null != CardLevelBg)
             {
                 CardLevelBg.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/Card/$CardLevel/CardLevel_BG_B");
@@ -425,7 +425,7 @@ public class HeroCard : MonoBehaviour
                     }
 
                     //重新加载所有模型
-                    UpdateUI(_cardInfo, NeedBattleBtn, _charDepth, _layerStr, _needFight);
+                    UpdateUI(_cardInfo, NeedBattleBtn, _charDepth, _layerStr, _needFight, _modelPathType == ResourceType.Model, false, _isAddLayer);
                 }
             }
         }
