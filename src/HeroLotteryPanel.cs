@@ -81,10 +81,11 @@ public class HeroLotteryPanel : MonoBehaviour
         itemData = null;
         cardData = null;
         cardData = DataManager.CardData.GetObject(_data.Id);
-        // The error is only logged. The next line still reads cardData.Id.
+        // The error is logged and the UI is not updated.
         if (cardData == null)
         {
             PG.PGDebug.LogError("配置角色ID类型错误，无法加载到对应角色!!!");
+            return;
         }
         itemData = DataManager.NewItemData.GetObject(cardData.Id);
         UpdateUI();
