@@ -92,7 +92,7 @@ public class HitBackBehavior : HitBehaviorBase
 
         // Positions are sampled once here; the whole push-back below is planned from these values
         // and never re-read while moving.
-        float oldAttackCharacterPosX = _attackCharacter.GetPlanePosition2D().x;
+        float oldAttackCharacterPosX = _attackCharacter != null ? _attackCharacter.GetPlanePosition2D().x : _character.GetPlanePosition2D().x;
         float oldCharacterPosX = _character.GetPlanePosition2D().x;
         // Unclamped target: the defender's own X plus the signed HitBackOffset along _hitDir.
         // Example: at X 2, _hitDir 1, offset 3, this gives 5.
