@@ -396,7 +396,7 @@ public class HitFlyBehavior : HitBehaviorBase
         // over the flight. Example: offset 2, time 0.8, speed 2.5.
         if (_skillCompCtrl.Data.HitFlyMaxOffsetType == FlyMaxOffsetType.LimitOffset)
         {
-            speedX = _skillCompCtrl.Data.HitFlyParamX;
+            speedX = _skillCompCtrl.Data.HitFlyParamX * _hitDir;
         }
         else
         {
