@@ -22,7 +22,7 @@ namespace Hotfix_LT.UI
         public void SetData(int headId, ItemType _type, bool isSelect = false)
         {
             // Frame mode: the frame sprite is tinted black when the frame is not owned. Unlock
-            // state is checked with FrameId, not headId.
+            // state is checked with headId.
             if (_type == ItemType.HeadFrame)
             {
                 HeadIcon.gameObject.SetActive(false);
@@ -30,19 +30,19 @@ namespace Hotfix_LT.UI
                 
                 IdentityFrame _data = Ex.GetObject(DataManager.IdentityFrame, headId);
                 HeadFrame.sprite2D = Common.GetSpriteFromResources(_data.Path);
-                HeadFrame.color = CheckHeadFrameActive(FrameId) ? Color.white : Color.black;
+                HeadFrame.color = CheckHeadFrameActive(headId) ? Color.white : Color.black;
 
             }
             else if (_type == ItemType.HeadIcon)
             {
-                // Icon mode still hides the icon and shows the frame object, so the icon sprite
-                // set here is not visible.
-                HeadIcon.gameObject.SetActive(false);
-                HeadFrame.gameObject.SetActive(true);
+                // Icon mode shows the icon object and hides the frame, so the icon sprite
+                // set here is visible.
+                HeadIcon.gameObject.SetActive(true);
+                HeadFrame.gameObject.SetActive(false);
             
                 IdentityIcon _data = Ex.GetObject(DataManager.IdentityIcon, headId);
                 HeadIcon.sprite2D = Common.GetSpriteFromResources(_data.Path);
-                HeadIcon.color = CheckHeadIconActive(IconId) ? Color.white : Color.black;
+                HeadIcon.color = CheckHeadIconActive(headId) ? Color.white : Color.black;
 
             }
         }
