@@ -668,10 +668,12 @@ public class HudAccessoryRecovery : HudBase
 
     /// <summary>
     /// An equipped accessory leaves the bag, and its slot becomes a placeholder. The id must have a
-    /// cell here.
+    /// cell here, unless the reset tab hides it; then it only leaves the hidden list.
     /// </summary>
     void OnEquipAccessory(int _id)
     {
+        if (_fiterAccessoryList.Remove(_id))
+            return;
         Common.SetDefaultPackageItem(_accEmptyItemsList, BagAccessoryItemRoot, _BagAccessoryDic[_id].transform.localPosition);
         Destroy(_BagAccessoryDic[_id].gameObject);
         _BagAccessoryDic.Remove(_id);
@@ -712,8 +714,11 @@ public class HudAccessoryRecovery : HudBase
     /// </summary>
     void OnExChangeAccessory(int _downId, int _upId)
     {
-        NewOneAccessory(ProxyAccessoryUser.Instance.GetProxyUserSummaryData().AccessorysDic[_downId], _BagAccessoryDic[_upId].transform.localPosition);
+        bool _hidden = _fiterAccessoryList.Remove(_upId);
+        NewOneAccessory(ProxyAccessoryUser.Instance.GetProxyUserSummaryData().AccessorysDic[_downId], _hidden ? Common.FindVaildPosFrombag(_accEmptyItemsList, BagAccessoryItemRoot, _BagAccessoryDic.Count) : _BagAccessoryDic[_upId].transform.localPosition);
         _BagAccessoryDic[_downId].RefreshAccessorySavaData(ProxyAccessoryUser.Instance.GetProxyUserSummaryData().AccessorysDic[_downId]);
+        if (_hidden)
+            return;
         Destroy(_BagAccessoryDic[_upId].gameObject);
         _BagAccessoryDic.Remove(_upId);
     }
