@@ -116,7 +116,7 @@ public class HudBase : MonoBehaviour {
 
         // Restores effects that ClearPanelEffect emptied, using the clones made at that time.
         if (PanelEffects == null || PanelEffects.Count == 0)
-            PanelEffects = CopyPanelEffects;
+            PanelEffects = new List<PanelEffect>(CopyPanelEffects);
 
         if (HudPanel != null)
         {
@@ -533,9 +533,6 @@ public class HudBase : MonoBehaviour {
         }
         else
         {
-            // Set before the empty-list check, so with no socket requests DoTweenAtInitt stays
-            // false and the open tween is skipped until something sets it again.
-            DoTweenAtInitt = false;
             if (_reqWebSockets == null || _reqWebSockets.Count == 0)
             {
                 return false;
@@ -546,6 +543,9 @@ public class HudBase : MonoBehaviour {
                 {
                     HudManager.Instance.OpenHud(HudType.HudWaitLoadPanel, false, null, true);
                 }
+                // Suppresses the open tween until the socket replies arrive;
+                // RequestSocketSuccessCallback sets it back to true before showing the panel.
+                DoTweenAtInitt = false;
                 for (int i = 0; i < _reqWebSockets.Count; i++)
                 {
                     _reqWebSockets[i].Request();
@@ -575,7 +575,7 @@ public class HudBase : MonoBehaviour {
             v.Trans.transform.localScale = Vector3.one;
         }
         // Clones are made only once, on the first clear, so later clears keep the first saved set.
-        if (CopyPanelEffects == null)
+        if (CopyPanelEffects.Count == 0)
         {
             CopyPanelEffects = new List<PanelEffect>();
             foreach (var v in PanelEffects)
@@ -739,10 +739,10 @@ public class HudBase : MonoBehaviour {
     {
         if (hud.HudLevelType == HudLevelType.Nest)
         {
-            // The first caller for a nest type registers its own FillAllDCPanels; later calls for
+            // The first call for a nest type registers that HUD's FillAllDCPanels; later calls for
             // that type reuse that list, not this panel's.
             if(!HudManager.Instance.DicRepaintPanels.ContainsKey(hud.HudType))
-                HudManager.Instance.DicRepaintPanels.Add(hud.HudType, FillAllDCPanels);
+                HudManager.Instance.DicRepaintPanels.Add(hud.HudType, hud.FillAllDCPanels);
             for (int i = 0; i < HudManager.Instance.DicRepaintPanels[hud.HudType].Count; i++)
                 HudManager.Instance.DicRepaintPanels[hud.HudType][i].alpha = 1;
         }
@@ -757,7 +757,7 @@ public class HudBase : MonoBehaviour {
         if (hud.HudLevelType == HudLevelType.Nest)
         {
             if (!HudManager.Instance.DicRepaintPanels.ContainsKey(hud.HudType))
-                HudManager.Instance.DicRepaintPanels.Add(hud.HudType, FillAllDCPanels);
+                HudManager.Instance.DicRepaintPanels.Add(hud.HudType, hud.FillAllDCPanels);
             for (int i = 0; i < HudManager.Instance.DicRepaintPanels[hud.HudType].Count; i++)
                 HudManager.Instance.DicRepaintPanels[hud.HudType][i].alpha = 0;
         }
