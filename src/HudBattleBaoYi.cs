@@ -98,6 +98,11 @@ public class HudBattleBaoYi : HudBase
             return;
         }
 
+        if (IsInvoking("ClosePanel"))
+        {
+            return;
+        }
+
         if (EffectRoot_1.activeSelf)
         {
             Anim_1.enabled = true;
@@ -198,6 +203,7 @@ public class HudBattleBaoYi : HudBase
             this.gameObject.SetActive(true);
 
             SexyPic_1.mainTexture = _sexyTexture_1;
+            SexyPic_1_BG.mainTexture = _sexyTexture_1;
 
             Fx_1.gameObject.SetActive(true);
             Fx_1.Play();
@@ -210,6 +216,7 @@ public class HudBattleBaoYi : HudBase
             this.gameObject.SetActive(true);
 
             SexyPic_2.mainTexture = _sexyTexture_2;
+            SexyPic_2_BG.mainTexture = _sexyTexture_2;
 
             Fx_2.gameObject.SetActive(true);
             Fx_2.Play();
