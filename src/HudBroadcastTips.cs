@@ -69,6 +69,8 @@ public class HudBroadcastTips : HudBase
 
     private Tweener m_ContentLblTweener;
 
+    private Sequence m_ContentLblSequence;
+
     public override void Init1()
     {
         _ResetIconPos();
@@ -159,6 +161,7 @@ public class HudBroadcastTips : HudBase
                     .SetEase(Ease.Linear)
                     .OnComplete(_OnStepComplete);
             var sequence = DOTween.Sequence();
+            m_ContentLblSequence = sequence;
             sequence.Append(firstFieldTweener);
             // This builds showTimes passes in total: the first, showTimes minus 2 middle passes,
             // and the final one. Each pass after the first waits m_LoopStepDelay before it starts.
@@ -268,6 +271,10 @@ public class HudBroadcastTips : HudBase
 
     public void StopTip()
     {
+        if (m_ContentLblTweener != null && m_ContentLblTweener.IsActive())
+            m_ContentLblTweener.Kill();
+        if (m_ContentLblSequence != null && m_ContentLblSequence.IsActive())
+            m_ContentLblSequence.Kill();
         m_PanelEffect.Do(0.0f, true, _ResetData, false, false);
     }
 

@@ -1,4 +1,4 @@
-// Replaces the DOTween tweening library (DG.Tweening): control of a running tween (Kill, Pause, Play, IsPlaying).
+// Replaces the DOTween tweening library (DG.Tweening): control of a running tween (Kill, Pause, Play, IsActive, IsPlaying).
 using DG.Tweening.Core;
 
 namespace DG.Tweening
@@ -10,6 +10,11 @@ namespace DG.Tweening
 		{
 			if (t == null) return;
 			TweenManager.Kill(t, complete);
+		}
+
+		public static bool IsActive(this Tween t)
+		{
+			return t != null && t.active;
 		}
 
 		public static bool IsPlaying(this Tween t)
