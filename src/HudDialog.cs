@@ -108,9 +108,10 @@ public class HudDialog : HudBase
         Panel.SetActive(false);
         if (_okCallback != null)
         {
-            _okCallback();
-            // Cleared after the call so that a second tap can't fire the same action twice.
+            Callback okCallback = _okCallback;
+            // Cleared before the call so that a second tap can't fire the same action twice.
             _okCallback = null;
+            okCallback();
         }
     }
 
@@ -119,8 +120,9 @@ public class HudDialog : HudBase
         Panel.SetActive(false);
         if (_cancleCallback != null)
         {
-            _cancleCallback();
+            Callback cancleCallback = _cancleCallback;
             _cancleCallback = null;
+            cancleCallback();
         }
     }
 }
