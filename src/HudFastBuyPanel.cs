@@ -136,6 +136,7 @@ public class HudFastBuyPanel : HudBase
         _systemType = sysType;
         _data = DataManager.GetItemInfo(itemId);
         _unitPrice = _data.Price;
+        _costItemData = Ex.GetObject(DataManager.NewItemData, costItemID);
         _costItemID = costItemID;
         _limitBuyCount = limitBuyCount;
         _attachPop = attackPop;
