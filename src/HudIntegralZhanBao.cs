@@ -111,7 +111,7 @@ public class HudIntegralZhanBao :HudBase
     {
         for (int i = 0; i < m_zhanbaoitemlists.Count; i++)
         {
-            PoolManager.Instance.ReturnResource("Hud/HudIntegralZhanBao/IntegralZhanBaoItem", m_zhanbaoitemlists[i].gameObject, true);
+            PoolManager.Instance.ReturnResource("Hud/$HudIntegralZhanBao/IntegralZhanBaoItem", m_zhanbaoitemlists[i].gameObject, true);
         }
         m_zhanbaoitemlists.Clear();
     }
