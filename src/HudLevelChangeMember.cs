@@ -13,8 +13,8 @@ public class HudLevelChangeMember : HudChangeMemberBase
     public override void Init()
     {
         base.Init();
-        // One item is created per owned card, so the item count matches the number of cards at the
-        // time of the first Init.
+        // One item is created per owned card, so the item count covers the number of cards at the
+        // time of the latest Init.
         MaxCardNum = ProxyUser.Instance.RecLogin.UserInfo.Cards.Count;
         CreateCardItems();
         List<CardInfo> allCard = new List<CardInfo>();
@@ -61,11 +61,11 @@ public class HudLevelChangeMember : HudChangeMemberBase
 
     private void CreateCardItems()
     {
-        // Items are built only once; later Inits reuse them even if the card count has changed
+        // Existing items are reused; later Inits only add items for cards gained
         // since.
-        if (_allSelectCardItems != null && _allSelectCardItems.Count != 0)
+        if (_allSelectCardItems != null && _allSelectCardItems.Count >= MaxCardNum)
             return;
-        for (int i = 0; i < MaxCardNum; i++)
+        for (int i = _allSelectCardItems.Count; i < MaxCardNum; i++)
         {
             var go = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud + "/$Items/SelectCardItem", 0,
                   CacheResType.None, true);
@@ -105,9 +105,8 @@ public class HudLevelChangeMember : HudChangeMemberBase
     {
         foreach (SelectCardItem selectCardItem in _allSelectCardItems)
         {
-            // Assumes a card has already been selected; a null selection throws here once any item
-            // holds data.
-            if (selectCardItem.CardItem.Data != null && selectCardItem.CardItem.Data.Id == _selectCardInfo.CardId)
+            // Only marks an item when a card has been selected and the item holds data.
+            if (_selectCardInfo != null && selectCardItem.CardItem.Data != null && selectCardItem.CardItem.Data.Id == _selectCardInfo.CardId)
             {
                 // State 1 marks the selected card; the other items keep state 0 from
                 // UpdateHaveCards.
