@@ -351,8 +351,11 @@ public class HudLottery : HudBase
         }
         NoWeaponTipGO.SetActive(false);
         HuoDongLotteryRoot.SetActive(true);
-        m_HuoDongTimeLbl.text = HuoDongManager.Instance.FormatTimeUI(ProxyUser.Instance.RecServerControl.LotteryActivity.ActivityInfo.StartTime,
-                                                                    ProxyUser.Instance.RecServerControl.LotteryActivity.ActivityInfo.EndTime, false, "活动时间");
+        if (ProxyUser.Instance.RecServerControl.LotteryActivity != null)
+        {
+            m_HuoDongTimeLbl.text = HuoDongManager.Instance.FormatTimeUI(ProxyUser.Instance.RecServerControl.LotteryActivity.ActivityInfo.StartTime,
+                                                                        ProxyUser.Instance.RecServerControl.LotteryActivity.ActivityInfo.EndTime, false, "活动时间");
+        }
         _UpdateHeroCardUI();
         _UpdateIntegralUI(-1);
     }
@@ -586,7 +589,7 @@ public class HudLottery : HudBase
             {
                 if (_canLotteryGiftBagIds.Count > 1)
                 {
-                    _fightGiftBagId = _canLotteryGiftBagIds[UnityEngine.Random.Range(0, _canLotteryGiftBagIds.Count - 1)];
+                    _fightGiftBagId = _canLotteryGiftBagIds[UnityEngine.Random.Range(0, _canLotteryGiftBagIds.Count)];
                 }
                 else
                 {
@@ -1014,7 +1017,7 @@ public class HudLottery : HudBase
 
             List<LotteryData> lotterys = new List<LotteryData>();
             GiftBagData tempGift = DataManager.GiftBagData.GetObject(giftId);
-            if (tempGift == null)
+            if (tempGift != null)
             {
                 lotterys = DataManager.GetLotteryData(giftId);
             }
