@@ -362,6 +362,7 @@ public class HudManager
 						{
 							_hudParam.callBack(hud, _hudParam.hudType, _hudParam.hudType.ToString(), _hudParam.openCallBack);
 						}
+						Instance.CloseHud(HudType.HudWaitLoadPanel, true);
 						return;
 					}
 				}
