@@ -90,8 +90,8 @@ public class HudMultiAwards : HudBase
         m_DragCol.transform.localPosition = new Vector3(originalDragColPos.x, -m_BGSprite.height / 2, 0);
 
         Vector3 originalRewardsPanelPos = m_PanelRoot.transform.localPosition;
-        // The panel is shifted by the number of lines minus one, capped at m_MaxShowLineCount.
-        float panelY = m_PanelOriPosY + Mathf.Min(m_MaxShowLineCount, lineCount - 1) * m_PanelDeltaYPerLine;
+        // The panel is shifted by the number of lines minus one, capped at m_MaxShowLineCount minus one.
+        float panelY = m_PanelOriPosY + Mathf.Min(m_MaxShowLineCount - 1, lineCount - 1) * m_PanelDeltaYPerLine;
         m_PanelRoot.transform.localPosition = new Vector3(originalRewardsPanelPos.x, panelY, 0);
 
 
