@@ -749,9 +749,8 @@ public class HudNewLottery : HudBase
             return;
         }
         HudManager.Instance.OpenHud(HudType.HudWaitLoadPanel, true);
-        // Compares the ten-draw button with the single-draw parent, not the ten-draw parent as
-        // showButtons does.
-        if (LotteryTen.parent != LotteryOneParent)
+        // Compares the ten-draw button with the ten-draw parent, as showButtons does.
+        if (LotteryTen.parent != LotteryTenParent)
             LotteryTen.gameObject.SetActive(false);
 
         Singleton<LotteryPoolManager>.Instance.LotteryTen(this.LotteryType);
