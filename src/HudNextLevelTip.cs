@@ -68,6 +68,7 @@ public class HudNextLevelTip : MonoBehaviour {
         _itemId = t[0];
         _itemNum = t[1];
         ItemData = DataManager.NewItemData.GetObject(_itemId);
+        _tempName = (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0 || string.IsNullOrEmpty(ItemData.NameNoIp)) ? ItemData.Name : ItemData.NameNoIp;
 
         // Character fragments are hinted only while the player does not yet own that character;
         // the goal is the first entry of CardFragmentNumArr.
@@ -106,8 +107,8 @@ public class HudNextLevelTip : MonoBehaviour {
             LANSALIXPanel.UpdateUI((int)v.x, (int)v.y, (int)v.z);
 
 
-            // _tempName is only set in UpdateUI, which runs after this, so the name in this text
-            // is the one kept from the previous call.
+            // _tempName is set above from the current ItemData, so the name in this text
+            // is the current item's.
             _tempTip = "再进行一关可以获得[A12828]" + _itemNum + "个" + _tempName + "[-]碎片！";
         }
         if ((ItemType)ItemData.ItemType == ItemType.WuGongFragment)
