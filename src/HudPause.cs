@@ -55,6 +55,7 @@ public class HudPause : HudBase
         base.Init();
 
         PanelRoot.localScale = Vector3.zero;
+        _timeScale = Time.timeScale;
         PanelRoot.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutBack).OnComplete(delegate
         {
             //暂停的时候暂停音乐播放
@@ -131,7 +132,8 @@ public class HudPause : HudBase
     {
         //退出暂停的时候恢复音乐播放
         AudioManager.Instance.PauseMusic(false);
-        // If Init's tween never completed, _timeScale is still 0, so closing leaves time frozen.
+        // A pop-in tween still running is killed, so its callback cannot zero the time scale after closing.
+        PanelRoot.DOKill();
         Time.timeScale = _timeScale;
 
         base.Invoke_Close();
