@@ -165,7 +165,7 @@ public class HudPlotStory : HudBase
 		if (_curData.DisappearWithId != 0)
 		{
 			// The label is reserved until the entry whose Id matches DisappearWithId finishes.
-			_disappearPools.Add(_curLbl, _curData.DisappearWithId);
+			_disappearPools[_curLbl] = _curData.DisappearWithId;
 		}
 		UIWidget.Pivot pivot = UIWidget.Pivot.Center;
 		// An unmatched Pivot string falls back to Center.
