@@ -38,13 +38,19 @@ public class HudServerList : HudBase
     }
 
     /// <summary>
-    /// Every call adds a panel for each server and does not clear the old ones first, so a list
-    /// update while this screen is open adds the rows again.
+    /// Every call returns the old panels to the pool first and then adds a panel for each server,
+    /// so a list update while this screen is open replaces the rows.
     /// </summary>
     private void UpdateUI()
     {
         if (ProxyPath.Instance.RecGetSeverList == null)
             return;
+
+        for (int i = 0; i < SeverLists.Count; i++)
+        {
+            SeverLists[i].ReturnSelftoPool();
+        }
+        SeverLists.Clear();
 
         for (int i = 0; i < ProxyPath.Instance.RecGetSeverList.serverlist.Count; i++)
         {
