@@ -56,7 +56,7 @@ public class HudSingle : HudBase {
 
     public override void Init() {
         base.Init();
-        SetEnableWithHealthBar(true);
+        SetEnableWithHealthBar(false);
         FightModeSingle = FightManager.Instance.CurFightMode as FightModeSingleTest;
         if (FightModeSingle.LevelManager != null) {
             LevelMode = FightModeSingle.LevelManager.LevelMode;
