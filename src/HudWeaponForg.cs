@@ -161,8 +161,16 @@ public class HudWeaponForg : HudBase
 
         //左下角神兵
         WeaponData weapondata = DataManager.WeaponData.GetObject(_soul.ExclusiveWeaponId);
-        ZhuanShuNameLbl.text = weapondata.Name;
-        ZDLLbl.text = (Common.CalculateFightingCapacity(weapondata.AddAttack, weapondata.AddDefence, weapondata.AddHealth)).ToString();
+        if (weapondata != null)
+        {
+            ZhuanShuNameLbl.text = weapondata.Name;
+            ZDLLbl.text = (Common.CalculateFightingCapacity(weapondata.AddAttack, weapondata.AddDefence, weapondata.AddHealth)).ToString();
+        }
+        else
+        {
+            ZhuanShuNameLbl.text = string.Empty;
+            ZDLLbl.text = string.Empty;
+        }
 
         //神兵小图片
         if (FashionItemList.Count == 0)
