@@ -331,11 +331,19 @@ public class HudWorldBoss : HudBase, IScrollViewLoopAble
         req.m_BossId = Singleton<ProxyWorldBoss>.Instance.WorldBossActivity.m_BossId;
         req.ReqSuccessCallback = () =>
         {
+            if (_currView == WorldBossRankType.None)
+            {
+                return;
+            }
             _refresh();
         };
         // On failure the 8-second poll is still re-armed, so one bad request does not stop later
         // refreshes.
         req.ReqFailedCallback = (o) => {
+            if (_currView == WorldBossRankType.None)
+            {
+                return;
+            }
             _timer = TimerMgr.Instance.GetNewTimer(false);
             _timer.Init(8, _refreshViewCallBack, false, true);
             _timer.TimerStart();
@@ -442,7 +450,7 @@ public class HudWorldBoss : HudBase, IScrollViewLoopAble
         }
 
         // Hides pooled items that have no data when the list is shorter than the pool.
-        for (int i = CurrRankLst.Count; i < m_AllRankShowItem.Count; i++)
+        for (int i = Math.Max(CurrRankLst.Count - startIndex, 0); i < m_AllRankShowItem.Count; i++)
         {
             m_AllRankShowItem[i].gameObject.SetActive(false);
         }
