@@ -189,7 +189,7 @@ public class HudWorldBossRankAward : HudBase, IScrollViewLoopAble
             m_AllShowItemLst[i - startIndex].SetData(RankLst[i], RankAwardLst[i]);
         }
 
-        for (int i = RankLst.Count; i < m_AllShowItemLst.Count; i++)
+        for (int i = Math.Max(0, RankLst.Count - startIndex); i < m_AllShowItemLst.Count; i++)
         {
             m_AllShowItemLst[i].gameObject.SetActive(false);
         }
