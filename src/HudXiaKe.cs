@@ -520,6 +520,7 @@ public class HudXiaKe : HudBase
     public override void Invoke_Close()
     {
         XiaKeRightPanel.RightBtnsPanel.SetActive(false);
+        ItemType _shopType = HudFashionShop.FashionShopToXiaKeItemType;
         if(HudFashionShop.FashionShopToXiaKeItemType != ItemType.None)
         {
             HudManager.Instance.OpenHudAsync(HudType.HudFashionShop, false, (_hud)=>
@@ -528,7 +529,7 @@ public class HudXiaKe : HudBase
                     
                     if(_fHud != null)
                     {
-                        _fHud.SetData(HudFashionShop.FashionShopToXiaKeItemType);
+                        _fHud.SetData(_shopType);
                         HudFashionShop.FashionShopToXiaKeItemType = ItemType.None;
                     }
                     
