@@ -423,6 +423,7 @@ public class HudYaoQianShu : HudBase
 		MonoSingleton<ProxyShakeTree>.instance.GainItem.Add(2, (int)reqShakeFree.getSilver);
 		MonoSingleton<ProxyShakeTree>.instance.AddJumpItem((int)reqShakeFree.getSilver, 1f);
 		reqShakeFree.ReqSuccessCallback = new Callback(this.playShakeTreeAnim);
+		reqShakeFree.ReqFailedCallback = new Action<int>(this.shakingFailed);
 		reqShakeFree.HttpRequest();
 		this.RemindSecond = (double)this.TreeDataManager.WaitTime;
 	}
