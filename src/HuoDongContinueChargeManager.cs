@@ -78,7 +78,7 @@ public class HuoDongContinueChargeManager : Singleton<HuoDongContinueChargeManag
                 }
             }
         }
-        return temp;
+        return null;
     }
 
     public int GetHasChargeNumByDayth(DailyTaskData taskData)
