@@ -45,6 +45,7 @@ public class HuoDongExchangeItem : MonoBehaviour
             m_FxObj.transform.parent = item.transform;
             m_FxObj.transform.localPosition = Vector3.zero;
             m_FxObj.transform.localScale = _GetFxScale(totalCount);
+            m_FxObj.SetActive(true);
         }
     }
 
@@ -68,6 +69,10 @@ public class HuoDongExchangeItem : MonoBehaviour
         if (_NeddAddFx(id))
         {
             _AddFx(m_Item, totalNeedCount);
+        }
+        else if (m_FxObj != null)
+        {
+            m_FxObj.SetActive(false);
         }
         m_CurItemNumLbl.fontSize = lblSize;
         UpdateItemCountUI();
