@@ -160,7 +160,8 @@ public class HuoDongExchangePanel : HuoDongSecondPanel
 			m_SimpleItemList[i].Init(itemId, itemNum);
 		}
 
-        m_ExchangeItemGrid.Reposition();
+        if (m_ExchangeItemGrid != null)
+            m_ExchangeItemGrid.Reposition();
 
     }
 
