@@ -196,8 +196,11 @@ public class HuoDongFesDropManager : Singleton<HuoDongFesDropManager>
                 }
         }
         // Sets the return target so the level screens come back to the festival drop screen.
-        // HudMain.Instance is not null-checked here, unlike above.
-        HudMain.Instance.NestCommonPanel.formerHud = HudType.HudFesDrop;
+        // HudMain.Instance is null-checked here, as above.
+        if (HudMain.Instance != null)
+        {
+            HudMain.Instance.NestCommonPanel.formerHud = HudType.HudFesDrop;
+        }
     }
 
     public void AddListener()
