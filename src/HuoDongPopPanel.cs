@@ -89,7 +89,7 @@ public class HuoDongPopPanel : MonoBehaviour
 
     /// <summary>
     /// Called as each picture finishes. It only opens the first page once every page is done and
-    /// one page exists for each activity.
+    /// one page exists for each activity, or no free page is left.
     /// </summary>
     void DownLoadFinished(object obj)
     {
@@ -102,9 +102,9 @@ public class HuoDongPopPanel : MonoBehaviour
                 break;
             }
         }
-        // With more than five activities the counts never match, so the first page never opens and
-        // downloadFinish never fires.
-        if (_cdnPicPanels.Count != _huoDongs.Count)
+        // With more than five activities the counts never match, so the check also passes once the
+        // pool has no free page left.
+        if (_cdnPicPanels.Count != _huoDongs.Count && CDNPicPanelPool.Count > 0)
         {
             allFinish = false;
         }
