@@ -322,6 +322,10 @@ public class HuoDongShowPanel : MonoBehaviour
             return;
         }
         TabRoot.SetActive(true);
+        if (Title != null)
+        {
+            Title.text = _huoDongs[_curIndex].Title;
+        }
         // Each dot is 17 units apart; the row is shifted by one full step per extra dot.
         TabRoot.transform.localPosition = new Vector3(-17 * (_huoDongs.Count - 1), 0, 0);
         for (int i = _huoDongs.Count; i < _tabs.Count;i ++ )
