@@ -123,7 +123,8 @@ public class IntegralPaiMingItem : MonoBehaviour
             // Adds drag forwarding on the icon so a drag that starts on a reward still scrolls the
             // list; this needs a UIDragScrollView on the row itself, whose scrollView the panel
             // sets.
-            UIDragScrollView drag = newItem.m_icon.gameObject.AddComponent<UIDragScrollView>();
+            UIDragScrollView drag = newItem.m_icon.gameObject.GetComponent<UIDragScrollView>();
+            if (drag == null) drag = newItem.m_icon.gameObject.AddComponent<UIDragScrollView>();
             drag.scrollView = this.GetComponent<UIDragScrollView>().scrollView;
             m_newitemlists.Add(newItem);
             // Parenting under the grid puts the icon into the layout; scale is reset because
@@ -139,7 +140,8 @@ public class IntegralPaiMingItem : MonoBehaviour
             newItem.Init(infos.ItemID2, infos.ItemNum2);
             newItem.m_numLabel.fontSize = 20;
             newItem.m_numLabel.text = newItem.m_numLabel.text.TrimStart('+');
-            UIDragScrollView drag = newItem.m_icon.gameObject.AddComponent<UIDragScrollView>();
+            UIDragScrollView drag = newItem.m_icon.gameObject.GetComponent<UIDragScrollView>();
+            if (drag == null) drag = newItem.m_icon.gameObject.AddComponent<UIDragScrollView>();
             drag.scrollView = this.GetComponent<UIDragScrollView>().scrollView;
             m_newitemlists.Add(newItem);
             obj.transform.parent = m_grid.transform;
@@ -153,7 +155,8 @@ public class IntegralPaiMingItem : MonoBehaviour
             newItem.Init(infos.ItemID3, infos.ItemNum3);
             newItem.m_numLabel.fontSize = 20;
             newItem.m_numLabel.text = newItem.m_numLabel.text.TrimStart('+');
-            UIDragScrollView drag = newItem.m_icon.gameObject.AddComponent<UIDragScrollView>();
+            UIDragScrollView drag = newItem.m_icon.gameObject.GetComponent<UIDragScrollView>();
+            if (drag == null) drag = newItem.m_icon.gameObject.AddComponent<UIDragScrollView>();
             drag.scrollView = this.GetComponent<UIDragScrollView>().scrollView;
             m_newitemlists.Add(newItem);
             obj.transform.parent = m_grid.transform;
