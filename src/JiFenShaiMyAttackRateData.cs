@@ -1,5 +1,7 @@
+using System.Globalization;
+
 /// <summary>
-/// Four-column row; FCRate stays a string while the two rates are parsed with the current culture's
+/// Four-column row; FCRate stays a string while the two rates are parsed with the invariant culture's
 /// float rules.
 /// </summary>
 public class JiFenShaiMyAttackRateData : IClassInit<JiFenShaiMyAttackRateData> {
@@ -47,10 +49,10 @@ public class JiFenShaiMyAttackRateData : IClassInit<JiFenShaiMyAttackRateData> {
 		}
 		_FCRate = _paramArray[1];
 		if (!string.IsNullOrEmpty(_paramArray[2])){
-			_AttackRate = float.Parse(_paramArray[2]);
+			_AttackRate = float.Parse(_paramArray[2], CultureInfo.InvariantCulture);
 		}
 		if (!string.IsNullOrEmpty(_paramArray[3])){
-			_HealthRate = float.Parse(_paramArray[3]);
+			_HealthRate = float.Parse(_paramArray[3], CultureInfo.InvariantCulture);
 		}
 		return this;
 	}
