@@ -123,6 +123,7 @@ public class LevelCharSpawner
     public void Init(LevelModeBase levelMode, int spawnerId, LevelWave wave)
     {
         _startSpawn = false;
+        _curSpawnIndex = 0;
         _spawn = false;
         _levelMode = levelMode;
         _spawnerId = spawnerId;
