@@ -168,7 +168,7 @@ public class LevelSceneEditItem : MonoBehaviour
             {
                 // A duplicate shares its source's name, so this finds the source scene and copies
                 // its data onto a new street.
-                if (name == item.gameObject.name)
+                if (item != this && name == item.gameObject.name)
                 {
                     if (item.LevelSceneInfo == null)
                     {
