@@ -210,8 +210,8 @@ public class LevelModeBase
             _levelWaveLst.Add(levelWave);
         }
 
-        // The first wave's range is set with a fixed street id, not one taken from _mapIds.
-        SetMoveRange(0, 1101);
+        // The first wave's range is set with the street id taken from _mapIds.
+        SetMoveRange(0, _mapIds[0]);
         _finishWaveIndex = _GetLastWaveIndex(); //得到最后一波的波数号
     }
 
@@ -418,9 +418,11 @@ public class LevelModeBase
                         LoadScene(TriggerWave, true);
                     }
                 }
-                // This LoadScene runs even when the branch above has already called ChangeWave or
-                // LoadScene, so a wave with spawners can start two scene loads in the same frame.
-                LoadScene(TriggerWave, true);
+                else
+                {
+                    // This LoadScene runs only when the current wave has no spawners.
+                    LoadScene(TriggerWave, true);
+                }
                 _reallyChangeSceneByRun = false;
             }
 
