@@ -171,9 +171,9 @@ public class LevelReadyLeftPanel : MonoBehaviour
         }
         if (ConditionItems != null)
         {
-            // This loop walks every ConditionItems entry and indexes starConditionsArr with the
-            // same index, so the array must be at least as long as the list.
-            for (int i = 0; i < ConditionItems.Count; i++)
+            // This loop walks the ConditionItems entries that have a matching starConditionsArr
+            // entry, indexing both with the same index.
+            for (int i = 0; i < ConditionItems.Count && i < starConditionsArr.Length; i++)
             {
                 ConditionItems[i].Init((LevelStarConditionType)starConditionsArr[i], false);
                 // A goal shows as met only if the player's record for this stage holds that
