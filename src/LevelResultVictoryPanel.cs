@@ -54,12 +54,7 @@ public class LevelResultVictoryPanel : MonoBehaviour
     {
         _data = Ex.GetObject(DataManager.NewLevelData, levelId);
         _firstpass = firstPass;
-        _firstPassLevelEffect = true;
-
-        Dictionary<int, StageProgress> stageDic = ProxyUser.Instance.RecLogin.UserInfo.StageDic;
-        StageProgress progress;
-        if (stageDic.TryGetValue(_data.Id, out progress))
-            _firstPassLevelEffect = false;
+        _firstPassLevelEffect = !_firstpass;
 
         int[] starConditions = _data.StarConditionsArr;
         _levelStarConditionTypes = new List<LevelStarConditionType>();
@@ -155,13 +150,13 @@ public class LevelResultVictoryPanel : MonoBehaviour
                 _dropItems[i].transform.localPosition = new Vector3(i * dropSpacing, 0f, 0f);
         }
 
-        // Condition items are built only once and then reused. Later levels are expected to have
-        // at least as many star conditions as the first one, because each item is indexed into
-        // _levelStarConditionTypes.
-        if (_conditionItems == null || _conditionItems.Count == 0)
+        // Condition items are built as needed and then reused. Items beyond this level's star
+        // conditions are hidden.
+        if (_conditionItems == null || _conditionItems.Count < _levelStarConditionTypes.Count)
         {
-            _conditionItems = new List<LevelConditionItem>();
-            for (int i = 0; i < _levelStarConditionTypes.Count; i++)
+            if (_conditionItems == null)
+                _conditionItems = new List<LevelConditionItem>();
+            for (int i = _conditionItems.Count; i < _levelStarConditionTypes.Count; i++)
             {
                 GameObject prefab = GameRunningData.Instance.Load(ResourceType.Hud.ToString() + "/$Items/LevelStarConditionItem", CacheResType.None) as GameObject;
                 LevelConditionItem conditionItem = Instantiate(prefab).GetComponent<LevelConditionItem>();
@@ -176,12 +171,15 @@ public class LevelResultVictoryPanel : MonoBehaviour
         {
             for (int i = 0; i < _conditionItems.Count; i++)
             {
+                _conditionItems[i].gameObject.SetActive(i < _levelStarConditionTypes.Count);
+                if (i >= _levelStarConditionTypes.Count)
+                    continue;
                 _conditionItems[i].ReSetCondition();
                 _conditionItems[i].Init(_levelStarConditionTypes[i], true);
             }
         }
 
-        for (int i = 0; i < _conditionItems.Count; i++)
+        for (int i = 0; i < _levelStarConditionTypes.Count; i++)
         {
             if (passLevelStarTypes != null && passLevelStarTypes.Contains(_conditionItems[i].LevelStarConditionType))
                 _conditionItems[i].PlayBoomFx(StarFxInterval * (i + 1), true);
