@@ -167,6 +167,11 @@ public class LevelStyleCaveRush : LevelStyleBase
             CameraManager.Instance.CameraFollower.Init(newRole);
         }
 
+        if (newRole == null)
+        {
+            return null;
+        }
+
         CaveRushXiaKeSaveInfo info = CaveRushUtils.GetXiaKeSaveInfoByID(characterId, ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo);
         // Saved HP percent times max health, for example 0.4 × 5000 = 2000; the second argument is
         // the health lost.
