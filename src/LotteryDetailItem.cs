@@ -110,14 +110,14 @@ public class LotteryDetailItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Items are created only once, sized to the first data's reward count; later data with more
-	/// rewards would index past the list.
+	/// Items are created as needed so the list holds at least as many items as the data has
+	/// rewards.
 	/// </summary>
 	void createPrefabs()
 	{
-		if (awardItems.Count == 0) {
-			string [] awardArr = Util.GetStringArrayFromString(data.RankReward, '|');
-			for (int i = awardArr.Length; i > 0; i--) {
+		string [] awardArr = Util.GetStringArrayFromString(data.RankReward, '|');
+		if (awardItems.Count < awardArr.Length) {
+			for (int i = awardArr.Length - awardItems.Count; i > 0; i--) {
 				DetailItem item = GameObject.Instantiate (PrefabLoader.Instance.DetailItemPrefab)as DetailItem;
 				item.transform.parent = Grid.transform;
 				item.gameObject.SetActive(false);
