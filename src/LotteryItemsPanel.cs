@@ -149,8 +149,9 @@ public class LotteryItemsPanel : MonoBehaviour
         {
             LevelSprite.gameObject.SetActive(true);
 
-            // Needs card data set by SetData; a pack without a hero or weapon reward throws here.
-            if (!_cardData.DoubleSCard)
+            // Uses card data set by SetData; a pack without a hero or weapon reward gets the normal
+            // level sprite.
+            if (_cardData == null || !_cardData.DoubleSCard)
             {
                 LevelSprite.sprite2D = Common.LoadCardLevelSprite(_data.Level, true);
             }
