@@ -106,8 +106,8 @@ public class LotteryPoolSaveInfo
                 poolData.itemPoolDataNum.Add(values[0]);
             }
 
-            // Needs a '#' in every record; a pool with no single-draw counts is written without
-            // '#', so sections has one element on reading it back.
+            // Needs a '#' in every record; a pool with no single-draw counts is written as its id
+            // followed directly by '#'.
             string[] tenStrs = Util.GetStringArrayFromString(sections[1], ',');
             for (int j = 0; j < tenStrs.Length; j++)
             {
@@ -118,7 +118,7 @@ public class LotteryPoolSaveInfo
         }
     }
 
-    [OnSerialized]
+    [OnSerializing]
     private void OnSerialized(StreamingContext context)
     {
         SerializedSaveInfo();
@@ -138,7 +138,7 @@ public class LotteryPoolSaveInfo
         {
             LotteryPoolSaveData poolData = datas[i];
             saveBuilder.Append(poolData.PoolId);
-            saveBuilder.Append(',');
+            saveBuilder.Append(poolData.itemPoolDataNum.Count > 0 ? ',' : '#');
             for (int j = 0; j < poolData.itemPoolDataNum.Count; j++)
             {
                 saveBuilder.Append(poolData.itemPoolDataNum[j]);
