@@ -221,7 +221,11 @@ public class LotteryRewardItem:MonoBehaviour {
 
     public void UpdateQualityTextPos()
     {
-        // Assumes a weapon root is assigned; items without one throw here.
+        // Items without a weapon root have no quality text to place.
+        if (WeaponRoot == null)
+        {
+            return;
+        }
         if (_isXiYou)
         {
             WeaponRoot.WeaponQualityItem.Name.transform.localPosition = new Vector3(-13.6f, 30.56f, 0);
