@@ -144,7 +144,7 @@ public class LoveHappinessProgressPanel : MonoBehaviour
     /// </summary>
     public void OnAchieveTarget(int loverId)
     {
-        for (int i = 0; i < LoveHappinessRewardItems.Count; i++)
+        for (int i = 0; i < LoveHappinessRewardItems.Count && i < _happinessDatas.Count; i++)
         {
             if (_happiness == _happinessDatas[i].MinHappiness && !_hasGetRewards.Contains(_happinessDatas[i].Id) && !_hasPlayedFx.Contains(_happinessDatas[i]))
             {
