@@ -58,6 +58,7 @@ public class LoveLikingProgressPanel : MonoBehaviour
             SliderProgress.Init((int)ProxyUser.Instance.RecLogin.UserInfo.BeautyInfo[loveId].Liking,ExpSlider,ExpLbl,LvLbl,"", levelRequirement,true);
         }
 
+        _lv = 0;
         foreach (var data in DataManager.LikingLvData)
         {
             // Liking equal to a minimum does not reach that level, e.g. with minimums 0 and 100,
