@@ -325,7 +325,7 @@ public class LoverPanel : MonoBehaviour
             this._stopFingerGuide = false;
             this.FingerGuide.transform.localPosition = _fingerPoss[0];
         }
-        else
+        else if (this.FingerGuide != null)
         {
             this.FingerGuide.SetActive(false);
         }
