@@ -191,7 +191,8 @@ public class MainLiBaoPanel : MonoBehaviour
     {
         // Reset on every call, so Invoke_BigGift only sees lottery entries from this refresh.
         _lotteryData = new List<LotteryData>();
-        _tempInt = ProxyUser.Instance.RecServerControl.GiftPack.GiftId;
+        _bigGiftBagData = null;
+        _tempInt = ProxyUser.Instance.RecServerControl != null ? ProxyUser.Instance.RecServerControl.GiftPack.GiftId : 0;
         if (ProxyUser.Instance.RecServerControl != null && ProxyUser.Instance.HasReqServerControl && _tempInt != 0)
         {
             // Any nonzero server gift id shows the button except 5.
@@ -251,16 +252,16 @@ public class MainLiBaoPanel : MonoBehaviour
                 // Random.Range with ints excludes the maximum. A count of 3 gives index 0, 1 or 2.
                 _bigGiftBagData = notHaveGiftBagData[UnityEngine.Random.Range(0, notHaveGiftBagData.Count)];
             }
-            else
+            else if (_randomBigGiftBagData.Count > 0)
             {
                 // Reached when the player already owns every hero in the pool, so the pick falls
                 // back to the full pool.
                 _bigGiftBagData = _randomBigGiftBagData[UnityEngine.Random.Range(0, _randomBigGiftBagData.Count)];
             }
         }
-        else
+        if (_bigGiftBagData == null)
         {
-            // Without server lottery data, a fixed fallback bundle id is used.
+            // When no bundle has been chosen, a fixed fallback bundle id is used.
             _bigGiftBagData = DataManager.GiftBagData.GetObject(Common.NoControlBigGiftBagId);
         }
 
