@@ -45,7 +45,7 @@ public class MainTopPanel : MonoBehaviour
         }
         SliderProgress.Init(_exp, ExpSlider,null, null, string.Empty, progressValues);
         
-        if (ProxyUser.Instance.RecLogin.UserInfo.HasSupremeCard)
+        if (ProxyUser.Instance.RecLogin != null && ProxyUser.Instance.RecLogin.UserInfo.HasSupremeCard)
         {
             m_SupreCardObj.SetActive(true);
         }
@@ -119,7 +119,7 @@ public class MainTopPanel : MonoBehaviour
         }
         else
         {
-            SilverNum.text = (_silver / 10000 + (_silver % 10000) / 10000).ToString("0.0") + "w";
+            SilverNum.text = (Mathf.Floor(_silver / 10000) + (_silver % 10000) / 10000).ToString("0.0") + "w";
         }
 
         float _gold = (float)ProxyUser.Instance.RecLogin.UserInfo.Gold;
