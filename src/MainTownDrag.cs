@@ -174,7 +174,7 @@ public class MainTownDrag : MonoBehaviour
             _initRange();
         }
         Target.localPosition = new Vector3(leftLimit, Target.localPosition.y, Target.localPosition.z);
-        var _v = new Vector3(Target.localPosition.x - percentage * (leftLimit - rightLimit), Target.position.y, Target.position.z);
+        var _v = new Vector3(Target.localPosition.x - percentage * (leftLimit - rightLimit), Target.localPosition.y, Target.localPosition.z);
 
         Target.localPosition = _v;
     }
