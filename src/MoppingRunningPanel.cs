@@ -303,8 +303,7 @@ public class MoppingRunningPanel : MonoBehaviour
          int ownNum = Common.GetItemNumber(_manager.ItemData.Id) + GetTempMoppingItems(_manager.ItemData.Id);
          if (ownNum >= _manager.NeedItemNumber)
          {
-            // A completion can be scheduled here and again below in the same call; both Invoke
-            // calls stay queued.
+            // A completion scheduled here skips the run-end checks below.
             this._moppingCompleteLogic = true;
             Invoke("MoppingComplete", 0.5f);
          }
@@ -312,6 +311,11 @@ public class MoppingRunningPanel : MonoBehaviour
       _manager.UpdateUI();
 
       AudioManager.PlaySound(AudioManager.SelectFilePath_1, 0.1f, 1);
+
+      if (this._moppingCompleteLogic)
+      {
+         return;
+      }
 
       // 扫荡已经打开的次数已经超过最大值, 进入扫荡结束环节 
       if (this._manager.MoppingMultiply && this._curMoppingIndex > (this._manager.CanMoppingNum - 1))
