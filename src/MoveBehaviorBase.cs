@@ -374,14 +374,16 @@ public class MoveBehaviorBase
         if (MoveToCallback != null)
         {
             // The callback is cleared before it is invoked so a callback that starts a new
-            // MovingTo keeps its own callback. Its params are cleared afterwards, which also
-            // clears params that callback may have set.
+            // MovingTo keeps its own callback. Its params and velocity are also reset before the
+            // call, so those a callback sets are kept.
             Callback<object, object> callBackTemp = MoveToCallback;
+            object param1Temp = _moveToCallbackParam1;
+            object param2Temp = _moveToCallbackParam2;
             MoveToCallback = null;
-            callBackTemp(MoveToCallbackParam1, MoveToCallbackParam2);
             _moveToCallbackParam1 = null;
             _moveToCallbackParam2 = null;
             MoveToVelocityAddition = 1;
+            callBackTemp(param1Temp, param2Temp);
         }
 
         if (StopToEnd)
