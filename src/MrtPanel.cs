@@ -139,7 +139,7 @@ public class MrtPanel : MonoBehaviour
         List<MrtData> list = m_data.ranklist[_seasonIds[_seasonIndex]];
 
         // Rows beyond three entries are ignored, and rows left from a season with more players
-        // stay active.
+        // are hidden.
         for (var i = 0; i < list.Count; i++)
         {
             if (m_mrtitemlist.Count - 1 >= i)
@@ -147,6 +147,10 @@ public class MrtPanel : MonoBehaviour
                 m_mrtitemlist[i].Init(this,list[i]);
                 m_mrtitemlist[i].gameObject.SetActive(true);
             }
+        }
+        for (var i = list.Count; i < m_mrtitemlist.Count; i++)
+        {
+            m_mrtitemlist[i].gameObject.SetActive(false);
         }
         // Delayed 0.1 seconds so that the grid lays out after the rows have been turned on.
         Invoke("Reposition",0.1f);
