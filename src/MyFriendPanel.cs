@@ -36,6 +36,8 @@ public class MyFriendPanel : MonoBehaviour
 
     private int CurId;
 
+    private int _pendingChatId;
+
     private HudFriend _manager;
 
     public bool IsOpenning;
@@ -337,14 +339,15 @@ public class MyFriendPanel : MonoBehaviour
             // Each request takes the next InstanceId so the reply can be matched to its UniId in
             // SetItem.
             int uniId = Singleton<ProxyFriend>.Instance.InstanceId++;
+            _pendingChatId = CurId;
             Singleton<ProxyFriend>.Instance.ReqFriendChat(CurId, uniId, Singleton<ProxyFriend>.Instance.FilterMsg(ChatContent.value));
             IsOpenning = true;
         }
     }
 
     /// <summary>
-    /// Called once a send is confirmed: adds the bubble to the current friend's panel, clears the
-    /// input and frees the next send; the panel for CurId must already exist.
+    /// Called once a send is confirmed: adds the bubble to the recipient's panel, clears the
+    /// input and frees the next send; the panel for that recipient must already exist.
     /// </summary>
     public void SetItem(int UniId, string _content)
     {
@@ -356,7 +359,7 @@ public class MyFriendPanel : MonoBehaviour
         myChatItem.transform.localPosition = Vector3.zero;
         myChatItem.SetData(_content, ChatItemType.MyChatMsg, false, 0, System.DateTime.UtcNow, ChatState.NoRec);
         myChatItem.UniId = UniId;
-        ChatPanelDic[CurId].SendMsg(myChatItem, true);
+        ChatPanelDic[_pendingChatId].SendMsg(myChatItem, true);
 
         IsOpenning = false;
         ChatContent.value = string.Empty;
