@@ -181,16 +181,15 @@ public class NestCommonPanel : MonoBehaviour
 
         TitleLabel.text = _hud.HudName;
 
-        // This check covers only the label. The lines after it still read RecLogin.UserInfo
-        // without a null check.
-        if (VipLbl != null)
+        // The label is set only when it exists and the login record is loaded.
+        if (VipLbl != null && ProxyUser.Instance.RecLogin != null)
         {
             VipLbl.text = ProxyVip.Instance.GetVipLvDescribe(ProxyUser.Instance.RecLogin.UserInfo.VipLv, string.Empty);
         }
 
         // At VIP level 0 or below the effect is hidden. Any positive level shows it and recolours
         // every effect sprite.
-        if (ProxyUser.Instance.RecLogin.UserInfo.VipLv <= 0)
+        if (ProxyUser.Instance.RecLogin == null || ProxyUser.Instance.RecLogin.UserInfo.VipLv <= 0)
         {
             VipEffect.SetActive(false);
         }
