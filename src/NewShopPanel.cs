@@ -29,6 +29,7 @@ public class NewShopPanel : MonoBehaviour
         if (WebServerMonitor.NeedRandomDaoJuShop && _hudShopType == HudShopType.DaoJu)
         {
             RandomData();
+            Common.ServerControlSomeGiftBags(ref _datas);
             WebServerMonitor.NeedRandomDaoJuShop = false;
         }
 
@@ -157,9 +158,9 @@ public class NewShopPanel : MonoBehaviour
            }
        }
        
-       // Picks without repeats by removing each chosen bag. Count must not exceed the number of
-       // matching bags, or Range returns 0 on an empty list and indexing throws.
-       for (int i = 0;i<Count;i++)
+       // Picks without repeats by removing each chosen bag, stopping early when fewer than Count
+       // bags match.
+       for (int i = 0;i<Count && dataList.Count > 0;i++)
        {
            int Index = UnityEngine.Random.Range(0, dataList.Count);
            GiftBagData raodomData = dataList[Index];
