@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class NewYearAwardPanel : MonoBehaviour
@@ -16,6 +17,7 @@ public class NewYearAwardPanel : MonoBehaviour
     private DaythType dayth;
     private DaythType lastdayth;
     private TimeSpan timeSpan;
+    private List<NewItem> _items = new List<NewItem>();
 #region 领取奖励
     public void GetRewards()
     {
@@ -82,6 +84,11 @@ public class NewYearAwardPanel : MonoBehaviour
         var CanGetNum = ProxyUser.Instance.RecLogin.UserInfo.NewYearCelebrationSaveInfo.Integral -
                         ProxyUser.Instance.RecLogin.UserInfo.NewYearCelebrationSaveInfo.HasGetCount;
         var cell=70f;
+        foreach (var it in _items)
+        {
+            if (it != null) Destroy(it.gameObject);
+        }
+        _items.Clear();
         // The five reward items sit 70 units apart, from x = 0 to x = 280. Each shows the
         // claimable count.
         InitItem(_NewYearSevenDayTotalReward.RewardItemA,CanGetNum,Vector3.zero);
@@ -96,13 +103,14 @@ public class NewYearAwardPanel : MonoBehaviour
 
     }
     /// <summary>
-    /// Creates a new item instance on every call. Each UpdateUI call adds five more under
+    /// Creates a new item instance on every call. Each UpdateUI call replaces the five items under
     /// ItemsRoot.
     /// </summary>
     private void InitItem(int _id, int _num, Vector3 _pos)
     {
         NewItem a = Instantiate(PrefabLoader.Instance.NewItemPrefab);
         a.m_alignment = AlignMentType.OnlyPicAndNum;
+        _items.Add(a);
 
         a.Init(_id, _num, false, true);
         a.transform.parent = ItemsRoot;
