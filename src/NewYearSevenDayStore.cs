@@ -1,5 +1,5 @@
 /// <summary>
-/// Five-column store row; DisCount is parsed as a culture-dependent float.
+/// Five-column store row; DisCount is parsed as an invariant-culture float.
 /// </summary>
 public class NewYearSevenDayStore : IClassInit<NewYearSevenDayStore> {
 	private int _Id;
@@ -63,8 +63,8 @@ public class NewYearSevenDayStore : IClassInit<NewYearSevenDayStore> {
 			_GroupId = int.Parse(_paramArray[3]);
 		}
 		if (!string.IsNullOrEmpty(_paramArray[4])){
-			// "0.8" parses only where the current culture uses a dot as its decimal separator.
-			_DisCount = float.Parse(_paramArray[4]);
+			// "0.8" is parsed with the invariant culture, so a dot is always the decimal separator.
+			_DisCount = float.Parse(_paramArray[4], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return this;
 	}
