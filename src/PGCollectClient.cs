@@ -505,7 +505,7 @@ public class PGCollectClient : MonoBehaviour
                 PGCollect.Instance.GetAccumulateChargeRewards(
                     _userInfo,
                     _chargePrice,
-                    Common.ConvertToPGCollectItemInfo(_rewards, '|', ';'),
+                    Common.ConvertToPGCollectItemInfo(_rewards, ';', ':'),
                     (string _param) =>
                     {
                         PGDebug.LogError("DrawLottery success:\t" + _param);
