@@ -121,7 +121,7 @@ public static class ExDatetime
     /// <summary>
     /// 基础时间
     /// </summary>
-    private static DateTime baseTime;
+    private static DateTime baseTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
     /// <summary>
     /// 基础时间
     /// </summary>
@@ -138,6 +138,6 @@ public static class ExDatetime
     public static long UnixTicks(this DateTime _time)
     {
         // Fractions are truncated toward zero. Example: 90.9 seconds after BaseTime gives 90.
-        return (long)(_time - BaseTime).TotalSeconds;
+        return (long)(_time.ToUniversalTime() - BaseTime).TotalSeconds;
     }
 }
