@@ -210,7 +210,7 @@ public class PanelEffect : System.ICloneable
                 if (MaxDurationType == PanelEffectType.AlphaChange)
                 {
                     DOTween.ToAlpha(() => _color, 
-                        x => _color = x, this.EndAlpha, this.AlphaDuration)
+                        x => _color = x, this.EndAlpha, this.AlphaDuration).SetTarget(Trans)
                         .OnUpdate(ColorUpdate)
                         .SetEase(this.AlphaEaseType).SetDelay(_panelEffectDelay)
                         .OnComplete(DoTweenCallback).SetUpdate(ignoreTimeScale);
@@ -218,7 +218,7 @@ public class PanelEffect : System.ICloneable
 
                 else
                 {
-                    DOTween.ToAlpha(() => _color, x => _color = x, this.EndAlpha, this.AlphaDuration)
+                    DOTween.ToAlpha(() => _color, x => _color = x, this.EndAlpha, this.AlphaDuration).SetTarget(Trans)
                     .OnUpdate(ColorUpdate)
                     .SetEase(this.AlphaEaseType).SetDelay(_panelEffectDelay).SetUpdate(ignoreTimeScale);
                 }
@@ -233,14 +233,14 @@ public class PanelEffect : System.ICloneable
                 // tween with no callback, so two tweens drive _color on a rewind.
                 if (MaxDurationType == PanelEffectType.AlphaChange)
                 {
-                    DOTween.ToAlpha(() => _color, x => _color = x, this.StartAlpha, this.AlphaDuration)
+                    DOTween.ToAlpha(() => _color, x => _color = x, this.StartAlpha, this.AlphaDuration).SetTarget(Trans)
                         .OnUpdate(ColorUpdate)
 
                     .SetEase(this.AlphaEaseType).SetDelay(_panelEffectDelay).
                         OnComplete(DoTweenCallback).SetUpdate(ignoreTimeScale);
                 }
 
-                DOTween.ToAlpha(() => _color, x => _color = x, this.StartAlpha, this.AlphaDuration)
+                DOTween.ToAlpha(() => _color, x => _color = x, this.StartAlpha, this.AlphaDuration).SetTarget(Trans)
                     .OnUpdate(ColorUpdate)
 
                 .SetEase(this.AlphaEaseType).SetDelay(_panelEffectDelay).SetUpdate(ignoreTimeScale);

@@ -1,4 +1,4 @@
-// Replaces the DOTween tweening library (DG.Tweening): the chained settings (SetEase, SetDelay, SetLoops, SetUpdate, On*, From, Append).
+// Replaces the DOTween tweening library (DG.Tweening): the chained settings (SetEase, SetTarget, SetDelay, SetLoops, SetUpdate, On*, From, Append).
 using DG.Tweening.Core;
 
 namespace DG.Tweening
@@ -11,6 +11,13 @@ namespace DG.Tweening
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween
 		{
 			if (t != null && t.active) t.easeType = ease;
+			return t;
+		}
+
+		// The target that DOKill of that object finds the tween by.
+		public static T SetTarget<T>(this T t, object target) where T : Tween
+		{
+			if (t != null && t.active) t.target = target;
 			return t;
 		}
 
