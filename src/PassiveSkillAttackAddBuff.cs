@@ -62,7 +62,8 @@ public class PassiveSkillAttackAddBuff : PassiveSkillAttack
             {
                 defenceCharacter.AddBuff(_addBuffType, buffParam, true, 1, _manager.Character);
             }
+            return true;
         }
-        return true;
+        return false;
     }
 }
