@@ -74,6 +74,8 @@ public class PassiveSkillController
     public void AddPassiveSkill(PassiveSkillType Type, string param)
     {
         PassiveSkillBase newPassiveSkill = PassiveSkillManager.Instance.GetPassiveSkill(this, Type, param);
+        if (newPassiveSkill == null)
+            return;
         bool isreplace = AddPassiveSkill(newPassiveSkill, false);
         UnityEngine.Debug.LogError("被动添加结果->>>>>"+isreplace);
         if (isreplace)
