@@ -54,7 +54,9 @@ public class PhotonSocket : IPhotonPeerListener
     {
         // This runs on a thread-pool thread, so the listener callbacks it dispatches arrive off
         // the Unity main thread.
-        _peer.Service();
+        PhotonPeer peer = _peer;
+        if (peer != null)
+            peer.Service();
     }
 
     public void DebugReturn(DebugLevel level, string message)
