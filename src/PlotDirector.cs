@@ -135,11 +135,19 @@ public class PlotDirector : PlotBase
 		}
 		else if (plotDirectorData.Actor == -3)
 		{
-			list.Add(CharacterManager.Instance.GetPartnerCharacter(0));
+			CharacterBase partner = CharacterManager.Instance.GetPartnerCharacter(0);
+			if (partner != null)
+			{
+				list.Add(partner);
+			}
 		}
 		else if (plotDirectorData.Actor == -4)
 		{
-			list.Add(CharacterManager.Instance.GetPartnerCharacter(1));
+			CharacterBase partner = CharacterManager.Instance.GetPartnerCharacter(1);
+			if (partner != null)
+			{
+				list.Add(partner);
+			}
 		}
 		else if (plotDirectorData.Actor != 0)
 		{
