@@ -97,7 +97,7 @@ public class PlotManager
         {
             return null;
         }
-        // Set before the type is known and cleared only in OnEndPlot.
+        // Set before the type is known; cleared in OnEndPlot, or below when no plot object is made.
         _isPlotting = true;
         PlotType plotType = GetPlotType(plotId);
         _curPlot = null;
@@ -135,6 +135,10 @@ public class PlotManager
             // Init must run before Trigger so the plot has its param when it starts.
             _curPlot.Init(param);
             _curPlot.Trigger(plotId, endCallback);
+        }
+        else
+        {
+            _isPlotting = false;
         }
 
         // Listeners get the trigger message even when no plot object was made, with PlotType.None.
