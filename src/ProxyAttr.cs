@@ -1048,7 +1048,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
             if (item.CharacterGroupList.Contains(tmpCardID) && item.IsCollectFinish() &&
                 ProxyUser.Instance.RecLogin.UserInfo.HasGetXiaYuanIDList.Contains(item.ID))
             {
-                allAttr.Append(item.BandAttribute);
+                allAttr.Append(item.BandAttribute).Append('|');
             }
         }
         subMod = new SubModAttr(AttrSubModType.XiaYuan, allAttr.ToString(), tmpCardID);
@@ -1066,7 +1066,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
             //如果侠缘中的侠客被完全集齐
             if (item.IsCollectFinish())
             {
-                allAttr.Append(item.BandAttribute);
+                allAttr.Append(item.BandAttribute).Append('|');
             }
         }
         subMod = new SubModAttr(AttrSubModType.XiaYuan, allAttr.ToString(), 0);
@@ -1626,6 +1626,8 @@ public class ProxyAttr : Singleton<ProxyAttr>
         Dictionary<int, BeautyInfo> likingDic = ProxyUser.Instance.RecLogin.UserInfo.BeautyInfo;
         foreach (var item in likingDic)
         {
+            //未解锁的美人无任何属性
+            if (!item.Value.IsActive) { continue; }
             mainMod = CalMainModAttr(AttrMainModType.Liking, item.Key);
             mainModLst.Add(mainMod);
         }
