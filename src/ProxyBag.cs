@@ -393,6 +393,10 @@ public class ProxyBag : Singleton<ProxyBag>
             return -1;
         }
 
+        if (_upnum == -1)
+        {
+            return _upnum;
+        }
         return Mathf.Max(0, _upnum - _cur);
     }
 
