@@ -81,7 +81,6 @@ public class ProxyFriend : Singleton<ProxyFriend>
     {
         BroadcastMsg.Instance.AddListener<RecWebBase>(WEB_MSG_TYPE.REQ_FRIEND_INFO.ToString(), OnReqFriendInfo);
         BroadcastMsg.Instance.AddListener<RecWebBase>(WEB_MSG_TYPE.REQ_DOWNLOAD_DATA.ToString(), OnReqLoadData);
-        BroadcastMsg.Instance.AddListener<RecWebBase>(WEB_MSG_TYPE.REQ_UPLOAD_DATA.ToString(), OnReqUpLoadData);
 
         BroadcastMsg.Instance.AddListener<WebSocketMsgBase>(WEBSOCKET_MSG_TYPE.RecFriendList.ToString(), OnRecFriendList);
         BroadcastMsg.Instance.AddListener<WebSocketMsgBase>(WEBSOCKET_MSG_TYPE.RecFriendFind.ToString(), OnRecSearchFriend);
@@ -120,7 +119,6 @@ public class ProxyFriend : Singleton<ProxyFriend>
     {
         BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_FRIEND_INFO.ToString(), OnReqFriendInfo);
         BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_DOWNLOAD_DATA.ToString(), OnReqLoadData);
-        BroadcastMsg.Instance.ReleaseListener<RecWebBase>(WEB_MSG_TYPE.REQ_UPLOAD_DATA.ToString(), OnReqUpLoadData);
 
         BroadcastMsg.Instance.ReleaseListener<WebSocketMsgBase>(WEBSOCKET_MSG_TYPE.RecFriendList.ToString(), OnRecFriendList);
         BroadcastMsg.Instance.ReleaseListener<WebSocketMsgBase>(WEBSOCKET_MSG_TYPE.RecFriendFind.ToString(), OnRecSearchFriend);
@@ -205,14 +203,16 @@ public class ProxyFriend : Singleton<ProxyFriend>
             req.Data = userHead.ToString();
         }
 
+        req.ReqSuccessCallback = OnReqUpLoadData;
         req.HttpRequest();
     }
 
     /// <summary>
-    /// The change is written to three copies: this proxy, the login reply and the monitor's saved
-    /// login data. Setting SaveLoginMsgPerFrame makes the monitor persist the new avatar.
+    /// Runs once the server accepts the exchange request. The change is written to three copies:
+    /// this proxy, the login reply and the monitor's saved login data. Setting SaveLoginMsgPerFrame
+    /// makes the monitor persist the new avatar.
     /// </summary>
-    public void OnReqUpLoadData(RecWebBase msg)
+    public void OnReqUpLoadData()
     {
         if (_exchangeType == ItemType.HeadIcon)
         {
