@@ -69,7 +69,7 @@ public class ProxyGameStaticData:ProxyBase
         catch (Exception e)
         {
             PGDebug.LogError("Load失败,原因:" + e.Message);
-            // An empty string is returned on failure, and Save still sends it as gamedata.
+            // An empty string is returned on failure, and Save does not send it as gamedata.
             return string.Empty;
         }
     }
@@ -83,6 +83,10 @@ public class ProxyGameStaticData:ProxyBase
     public static void Save<T>(T obj, ReqWebBase req)
     {
         var gamedata = Serialize(obj);
+        if (string.IsNullOrEmpty(gamedata))
+        {
+            return;
+        }
         PGDebug.Log(gamedata);
         req.gamedata = gamedata;
         req.HttpRequest();
