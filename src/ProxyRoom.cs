@@ -449,6 +449,10 @@ public class ProxyRoom : ProxyBase {
                 HudTips.Instance.PlayTip(TextCommon.BlackListTips[BlackListType.ThreeVsThree]);
                 return;
             }
+            if (_reqingJiFenShaiResultCount >= 0) {
+                ReqJiFenShaiResultFailedCallback(msg.Result);
+            }
+            return;
         }
 
         RecJiFenShaiResult recJiFenShaiResult = msg as RecJiFenShaiResult;
@@ -683,6 +687,10 @@ public class ProxyRoom : ProxyBase {
                 HudTips.Instance.PlayTip(TextCommon.BlackListTips[BlackListType.OneVsOne]);
                 return;
             }
+            if (_reqingRobotBattleResultCount >= 0) {
+                ReqPvpRobotBattleFailedCallback(msg.Result);
+            }
+            return;
         }
 
         RecPvpRobotBattleResult recPvpRobotBattleResult = msg as RecPvpRobotBattleResult;
