@@ -1605,9 +1605,8 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
     {
         Dictionary<int, int> map = new Dictionary<int, int>();
 
-        // The first-clear reward belongs to the layer just passed, which is the one before the
-        // current layer.
-        RoyalDuelLayerData curTmpInfo = Ex.GetObject<RoyalDuelLayerData>(DataManager.RoyalDuelLayerData, LocalRoyalDuelSaveInfo.CurLayerInfo.Layer-1);
+        // The first-clear reward belongs to the layer just passed.
+        RoyalDuelLayerData curTmpInfo = Ex.GetObject<RoyalDuelLayerData>(DataManager.RoyalDuelLayerData, (int)LocalRoyalDuelSaveInfo.PassedLayer);
         if (curTmpInfo == null)
         {
             return;
