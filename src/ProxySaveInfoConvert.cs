@@ -166,7 +166,7 @@ public class ProxySaveInfoConvert: Singleton<ProxySaveInfoConvert>
         {
             _ConvertStageInfoToProgress(WebServerMonitor.Instance.LoginData.UserInfo);
             // Cleared after conversion so the old star data is not read again.
-            WebServerMonitor.Instance.LoginData.UserInfo.Stage.Clear();
+            WebServerMonitor.Instance.LoginData.UserInfo.Stage?.Clear();
             PlayerPrefsUtil.SetInt(PlayerPrefsEnum.StageSaveInfoConvert.ToString(), 2, false);
         }
         WebServerMonitor.Instance.SaveLoginMsgPerFrame = true;
