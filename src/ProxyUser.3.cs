@@ -120,7 +120,7 @@ public partial class ProxyUser : ProxyBase
 
                 int purpleWuGongCount = 0;
                 Dictionary<QUALITY_EMUM, int> wugongDic = new Dictionary<QUALITY_EMUM, int>();
-                // This builds a count per quality, but only the keys are used below.
+                // This builds a count per quality; the purple count is used below.
                 foreach (var item in Instance.RecLogin.UserInfo.WuGong)
                 {
                     WuGongData wugongData = DataManager.WuGongData.GetObject(item.Key);
@@ -132,12 +132,12 @@ public partial class ProxyUser : ProxyBase
                 }
 
                 // Each quality appears at most once as a key, so purpleWuGongCount ends up as
-                // either 0 or 1.
+                // the stored count for the purple quality.
                 foreach (var item in wugongDic)
                 {
                     if (item.Key == QUALITY_EMUM.QUALITY_PUREPLE)
                     {
-                        purpleWuGongCount++;
+                        purpleWuGongCount += item.Value;
                     }
                 }
 
