@@ -33,9 +33,6 @@ public partial class ProxyUser : ProxyBase
             if(ProxyUser.Instance.RecGetUserIntegralData !=null )
                 ProxyUser.Instance.RecGetUserIntegralData.info.flag = new Dictionary<int, int>();
 
-
-            ProxyUser.Instance.RecGetUserIntegralData.info.flag = new Dictionary<int, int>();
-
             // This subtracts locally the same price that was checked above. If the two prices
             // differ, the displayed gems drift from what the check allowed.
             GameStaticData.Instance.GemSize -= DataManager.JiFengShopData[0].ResetPrice;
