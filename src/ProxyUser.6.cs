@@ -654,6 +654,7 @@ public partial class ProxyUser : ProxyBase
 
     public void OnLoveHappinessReward(RecWebBase msg)
     {
+        if (null != msg && msg.Result != 0) return;
         // The reward id is added to the companion's received list at most once.
         if (!ProxyUser.Instance.RecLogin.UserInfo.BeautyInfo[reqingHappinessAwardLoveId].ReceivedRewards.Contains(reqingHappinessAwardId))
         {
