@@ -730,7 +730,7 @@ public partial class ProxyUser : ProxyBase
         }
 
         List<int> tHDIdList = Util.GetIntLstFromString(PlayerPrefsUtil.GetString(PlayerPrefsEnum.HDMoneyId.ToString(), string.Empty));
-        if(RecLogin != null)
+        if(RecLogin != null && RecServerControl.AccumulateChargeList != null)
         {
             var content = new StringBuilder();
             var tInnerId = 0;
@@ -773,9 +773,8 @@ public partial class ProxyUser : ProxyBase
             TaskManager.Instance.CreateBigLiBaoTaskDatas();
         }
 
-        // This loop has no null check on AccumulateChargeList, while the block above does have
-        // one.
-        for(int i = 0; i < RecServerControl.AccumulateChargeList.Count; ++i)
+        // This loop skips a null AccumulateChargeList, as the block above does.
+        for(int i = 0; RecServerControl.AccumulateChargeList != null && i < RecServerControl.AccumulateChargeList.Count; ++i)
         {
             if (RecServerControl.AccumulateChargeList[i].ActivityInfo != null && RecServerControl.AccumulateChargeList[i].ActivityInfo.Id > 0)
             {
@@ -821,9 +820,9 @@ public partial class ProxyUser : ProxyBase
         NetworkKey = _recServerControl.UserTag.Pwd;
 
         // HuoDong is sorted by PopIndex, highest first, with the same swap scheme as the ranks
-        // above. HuoDong must be non-null here even though earlier checks allowed null.
+        // above. A null HuoDong is skipped, as in the earlier checks.
         HuoDong temp = null;
-        for(int i = 0; i < RecServerControl.HuoDong.Count; i++)
+        for(int i = 0; RecServerControl.HuoDong != null && i < RecServerControl.HuoDong.Count; i++)
         {
             for(int j = i; j < RecServerControl.HuoDong.Count; j++)
             {
@@ -921,7 +920,7 @@ public partial class ProxyUser : ProxyBase
         {
             // The login announcement is shown only when the server id has changed since the last
             // reply. VERSION_CHECK is then sent when the panel's callback fires, not straight
-            // away.
+            // away. Without the panel, it is sent straight away.
             if (!string.IsNullOrEmpty(_recServerControl.Announcement.LoginContent) && m_GetInfoByServerID != _recServerControl.UserTag.ServerID)
             {
                 HudGongGao curHud = HudManager.Instance.OpenHud(HudType.HudGongGao) as HudGongGao;
@@ -929,6 +928,10 @@ public partial class ProxyUser : ProxyBase
                 {
                     Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.VERSION_CHECK.ToString());
                 }, GongGaoType.MainMenu, true);
+            }
+            else
+            {
+                Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.VERSION_CHECK.ToString());
             }
         }
         else
