@@ -493,7 +493,7 @@ public partial class ProxyUser : ProxyBase
         {
             GameRunningData.Instance.AttachRewardPop = false;
         }
-        if ((int)Instance.RecLogin.UserInfo.Cards[id] == 0 && Instance.RecLogin.UserInfo.Bag.ContainsKey(id) && Instance.RecLogin.UserInfo.Bag[id] >= frag[0])
+        if (Instance.RecLogin.UserInfo.Cards.ContainsKey(id) && (int)Instance.RecLogin.UserInfo.Cards[id] == 0 && Instance.RecLogin.UserInfo.Bag.ContainsKey(id) && Instance.RecLogin.UserInfo.Bag[id] >= frag[0])
         {
             ReqCardUpgradeStar(id, false, true, true);
         }
