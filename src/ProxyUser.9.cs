@@ -269,8 +269,11 @@ public partial class ProxyUser : ProxyBase
 		
 		this.RecSaveList = msg as RecSaveList;
 		PGDebug.LogError("SaveList : " + this.RecSaveList.SaveList.Count);
-		RecLogin recLogin = JsonConvert.DeserializeObject<RecLogin>(HttpUtility.UrlDecode(this.RecSaveList.SaveList[0].Content));
-		PGDebug.LogError(recLogin.UserInfo.Exp);
+		if (this.RecSaveList.SaveList.Count > 0)
+		{
+			RecLogin recLogin = JsonConvert.DeserializeObject<RecLogin>(HttpUtility.UrlDecode(this.RecSaveList.SaveList[0].Content));
+			PGDebug.LogError(recLogin.UserInfo.Exp);
+		}
 		
 		Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.GET_SAVE_LIST_SUCCESS.ToString());
 	}
