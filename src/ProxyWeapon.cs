@@ -297,7 +297,6 @@ public class ProxyWeapon : Singleton<ProxyWeapon>
                 {
                     _cardLst.Insert(0, _cardLst[i]);
                     _cardLst.RemoveAt(i + 1);
-                    i++;
                 }
             }
         }
