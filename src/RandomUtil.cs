@@ -44,10 +44,9 @@ public class RandomUtil : MonoBehaviour
         if (fenMu > 25)
         {
             Debuggggg("因为分母大于25 为" + fenMu + ",则真随机并返回");
-            // A denominator above 25 uses a plain roll: a float in [1, fenMu+1) at or below fenZi.
-            // For 1 in 50 that wins only for rolls in [1,1], so near zero; for larger numerators
-            // it wins with about (fenZi-1)/fenMu chance.
-            if (UnityEngine.Random.Range(1f, fenMu + 1f) <= fenZi)
+            // A denominator above 25 uses a plain roll: a float in [0, fenMu) below fenZi.
+            // It wins with about fenZi/fenMu chance.
+            if (UnityEngine.Random.Range(0f, fenMu) < fenZi)
             {
                 return true;
             }
