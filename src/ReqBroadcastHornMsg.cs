@@ -8,10 +8,10 @@ public class ReqBroadcastHornMsg : SocketMsgBase
     {
         ReqBroadcastHorn = new ReqBroadcastHorn();
 
-        // Offsets 0, 8 and 12 are read and bytes 4 to 7 are passed over, so at least 16 bytes are
-        // needed.
+        // Offsets 0, 4, 8 and 12 are read, so at least 16 bytes are needed.
         this.ReqBroadcastHorn.HornType = BitConverter.ToInt32(data, 0);
-        this.ReqBroadcastHorn.IntervalTime = BitConverter.ToInt32(data, 8);
+        this.ReqBroadcastHorn.IntervalTime = BitConverter.ToInt32(data, 4);
+        this.ReqBroadcastHorn.ShowTimes = BitConverter.ToInt32(data, 8);
         this.ReqBroadcastHorn.ServerId = BitConverter.ToInt32(data, 12);
 
         MsgType = msgType;
