@@ -17,9 +17,8 @@ public class ReqStartSkill: MsgBase {
     public override MsgBase BuildMessage (Dictionary<byte, object> param)
     {
         UserId = (int)(param[0]);
-        // Key 1 is unboxed as byte, so it must hold a boxed byte; any other boxed type throws
-        // InvalidCastException.
-        CharId=(byte)(param[1]);
+        // Key 1 is converted to int, so it may hold a boxed int or a boxed byte.
+        CharId=System.Convert.ToInt32(param[1]);
         SkillId = (int)(param[2]);
         PosX = (short)(param[3]);
         PosY = (short)(param[4]);
