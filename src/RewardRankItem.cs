@@ -130,13 +130,13 @@ public class RewardRankItem : MonoBehaviour
 
     private void _CreatePrefabs()
     {
-        // Items are created only when the pool is empty, sized from the first data; a later reward
-        // with more entries is not given extra items.
-        if (awardItems.Count == 0)
+        // Items are created only when the pool has fewer items than the reward has entries; only
+        // the missing items are added.
+        if (awardItems.Count < Util.GetStringArrayFromString(data.RankReward, '|').Length)
         {
             int length = Util.GetStringArrayFromString(data.RankReward, '|').Length;
 
-            for (int i = length; i > 0; i--)
+            for (int i = length - awardItems.Count; i > 0; i--)
             {
                 DetailItem go = GameObject.Instantiate(PrefabLoader.Instance.DetailItemPrefab) as DetailItem;
                 go.transform.parent = Grid.transform;
