@@ -52,10 +52,8 @@ public class RoyalDuelShopData : IClassInit<RoyalDuelShopData>{
 		if( !string.IsNullOrEmpty( arr[1] ) )		_PageType = int.Parse(arr[1]);
 		if( !string.IsNullOrEmpty( arr[2] ) )		_HoleIndex = int.Parse(arr[2]);
 		if( !string.IsNullOrEmpty( arr[3] ) )		_GroupId = int.Parse(arr[3]);
-		// float.Parse without a culture argument follows the device's current culture. Under a
-		// culture whose decimal mark is ',', "0.8" fails to parse, and the row splitter would
-		// already have cut "0,8" into two columns.
-		if( !string.IsNullOrEmpty( arr[4] ) )		_DisCount = float.Parse(arr[4]);
+		// The discount is parsed with the invariant culture, so "0.8" reads the same on every device.
+		if( !string.IsNullOrEmpty( arr[4] ) )		_DisCount = float.Parse(arr[4], System.Globalization.CultureInfo.InvariantCulture);
 
 		return this;
 	}
