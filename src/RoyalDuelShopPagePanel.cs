@@ -70,18 +70,17 @@ public class RoyalDuelShopPagePanel : MonoBehaviour
         //创建 不需要变化的预制体
         if (m_PrefabObj == null)
         {
-            // Rows are built once, one per dictionary entry; a later change in the number of
-            // entries does not add or remove rows.
             m_Items.Clear();
             m_PrefabObj = GameRunningData.Instance.Load(m_PrefabPath);
-            for (int i = 0, count = m_ItemsDic.Count; i < count; i++)
-            {
-                GameObject cloneGameObj = Instantiate(m_PrefabObj) as GameObject;
-                Transform trans = cloneGameObj.transform;
-                trans.SetParent(m_Grid.transform);
-                trans.localScale = Vector3.one;
-                m_Items.Add(cloneGameObj.GetComponent<RoyalDuelShopItem>());
-            }
+        }
+        // Rows are added until there is one per dictionary entry; rows are never removed.
+        for (int i = m_Items.Count, count = m_ItemsDic.Count; i < count; i++)
+        {
+            GameObject cloneGameObj = Instantiate(m_PrefabObj) as GameObject;
+            Transform trans = cloneGameObj.transform;
+            trans.SetParent(m_Grid.transform);
+            trans.localScale = Vector3.one;
+            m_Items.Add(cloneGameObj.GetComponent<RoyalDuelShopItem>());
         }
 
         Dictionary<int, RoyalDuelShopItemSaveInfo> alreadyBoughtDic = new Dictionary<int, RoyalDuelShopItemSaveInfo>();
@@ -114,7 +113,7 @@ public class RoyalDuelShopPagePanel : MonoBehaviour
         {
             foreach (var item in alreadyBoughtDic)
             {
-                // Keeps the second pass inside the rows built on the first draw.
+                // Keeps the second pass inside the rows built.
                 if (length > m_Items.Count - 1)
                 {
                     break;
