@@ -150,9 +150,9 @@ public class SaveEditorData : MonoBehaviour
             {
                 AISelfDefineVariable data = new AISelfDefineVariable();
                 MemoryTools.ParseData<AISelfDefineVariable>(data, contentByLine[i].Split(','));
-                bool flag = true;
-                // Keyed by AIID. Every existing line for an AI in the list is removed, and only
-                // the passed rows are written back for it.
+                bool flag = aiId == -1 || data.AIID != aiId;
+                // Keyed by AIID. Every existing line for an AI in the list, or for aiId, is removed,
+                // and only the passed rows are written back for it.
                 foreach (AISelfDefineVariable item in _datas)
                 {
                     if (item.AIID == data.AIID)
