@@ -39,12 +39,12 @@ public class ScaleParticles : MonoBehaviour
             ParticleSystem[] ps = gameObject.GetComponentsInChildren<ParticleSystem>();
             foreach(ParticleSystem p in ps)
             {
-                p.startSize = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                p.startSize = initialSizes[i++] * ScaleSize;
                 ParticleSystemRenderer r = p.GetComponent<ParticleSystemRenderer>();
                 if (r)
                 {
-                    r.lengthScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
-                    r.velocityScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                    r.lengthScale = initialSizes[i++] * ScaleSize;
+                    r.velocityScale = initialSizes[i++] * ScaleSize;
                 }
             }
             _oldSize = ScaleSize;
