@@ -13,6 +13,7 @@ public class SceneDoorBase : MonoBehaviour
         _character = this.GetComponent<CharacterBase>();
         _target = CharacterManager.Instance.Role;
         _sceneDoorState = SceneDoorState.Close;
+        _transDoorIndex = -1;
         // Throws unless the current fight mode is FightModeSingleTest.
         _levelMode = (FightManager.Instance.CurFightMode as FightModeSingleTest).LevelManager.LevelMode;
 
