@@ -104,11 +104,14 @@ public class ServerPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The highlight is hidden whenever it is handed to an item that is not selected.
+    /// The highlight is hidden when it sits on this item, which no longer shows the selected server;
+    /// a highlight on another item is left alone.
     /// </summary>
     public void UnSelectItem(ServerItem item)
     {
         var itemTf = item.transform;
+        if (SelectObj.transform.parent != itemTf)
+            return;
         SelectObj.transform.parent = itemTf;
         if (itemTf)
         {
