@@ -58,8 +58,8 @@ public class SevenDayRewardItem : MonoBehaviour
         m_numLabel.text = sev.MissionReward.Split(new char[] { ';' })[1];
 
         _SevenDayRewardStatus = Singleton<ProxySevenDay>.Instance.CheckSevenDayRewardStatus(_rewardId);
-        // The can-get effect is turned on in every state. Only the claimed animation depends on
-        // the status.
+        // The can-get effect is turned on only when the reward can be claimed. The claimed
+        // animation shows once it is claimed.
         switch (_SevenDayRewardStatus)
         {
             case SevenDayRewardStatus.CanGet:
@@ -67,11 +67,11 @@ public class SevenDayRewardItem : MonoBehaviour
                 GetAnimation.gameObject.SetActive(false);
                 break;
             case SevenDayRewardStatus.Finish:
-                CanGetEffect.gameObject.SetActive(true);
+                CanGetEffect.gameObject.SetActive(false);
                 GetAnimation.gameObject.SetActive(true);
                 break;
             case SevenDayRewardStatus.UnFinish:
-                CanGetEffect.gameObject.SetActive(true);
+                CanGetEffect.gameObject.SetActive(false);
                 GetAnimation.gameObject.SetActive(false);
                 break;
             default:
