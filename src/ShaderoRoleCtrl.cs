@@ -313,7 +313,7 @@ using UnityEngine;
 
             for (int i = 0, len2 = _uniSprites.Count; i < len2; i++)
             {
-                if (RoleAlpha == 1)
+                if (RoleAlpha == 1 && _uniSprites[i] != null)
                 {
                     _uniSprites[i].SortingOrder = 0;
                 }
