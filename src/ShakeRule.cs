@@ -25,7 +25,7 @@ public class ShakeRule
 
     public float GetRate()
     {
-        if (null == randomList)
+        if (null == randomList || null == shakeRateStr)
         {
             randomList = Util.GetFloatLstFromString(ShakeRateStr, ';');
         }
@@ -61,6 +61,7 @@ public class ShakeRule
             PGPlayerPrefs.SetFloat(RateKey, rate);
             PGPlayerPrefs.DeleteKey(shakeRateStrKey);
         }
+        reAwardNum = (int)(rate * 100);
         rateMap = _map;
     }
 
