@@ -264,7 +264,7 @@ public class ShakeTreeBox : MonoBehaviour
 
     private void getBoxAward()
     {
-        rewards.Clear();
+        rewards = new Dictionary<int, int>();
         // An empty NumberReward leaves rewards empty, so the add-items request carries nothing.
         if (!string.IsNullOrEmpty(data.NumberReward))
         {
