@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class ShareScript : MonoBehaviour {
@@ -11,6 +12,13 @@ public class ShareScript : MonoBehaviour {
         Application.CaptureScreenshot(name);
         PG.PGDebug.LogError("截图成功！！！"+Application.persistentDataPath+"图片名称 "+name);
 
+        StartCoroutine(ShareAfterCapture(name));
+    }
+
+    private IEnumerator ShareAfterCapture(string name)
+    {
+        yield return new WaitForEndOfFrame();
+        yield return null;
         CallJavaManager.Instance.Share(name);
     }
 
