@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// 角色
@@ -219,15 +220,14 @@ public class CharacterData : IClassInit<CharacterData>
         }
         if (!string.IsNullOrEmpty(t_valuses[11]))
         {
-            // float.Parse uses the current culture, so on a locale with a comma decimal separator
-            // "0.5" is read differently or fails; commas inside the cell would also break the
-            // column split.
-            this._DisTimeDieAnima = float.Parse(t_valuses[11]);
+            // float.Parse uses the invariant culture, so "0.5" reads the same under any locale;
+            // commas inside the cell would break the column split.
+            this._DisTimeDieAnima = float.Parse(t_valuses[11], CultureInfo.InvariantCulture);
         }
         this._Q_HeadAnim = t_valuses[12];
         if (!string.IsNullOrEmpty(t_valuses[13]))
         {
-            this._DefaultScale = float.Parse(t_valuses[13]);
+            this._DefaultScale = float.Parse(t_valuses[13], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(t_valuses[14]))
         {
@@ -241,15 +241,15 @@ public class CharacterData : IClassInit<CharacterData>
         this._SkinIDs = t_valuses[16];
         if (!string.IsNullOrEmpty(t_valuses[17]))
         {
-            this._JiFenSaiRadioAttack = float.Parse(t_valuses[17]);
+            this._JiFenSaiRadioAttack = float.Parse(t_valuses[17], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(t_valuses[18]))
         {
-            this._JiFenSaiRadioDefence = float.Parse(t_valuses[18]);
+            this._JiFenSaiRadioDefence = float.Parse(t_valuses[18], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(t_valuses[19]))
         {
-            this._JiFenSaiRadioHealth = float.Parse(t_valuses[19]);
+            this._JiFenSaiRadioHealth = float.Parse(t_valuses[19], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(t_valuses[20]))
         {
@@ -281,8 +281,8 @@ public class CharacterData : IClassInit<CharacterData>
     }
     /// <summary>
     /// Writes the fields back in Init's column order, but bools come out as "True"/"False" and
-    /// floats follow the current culture, so the result only reads back through Init where the
-    /// culture matches.
+    /// floats follow the current culture while Init parses them with the invariant culture, so the
+    /// result only reads back where the current culture writes a dot as the decimal separator.
     /// </summary>
     public override string ToString()
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 public class CharacterQualityData : IClassInit<CharacterQualityData>
 {
@@ -39,8 +40,8 @@ public class CharacterQualityData : IClassInit<CharacterQualityData>
         }
         if (!string.IsNullOrEmpty(t_valuses[2]))
         {
-            // float.Parse depends on the current culture's decimal separator.
-            this._RyFactor = float.Parse(t_valuses[2]);
+            // float.Parse uses the invariant culture, so the decimal separator is always a dot.
+            this._RyFactor = float.Parse(t_valuses[2], CultureInfo.InvariantCulture);
         }
         return this;
     }

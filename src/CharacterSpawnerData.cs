@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PG;
+using System.Globalization;
 /// <summary>
 /// 角色、NPC生成数据
 /// </summary>
@@ -403,7 +404,7 @@ public class CharacterSpawnerData : IClassInit<CharacterSpawnerData>, System.ICl
         // String columns are copied without an empty check, so an empty cell gives an empty string
         // rather than null.
         _RangeScreenOffset = _propertys[2];
-        if (!string.IsNullOrEmpty(_propertys[3])) _SpawnEnemyDistance = float.Parse(_propertys[3]);
+        if (!string.IsNullOrEmpty(_propertys[3])) _SpawnEnemyDistance = float.Parse(_propertys[3], CultureInfo.InvariantCulture);
         if (!string.IsNullOrEmpty(_propertys[4])) _Number = int.Parse(_propertys[4]);
         _PositionOffsets = _propertys[5];
         _AppearDelays = _propertys[6];
@@ -413,9 +414,9 @@ public class CharacterSpawnerData : IClassInit<CharacterSpawnerData>, System.ICl
         if (!string.IsNullOrEmpty(_propertys[10])) _JoinWaveControl = bool.Parse(_propertys[10]);
         _DieDrop = _propertys[11];
         _HitDrop = _propertys[12];
-        if (!string.IsNullOrEmpty(_propertys[13])) _AttackFactor = float.Parse(_propertys[13]);
-        if (!string.IsNullOrEmpty(_propertys[14])) _DefenceFactor = float.Parse(_propertys[14]);
-        if (!string.IsNullOrEmpty(_propertys[15])) _HealthFactor = float.Parse(_propertys[15]);
+        if (!string.IsNullOrEmpty(_propertys[13])) _AttackFactor = float.Parse(_propertys[13], CultureInfo.InvariantCulture);
+        if (!string.IsNullOrEmpty(_propertys[14])) _DefenceFactor = float.Parse(_propertys[14], CultureInfo.InvariantCulture);
+        if (!string.IsNullOrEmpty(_propertys[15])) _HealthFactor = float.Parse(_propertys[15], CultureInfo.InvariantCulture);
         if (!string.IsNullOrEmpty(_propertys[16])) _AttackValueType = Ex.Convert2EnumType<AttackValueType>(_propertys[16]);
         if (!string.IsNullOrEmpty(_propertys[17])) _TransDoorIndex = int.Parse(_propertys[17]);
         if (!string.IsNullOrEmpty(_propertys[18])) _JumpNextIndex = int.Parse(_propertys[18]);
@@ -443,8 +444,8 @@ public class CharacterSpawnerData : IClassInit<CharacterSpawnerData>, System.ICl
         if (!string.IsNullOrEmpty(_propertys[40])) _BlockBasePriorityAttr = int.Parse(_propertys[40]);
         if (!string.IsNullOrEmpty(_propertys[41])) _BlockBaseRateAttr = int.Parse(_propertys[41]);
         if (!string.IsNullOrEmpty(_propertys[42])) _CounterAttr = int.Parse(_propertys[42]);
-        if (!string.IsNullOrEmpty(_propertys[43])) _DmgAdd_RateAttr = float.Parse(_propertys[43]);
-        if (!string.IsNullOrEmpty(_propertys[44])) _DmgCut_RateAttr = float.Parse(_propertys[44]);
+        if (!string.IsNullOrEmpty(_propertys[43])) _DmgAdd_RateAttr = float.Parse(_propertys[43], CultureInfo.InvariantCulture);
+        if (!string.IsNullOrEmpty(_propertys[44])) _DmgCut_RateAttr = float.Parse(_propertys[44], CultureInfo.InvariantCulture);
         if (!string.IsNullOrEmpty(_propertys[45])) _NeedShowAirWall = bool.Parse(_propertys[45]);
 
         return this;

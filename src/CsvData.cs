@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using PG;
@@ -241,7 +242,7 @@ public class CsvData<T> where T : new()
             T[] rowArray = new T[items.Length - startX];
             for (int j = startX; j < items.Length; j++)
             {
-                rowArray[j - startX] = (T)Convert.ChangeType(items[j], type);
+                rowArray[j - startX] = (T)Convert.ChangeType(items[j], type, CultureInfo.InvariantCulture);
             }
             matrix[i - startY] = rowArray;
         }
@@ -277,7 +278,7 @@ public class CsvData<T> where T : new()
 
 
         // 类型的话：直接转换
-        try { return Convert.ChangeType(cell, propertyType); }
+        try { return Convert.ChangeType(cell, propertyType, CultureInfo.InvariantCulture); }
         catch (Exception) { return null; }
     }
     #endregion // 辅助切分，解析

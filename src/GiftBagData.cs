@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 /// <summary>
 /// 礼包数据
 /// </summary>
@@ -392,9 +393,9 @@ public class GiftBagData : IClassInit<GiftBagData>
 	  	
 		_Reward = param[11];
 	  	
-		// The discount is parsed with the current culture, so the decimal separator depends on the
-		// device locale.
-		if (!string.IsNullOrEmpty(param[12])) _Discount = float.Parse(param[12]);
+		// The discount is parsed with the invariant culture, so "0.8" reads the same on every
+		// device.
+		if (!string.IsNullOrEmpty(param[12])) _Discount = float.Parse(param[12], CultureInfo.InvariantCulture);
 	  	
 		// Only "True" or "False" in any letter case are accepted. Other text throws.
 		if (!string.IsNullOrEmpty(param[13])) _DoubleByFirst = bool.Parse(param[13]);
@@ -423,9 +424,9 @@ public class GiftBagData : IClassInit<GiftBagData>
 		// accept decimals.
 		if (!string.IsNullOrEmpty(param[23])) _CGPosX = int.Parse(param[23]);
 	  	
-		if (!string.IsNullOrEmpty(param[24])) _CGPosY = float.Parse(param[24]);
+		if (!string.IsNullOrEmpty(param[24])) _CGPosY = float.Parse(param[24], CultureInfo.InvariantCulture);
 	  	
-		if (!string.IsNullOrEmpty(param[25])) _CGScale = float.Parse(param[25]);
+		if (!string.IsNullOrEmpty(param[25])) _CGScale = float.Parse(param[25], CultureInfo.InvariantCulture);
 	  	
 	  	// Empty numeric, bool and enum columns keep their previous values. Text columns always
 	  	// take the column text.

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 /// <summary>
 /// 引导数据
 /// </summary>
@@ -260,9 +261,9 @@ public class GuideData : IClassInit<GuideData>
 	  	
 		if (!string.IsNullOrEmpty(param[8])) _GuideBtnId = int.Parse(param[8]);
 	  	
-		// DelayTime is parsed with the current culture, so the decimal separator depends on the
-		// device locale.
-		if (!string.IsNullOrEmpty(param[9])) _DelayTime = float.Parse(param[9]);
+		// DelayTime is parsed with the invariant culture, so the decimal separator is a dot on
+		// every device.
+		if (!string.IsNullOrEmpty(param[9])) _DelayTime = float.Parse(param[9], CultureInfo.InvariantCulture);
 	  	
 		// The guide type goes through Convert2EnumType. An empty column keeps the default enum
 		// value.

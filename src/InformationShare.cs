@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 /// <summary>
 /// Row of six comma-separated fields; Content is stored raw, so it cannot hold a comma.
 /// </summary>
@@ -70,9 +71,9 @@ public class InformationShare : IClassInit<InformationShare> {
 			_IsHangOn = bool.Parse(_paramArray[2]);
 		}
 		if (!string.IsNullOrEmpty(_paramArray[3])){
-			// float.Parse uses the current culture, so "1.5" can fail or misread where the decimal
-			// separator is a comma.
-			_HangonTime = float.Parse(_paramArray[3]);
+			// float.Parse uses the invariant culture, so "1.5" reads the same even where the
+			// device's decimal separator is a comma.
+			_HangonTime = float.Parse(_paramArray[3], CultureInfo.InvariantCulture);
 		}
 		if (!string.IsNullOrEmpty(_paramArray[4])){
 			_IsOpen = bool.Parse(_paramArray[4]);

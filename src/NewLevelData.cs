@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 //战斗Level数据
@@ -849,13 +850,13 @@ public class NewLevelData : ICloneable, IClassInit<NewLevelData>
         }
         if (!string.IsNullOrEmpty(tmpArr[29]))
         {
-            // float.Parse uses the current culture, so a comma decimal separator would break the
-            // comma-split row format.
-            _StreetOffsetY1 = float.Parse(tmpArr[29]);
+            // float.Parse uses the invariant culture, so the decimal separator is always a dot; a
+            // comma would break the comma-split row format.
+            _StreetOffsetY1 = float.Parse(tmpArr[29], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(tmpArr[30]))
         {
-            _StreetOffsetY2 = float.Parse(tmpArr[30]);
+            _StreetOffsetY2 = float.Parse(tmpArr[30], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(tmpArr[31]))
         {
@@ -877,7 +878,7 @@ public class NewLevelData : ICloneable, IClassInit<NewLevelData>
         _CameraFilterName = tmpArr[36];
         if (!string.IsNullOrEmpty(tmpArr[37]))
         {
-            _CameraFilterStrength = float.Parse(tmpArr[37]);
+            _CameraFilterStrength = float.Parse(tmpArr[37], CultureInfo.InvariantCulture);
         }
         _MaoXianTip = tmpArr[38];
         if (!string.IsNullOrEmpty(tmpArr[39]))

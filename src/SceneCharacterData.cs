@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -397,19 +398,19 @@ public class SceneCharacterData : ICloneable, IClassInit<SceneCharacterData>
 
 		if (!string.IsNullOrEmpty( _paramArray[6]))
 		{
-			// float.Parse uses the current culture, so a decimal point in the table must match the
-			// culture the game runs under.
-			this._ScaleFactor = float.Parse(_paramArray[6]);
+			// float.Parse uses the invariant culture, so a decimal point in the table reads the same
+			// under any culture the game runs under.
+			this._ScaleFactor = float.Parse(_paramArray[6], CultureInfo.InvariantCulture);
 		}
 
 		if (!string.IsNullOrEmpty( _paramArray[7]))
 		{
-			this._MoveSpeed = float.Parse(_paramArray[7]);
+			this._MoveSpeed = float.Parse(_paramArray[7], CultureInfo.InvariantCulture);
 		}
 
 		if (!string.IsNullOrEmpty( _paramArray[8]))
 		{
-			this._MoveAnimaSpeed = float.Parse(_paramArray[8]);
+			this._MoveAnimaSpeed = float.Parse(_paramArray[8], CultureInfo.InvariantCulture);
 		}
 
 		if (!string.IsNullOrEmpty( _paramArray[9]))
@@ -465,7 +466,7 @@ public class SceneCharacterData : ICloneable, IClassInit<SceneCharacterData>
 
 		if (!string.IsNullOrEmpty( _paramArray[20]))
 		{
-			this._DamageFactor = float.Parse(_paramArray[20]);
+			this._DamageFactor = float.Parse(_paramArray[20], CultureInfo.InvariantCulture);
 		}
 
 		if (!string.IsNullOrEmpty( _paramArray[21]))
@@ -475,7 +476,7 @@ public class SceneCharacterData : ICloneable, IClassInit<SceneCharacterData>
 
 		if (!string.IsNullOrEmpty( _paramArray[22]))
 		{
-			this._SafeRange = float.Parse(_paramArray[22]);
+			this._SafeRange = float.Parse(_paramArray[22], CultureInfo.InvariantCulture);
 		}
 
 		return this;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// One skill hit-effect row with 52 columns. Init reads them in a fixed order, and ToString
@@ -932,14 +933,13 @@ public class SkillCompData : IClassInit<SkillCompData>
         }
         if (!string.IsNullOrEmpty(_list[12]))
         {
-            // float.Parse with no culture argument uses the current culture. Under a culture whose
-            // decimal separator is ',', a cell like "0.5" can fail or be misread. This applies to
-            // every float column.
-            _HitEffectScale = float.Parse(_list[12]);
+            // float.Parse is given the invariant culture, so a cell like "0.5" reads the same
+            // under a culture whose decimal separator is ','. This applies to every float column.
+            _HitEffectScale = float.Parse(_list[12], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[13]))
         {
-            _HitEffectPosParam = float.Parse(_list[13]);
+            _HitEffectPosParam = float.Parse(_list[13], CultureInfo.InvariantCulture);
         }
         _HitSound = _list[14];
         if (!string.IsNullOrEmpty(_list[15]))
@@ -967,14 +967,14 @@ public class SkillCompData : IClassInit<SkillCompData>
         _HitFlyInitHeight = _list[20];
         if (!string.IsNullOrEmpty(_list[21]))
         {
-            _HitFlyParamX = float.Parse(_list[21]);
+            _HitFlyParamX = float.Parse(_list[21], CultureInfo.InvariantCulture);
         }
         // Stored raw for the same reason as HitFlyInitHeight. It is split on demand through
         // HitFlyParamYArr.
         _HitFlyParamY = _list[22];
         if (!string.IsNullOrEmpty(_list[23]))
         {
-            _HitFlyParamGravity = float.Parse(_list[23]);
+            _HitFlyParamGravity = float.Parse(_list[23], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[24]))
         {
@@ -984,11 +984,11 @@ public class SkillCompData : IClassInit<SkillCompData>
         }
         if (!string.IsNullOrEmpty(_list[25]))
         {
-            _HitFlyMaxOffsetX = float.Parse(_list[25]);
+            _HitFlyMaxOffsetX = float.Parse(_list[25], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[26]))
         {
-            _HitFlyDelayTime = float.Parse(_list[26]);
+            _HitFlyDelayTime = float.Parse(_list[26], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[27]))
         {
@@ -1004,15 +1004,15 @@ public class SkillCompData : IClassInit<SkillCompData>
         }
         if (!string.IsNullOrEmpty(_list[30]))
         {
-            _HitBackOffset = float.Parse(_list[30]);
+            _HitBackOffset = float.Parse(_list[30], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[31]))
         {
-            _HitBackStandTime = float.Parse(_list[31]);
+            _HitBackStandTime = float.Parse(_list[31], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[32]))
         {
-            _HitBackTime = float.Parse(_list[32]);
+            _HitBackTime = float.Parse(_list[32], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[33]))
         {
@@ -1030,7 +1030,7 @@ public class SkillCompData : IClassInit<SkillCompData>
         }
         if (!string.IsNullOrEmpty(_list[36]))
         {
-            _HitBackMaxOffset = float.Parse(_list[36]);
+            _HitBackMaxOffset = float.Parse(_list[36], CultureInfo.InvariantCulture);
         }
         _BuffParam1 = _list[37];
         if (!string.IsNullOrEmpty(_list[38]))
@@ -1056,7 +1056,7 @@ public class SkillCompData : IClassInit<SkillCompData>
         }
         if (!string.IsNullOrEmpty(_list[44]))
         {
-            _BreakRate = float.Parse(_list[44]);
+            _BreakRate = float.Parse(_list[44], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[45]))
         {
@@ -1064,7 +1064,7 @@ public class SkillCompData : IClassInit<SkillCompData>
         }
         if (!string.IsNullOrEmpty(_list[46]))
         {
-            _HitFeeling = float.Parse(_list[46]);
+            _HitFeeling = float.Parse(_list[46], CultureInfo.InvariantCulture);
         }
         _TriggerEvent = _list[47];
         _PreFx = _list[48];
@@ -1074,11 +1074,11 @@ public class SkillCompData : IClassInit<SkillCompData>
         }
         if (!string.IsNullOrEmpty(_list[50]))
         {
-            _HitStopTime = float.Parse(_list[50]);
+            _HitStopTime = float.Parse(_list[50], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(_list[51]))
         {
-            _HitAccelerateTime = float.Parse(_list[51]);
+            _HitAccelerateTime = float.Parse(_list[51], CultureInfo.InvariantCulture);
         }
         return this;
     }
@@ -1086,8 +1086,8 @@ public class SkillCompData : IClassInit<SkillCompData>
 
     /// <summary>
     /// Writes the columns in exactly the order Init reads them, so a row round-trips as long as no
-    /// string field contains ','. Floats and bools are formatted with the current culture, so a
-    /// round trip can break when the culture changes between writing and reading.
+    /// string field contains ','. Floats are formatted with the current culture but Init parses
+    /// them with the invariant culture, so a round trip needs a culture that writes a dot.
     /// </summary>
     public override string ToString()
     {

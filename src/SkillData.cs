@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -311,16 +312,15 @@ public class SkillData : ICloneable, IClassInit<SkillData>
         // bool.Parse accepts only "True" or "False" in any letter case, with surrounding
         // whitespace; "1" or "0" throws.
         if (!string.IsNullOrEmpty(args[28])) _CanTriggerWhenHit = bool.Parse(args[28]);
-        // float.Parse uses the current culture, so under a locale with a decimal comma "1.5"
-        // either fails or reads differently. A decimal comma in the table would also be split as a
-        // column separator.
-        if (!string.IsNullOrEmpty(args[29])) _SkillDamageParam = float.Parse(args[29]);
+        // float.Parse uses the invariant culture, so "1.5" reads the same under any locale. A
+        // decimal comma in the table would be split as a column separator.
+        if (!string.IsNullOrEmpty(args[29])) _SkillDamageParam = float.Parse(args[29], CultureInfo.InvariantCulture);
         if (!string.IsNullOrEmpty(args[30])) _SkillDamageAdd = int.Parse(args[30]);
         if (!string.IsNullOrEmpty(args[31])) _CommitSuicideWhenAttack = bool.Parse(args[31]);
         if (!string.IsNullOrEmpty(args[32])) _IsUltralSkill = bool.Parse(args[32]);
         if (!string.IsNullOrEmpty(args[33])) _IsWuGong = bool.Parse(args[33]);
         _WuGongEffect = args[34];
-        if (!string.IsNullOrEmpty(args[35])) _PvpSkillDamageParam = float.Parse(args[35]);
+        if (!string.IsNullOrEmpty(args[35])) _PvpSkillDamageParam = float.Parse(args[35], CultureInfo.InvariantCulture);
         if (!string.IsNullOrEmpty(args[36])) _ShakeLevel = int.Parse(args[36]);
         if (!string.IsNullOrEmpty(args[37])) _CanMove = int.Parse(args[37]);
         if (!string.IsNullOrEmpty(args[38])) _CanCatchInvincible = bool.Parse(args[38]);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Fixed settings row: Id, enum key, description and a single float value.
@@ -47,8 +48,8 @@ public class StaticData : IClassInit<StaticData>{
 
 		_Descript = arr[2];
 
-		// Value uses culture-sensitive float.Parse, like the other float columns.
-		if( !string.IsNullOrEmpty( arr[3] ) )		_Value = float.Parse(arr[3]);
+		// Value uses float.Parse with the invariant culture, like the other float columns.
+		if( !string.IsNullOrEmpty( arr[3] ) )		_Value = float.Parse(arr[3], CultureInfo.InvariantCulture);
 
 		return this;
 	}

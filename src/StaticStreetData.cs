@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Street spawn point row: street id, object id and a 2D spawn position.
@@ -44,8 +45,8 @@ public class StaticStreetData : IClassInit<StaticStreetData>{
 		if( !string.IsNullOrEmpty( arr[1] ) )		_StreetObjId = int.Parse(arr[1]);
 		// Either coordinate stays 0 when its column is empty, which puts the spawn on that axis's
 		// origin line rather than failing.
-		if( !string.IsNullOrEmpty( arr[2] ) )		_SpawnX = float.Parse(arr[2]);
-		if( !string.IsNullOrEmpty( arr[3] ) )		_SpawnY = float.Parse(arr[3]);
+		if( !string.IsNullOrEmpty( arr[2] ) )		_SpawnX = float.Parse(arr[2], CultureInfo.InvariantCulture);
+		if( !string.IsNullOrEmpty( arr[3] ) )		_SpawnY = float.Parse(arr[3], CultureInfo.InvariantCulture);
 
 		return this;
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// One street-scene row with fifteen columns. Init and ToString share the same column order, and it
@@ -242,26 +243,25 @@ public class StreetData : ICloneable, IClassInit<StreetData>
         _Prefab = v[3];
         if (!string.IsNullOrEmpty(v[4]))
         {
-            // float.Parse follows the current culture. Under a locale that uses a comma as the
-            // decimal separator, a value like "1.5" is read differently or throws, and a comma
-            // inside a value would also break the column split.
-            _MinSpacing = float.Parse(v[4]);
+            // float.Parse uses the invariant culture, so a value like "1.5" reads the same under
+            // any locale. A comma inside a value would still break the column split.
+            _MinSpacing = float.Parse(v[4], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(v[5]))
         {
-            _MaxSpacing = float.Parse(v[5]);
+            _MaxSpacing = float.Parse(v[5], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(v[6]))
         {
-            _MinY = float.Parse(v[6]);
+            _MinY = float.Parse(v[6], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(v[7]))
         {
-            _MaxY = float.Parse(v[7]);
+            _MaxY = float.Parse(v[7], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(v[8]))
         {
-            _InitX = float.Parse(v[8]);
+            _InitX = float.Parse(v[8], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(v[9]))
         {
@@ -269,11 +269,11 @@ public class StreetData : ICloneable, IClassInit<StreetData>
         }
         if (!string.IsNullOrEmpty(v[10]))
         {
-            _MoveSpeed = float.Parse(v[10]);
+            _MoveSpeed = float.Parse(v[10], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(v[11]))
         {
-            _MoveSpeedY = float.Parse(v[11]);
+            _MoveSpeedY = float.Parse(v[11], CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(v[12]))
         {
@@ -291,7 +291,8 @@ public class StreetData : ICloneable, IClassInit<StreetData>
     public override string ToString()
     {
         // Floats and bools go through their default string forms, for example "1.5" and "True".
-        // These read back through the matching Parse calls in Init under the same culture.
+        // Init parses floats with the invariant culture, so they read back only where the current
+        // culture writes a dot as the decimal separator.
         return Id + "," + StreetId + "," + Type + "," + Prefab + "," + MinSpacing + "," + MaxSpacing + "," + MinY + "," + MaxY + "," + InitX + "," + InitGenerates + "," + MoveSpeed + "," + MoveSpeedY + "," + MoveSelf + "," + Music + "," + IsDynamic;
     }
     public string GetString()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Feature unlock row of twelve columns: enum key, unlock level, guide data and several flags.
@@ -112,8 +113,8 @@ public class SystemData : IClassInit<SystemData>{
 		_Descript = arr[2];
 		if( !string.IsNullOrEmpty( arr[3] ) )		_UnlockLevel = int.Parse(arr[3]);
 		if( !string.IsNullOrEmpty( arr[4] ) )		_GuideId = int.Parse(arr[4]);
-		// MainTownGuidePos is parsed as a float with the current culture.
-		if( !string.IsNullOrEmpty( arr[5] ) )		_MainTownGuidePos = float.Parse(arr[5]);
+		// MainTownGuidePos is parsed as a float with the invariant culture.
+		if( !string.IsNullOrEmpty( arr[5] ) )		_MainTownGuidePos = float.Parse(arr[5], CultureInfo.InvariantCulture);
 		if( !string.IsNullOrEmpty( arr[6] ) )		_GuideListenerMsg = arr[6].Convert2EnumType<GuideListenerMsg>();
 		// The three bool columns need literal true or false text. A spreadsheet export of 1 or 0
 		// makes bool.Parse throw.

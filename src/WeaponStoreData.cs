@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 
 // 武器页面表
@@ -71,10 +72,9 @@ public class WeaponStoreData : IClassInit<WeaponStoreData>
             _HoleIndex = int.Parse(strArray[2]);
         if (!string.IsNullOrEmpty(strArray[3]))
             _GroupId = int.Parse(strArray[3]);
-        // float.Parse follows the current culture, so on a locale that uses a comma decimal
-        // separator "0.8" may parse differently.
+        // float.Parse uses the invariant culture, so "0.8" parses the same on every locale.
         if (!string.IsNullOrEmpty(strArray[4]))
-            _DisCount = float.Parse(strArray[4]);
+            _DisCount = float.Parse(strArray[4], CultureInfo.InvariantCulture);
         return this;
     }
 

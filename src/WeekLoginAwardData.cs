@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 
 /// <summary>
@@ -127,7 +128,7 @@ public class WeekLoginAwardData : IClassInit<WeekLoginAwardData>
         if (!string.IsNullOrEmpty(strArray[5]))
             _VIPRewardAddType1 = Ex.Convert2EnumType<VIPRewardAddType>(strArray[5]);
         if (!string.IsNullOrEmpty(strArray[6]))
-            _VIPRewardAddValue1 = float.Parse(strArray[6]);
+            _VIPRewardAddValue1 = float.Parse(strArray[6], CultureInfo.InvariantCulture);
         // The columns from here on go through the property setters instead of the fields, and text
         // cells are only assigned when non-empty, so an empty cell leaves them null instead of "".
         if (!string.IsNullOrEmpty(strArray[7]))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 /// <summary>
 /// 武功
 /// </summary>
@@ -400,13 +401,13 @@ public class WuGongData : IClassInit<WuGongData>
 		// "yes" throws.
 		if (!string.IsNullOrEmpty(param[11])) _IsMax = bool.Parse(param[11]);
 	  	
-		// float.Parse uses the current culture, so the decimal separator depends on the device
-		// locale.
-		if (!string.IsNullOrEmpty(param[12])) _AttackRate = float.Parse(param[12]);
+		// float.Parse uses the invariant culture, so the decimal separator is a dot on every
+		// device.
+		if (!string.IsNullOrEmpty(param[12])) _AttackRate = float.Parse(param[12], CultureInfo.InvariantCulture);
 	  	
-		if (!string.IsNullOrEmpty(param[13])) _SkillDamageAdd = float.Parse(param[13]);
+		if (!string.IsNullOrEmpty(param[13])) _SkillDamageAdd = float.Parse(param[13], CultureInfo.InvariantCulture);
 	  	
-		if (!string.IsNullOrEmpty(param[14])) _UpgradeBuffAdd = float.Parse(param[14]);
+		if (!string.IsNullOrEmpty(param[14])) _UpgradeBuffAdd = float.Parse(param[14], CultureInfo.InvariantCulture);
 	  	
 		if (!string.IsNullOrEmpty(param[15])) _AttackAdd = int.Parse(param[15]);
 	  	
@@ -414,11 +415,11 @@ public class WuGongData : IClassInit<WuGongData>
 	  	
 		if (!string.IsNullOrEmpty(param[17])) _SkillId = int.Parse(param[17]);
 	  	
-		if (!string.IsNullOrEmpty(param[18])) _LevelAttackAddRate = float.Parse(param[18]);
+		if (!string.IsNullOrEmpty(param[18])) _LevelAttackAddRate = float.Parse(param[18], CultureInfo.InvariantCulture);
 	  	
-		if (!string.IsNullOrEmpty(param[19])) _LevelDefenceAddRate = float.Parse(param[19]);
+		if (!string.IsNullOrEmpty(param[19])) _LevelDefenceAddRate = float.Parse(param[19], CultureInfo.InvariantCulture);
 	  	
-		if (!string.IsNullOrEmpty(param[20])) _LevelHealthAddRate = float.Parse(param[20]);
+		if (!string.IsNullOrEmpty(param[20])) _LevelHealthAddRate = float.Parse(param[20], CultureInfo.InvariantCulture);
 	  	
 		if (!string.IsNullOrEmpty(param[21])) _UpgradeLvLimit = int.Parse(param[21]);
 	  	
