@@ -41,6 +41,10 @@ public class BuffGanDian : BuffBase
     public override void Update()
     {
         base.Update();
+        if (!_using)
+        {
+            return;
+        }
         _intervalTiming += Time.deltaTime;
         if (_intervalTiming >= _paramB.Interval)
         {

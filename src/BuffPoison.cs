@@ -40,6 +40,10 @@ public class BuffPoison : BuffBase
     public override void Update()
     {
         base.Update();
+        if (!_using)
+        {
+            return;
+        }
         _intervalTiming += Time.deltaTime;
         if (_intervalTiming >= _paramB.Interval)
         {
