@@ -5330,7 +5330,7 @@ public class Common
         item.gameObject.SetActive(true);
         item.SetSpritesColor(Color.black);
         item.m_icon.gameObject.SetActive(false);
-        item.Collider2D.gameObject.AddComponent<UIDragScrollView>();
+        if (item.Collider2D.gameObject.GetComponent<UIDragScrollView>() == null) item.Collider2D.gameObject.AddComponent<UIDragScrollView>();
         item.Collider2D.enabled = true;
     }
 

@@ -156,9 +156,9 @@ public class ConfirmPanel : MonoBehaviour
                 newItem.m_numLabel.gameObject.SetActive(true);
                 newItem.m_numLabel.text = item.Value.ToString();
                 newItem.Collider2D.enabled = true;
-                // Each item gets its own UIDragScrollView so dragging over an item still scrolls
-                // the list.
-                newItem.Collider2D.gameObject.AddComponent<UIDragScrollView>();
+                // Each item needs a UIDragScrollView so dragging over it still scrolls the list; it
+                // is added only when missing, so a reused pooled item keeps a single one.
+                if (newItem.Collider2D.gameObject.GetComponent<UIDragScrollView>() == null) newItem.Collider2D.gameObject.AddComponent<UIDragScrollView>();
 
                 if (!m_IsShowItemNum)
                 {
