@@ -146,7 +146,7 @@ public class ShopItemPanel : MonoBehaviour
         for (int i = 0; i < m_shopitemlists.Count; i++)
         {
             m_shopitemlists[i].ReturnResource();
-            PoolManager.Instance.ReturnResource("Hud/HudIntegralShop/ShopItem", m_shopitemlists[i].gameObject, true);
+            PoolManager.Instance.ReturnResource("Hud/$HudIntegralShop/IntegralShopItem", m_shopitemlists[i].gameObject, true);
         }
         m_shopitemlists.Clear();
     }
