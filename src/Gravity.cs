@@ -234,9 +234,8 @@ public class Gravity : MonoBehaviour {
 
     public static GravityForceDirection RandomDirection()
     {
-        // The int Range upper bound is exclusive, so with three entries only the first two are
-        // ever returned.
-        var rtn = RandomDirs[UnityEngine.Random.Range(0, RandomDirs.Count-1)];
+        // The int Range upper bound is exclusive, so passing Count lets every entry be returned.
+        var rtn = RandomDirs[UnityEngine.Random.Range(0, RandomDirs.Count)];
         
         return rtn;
     }
