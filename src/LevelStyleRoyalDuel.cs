@@ -421,7 +421,11 @@ public class LevelStyleRoyalDuel : LevelStyleBase
 
 
 
-        // charBase is used here without a null check, so a failed creation throws at this point.
+        // A failed creation returns null before its skin is read.
+        if (charBase == null)
+        {
+            return null;
+        }
         SkinData skinData = DataManager.GetDefaultSkinData(charBase.CharacterData);
         string shortModelNameGo = AssetBundleManager.Convert2AssetBundlePath("Ultral_" + skinData.ShortModelName, ResourceType.UltraUI);
         GameObject modelGo = PoolManager.Instance.BorrowResource(shortModelNameGo);
