@@ -164,7 +164,7 @@ public class LoveHappinessProgressPanel : MonoBehaviour
         if (!_isCount)
             return;
         _clickCount++;
-        for (int i = 0; i < LoveHappinessRewardItems.Count; i++)
+        for (int i = 0; i < LoveHappinessRewardItems.Count && i < _happinessDatas.Count; i++)
         {
             if(_clickCount == _interval)
             {
