@@ -1162,13 +1162,12 @@ public class TaskManager
                 }
                 qualityAndCount[(QUALITY_EMUM)wuGongData.Quality]++;
             }
-            // This counts quality groups, not skills: it ends at 1 when any purple skill is owned,
-            // whatever the number.
+            // This takes the stored count of the purple quality, the number of purple skills owned.
             int purpleCount = 0;
             foreach (var item in qualityAndCount)
             {
                 if (item.Key == QUALITY_EMUM.QUALITY_PUREPLE) {
-                    purpleCount++;
+                    purpleCount += item.Value;
                 }
                 ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.GetWuGong,
                         item.Value, (int)item.Key, TaskAchieveType.WuXueColor, true);
