@@ -122,4 +122,17 @@ public class HeroesRulesTest : InProcessTest
 		// 不打不相识 needs 石猛, not recruited: taken or not, its health does not count
 		Assert.Equal(start, Totals(info => info["HasGetXiaYuanIDList"] = new JArray(2)));
 	}
+
+	[Fact]
+	public void HeroInTwoBondsGainsBothOfThem()
+	{
+		// 萧寒 in both bonds, with 柳青 and 石猛 and both awards taken: he gains 并肩作战's attack and 不打不相识's health too
+		Vector3 three = Totals(info => { info["Cards"]["102"] = 1; info["Cards"]["103"] = 1; });
+		Assert.Equal(three + new Vector3(60, 0, 600), Totals(info =>
+		{
+			info["Cards"]["102"] = 1;
+			info["Cards"]["103"] = 1;
+			info["HasGetXiaYuanIDList"] = new JArray(1, 2);
+		}));
+	}
 }
