@@ -77,4 +77,34 @@ public class CaveRushRulesTest : InProcessTest
 		CaveRushReqUtils.Instance.ReqCaveRushGotoNextLayer();
 		Assert.All(Both(), info => Assert.Equal(2, (int)info.CurrentLayer));
 	}
+
+	[Fact]
+	public void AHeroSwappedIntoTheLineupStartsAtFullHealthAndAFallenHeroIsRelievedByALivingOne()
+	{
+		// a player with 萧寒, 柳青 and 石猛, the first two chosen for the run at full HP, the lineup not yet confirmed
+		Login(info =>
+		{
+			info["Cards"]["102"] = 1;
+			info["Cards"]["103"] = 1;
+			info["NetWorkPlayerTags"]["CaveRushVersion"] = ConfigManager.Instance.CaveRushVersion.ToString();
+			info["CaveRushInfo"] = new JObject
+			{
+				["CurrentLayer"] = 1, ["MaxReachLayer"] = 0, ["ResetTimes"] = 0, ["m_CostCount"] = 1, ["CurBossHP"] = 0,
+				["BattleList"] = new JArray(new JObject { ["ID"] = 101, ["CurHPPercent"] = 1f }, new JObject { ["ID"] = 102, ["CurHPPercent"] = 1f }),
+				["CurBattleXiaKeIDList"] = new JArray(), ["HasConvertToHPPercent"] = true, ["ExploreDataList"] = new JArray(), ["PackageDic"] = new JObject(),
+			};
+		});
+
+		// 柳青 swapped for 石猛 in the lineup: 石猛 comes in at full HP
+		CaveRushReqUtils.Instance.ReqCaveRushChangeBattleListMember(102, 103, CaveRushUtils.GetCurOnBattleXiaKeDataList(Both()[0]));
+		Assert.All(Both(), info => Assert.Equal(1f, info.BattleList.Single(h => h.ID == 103).CurHPPercent));
+
+		// the lineup confirmed, 萧寒 fights first and falls; the hero switch opened from his card puts 石猛 in his place
+		CaveRushReqUtils.Instance.ReqCaveRushComfirmBattleMember(CaveRushUtils.GetCurOnBattleXiaKeDataList(Both()[0]));
+		CaveRushReqUtils.Instance.ReqCaveRushSaveLevelBattleInfo(101, -1, 0f, int.MinValue);
+		CaveRushChangeCurrentXiaKePanel change = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>("Hud/HudCaveRush")).GetComponent<HudCaveRush>().m_CaveRushChangeCurrentXiaKePanel;
+		change.Init((System.Action)null);
+		change.Invoke_Confirm();
+		Assert.All(Both(), info => Assert.Equal(new[] { 103 }, info.CurBattleXiaKeIDList));
+	}
 }
