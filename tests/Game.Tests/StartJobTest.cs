@@ -94,6 +94,8 @@ public class StartJobTest
 
 			// the same folder again: the save is read back, no new-player set-up, no guide battle, the same town
 			string second = RunPlayer("start.txt", save, 120000);
+			// the title shows the server chosen on the first run
+			Assert.Equal("本地二服(正式服)", Regex.Match(second, "servername \"([^\"]*)\"").Groups[1].Value);
 			Assert.DoesNotMatch(Battle, second);
 			Assert.DoesNotContain("[Exception]", second);
 			Assert.DoesNotContain("[Error] Broadcast", second);
