@@ -92,4 +92,15 @@ public class AccountRulesTest : InProcessTest
 		Assert.Equal("云中鹤", MemoryTools.jiema(after.UserInfo.Name));
 		Assert.Equal(4321, after.UserInfo.Gold);
 	}
+
+	[Fact]
+	public void EmptySaveListOpensTheLoadView()
+	{
+		Login();
+		HudSystemSetting setting = (HudSystemSetting)HudManager.Instance.OpenHud(HudType.HudSystemSetting, false, null, true);
+		// an account with no cloud save: the server's list is empty and the account page's load view opens
+		ProxyUser.Instance.OnGetSaveList(new RecSaveList());
+		Assert.True(setting.SystemSecondPanels.AccountManagePanel.LoadAccountPanel.activeSelf);
+		HudManager.Instance.CloseHud(HudType.HudSystemSetting, false, null, false);
+	}
 }
