@@ -18,6 +18,9 @@ public class LevelRulesTest : InProcessTest
 				UnityEngine.Object.Destroy(c.gameObject);
 		CharacterManager.Instance.ClearCharacter();
 		EngineHost.RunFrames(1);
+		// a pause screen's pop-in still running, and the time it froze, do not carry into the next test
+		DG.Tweening.DOTween.Clear();
+		Time.timeScale = 1;
 		base.Dispose();
 	}
 
@@ -119,6 +122,18 @@ public class LevelRulesTest : InProcessTest
 		EngineHost.RunSeconds(2.5f);
 		Assert.Equal(200, hero.CharacterUnit.Attack);
 		Assert.Null(hero.GetBuff(BuffType.BuffAddAttack));
+	}
+
+	[Fact]
+	public void ContinueRightAfterPauseLetsTheFightRunAgain()
+	{
+		Fight();
+		// the pause screen closed by continue before it has popped in: the fight's time runs again
+		HudPause pause = (HudPause)HudManager.Instance.OpenHud(HudType.HudPause);
+		EngineHost.RunFrames(1);
+		pause.Invoke_Close();
+		EngineHost.RunFrames(10);
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	// a won level sends its pass as the level does (ProxyUser.ReqPassLevel) with the rewards of a pass, answered by
