@@ -17,6 +17,10 @@ public class LevelRulesTest : InProcessTest
 			foreach (CharacterBase c in chars)
 				UnityEngine.Object.Destroy(c.gameObject);
 		CharacterManager.Instance.ClearCharacter();
+		// and the battle's camera a test put up
+		if (CameraManager.Instance != null)
+			UnityEngine.Object.Destroy(CameraManager.Instance.gameObject);
+		CameraManager.Instance = null;
 		EngineHost.RunFrames(1);
 		// a pause screen's pop-in still running, and the time it froze, do not carry into the next test
 		DG.Tweening.DOTween.Clear();
@@ -86,6 +90,24 @@ public class LevelRulesTest : InProcessTest
 		SkillData chop = DataManager.SkillData.GetObject(20111);     // factor 1
 		d = fight.GetDamageValue(bandit, chop, DataManager.SkillCompData.GetObject(2011101), hero, ref passives);
 		Assert.InRange(-d, 9, 13);
+	}
+
+	[Fact]
+	public void HeroWithDamageAddTakesFromTheEnemyTheDamageItDeals()
+	{
+		Login();
+		Fight();
+		Dictionary<AttrType, float> attr = Attr(200, 50, 1000);
+		attr[AttrType.DmgAdd_Rate] = 0.5f;
+		CharacterBase hero = OnField(101, CharacterType.Role, 9301, attr);
+		CharacterBase bandit = OnField(201, CharacterType.Enemy, 9302, Attr(50, 100, 1000));
+		EngineHost.CreateObject("CameraManager", typeof(CameraManager));     // the battle's camera, which a blow shakes
+
+		// a hero with +50 % damage cuts the bandit beside him: the health lost is the damage the hit counts
+		hero.SkillCtrl.TriggerSkill(10121, false);
+		EngineHost.RunSeconds(2f);
+		Assert.True(hero.StatisticsCtrl.GetAllDamage() > 0);
+		Assert.Equal(hero.StatisticsCtrl.GetAllDamage(), (int)(bandit.CharacterUnit.MaxHealth - bandit.CharacterUnit.CurHealth));
 	}
 
 	[Fact]
