@@ -178,7 +178,7 @@ public class CaveRushChangeCurrentXiaKePanel : MonoBehaviour
 		m_BattleList.Sort(CaveRushUtils.CompareChuZhanFightXiaKe);
 
         //需要排除已经死掉的侠客
-        m_OldOnBattleXiaKeIDList = new List<int>(ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.CurBattleXiaKeIDList);
+        m_OldOnBattleXiaKeIDList = ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.CurBattleXiaKeIDList;
         // The edits go to a separate copy, so Invoke_Confirm can compare them against the stored
         // selection.
         m_NewOnBattleXiaKeIDList = new List<int>(m_OldOnBattleXiaKeIDList);
