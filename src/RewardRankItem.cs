@@ -132,10 +132,9 @@ public class RewardRankItem : MonoBehaviour
     {
         // Items are created only when the pool has fewer items than the reward has entries; only
         // the missing items are added.
-        if (awardItems.Count < Util.GetStringArrayFromString(data.RankReward, '|').Length)
+        int length = Util.GetStringArrayFromString(data.RankReward, '|').Length;
+        if (awardItems.Count < length)
         {
-            int length = Util.GetStringArrayFromString(data.RankReward, '|').Length;
-
             for (int i = length - awardItems.Count; i > 0; i--)
             {
                 DetailItem go = GameObject.Instantiate(PrefabLoader.Instance.DetailItemPrefab) as DetailItem;
