@@ -195,8 +195,9 @@ public class SingleGameGUIController : MonoBehaviour
                     // half a unit either way.
                     characterData.InitPos = CharacterManager.Instance.Role.transform.position + new Vector3(0,UnityEngine.Random.Range(-0.5f, 0.5f) , 0);
                     characterData.CharacterState = CharacterState.Fighting;
-                    characterData.SceneCharacterData = sceneCharacterData;
-                    // This writes into the shared SceneCharacterData entry found above, not into a
+                    if (sceneCharacterData != null)
+                        characterData.SceneCharacterData = sceneCharacterData;
+                    // When an entry was found above, this writes into that shared entry, not into a
                     // copy.
                     characterData.SceneCharacterData.CharacterId = charId;
                     characterData.SceneCharacterData.CharacterType = CharacterType.Enemy;
