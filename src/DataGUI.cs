@@ -33,6 +33,21 @@ public class DataGUI
     }
 
     /// <summary>
+    /// 输入框里的数字；空的或不是数字时保留原值
+    /// </summary>
+    public static int ParseInt(string text, int fallback)
+    {
+        int value;
+        return int.TryParse(text, out value) ? value : fallback;
+    }
+
+    public static float ParseFloat(string text, float fallback)
+    {
+        float value;
+        return float.TryParse(text, out value) ? value : fallback;
+    }
+
+    /// <summary>
     /// 下移一行；newLine为false时是标题与其输入框之间的间距，不回到行首
     /// </summary>
     public static void AddVetical(float vetical, bool newLine = true)

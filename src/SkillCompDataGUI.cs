@@ -68,9 +68,8 @@ public class SkillCompDataGUI : DataGUI
 
     /// <summary>
     /// Edits go straight onto the passed data object each pass; there is no apply or cancel step.
-    /// Every int.Parse and float.Parse below throws FormatException on empty or non-numeric text,
-    /// for example a cleared field. That aborts the rest of this pass and leaves the stored value
-    /// unchanged.
+    /// A numeric field holding empty or non-numeric text, for example a cleared field, keeps its
+    /// stored value for this pass.
     /// </summary>
     private void CompGUI(SkillCompData skilLCompData)
     {
@@ -83,7 +82,7 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 400, _vetical), "技能变换类型(1.普通不变化,3闪现)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.TransChangeType = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.TransChangeType.ToString()));
+        skilLCompData.TransChangeType = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.TransChangeType.ToString()), skilLCompData.TransChangeType);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "变换参数");
@@ -93,7 +92,7 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 400, _vetical + _vetical), "行为类型1.子弹；3\n.碰撞检测;4.普通检测(距离检测)");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.AttackBehaviorType = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.AttackBehaviorType.ToString()));
+        skilLCompData.AttackBehaviorType = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.AttackBehaviorType.ToString()), skilLCompData.AttackBehaviorType);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "行为类型参数 1.子弹:速度\n3.碰撞(1.触发,2.持续)\n4.普通:范围(0无限范围) ");
@@ -103,22 +102,22 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "行为类型深度(x100了)");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.AttackBehaviorDepth = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.AttackBehaviorDepth.ToString()));
+        skilLCompData.AttackBehaviorDepth = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.AttackBehaviorDepth.ToString()), skilLCompData.AttackBehaviorDepth);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "伤害值(正数为加血)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.DamageValue = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.DamageValue.ToString()));
+        skilLCompData.DamageValue = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.DamageValue.ToString()), skilLCompData.DamageValue);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "作用类型 1友方 2自己 3敌方 4全体");
         AddVetical(_vetical - 10, false);
-        skilLCompData.EffectTargetType = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.EffectTargetType.ToString()));
+        skilLCompData.EffectTargetType = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.EffectTargetType.ToString()), skilLCompData.EffectTargetType);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "破霸体数值,越高越容易打破");
         AddVetical(_vetical - 10, false);
-        skilLCompData.BreakEndureValue = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakEndureValue.ToString()));
+        skilLCompData.BreakEndureValue = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakEndureValue.ToString()), skilLCompData.BreakEndureValue);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击特效");
@@ -131,17 +130,17 @@ public class SkillCompDataGUI : DataGUI
         {
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击特效方向");
             AddVetical(_vetical - 10, false);
-            skilLCompData.HitEffectZEulerAngle = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectZEulerAngle.ToString()));
+            skilLCompData.HitEffectZEulerAngle = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectZEulerAngle.ToString()), skilLCompData.HitEffectZEulerAngle);
             AddVetical(_vetical);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击特效大小");
             AddVetical(_vetical - 10, false);
-            skilLCompData.HitEffectScale = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectScale.ToString()));
+            skilLCompData.HitEffectScale = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectScale.ToString()), skilLCompData.HitEffectScale);
             AddVetical(_vetical);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击特效位置参数");
             AddVetical(_vetical - 10, false);
-            skilLCompData.HitEffectPosParam = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectPosParam.ToString()));
+            skilLCompData.HitEffectPosParam = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectPosParam.ToString()), skilLCompData.HitEffectPosParam);
             AddVetical(_vetical);
         }
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击音效");
@@ -151,30 +150,30 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "优先击中类型(1击飞 2击退 3抓取)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitBehaviorType = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBehaviorType.ToString()));
+        skilLCompData.HitBehaviorType = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBehaviorType.ToString()), skilLCompData.HitBehaviorType);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击飞参数1(击飞向量X)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitFlyParamX = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParamX.ToString()));
+        skilLCompData.HitFlyParamX = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParamX.ToString()), skilLCompData.HitFlyParamX);
         AddVetical(_vetical);
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击飞参数3(重力) 暂时没使用");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitFlyParamGravity = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParamGravity.ToString()));
+        skilLCompData.HitFlyParamGravity = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParamGravity.ToString()), skilLCompData.HitFlyParamGravity);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击退参数1 击退距离");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitBackOffset = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackOffset.ToString()));
+        skilLCompData.HitBackOffset = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackOffset.ToString()), skilLCompData.HitBackOffset);
         AddVetical(_vetical);
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击退参数2 击退后停滞时间");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitBackStandTime = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackStandTime.ToString()));
+        skilLCompData.HitBackStandTime = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackStandTime.ToString()), skilLCompData.HitBackStandTime);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击退参数3 击退速度");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitBackTime = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackTime.ToString()));
+        skilLCompData.HitBackTime = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackTime.ToString()), skilLCompData.HitBackTime);
         AddVetical(_vetical);
 
         skilLCompData.HitToCharacterBack = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitToCharacterBack, "击中是否是往角色后面运行");
@@ -182,12 +181,12 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "buff类型(1.定身; 2.无敌; 3.加速; 4.减速; 5.回血 6.中毒)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.BuffType1 = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BuffType1.ToString()));
+        skilLCompData.BuffType1 = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BuffType1.ToString()), skilLCompData.BuffType1);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "buff作用类型 1友方 2自己 3敌方 4全体");
         AddVetical(_vetical - 10, false);
-        skilLCompData.BuffEffectType1 = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BuffEffectType1.ToString()));
+        skilLCompData.BuffEffectType1 = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BuffEffectType1.ToString()), skilLCompData.BuffEffectType1);
         AddVetical(_vetical);
 
         // BuffParam1 is re-serialized only when the factory returns a GUI for this buff type.
@@ -206,12 +205,12 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "碎裂方向(2下 3上 5左 7右\n15左上 21右上 14右下 10 左下)");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.BreakDirection = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakDirection.ToString()));
+        skilLCompData.BreakDirection = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakDirection.ToString()), skilLCompData.BreakDirection);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "碎裂程度");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.BreakRate = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakRate.ToString()));
+        skilLCompData.BreakRate = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakRate.ToString()), skilLCompData.BreakRate);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "屏幕震动类型");
@@ -266,22 +265,22 @@ public class SkillCompDataGUI : DataGUI
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动X轴幅度");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.AmplitudeX = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.AmplitudeX.ToString()));
+            camereShakeInfo.AmplitudeX = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.AmplitudeX.ToString()), camereShakeInfo.AmplitudeX);
             AddVetical(_vetical);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动Y轴幅度");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.AmplitudeY = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.AmplitudeY.ToString()));
+            camereShakeInfo.AmplitudeY = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.AmplitudeY.ToString()), camereShakeInfo.AmplitudeY);
             AddVetical(_vetical);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动时间");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.Duration = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.Duration.ToString()));
+            camereShakeInfo.Duration = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.Duration.ToString()), camereShakeInfo.Duration);
             AddVetical(_vetical);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动次数");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.Times = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.Times.ToString()));
+            camereShakeInfo.Times = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.Times.ToString()), camereShakeInfo.Times);
             AddVetical(_vetical);
 
             camereShakeInfo.Damp = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.Damp, "震动是否衰减");
@@ -304,29 +303,29 @@ public class SkillCompDataGUI : DataGUI
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动X轴幅度");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.amplitudeX = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.amplitudeX.ToString()));
+            camereShakeInfo.amplitudeX = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.amplitudeX.ToString()), camereShakeInfo.amplitudeX);
             AddVetical(_vetical);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动Y轴幅度");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.amplitudeY = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.amplitudeY.ToString()));
+            camereShakeInfo.amplitudeY = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.amplitudeY.ToString()), camereShakeInfo.amplitudeY);
             AddVetical(_vetical);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动时间");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.duration = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.duration.ToString()));
+            camereShakeInfo.duration = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.duration.ToString()), camereShakeInfo.duration);
             AddVetical(_vetical);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动次数");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.times = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.times.ToString()));
+            camereShakeInfo.times = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.times.ToString()), camereShakeInfo.times);
             AddVetical(_vetical);
 
             camereShakeInfo.isFixed = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 200, 30), camereShakeInfo.isFixed, "固定震动不随机位置");
             AddVetical(_vetical);
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "震动类型 1位置偏移 2大小变化");
             AddVetical(_vetical - 10, false);
-            camereShakeInfo.shakeType = (ShakeType)int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), ((int)camereShakeInfo.shakeType).ToString()));
+            camereShakeInfo.shakeType = (ShakeType)ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), ((int)camereShakeInfo.shakeType).ToString()), (int)camereShakeInfo.shakeType);
             AddVetical(_vetical);
 
             // Same order as in the type 1 branch: write the string back, then reload the live
@@ -343,12 +342,12 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "碎裂震动程度");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.BreakShakeLevel = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakShakeLevel.ToString()));
+        skilLCompData.BreakShakeLevel = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakShakeLevel.ToString()), skilLCompData.BreakShakeLevel);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "卡帧时间");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.HitFeeling = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFeeling.ToString()));
+        skilLCompData.HitFeeling = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFeeling.ToString()), skilLCompData.HitFeeling);
         AddVetical(_vetical);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "触发事件");
