@@ -1148,7 +1148,7 @@ public class SkillController
         {
             // The screen effect is applied only for player roles or while a directed plot is
             // running, so AI characters do not change the fight view.
-            if (_character.OneCharacterData.SceneCharacterData.CharacterType == CharacterType.Role || PlotManager.Instance.CurPlotType == PlotType.PlotDirector)
+            if (FightManager.Instance.CurFightMode != null && (_character.OneCharacterData.SceneCharacterData.CharacterType == CharacterType.Role || PlotManager.Instance.CurPlotType == PlotType.PlotDirector))
             {
                 FightManager.Instance.CurFightMode.UltralSkillEffect(enter, changeTime);
             }
@@ -1161,7 +1161,7 @@ public class SkillController
             {
                 return;
             }
-            if (_character.OneCharacterData.SceneCharacterData.CharacterType == CharacterType.Role || PlotManager.Instance.CurPlotType == PlotType.PlotDirector)
+            if (FightManager.Instance.CurFightMode != null && (_character.OneCharacterData.SceneCharacterData.CharacterType == CharacterType.Role || PlotManager.Instance.CurPlotType == PlotType.PlotDirector))
             {
                 FightManager.Instance.CurFightMode.UltralSkillEffect(enter, changeTime);
             }
@@ -1753,9 +1753,12 @@ public class SkillController
         // restores it only if a cache is pending, so repeated true calls leave the value as it is.
         if (!hitFlag)
         {
-            _character.CachedInvincible = _character.Invincible;
-            _character.Invincible = true;
-            _character.InvCacheFlag = true;
+            if (!_character.InvCacheFlag)
+            {
+                _character.CachedInvincible = _character.Invincible;
+                _character.Invincible = true;
+                _character.InvCacheFlag = true;
+            }
         }
         else if(_character.InvCacheFlag)    //受击框生效时，武功无敌失效
         {
