@@ -15,10 +15,10 @@ public class SkillGUIController : MonoBehaviour
     
     private Rect _windowRect;
     /// <summary>
-    /// Field initializers read Screen at construction, so the default size follows the resolution
+    /// Set from Screen on the first OnGUI, so the default size follows the resolution
     /// at that moment.
     /// </summary>
-    private Rect _defaultWindowRect = new Rect(Screen.width * 0.5f, 0, Screen.width * 0.6f, Screen.height * 0.9f);
+    private Rect _defaultWindowRect;
     public Rect WindowRect
     {
         get
@@ -58,6 +58,7 @@ public class SkillGUIController : MonoBehaviour
         // select.
         if (!_init)
         {
+            _defaultWindowRect = new Rect(Screen.width * 0.5f, 0, Screen.width * 0.6f, Screen.height * 0.9f);
             _windowRect = _defaultWindowRect;
 
             _dataGUIs = new Dictionary<SkillGUIType, DataGUI>();
