@@ -77,11 +77,11 @@ public class SystemGongGaoItem : ChatItemBase
         Color result = Color.black;
         if (ChatItemType == global::ChatItemType.System)
         {
-            result = new Color(250, 85, 85);
+            result = new Color(250 / 255f, 85 / 255f, 85 / 255f);
         }
         else if (ChatItemType == global::ChatItemType.GongGao)
         {
-            result = new Color(250, 167, 85);
+            result = new Color(250 / 255f, 167 / 255f, 85 / 255f);
         }
 
         return result;
