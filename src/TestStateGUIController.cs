@@ -16,7 +16,7 @@ public class StateGUIController : MonoBehaviour
     /// Default window sits at the right half of the screen, 60% wide and 90% tall; on a 1920x1080
     /// screen that is x 960, width 1152, height 972.
     /// </summary>
-    private Rect _defaultWindowRect = new Rect(Screen.width * 0.5f, 0, Screen.width * 0.6f, Screen.height * 0.9f);
+    private Rect _defaultWindowRect;
     public Rect WindowRect { get { return _windowRect; } }
     private Rect _windowRect;
     private bool _init = false;
@@ -57,6 +57,7 @@ public class StateGUIController : MonoBehaviour
 
     void Awake()
     {
+        _defaultWindowRect = new Rect(Screen.width * 0.5f, 0, Screen.width * 0.6f, Screen.height * 0.9f);
         // Runs before any character is selected, so the labels show their defaults and every
         // character's behaviour is enabled.
         Init();
