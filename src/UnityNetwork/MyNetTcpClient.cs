@@ -302,6 +302,8 @@ namespace UnityNetwork
                 }
                 else
                 {
+                    // Throws if the attempt finished without a connection; the catch reports it.
+                    _socket.EndConnect(resule);
                     // Queued before Receive starts, so the main loop sees the accepted signal
                     // ahead of any server data.
                     PushPacket((ushort)MessageIdentifiers.ConnectState.CONNECTION_ACCEPTED, string.Empty);
@@ -448,7 +450,7 @@ namespace UnityNetwork
                 state = (StateObject)ar.AsyncState;
                 Socket hander = state.workSocket;
                 // A read of 0 bytes means the server closed its side. The loop then ends without
-                // re-arming and without pushing a state packet.
+                // re-arming, reports the lost connection and closes the socket.
                 int readLen = hander.EndReceive(ar);    // 返回读到数据长度
                 if (readLen > 0)
                 {
@@ -459,14 +461,23 @@ namespace UnityNetwork
                 else
                 {
                     //数据读取完毕退出程序
+                    if (hander == _socket)
+                    {
+                        PushPacket((ushort)MessageIdentifiers.ConnectState.CONNECTION_LOST, "ReceiveCallback：remote closed");
+                    }
+                    hander.Close();
                     return;
                 }
                 // Re-arming only after the chunk has been handed off keeps one receive outstanding
                 // at a time, so chunks arrive in order.
                 ReceiveLogic();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                if (_socket != null && ((StateObject)ar.AsyncState).workSocket == _socket)
+                {
+                    PushPacket((ushort)MessageIdentifiers.ConnectState.CONNECTION_LOST, "ReceiveCallback：" + e.Message);
+                }
             }
         }
 
