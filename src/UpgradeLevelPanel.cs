@@ -58,8 +58,8 @@ public class UpgradeLevelPanel : MonoBehaviour
 
     void Update()
     {
-        // Pressing T replays the popup for level 20 on any build that includes this script.
-        if (Input.GetKeyDown(KeyCode.T))
+        // Pressing T replays the popup for level 20 in the editor and development builds.
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.T))
         {
             Play(20);
         }

@@ -152,6 +152,7 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Engine.WriteLine("[Warning] " + (message ?? "Null")); }
 		public static void LogError(object message) { Engine.WriteLine("[Error] " + (message ?? "Null")); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+		public static bool isDebugBuild { get { return false; } }
 	}
 
 	public static class SystemInfo
