@@ -585,7 +585,7 @@ public class VipBuyTipsPanel: MonoBehaviour
 
         if (_vipRefreshType == VipRefreshType.TiLiRefresh)
         {
-            SetData(VipRefreshType.TiLiRefresh);
+            SetData(VipRefreshType.TiLiRefresh, _param, CloseCallback, _buyItemCallbackSuccess, _buyRmbSuccessCallback);
         }
 
         // The field is cleared before invoking, so the caller's callback runs at most once, even
