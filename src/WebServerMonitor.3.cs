@@ -77,7 +77,7 @@ public partial class WebServerMonitor : MonoBehaviour
 
             //基础属性初始化
             LoginData.UserInfo.AttrDic = new Dictionary<AttrType, float>();
-            LoginData.UserInfo.AttrDic.Add(AttrType.Attack, Ex.GetObject(DataManager.UserLevelData, LoginData.UserInfo.Lv).BaseDefence);
+            LoginData.UserInfo.AttrDic.Add(AttrType.Attack, Ex.GetObject(DataManager.UserLevelData, LoginData.UserInfo.Lv).BaseAttack);
             LoginData.UserInfo.AttrDic.Add(AttrType.Defence, Ex.GetObject(DataManager.UserLevelData, LoginData.UserInfo.Lv).BaseDefence);
             LoginData.UserInfo.AttrDic.Add(AttrType.Health, Ex.GetObject(DataManager.UserLevelData, LoginData.UserInfo.Lv).BaseHealth);
 
