@@ -159,8 +159,7 @@ public partial class WebServerMonitor : MonoBehaviour
                         def = Singleton<ProxyRoyalDuel>.Instance.GetTargetChar<MopCharEnemyData>(oppBattleNum, poi, curOppOneTeamNum, defList);
                     }
                     // Multiplier by power ratio (ZDL): at 2x or more it is 5, at 1.5x or more it
-                    // is 3, at 0.5x or less it is 0.1. Once set here, factor is not reset, so
-                    // later strikes keep it.
+                    // is 3, at 0.5x or less it is 0.1. Otherwise it returns to the base value.
                     if ((atkData.ZDL * 1f / def.ZDL) >= 1.5f)
                     {
                         if ((atkData.ZDL * 1f / def.ZDL) >= 2f)
@@ -175,6 +174,10 @@ public partial class WebServerMonitor : MonoBehaviour
                     else if ((atkData.ZDL * 1f / def.ZDL) <= 0.5f)
                     {
                         factor = 0.1f;
+                    }
+                    else
+                    {
+                        factor = Common.GetStaticData(StaticDataEnum.ROYAL_DUEL_FAST_BATTLE_DMG_FACTOR);
                     }
                     // Scaled damage is cast to int, so fractions are truncated toward zero.
                     int beatHP = (int)((Singleton<ProxyRoyalDuel>.Instance.GetBeatHP(atkData.ZDL, def.ZDL, def.MaxHP)) * factor);
