@@ -188,6 +188,7 @@ public class XiaKeFashionPanel:MonoBehaviour
             }
         }
 
+        _curFashionItem = null;
         _selectEquiped = true;
         UpdateUI();
 
