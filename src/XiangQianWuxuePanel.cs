@@ -178,6 +178,7 @@ public class XiangQianWuxuePanel : MonoBehaviour
     {
         // An item without WuGongData is treated as id 0, which gives type 0 and an empty name.
         int wuGongId = wuGongItem.WuGongData != null ? wuGongItem.WuGongData.Id : 0;
+        SelectWugongID = wuGongId;
         _smallSystemType = wuGongId / 100;
         _manager.CurXiangQianSmallSystemType = _smallSystemType;
 
