@@ -84,9 +84,7 @@ public class MyChatItem : ChatItemBase
         Color result = Color.black;
         if (ChatItemType == global::ChatItemType.WorldFriendChatMsg || ChatItemType == global::ChatItemType.WorldMyChatMsg)
         {
-            // These Color channels are taken as given; Unity's Color uses 0–1 floats, so values
-            // above 1 are not clamped here.
-            result = new Color(190, 215, 66);
+            result = new Color(190 / 255f, 215 / 255f, 66 / 255f);
         }
 
         return result;
