@@ -25,13 +25,12 @@ public class BuffParamGUIBase
         _buffParam = buffParam;
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), "buff持续时间");
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
-        // float.Parse throws on empty or non-numeric text, which stops the rest of the panel for
-        // this pass.
-        _buffParam.BuffTime = float.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), _buffParam.BuffTime.ToString()));
+        // Empty or non-numeric text keeps the stored value for this pass.
+        _buffParam.BuffTime = DataGUI.ParseFloat(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), _buffParam.BuffTime.ToString()), _buffParam.BuffTime);
         DataGUI.AddVetical(DataGUI._vetical, true);
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), "buff延迟生效时间");
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
-        _buffParam.DelayTime = float.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), _buffParam.DelayTime.ToString()));
+        _buffParam.DelayTime = DataGUI.ParseFloat(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), _buffParam.DelayTime.ToString()), _buffParam.DelayTime);
         DataGUI.AddVetical(DataGUI._vetical, true);
     }
 

@@ -10,8 +10,7 @@ public class BuffParamGUIAddAttack : BuffParamGUIBase
         BuffAddAttackParam param = buffParam as BuffAddAttackParam;
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), string.Format("增加{0}%攻击力", param.AddAttackRate));
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
-        // int.Parse rejects decimals as well as empty text, so "1.5" throws here.
-        param.AddAttackRate = int.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.AddAttackRate.ToString()));
+        param.AddAttackRate = DataGUI.ParseInt(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.AddAttackRate.ToString()), param.AddAttackRate);
         DataGUI.AddVetical(DataGUI._vetical, true);
     }
     public override void NGUIDisplay(StateParamBase stateParam)

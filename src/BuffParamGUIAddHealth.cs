@@ -10,14 +10,13 @@ public class BuffParamGUIAddHealth : BuffParamGUIBase
         BuffAddHealthParam param = buffParam as BuffAddHealthParam;
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), string.Format("每一定时间增加{0}%血量", param.AddHealthValue));
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
-        // Text that is not a number makes float.Parse throw.
-        param.AddHealthValue = float.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.AddHealthValue.ToString()));
+        param.AddHealthValue = DataGUI.ParseFloat(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.AddHealthValue.ToString()), param.AddHealthValue);
         DataGUI.AddVetical(DataGUI._vetical, true);
 
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), string.Format("每{0}秒增加一定血量", param.Interval));
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
         // Interval is taken as entered; zero or negative values are not rejected here.
-        param.Interval = float.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.Interval.ToString()));
+        param.Interval = DataGUI.ParseFloat(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.Interval.ToString()), param.Interval);
         DataGUI.AddVetical(DataGUI._vetical, true);
     }
 

@@ -11,9 +11,7 @@ public class BuffParamGUIAddSpeed : BuffParamGUIBase
         BuffAddSpeedParam param = buffParam as BuffAddSpeedParam;
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), string.Format("增加{0}%的移速", param.AddSpeedValue));
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
-        // float.Parse runs every GUI pass, so an empty or non-numeric entry throws while it is
-        // being typed.
-        param.AddSpeedValue = float.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.AddSpeedValue.ToString()));
+        param.AddSpeedValue = DataGUI.ParseFloat(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.AddSpeedValue.ToString()), param.AddSpeedValue);
         DataGUI.AddVetical(DataGUI._vetical, true);
     }
 

@@ -10,14 +10,13 @@ public class BuffParamGUIPoison : BuffParamGUIBase
         BuffPoisonParam param = buffParam as BuffPoisonParam;
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), string.Format("每一定时间减少{0}%血量", param.ReduceHealthValue));
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
-        // Text that is not a number makes float.Parse throw.
-        param.ReduceHealthValue = float.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.ReduceHealthValue.ToString()));
+        param.ReduceHealthValue = DataGUI.ParseFloat(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.ReduceHealthValue.ToString()), param.ReduceHealthValue);
         DataGUI.AddVetical(DataGUI._vetical, true);
 
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), string.Format("每{0}秒减少一定血量", param.Interval));
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
         // Interval is not range-checked; zero or negative values pass through.
-        param.Interval = float.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.Interval.ToString()));
+        param.Interval = DataGUI.ParseFloat(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.Interval.ToString()), param.Interval);
         DataGUI.AddVetical(DataGUI._vetical, true);
     }
 

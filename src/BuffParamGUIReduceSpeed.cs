@@ -10,8 +10,7 @@ public class BuffParamGUIReduceSpeed : BuffParamGUIBase
         BuffReduceSpeedParam param = buffParam as BuffReduceSpeedParam;
         GUI.Label(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 600, DataGUI._vetical), string.Format("减少{0}%移速", param.ReduceSpeedValue));
         DataGUI.AddVetical(DataGUI._vetical - 10, false);
-        // An empty or non-numeric entry makes float.Parse throw during the GUI pass.
-        param.ReduceSpeedValue = float.Parse(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.ReduceSpeedValue.ToString()));
+        param.ReduceSpeedValue = DataGUI.ParseFloat(GUI.TextField(new Rect(DataGUI._curHorizonal, DataGUI._curVetical, 200, 30), param.ReduceSpeedValue.ToString()), param.ReduceSpeedValue);
         DataGUI.AddVetical(DataGUI._vetical, true);
     }
     public override void NGUIDisplay(StateParamBase stateParam)
