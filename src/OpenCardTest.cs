@@ -6,10 +6,15 @@ public class OpenCardTest : MonoBehaviour
     private bool showload;
     private float starttime;
     /// <summary>
-    /// Centred 100x30 rectangle, computed once from the screen size when the component is created.
+    /// Centred 100x30 rectangle, computed once from the screen size in Awake.
     /// A later resolution change does not move it.
     /// </summary>
-    private Rect m_rect = new Rect(( Screen.width - 100 )/ 2, ( Screen.height - 30 )/ 2, 100, 30);
+    private Rect m_rect;
+
+    void Awake()
+    {
+        m_rect = new Rect(( Screen.width - 100 )/ 2, ( Screen.height - 30 )/ 2, 100, 30);
+    }
 
     /// <summary>
     /// Starts loading only when the asset info is not already present. A second call after that
