@@ -5,7 +5,7 @@ using Xunit;
 
 // The rules of the elite sweep, in-process on the island's screen: three stars and an elite count before a sweep,
 // as many sweeps as both the count and the stage's passes allow, TiLi for all of them at once, and what the sweep's
-// pass request takes (count, TiLi) and records.
+// pass request takes (count, TiLi) and records; TiLi bought from the sweep's offer starts the sweep.
 public class EliteRulesTest : InProcessTest
 {
 	public override void Dispose()
@@ -114,5 +114,32 @@ public class EliteRulesTest : InProcessTest
 		Assert.Equal(3, user.EliteCount);
 		Assert.Equal(3, user.StageDic[201].PassCount);
 		Assert.Equal(3, saved.StageDic[201].StarCount);
+	}
+
+	[Fact]
+	public void TiLiBoughtFromTheSweepsOfferStartsTheSweep()
+	{
+		Login();
+		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo, saved = WebServerMonitor.Instance.LoginData.UserInfo;
+		foreach (UserInfo u in new[] { user, saved })
+		{
+			Stage(u, 3, 1, 1);
+			Stage(u, 3, 1);
+			u.EliteCount = 5;
+			// the gold for a purchase of TiLi and a purchase left today
+			u.Gold = 1000;
+			u.ResetCount[(int)VipRefreshType.TiLiRefresh] = 2;
+		}
+		HudMopping mopping = Mop(OpenIsland());
+		// 19 TiLi for two sweeps of 10: refused with the offer to buy TiLi
+		user.TiLi = saved.TiLi = 19;
+		mopping.MoppingRunningPanel.Invoke_StartMopping();
+		EngineHost.RunFrames(10);
+		Assert.False(mopping.IsMopping);
+
+		// the offer's button buys TiLi for gold, and the sweep it was offered for starts
+		((HudBuyTips)HudManager.Instance.GetHud(HudType.HudBuyTips)).VipBuyTipsPanel.Invoke_ClickLeftBtn();
+		EngineHost.RunFrames(10);
+		Assert.True(mopping.IsMopping);
 	}
 }
