@@ -3,7 +3,8 @@ using Xunit;
 
 // The royal duel's rules, in-process: a won layer's stars (its star conditions times the group's difficulty), the next
 // layer and the buff offer every third layer; a buff bought with stars, or an encounter's choice, raises the attributes
-// the next fight takes; a lost battle keeps the enemy's wound and, with no hero left, ends the run.
+// the next fight takes; a lost battle keeps the enemy's wound and, with no hero left, ends the run; a fast battle's
+// strike takes the damage of its own power ratio.
 // Both the client's save and the one WebServerMonitor keeps are checked.
 public class RoyalDuelRulesTest : InProcessTest
 {
@@ -114,5 +115,22 @@ public class RoyalDuelRulesTest : InProcessTest
 			Assert.Equal(0, (int)info.LeftBattleCount);
 			Assert.Equal(1, info.CurrentLayer);
 		}
+	}
+
+	[Fact]
+	public void AFastBattlesStrikeAtAnEvenPowerTakesTheBaseDamageAfterAStrongOne()
+	{
+		ProxyRoyalDuel duel = NewDay();
+		duel.CurFightGroupInfo = duel.LocalRoyalDuelSaveInfo.CurLayerInfo.EasyGroupInfo;
+		// the first hero has twice the enemies' power (five times the damage, the first enemy falls), the second the same;
+		// the second and third enemies' counters end both heroes
+		ReqRoyalDuelMopBattle req = new ReqRoyalDuelMopBattle { ForceReq = true };
+		req.SelfMopLst.Add(new MopCharSelfData { ZDL = 2000, MaxHP = 1000, CurHP = 1 });
+		req.SelfMopLst.Add(new MopCharSelfData { ZDL = 1000, MaxHP = 1000, CurHP = 1 });
+		for (int i = 0; i < 3; i++)
+			req.EnemyMopLst.Add(new MopCharEnemyData { ZDL = 1000, MaxHP = 1000, CurHP = 1000 });
+		req.HttpRequest();
+		// the second enemy, struck at an even power, loses the base damage (factor 1), not five times it
+		Assert.Equal(1000 - duel.GetBeatHP(1000, 1000, 1000), req.EnemyMopLst[1].CurHP);
 	}
 }
