@@ -5,8 +5,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules a level rests on, in-process: the fighting power and damage, a buff's effect and end, a skill's cool-down,
-// and WebServerMonitor.OnPassLevel on a pass, a repeated pass and one without the TiLi.
+// The rules a level rests on, in-process: the fighting power and damage, a buff's effect and end, a skill's cool-down
+// and invincibility, and WebServerMonitor.OnPassLevel on a pass, a repeated pass and one without the TiLi.
 public class LevelRulesTest : InProcessTest
 {
 	public override void Dispose()
@@ -144,6 +144,28 @@ public class LevelRulesTest : InProcessTest
 		EngineHost.RunSeconds(2.5f);
 		Assert.Equal(200, hero.CharacterUnit.Attack);
 		Assert.Null(hero.GetBuff(BuffType.BuffAddAttack));
+	}
+
+	[Fact]
+	public void SkillsInvincibilityEndsWithTheHitsAndTheUltimateNeedsNoFight()
+	{
+		Login();
+		Fight();
+		CharacterBase hero = OnField(101, CharacterType.Role, 9401, Attr(200, 50, 1000));
+		Assert.False(hero.Invincible);
+
+		// one martial skill cutting into another turns hits off twice: hits on again, the hero is no longer invincible
+		hero.SkillCtrl.CanBeHit(false);
+		hero.SkillCtrl.CanBeHit(false);
+		Assert.True(hero.Invincible);
+		hero.SkillCtrl.CanBeHit(true);
+		Assert.False(hero.Invincible);
+
+		// the loading screen drops the fight mode (HudLoading) while the hero still lives: his ultimate's screen
+		// effect, in and out, is left out
+		FightManager.Instance.CurFightMode = null;
+		hero.SkillCtrl.UltralSkillEffect(true);
+		hero.SkillCtrl.UltralSkillEffect(false, 0f);
 	}
 
 	[Fact]
