@@ -8,7 +8,7 @@ using Xunit;
 // (WeaponPolishingData) and adds that level's attributes; a forging spends the stones, dust and silver of the soul's
 // level (WeaponForgingData) and raises the attributes of the soul's weapons by the next level's rate; a soul stone
 // set adds the attributes of its level (HunShiData), and combining stones into it spends them for its exp, refused
-// without stones or with more than the bag holds.
+// without stones or with more than the bag holds. The stones' WuXue tab shows the art it selects.
 public class WeaponsRulesTest : InProcessTest
 {
 	public WeaponsRulesTest()
@@ -138,5 +138,29 @@ public class WeaponsRulesTest : InProcessTest
 		Assert.Equal(10, Count(user, 7005));
 		Assert.Equal(1000, user.Silver);
 		Assert.Equal(before + frost * 0.1f, Totals());
+	}
+
+	[Fact]
+	public void WuXueTabShowsTheArtItSelects()
+	{
+		Login();
+		// the stones' screen, opened as the town opens it once its clouds have passed (no town here)
+		HudXiangQian hud = (HudXiangQian)HudManager.Instance.OpenHud(HudType.HudXiangQian, false, null, true);
+		hud.OpenPanel(null);
+		EngineHost.RunFrames(5);
+		XiangQianWuxuePanel wuXue = hud.XiangQianWuxuePanel;
+
+		// the 2nd art tapped on the WuXue tab; the equip tab and back select the first art again: its id and name shown
+		hud.Invoke_WuXueTag();
+		wuXue.ScrollViewPanel.WuXueItems[1].Invoke_Select();
+		Assert.Equal(wuXue.ScrollViewPanel.WuXueItems[1].WuGongData.Id, wuXue.SelectWugongID);
+		hud.Invoke_EquipTag();
+		hud.Invoke_WuXueTag();
+		WuGongData first = wuXue.ScrollViewPanel.WuXueItems[0].WuGongData;
+		Assert.Equal(first.Id, wuXue.SelectWugongID);
+		Assert.Equal(first.Name, wuXue.NameLbl.text);
+		// closed as the town closes it
+		hud.ClosePanel(() => HudManager.Instance.NotifyCloseHud(hud));
+		EngineHost.RunFrames(30);
 	}
 }
