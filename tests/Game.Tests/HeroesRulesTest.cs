@@ -7,7 +7,8 @@ using Xunit;
 
 // The rules of the heroes screens, in-process on a save built from the new player's template: a star-up spends the
 // card table's fragments, a step at five stars the table's materials (Common.GetCardStepMaterial), a fashion its coins,
-// a bond needs its heroes; and the fighting power ProxyAttr computes grows with the stars, fashions and bonds.
+// a bond needs its heroes; and the fighting power ProxyAttr computes grows with the stars, fashions and bonds. The
+// fashion panel tries the outfit it centres.
 public class HeroesRulesTest : InProcessTest
 {
 	// the player's attack, defence and health totals, as the town's fighting power takes them, on a save with these changes
@@ -134,5 +135,31 @@ public class HeroesRulesTest : InProcessTest
 			info["Cards"]["103"] = 1;
 			info["HasGetXiaYuanIDList"] = new JArray(1, 2);
 		}));
+	}
+
+	[Fact]
+	public void OutfitsTabTriesTheOutfitItCentres()
+	{
+		Login();
+		// the heroes' screen on its outfits, as the fashion shop goes to it, opened as the town opens it once its clouds
+		// have passed (no town here)
+		HudXiaKe hud = (HudXiaKe)HudManager.Instance.OpenHud(HudType.HudXiaKe, false, null, true);
+		hud.XiaKeGuidePanel.SetInitClickPanelIndex(3);
+		hud.OpenPanel(null);
+		EngineHost.RunFrames(10);
+
+		// 萧寒·初装 (10101), his own, is the test battle's outfit; 白衣 (10102) tapped: it is tried instead
+		Assert.Equal(10101, ConfigManager.Instance.TestSkinId);
+		EngineHost.Execute("click HudRoot/AllHuds/ShowHudRoot/HudXiaKe/XiaKeFashionPanel/ScrollView/ItemRoot/FashionItem(Clone)#1", _log);
+		Assert.Equal(10102, ConfigManager.Instance.TestSkinId);
+		// the weapons' tab and back: 初装, centred again on the slot the weapon had, is tried again
+		hud.XiaKeGuidePanel.Invoke_Weapon();
+		EngineHost.RunFrames(5);
+		hud.XiaKeGuidePanel.Invoke_Clothe();
+		EngineHost.RunFrames(5);
+		Assert.Equal(10101, ConfigManager.Instance.TestSkinId);
+		// closed as the town closes it
+		hud.ClosePanel(() => HudManager.Instance.NotifyCloseHud(hud));
+		EngineHost.RunFrames(30);
 	}
 }
