@@ -50,6 +50,26 @@ public class EliteRulesTest : InProcessTest
 		EngineHost.RunFrames(15);
 	}
 
+	// the sweep screen of two sweeps (three stars, one of three passes used, five counts) after 1-1, its start refused
+	// with 19 TiLi, as two sweeps of 10 need 20, and the offer to buy TiLi opened
+	static HudMopping RefusedForTiLi(UserInfo user, UserInfo saved)
+	{
+		foreach (UserInfo u in new[] { user, saved })
+		{
+			Stage(u, 3, 1, 1);
+			Stage(u, 3, 1);
+			u.EliteCount = 5;
+		}
+		HudMopping mopping = Mop(OpenIsland());
+		Assert.Equal(2, mopping.CanMoppingNum);
+		user.TiLi = saved.TiLi = 19;
+		mopping.MoppingRunningPanel.Invoke_StartMopping();
+		EngineHost.RunFrames(10);
+		Assert.False(mopping.IsMopping);
+		Assert.NotNull(HudManager.Instance.GetHud(HudType.HudBuyTips));
+		return mopping;
+	}
+
 	[Fact]
 	public void SweepNeedsThreeStarsAndCountAndSweepsWhatBothAllow()
 	{
@@ -85,22 +105,7 @@ public class EliteRulesTest : InProcessTest
 	{
 		Login();
 		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo, saved = WebServerMonitor.Instance.LoginData.UserInfo;
-		foreach (UserInfo u in new[] { user, saved })
-		{
-			Stage(u, 3, 1, 1);
-			Stage(u, 3, 1);
-			u.EliteCount = 5;
-		}
-		HudEliteLevel island = OpenIsland();
-		HudMopping mopping = Mop(island);
-		Assert.Equal(2, mopping.CanMoppingNum);
-
-		// two sweeps of 10 TiLi need 20: refused with the offer to buy TiLi
-		user.TiLi = saved.TiLi = 19;
-		mopping.MoppingRunningPanel.Invoke_StartMopping();
-		EngineHost.RunFrames(10);
-		Assert.False(mopping.IsMopping);
-		Assert.NotNull(HudManager.Instance.GetHud(HudType.HudBuyTips));
+		HudMopping mopping = RefusedForTiLi(user, saved);
 		Close(HudType.HudBuyTips);
 
 		// with 20 both run, and one pass request takes the count, the TiLi and the passes of both
@@ -121,21 +126,13 @@ public class EliteRulesTest : InProcessTest
 	{
 		Login();
 		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo, saved = WebServerMonitor.Instance.LoginData.UserInfo;
+		// the gold for a purchase of TiLi and a purchase left today
 		foreach (UserInfo u in new[] { user, saved })
 		{
-			Stage(u, 3, 1, 1);
-			Stage(u, 3, 1);
-			u.EliteCount = 5;
-			// the gold for a purchase of TiLi and a purchase left today
 			u.Gold = 1000;
 			u.ResetCount[(int)VipRefreshType.TiLiRefresh] = 2;
 		}
-		HudMopping mopping = Mop(OpenIsland());
-		// 19 TiLi for two sweeps of 10: refused with the offer to buy TiLi
-		user.TiLi = saved.TiLi = 19;
-		mopping.MoppingRunningPanel.Invoke_StartMopping();
-		EngineHost.RunFrames(10);
-		Assert.False(mopping.IsMopping);
+		HudMopping mopping = RefusedForTiLi(user, saved);
 
 		// the offer's button buys TiLi for gold, and the sweep it was offered for starts
 		((HudBuyTips)HudManager.Instance.GetHud(HudType.HudBuyTips)).VipBuyTipsPanel.Invoke_ClickLeftBtn();
