@@ -125,7 +125,7 @@ public class HitBehaviorBase
         {
             // 移速加成重置
             _character.MoveCtrl.MoveToVelocityAddition = 1f;
-            // 修复bug#4297：如果使用丘德的绝招击中敌方，敌方被击飞的过程中会定在原地不动
+            // 修复：如果使用丘德的绝招击中敌方，敌方被击飞的过程中会定在原地不动
             if (_skillCompCtrl != null)
             {
                 // 解除淋雨曲谱丘德绝招的固定目标身体效果

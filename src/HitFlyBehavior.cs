@@ -296,7 +296,7 @@ public class HitFlyBehavior : HitBehaviorBase
         {
             return;
         }
-        // 注意问题单：#3735 修改为取比较的角色的当前角色位置
+        // 注意：修改为取比较的角色的当前角色位置
         float oldSrcPosX = _isSrcChar ? (_attackCharacter != null ? _attackCharacter.GetPlanePosition2D().x : _character.GetPlanePosition2D().x) : _character.SrcCharAtkPlanePos.x;
         float timeForFloat = _CalculateFallToFloorTime(flyForce.y, gravity, height);
 

@@ -407,7 +407,7 @@ public class HudBattleTest : HudBase
 		{
 			b.gameObject.SetActive(false);
 		}
-		int i = 0;		// 单技能，1273需求 1238 修改 存在被动技能 BattleSkillBtns 列表添加判断
+		int i = 0;		// 单技能，存在被动技能 BattleSkillBtns 列表添加判断
 		List<SkillData> skillDatas = _character.SkillCtrl.BigSkillDatas();
 		for(int ii = 0; ii < skillDatas.Count; ii ++)
 		{
