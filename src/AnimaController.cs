@@ -113,15 +113,15 @@ public class AnimaController : MonoBehaviour
     {
         // The Animator is not enabled here. It is enabled on the next Update, once the character
         // has actually appeared.
-        _enaxxx = true;
+        _enableAnimatorOnUpdate = true;
     }
 
     private void Update()
     {
-        if (_enaxxx)
+        if (_enableAnimatorOnUpdate)
         {
             _animator.enabled = true;
-            _enaxxx = false;
+            _enableAnimatorOnUpdate = false;
         }
     }
 
@@ -129,16 +129,16 @@ public class AnimaController : MonoBehaviour
     {
         // Only RGB are scaled by _colorRate; alpha is kept as given. For example, with a rate of
         // 0.8, an end colour of (1, 0.5, 0, 1) becomes (0.8, 0.4, 0, 1).
-        _tttttColor = new Color(endColor.r * _colorRate, endColor.g * _colorRate, endColor.b * _colorRate, endColor.a);
+        _targetColor = new Color(endColor.r * _colorRate, endColor.g * _colorRate, endColor.b * _colorRate, endColor.a);
 
         // The call is skipped when the last completed tint already equals this target, unless
         // force is set. A skipped call never invokes showColorCallback.
-        if (this._colorCallback == _tttttColor && _onceCallback && force == false)
+        if (this._lastShownColor == _targetColor && _onceCallback && force == false)
         {
             return;
         }
 
-        this._tempColor = _tttttColor;
+        this._tempColor = _targetColor;
         if (null != showColorCallback)
         {
             // A null callback keeps the previously stored callback, so a later call may still fire
@@ -197,21 +197,21 @@ public class AnimaController : MonoBehaviour
         {
             _showColorCallback();
         }
-        this._colorCallback = this._tempColor;
+        this._lastShownColor = this._tempColor;
         _onceCallback = true;
     }
 
     public void ResetSpriteColor(float duration = 0.2f ,bool force = false)
     {
         // This is the untinted base colour: white scaled by the sprites' own brightness factor.
-        _tttttColor = new Color(1 * _colorRate, 1 * _colorRate, 1 * _colorRate, 1);
-        if (this._colorCallback == _tttttColor&& _onceCallback && force == false)
+        _targetColor = new Color(1 * _colorRate, 1 * _colorRate, 1 * _colorRate, 1);
+        if (this._lastShownColor == _targetColor&& _onceCallback && force == false)
         {
             return;
         }
 
 
-        this._tempColor = _tttttColor;
+        this._tempColor = _targetColor;
         _index = -1;
         for (int i = 0; i < _allSprites.Length; ++i)
         {
@@ -963,9 +963,9 @@ public class AnimaController : MonoBehaviour
     private CardData _tempData;
     private Material m_DefaultMat;
     private Color _curColor;
-    private bool _enaxxx;           //角色第一帧为空，为了保证变身在外显示，将出现以后再打开animator方法特此处理
+    private bool _enableAnimatorOnUpdate;           //角色第一帧为空，为了保证变身在外显示，将出现以后再打开animator方法特此处理
  
-    private Color _tttttColor;
+    private Color _targetColor;
     private bool _onceCallback;
     private TweenCallback _showColorCallback;
 
@@ -1024,7 +1024,7 @@ public class AnimaController : MonoBehaviour
 
     private float _colorRate = 1f;
     private Color _tempColor = Color.white;
-    private Color _colorCallback = Color.white;
+    private Color _lastShownColor = Color.white;
     private int _index = -1;
 }
 
