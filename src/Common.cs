@@ -211,7 +211,7 @@ public class Common
     static int _curDate = -1;
     static int _frameCount = -1;
     static Dictionary<string, string> m_CachedStandTimeStrDic = new Dictionary<string, string>();
-    static DateTime _standxx;
+    static DateTime _standInput;
     static DateTime _standResult;
 
     static string _showNickName;
@@ -4638,7 +4638,7 @@ public class Common
     /// </summary>
     public static DateTime GetStandardDateTime(DateTime dateTime)
     {
-        if (DateTime.Equals(_standxx, dateTime))
+        if (DateTime.Equals(_standInput, dateTime))
         {
             return _standResult;
         }
@@ -4653,7 +4653,7 @@ public class Common
         // Rebuilding through a string drops minutes, seconds and Kind. The result is always
         // exactly 05:00:00 of the game day.
         _standResult = DateTime.Parse(dateTime.ToString("yyyy-MM-dd") + " 05:00:00");
-        _standxx = inputTime;
+        _standInput = inputTime;
 
         return _standResult;
     }
