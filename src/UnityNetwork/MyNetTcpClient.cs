@@ -327,7 +327,7 @@ namespace UnityNetwork
         /// Builds and sends the user-info request from the current user and channel. ReConnect
         /// passes this as the callback to run once connected.
         /// </summary>
-        public void XX()
+        public void SendUserInfoRequest()
         {
             ReqUserInfo body = new ReqUserInfo();
             body.UserId = ProxyUser.Instance.UserId;
@@ -344,7 +344,7 @@ namespace UnityNetwork
             string ipAdress = string.Empty;
             int port = 0;
             Singleton<ServerPathTool>.Instance.GetServerIPAndPort(out ipAdress, out port);
-            NetSendToServer.Start(ipAdress, port, XX);
+            NetSendToServer.Start(ipAdress, port, SendUserInfoRequest);
         }
 
         /// <summary>
