@@ -12,7 +12,7 @@ public class CameraFollower : MonoBehaviour
     public Vector2 _rangeX;
 
     public Vector2 _rangeY;
-    private Vector3 p;
+    private Vector3 _viewportPoint;
     private Vector3 destination;
     private Vector3 _velocity;
 
@@ -33,7 +33,7 @@ public class CameraFollower : MonoBehaviour
             _initOnce = true;
         }
 
-        p = new Vector3(0.5f, 0.3f);
+        _viewportPoint = new Vector3(0.5f, 0.3f);
         _rangeY = new Vector2(0, 0.2f);
 
         target = _target;
@@ -43,7 +43,7 @@ public class CameraFollower : MonoBehaviour
 
             dampTime = _oldDampTime;
 
-            Vector3 offset = target.GetPlanePosition() - Camera.ViewportToWorldPoint(p);
+            Vector3 offset = target.GetPlanePosition() - Camera.ViewportToWorldPoint(_viewportPoint);
             var to = transform.position + offset;
 
             to.x = Mathf.Clamp(to.x, _rangeX.x, _rangeX.y);
@@ -65,11 +65,11 @@ public class CameraFollower : MonoBehaviour
 
     private void Awake()
     {
-        p = new Vector3(0.5f, 0.3f);
+        _viewportPoint = new Vector3(0.5f, 0.3f);
         _rangeY = new Vector2(0, 0.4f);
     }
 
-    Vector3 GetP()
+    Vector3 GetFacingOffset()
     {
         if (target == null)
         {
@@ -113,8 +113,8 @@ public class CameraFollower : MonoBehaviour
         }
 
 
-        Vector3 offset = target.GetPlanePosition() + GetP() - Camera.ViewportToWorldPoint(p);
-        destination = transform.position + offset + GetP();
+        Vector3 offset = target.GetPlanePosition() + GetFacingOffset() - Camera.ViewportToWorldPoint(_viewportPoint);
+        destination = transform.position + offset + GetFacingOffset();
         // if not in entering mode, clamp to the left edge to allow entering
         if (!IsEntering)
         {
