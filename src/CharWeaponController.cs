@@ -92,7 +92,7 @@ public class CharWeaponController
         {
             // The animator stays off until the coroutine re-enables it at the end of the frame.
             _character.AnimaCtrl.Animator.enabled = false;
-            GameRunningData.Instance.StartCoroutine(test());
+            GameRunningData.Instance.StartCoroutine(RestartAtEndOfFrame());
         }
         // Called on success even if no model loaded.
         _character.OnEquipWeapon(data.Id);
@@ -103,7 +103,7 @@ public class CharWeaponController
     /// At the end of the frame, turns the character's object off and on, then re-enables the
     /// animator.
     /// </summary>
-    private IEnumerator test()
+    private IEnumerator RestartAtEndOfFrame()
     {
         yield return new WaitForEndOfFrame();
         _character.gameObject.SetActive(false);
