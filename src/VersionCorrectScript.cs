@@ -124,7 +124,7 @@ public class VersionCorrectScript
             // 1.1.0. The item change waits for InitLevelScene.
             if (Common.GetVersionValue(_lastVerStr) < Common.GetVersionValue("1.1.0") && Common.GetVersionValue(ConfigManager.Instance.Version) >= Common.GetVersionValue("1.1.0"))
             {
-                HANDLE_1 = true;
+                _giveHunShiGuideGift = true;
             }
 
 
@@ -144,15 +144,15 @@ public class VersionCorrectScript
 
 
 
-    private bool HANDLE_1;
+    private bool _giveHunShiGuideGift;
 
     public void InitLevelScene()
     {
-        if (HANDLE_1)
+        if (_giveHunShiGuideGift)
         {
             HunShiGuideGift();
             // Cleared after one run, so the adjustment happens at most once per flag set.
-            HANDLE_1 = false;
+            _giveHunShiGuideGift = false;
         }
     }
 
