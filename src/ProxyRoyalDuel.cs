@@ -2751,9 +2751,9 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
         return count;
     }
     /// <summary>
-    /// Despite its name, this counts timed-out events.
+    /// Counts the timed-out events.
     /// </summary>
-    public int GetVaildEventCount()
+    public int GetTimeOutEventCount()
     {
         int count = 0;
         foreach (KeyValuePair<int, RoyalDuelEventInfo> item in LocalRoyalDuelSaveInfo.RoyalDuelEventSaveDic)

@@ -349,8 +349,8 @@ public class RoyalDuelEnterPanel : MonoBehaviour
     public void Invoke_Event()
     {
         // Shows the no-event tip when the saved event count equals the count from
-        // GetVaildEventCount.
-        if (ProxyRoyalDuel.Instance.LocalRoyalDuelSaveInfo.RoyalDuelEventSaveDic.Count == ProxyRoyalDuel.Instance.GetVaildEventCount())
+        // GetTimeOutEventCount.
+        if (ProxyRoyalDuel.Instance.LocalRoyalDuelSaveInfo.RoyalDuelEventSaveDic.Count == ProxyRoyalDuel.Instance.GetTimeOutEventCount())
         {
             HudTips.Instance.PlayTip("您目前还没有奇遇！");
         }

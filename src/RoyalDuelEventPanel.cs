@@ -88,8 +88,8 @@ public class RoyalDuelEventPanel : MonoBehaviour
         _handleEvent();
         _eventId = GetEventId();
         // The panel closes when there is nothing to show, or when every saved event counts as
-        // valid. The same test guards UpdateUI, so both entry points agree on when to close.
-        if (_eventId == 0 || Singleton<ProxyRoyalDuel>.Instance.LocalRoyalDuelSaveInfo.RoyalDuelEventSaveDic.Count == Singleton<ProxyRoyalDuel>.Instance.GetVaildEventCount())
+        // timed out. The same test guards UpdateUI, so both entry points agree on when to close.
+        if (_eventId == 0 || Singleton<ProxyRoyalDuel>.Instance.LocalRoyalDuelSaveInfo.RoyalDuelEventSaveDic.Count == Singleton<ProxyRoyalDuel>.Instance.GetTimeOutEventCount())
         {
             ClosePanel();
             return;
@@ -209,7 +209,7 @@ public class RoyalDuelEventPanel : MonoBehaviour
 
     public void UpdateUI(bool IsStart = false)
     {
-        if (_eventId == 0 || Singleton<ProxyRoyalDuel>.Instance.LocalRoyalDuelSaveInfo.RoyalDuelEventSaveDic.Count == Singleton<ProxyRoyalDuel>.Instance.GetVaildEventCount())
+        if (_eventId == 0 || Singleton<ProxyRoyalDuel>.Instance.LocalRoyalDuelSaveInfo.RoyalDuelEventSaveDic.Count == Singleton<ProxyRoyalDuel>.Instance.GetTimeOutEventCount())
         {
             ClosePanel();
             return;
