@@ -15,7 +15,7 @@ public class HudBroadcastTips : HudBase
     private float m_CurDuration;
     private int m_BGHalfWidth;
     public float m_StartOffsetX;
-    private float m_CurPixelSpeed;
+    private float m_CurSecondsPerPixel;
     private Vector3 m_OutScreenPos = new Vector3(10000, 10000, 10000);
 
     private bool m_IsPanelOpened;
@@ -76,9 +76,9 @@ public class HudBroadcastTips : HudBase
         _ResetIconPos();
         CheckAndSetAnchor();
         m_BGHalfWidth = Mathf.RoundToInt(m_BGSprite.width * 0.5f);
-        // Despite the name, this is seconds per pixel. For example, a duration of 3 over a width
+        // Seconds per pixel. For example, a duration of 3 over a width
         // of 600 gives 0.005 s per pixel, so a 400 px label adds 2 s.
-        m_CurPixelSpeed = m_DefaultDuration / m_BGSprite.width;
+        m_CurSecondsPerPixel = m_DefaultDuration / m_BGSprite.width;
         m_ContentLblCachedTrans = m_ContentLbl.transform;
         base.Init1();
     }
@@ -146,7 +146,7 @@ public class HudBroadcastTips : HudBase
         if (m_ShowSpeedType == BroadcastShowSpeedType.PixelSpeed)
         {
             m_ContentLbl.pivot = UIWidget.Pivot.Right;
-            m_CurDuration += m_CurPixelSpeed * m_ContentLbl.width;
+            m_CurDuration += m_CurSecondsPerPixel * m_ContentLbl.width;
         }
         _UpdateUIByPriority();
         // With one showing (or zero or fewer), a single pass calls OnTipEnd when it completes.
