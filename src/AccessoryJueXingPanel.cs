@@ -54,7 +54,7 @@ public class AccessoryJueXingPanel : MonoBehaviour
     public void SetData(AccessorySavaInfo _data)
     {
         _AccessoryData = _data;
-        Fx();
+        HideFx();
         UpdateUI();
     }
 
@@ -66,7 +66,7 @@ public class AccessoryJueXingPanel : MonoBehaviour
         }
     }
 
-    private void Fx()
+    private void HideFx()
     {
         FxIcon.gameObject.SetActive(false);
         for (int i = 0; i < FxList.Count; i++)
