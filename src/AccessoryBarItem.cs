@@ -37,7 +37,7 @@ public class AccessoryBarItem : MonoBehaviour
 		}
 		AccessoryItem _AccItem;
 		// Every call adds another picture under ItemRoot; earlier ones are not removed.
-		_AccItem = (AccessoryItem)Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
+		_AccItem = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
 		_AccItem.m_alignment = AlignMentType.OnlyPic;
 		_AccItem.Collider2D.enabled = false;
 		// Parent first, so the position and the 1.5 scale that follow are relative to ItemRoot.
@@ -88,7 +88,7 @@ public class AccessoryBarItem : MonoBehaviour
 				break;
 		}
 		AccessoryItem _AccItem;
-		_AccItem = (AccessoryItem)Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
+		_AccItem = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
 		_AccItem.m_alignment = AlignMentType.OnlyPic;
 		_AccItem.Collider2D.enabled = false;
 		_AccItem.transform.parent = ItemRoot;

@@ -60,7 +60,7 @@ public class AccessoryDetailRefinePanel : MonoBehaviour
         {
             if (_stoneItems.Count <= i)
             {
-                AccessoryItem item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+                AccessoryItem item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
                 item.m_alignment = AlignMentType.OnlyPicAndNum;
                 item.transform.parent = StoneRoot;
                 item.transform.localScale = Vector3.one;

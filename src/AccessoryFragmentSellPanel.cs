@@ -82,7 +82,7 @@ public class AccessoryFragmentSellPanel : MonoBehaviour
 
     private void NewOneFragmentItem(int _itemId, int _num, Vector3 _pos)
     {
-        AccessoryItem item = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+        AccessoryItem item = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
         item.m_alignment = AlignMentType.OnlyPicAndNum;
         item.Init(_itemId, _num, true);
         item.transform.parent = BagFragmentItemRoot;
@@ -237,7 +237,7 @@ public class AccessoryFragmentSellPanel : MonoBehaviour
     {
         // Clearing first keeps a single preview item under AwardItemsRoot.
         TransformExtension.DestroyAllChild(AwardItemsRoot);
-        NewItem item = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+        NewItem item = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
         item.m_alignment = AlignMentType.OnlyPicAndNum;
         item.Init(20,_wumuCount,false,true,false,0);
         item.transform.parent = AwardItemsRoot;

@@ -851,7 +851,7 @@ public class AccessoryItem : MonoBehaviour {
 		if (ItemNum > 0 && Singleton<ProxyAccessoryUser>.Instance.GetRefineLevelByExp((int)_AccessoryData.CurExp, _AccessoryData.AccessoryID) < DataManager.GetAccessoryDataById(_AccessoryData.AccessoryID).UpgradeLevel)
 		{
 			UI2DSprite star = (GameRunningData.Instance.Load("Hud/$Items/AccessoryAwardSprite") as GameObject).GetComponent<UI2DSprite>();
-			var fxItem = Object.Instantiate(star) as UI2DSprite;
+			var fxItem = Object.Instantiate(star);
 			fxItem.sprite2D = m_icon.sprite2D;
 			fxItem.transform.parent = transform;
 			fxItem.transform.localScale = Vector3.one * 1.07f;

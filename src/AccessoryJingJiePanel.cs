@@ -40,7 +40,7 @@ public class AccessoryJingJiePanel : MonoBehaviour
         TransformExtension.DestroyAllChild(CaiLiaoRoot1);
         TransformExtension.DestroyAllChild(CaiLiaoRoot2);
 
-        AccessoryItem item = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+        AccessoryItem item = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
         item.transform.parent = CaiLiaoRoot1;
         item.m_alignment = AlignMentType.AccessoryJingJieItem;
         item.transform.localScale = Vector3.one * 1.5f;
@@ -57,7 +57,7 @@ public class AccessoryJingJiePanel : MonoBehaviour
         Newinfo.AttackPotential = _AccessoryData.AttackPotential;
         Newinfo.DefensePotential = _AccessoryData.DefensePotential;
         Newinfo.HpPotential = _AccessoryData.HpPotential;
-        AccessoryItem item2 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+        AccessoryItem item2 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
         item2.transform.parent = AccessoryRoot;
         item2.m_alignment = AlignMentType.AccessoryJingJieItem;
         item2.transform.localScale = Vector3.one * 1.8f;
@@ -69,7 +69,7 @@ public class AccessoryJingJiePanel : MonoBehaviour
         // single material is required.
         string[] strs = _AccessroyRevolutionData.EvolveResource.Split(';');
 
-        AccessoryItem item3 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+        AccessoryItem item3 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
         item3.transform.parent = CaiLiaoRoot2;
         item3.m_alignment = AlignMentType.OnlyPicAndNum;
         item3.transform.localScale = Vector3.one * 1.5f;

@@ -87,7 +87,7 @@ public class AccessoryJueXingPanel : MonoBehaviour
 
         AccessoryRoot.DestroyAllChild();
         CaiLiaoRoot.DestroyAllChild();
-        AccessoryItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+        AccessoryItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
         item.transform.parent = AccessoryRoot;
         item.m_alignment = AlignMentType.OnlyPicAndNum;
         item.transform.localScale = Vector3.one * 1.5f;
@@ -131,7 +131,7 @@ public class AccessoryJueXingPanel : MonoBehaviour
         for (int i = 0; i < AccessoryConsume.Length; i++)
         {
             string[] _consumes = AccessoryConsume[i].Split(';');
-            AccessoryItem item1 = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+            AccessoryItem item1 = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
             item1.transform.parent = CaiLiaoRoot;
             item1.m_alignment = AlignMentType.OnlyPicAndNum;
             item1.transform.localScale = Vector3.one * 1.1f;

@@ -82,7 +82,7 @@ public class AccessoryRefineJTPanel : MonoBehaviour {
         ItemRoot.DestroyAllChild();
         for (int i = 0; i < _List.Count; i++)
         {
-            AccessoryBarItem AlreadyPic = UnityEngine.Object.Instantiate(PrefabLoader.Instance.AccessoryBarPrefab) as AccessoryBarItem;
+            AccessoryBarItem AlreadyPic = UnityEngine.Object.Instantiate(PrefabLoader.Instance.AccessoryBarPrefab);
             AlreadyPic.transform.parent = ItemRoot;
             // Grid of three columns: item 4 is at column 1, row 1, so (215.5, -86).
             AlreadyPic.transform.localPosition = new Vector3((i % 3) * 215.5f, -(i / 3) * 86, 0);

@@ -37,7 +37,7 @@ public class AddFriendPanel : MonoBehaviour
         {
             _searchFriend = searchFriend;
             //有搜索的玩家
-            FriendInfoItem item = (FriendInfoItem)GameObject.Instantiate(PrefabLoader.Instance.FriendInfoItem);
+            FriendInfoItem item = GameObject.Instantiate(PrefabLoader.Instance.FriendInfoItem);
             item.transform.parent = FriendRoot.transform;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = Vector3.zero;
@@ -90,7 +90,7 @@ public class AddFriendPanel : MonoBehaviour
                 // item is created and appended.
                 if (i > _recFriendList.Count + offset - 1)
                 {
-                    item = (FriendInfoItem)GameObject.Instantiate(PrefabLoader.Instance.FriendInfoItem);
+                    item = GameObject.Instantiate(PrefabLoader.Instance.FriendInfoItem);
                     MyFriendItemList.Add(item);
                 }
                 else

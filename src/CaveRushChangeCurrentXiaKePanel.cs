@@ -226,7 +226,7 @@ public class CaveRushChangeCurrentXiaKePanel : MonoBehaviour
             int addCount = dataCount - childCount;
             for (int i = 0; i < addCount; i++)
             {
-                GameObject itemObj = GameObject.Instantiate(m_IconPrefObj) as GameObject;
+                GameObject itemObj = GameObject.Instantiate(m_IconPrefObj);
                 itemObj.transform.parent = m_ItemRoot;
                 itemObj.transform.localScale = m_IconScale;
                 Card cardScript = itemObj.GetComponent<Card>();

@@ -124,7 +124,7 @@ public class CaveRushChangeMemberPanel : MonoBehaviour
             Card cardScript = null;
             for (int i = 0; i < addCount; i++)
             {
-                GameObject itemObj = GameObject.Instantiate(m_CardItemPrefObj) as GameObject;
+                GameObject itemObj = GameObject.Instantiate(m_CardItemPrefObj);
                 itemObj.transform.parent = m_ItemRoot;
                 itemObj.transform.localScale = m_CardScale;
                 itemObj.SetActive(true);

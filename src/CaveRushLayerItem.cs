@@ -52,7 +52,7 @@ public class CaveRushLayerItem : MonoBehaviour
 
             for (int i = 0, count = rewardsIDArr.Length; i < count; i++)
             {
-                NewItem itemScript = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+                NewItem itemScript = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
                 itemScript.transform.parent = m_Grid.transform;
                 itemScript.transform.localScale = m_Scale;
                 m_RewardsItemList.Add(itemScript);

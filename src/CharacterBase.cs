@@ -2125,7 +2125,7 @@ public class CharacterBase : WorldGoods
 
             if (!string.IsNullOrEmpty(color))
             {
-                UnityEngine.GameObject go = Instantiate(GameRunningData.Instance.Load(ResourceType.Model.ToString() + "/$Other/Light_" + color, CacheResType.None) as GameObject) as UnityEngine.GameObject;
+                UnityEngine.GameObject go = Instantiate(GameRunningData.Instance.Load(ResourceType.Model.ToString() + "/$Other/Light_" + color, CacheResType.None) as GameObject);
                 if (go != null)
                 {
                     go.name = "Light_" + color;

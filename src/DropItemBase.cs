@@ -32,7 +32,7 @@ public class DropItemManager
 
         DropItemBase dropItem = null;
 
-        GameObject go = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Model + "/$" + "DropItem" + "/" + itemType, 0, CacheResType.None, true) as GameObject;
+        GameObject go = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Model + "/$" + "DropItem" + "/" + itemType, 0, CacheResType.None, true);
         if (go != null) {
             dropItem = go.GetComponent<DropItemBase>();
         }

@@ -146,7 +146,7 @@ public class DuanWeiAwardItem : MonoBehaviour
         {
             for (int i = 3; i > 0; i--)
             {
-                NewItem newItem = (NewItem)Instantiate(PrefabLoader.Instance.NewItemPrefab);
+                NewItem newItem = Instantiate(PrefabLoader.Instance.NewItemPrefab);
                 newItem.transform.parent = m_grid.transform;
                 newItem.gameObject.SetActive(false);
                 UIDragScrollView scroll = newItem.m_spritebg.gameObject.AddComponent<UIDragScrollView>();

@@ -41,7 +41,7 @@ public class ExchangeScrollItem : MonoBehaviour
             if (m_LeftExchangeItemList == null) m_LeftExchangeItemList = new List<BagShowNumItem>();
             for (int i = m_LeftExchangeItemList.Count, maxI = Mathf.Min(4, exchangeItemData.m_CostItemList.Count); i < maxI; i++)
             {
-                BagShowNumItem item = (GameObject.Instantiate(itemPrefab) as GameObject).GetComponent<BagShowNumItem>();
+                BagShowNumItem item = GameObject.Instantiate(itemPrefab).GetComponent<BagShowNumItem>();
                 item.transform.parent = m_LeftGrid.transform;
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localScale = m_ItemScale;
@@ -55,7 +55,7 @@ public class ExchangeScrollItem : MonoBehaviour
             if (m_RightExchangeItemList == null) m_RightExchangeItemList = new List<HuoDongExchangeItem>();
             for (int i = m_RightExchangeItemList.Count, maxI = Mathf.Min(3, exchangeItemData.m_GainItemList.Count); i < maxI; i++)
             {
-                HuoDongExchangeItem item = (GameObject.Instantiate(itemPrefab) as GameObject).GetComponent<HuoDongExchangeItem>();
+                HuoDongExchangeItem item = GameObject.Instantiate(itemPrefab).GetComponent<HuoDongExchangeItem>();
                 item.transform.parent = m_RightGrid.transform;
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localScale = m_ItemScale;

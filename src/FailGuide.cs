@@ -178,7 +178,7 @@ public class FailGuide
             if (_fingerObj == null)
             {
                 // Instantiated once, inactive, and reused by later triggers.
-                _fingerObj = GameObject.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/Finger", CacheResType.None) as GameObject) as GameObject;
+                _fingerObj = GameObject.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/Finger", CacheResType.None) as GameObject);
                 _fingerObj.SetActive(false);
             }
 

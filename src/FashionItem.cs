@@ -285,7 +285,7 @@ public class FashionItem : MonoBehaviour
             // Load may fail to find the prefab, and then no backdrop is attached and _fashionBg
             // keeps its old value or null. A failed load after the Destroy above leaves a
             // destroyed reference, which Unity treats as null on the next check.
-            GameObject prefabGo = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Fx/FashionBg_" + _itemData.ItemQuality, CacheResType.None) as GameObject) as GameObject;
+            GameObject prefabGo = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Fx/FashionBg_" + _itemData.ItemQuality, CacheResType.None) as GameObject);
             if (prefabGo != null)
             {
                 prefabGo.transform.parent = Offset.transform;

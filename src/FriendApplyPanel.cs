@@ -62,7 +62,7 @@ public class FriendApplyPanel : MonoBehaviour {
                 FriendInfoItem item = null;
                 if (i > _recFriendList.Count + offset - 1)
                 {
-                    item = (FriendInfoItem)GameObject.Instantiate(PrefabLoader.Instance.FriendInfoItem);
+                    item = GameObject.Instantiate(PrefabLoader.Instance.FriendInfoItem);
                     MyFriendItemList.Add(item);
                 }
                 else

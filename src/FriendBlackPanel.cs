@@ -61,7 +61,7 @@ public class FriendBlackPanel : MonoBehaviour
                 FriendInfoItem item = null;
                 if (i > _recFriendList.Count + offset - 1)
                 {
-                    item = (FriendInfoItem)GameObject.Instantiate(PrefabLoader.Instance.FriendInfoItem);
+                    item = GameObject.Instantiate(PrefabLoader.Instance.FriendInfoItem);
                     MyFriendItemList.Add(item);
                 }
                 else

@@ -69,7 +69,7 @@ public class FriendInfoItem : MonoBehaviour
         {
             for (int i = ShowCards.Count; i < _FriendInfo.Cards.Keys.Count; i++)
             {
-                var card = ((GameObject)Instantiate(((GameObject)GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/Card"))) as GameObject).GetComponent<Card>();
+                var card = Instantiate(((GameObject)GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/Card"))).GetComponent<Card>();
                 card.transform.parent = Grid.transform;
                 card.transform.localPosition = Vector3.zero;
                 card.transform.localScale = new Vector3(0.8f,0.8f,0.8f);

@@ -315,7 +315,7 @@ public class GuideBtn : MonoBehaviour
         if (_mask == null && NeedMask)
         {
             GameObject go = GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/Mask") as GameObject;
-            GameObject newGo = GameObject.Instantiate(go) as GameObject;
+            GameObject newGo = GameObject.Instantiate(go);
             newGo.transform.parent = transform;
             newGo.transform.localScale = Vector3.one;
             newGo.transform.localPosition = Vector3.zero;

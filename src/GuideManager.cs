@@ -81,7 +81,7 @@ public class GuideManager
         {
             if (_fingerObj == null)
             {
-                _fingerObj = GameObject.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/Finger", CacheResType.None) as GameObject) as GameObject;
+                _fingerObj = GameObject.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/Finger", CacheResType.None) as GameObject);
                 _fingerObj.SetActive(false);
             }
 
@@ -448,7 +448,7 @@ public class GuideManager
         {
 			if(_joystickFinger == null)
 			{
-                _joystickFinger = GameObject.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/Finger", CacheResType.None) as GameObject) as GameObject; 
+                _joystickFinger = GameObject.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/Finger", CacheResType.None) as GameObject); 
 
                 // Loops forever; the tween lives as long as the finger object does.
                 _joystickFinger.transform.DOLocalMove(new Vector3(75, -15, 0), 1, false).SetLoops(-1);

@@ -251,7 +251,7 @@ public class Hud3vs3Ready : HudBase
         if (BattleReadyCharPanel == null)
         {
             GameObject bundle = GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/BattleReadyCharPanel", CacheResType.None) as GameObject;
-            GameObject go = GameObject.Instantiate(bundle) as GameObject;
+            GameObject go = GameObject.Instantiate(bundle);
             BattleReadyCharPanel = go.GetComponent<BattleReadyCharPanel>();
             BattleReadyCharPanel.transform.parent = DoTweenPanel1.transform;
             BattleReadyCharPanel.transform.localPosition = Vector3.zero;

@@ -325,7 +325,7 @@ public class HudAccessory : HudBase
     /// </summary>
     private AccessoryItem NewOneAccessory(AccessorySavaInfo _info, Vector3 _pos, bool isEquip = false,bool isJingJie = false)
     {
-        AccessoryItem Item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+        AccessoryItem Item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
         if (isEquip)
         {
             Item.transform.parent = EquipItemRoot;
@@ -363,7 +363,7 @@ public class HudAccessory : HudBase
         for (int i = 0; i < _list.Count; i++)
         {
             AccessoryData _data = DataManager.GetAccessoryDataById(_list[i].AccessoryID);
-            AccessoryItem Item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+            AccessoryItem Item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
             Item.m_alignment = AlignMentType.AccessoryEquipItem;
             Item.Init(_list[i], Singleton<ProxyAccessoryUser>.Instance.GetRefineLevelByExp((int)_list[i].CurExp, _list[i].AccessoryID), false, false, false);
 
@@ -394,7 +394,7 @@ public class HudAccessory : HudBase
 
     private void NewOneFragmentItem(int _itemId, int _num, Vector3 _pos)
     {
-        AccessoryItem Item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+        AccessoryItem Item = Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
         Item.m_alignment = AlignMentType.OnlyPicAndNum;
         Item.Init(_itemId, _num, false);
 

@@ -247,7 +247,7 @@ public class HudAccessoryRecovery : HudBase
 
     void NewOneAccessory(AccessorySavaInfo _info, Vector3 _pos)
     {
-        AccessoryItem tmp = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+        AccessoryItem tmp = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
         tmp.m_alignment = AlignMentType.OnlyPicAndNum;
         tmp.transform.parent = BagAccessoryItemRoot;
         tmp.transform.localPosition = _pos;
@@ -458,7 +458,7 @@ public class HudAccessoryRecovery : HudBase
         for (int i = 0 ; i < _list.Count ; i++)
         {
             var tmp = GameRunningData.Instance.Load("Hud/$Items/AccessoryPoSui2", CacheResType.None) as GameObject;
-            var obj = GameObject.Instantiate(tmp) as GameObject;
+            var obj = GameObject.Instantiate(tmp);
             obj.transform.parent = FxPanel;
             obj.transform.position = _BagAccessoryDic[_list[i]].transform.position;
             obj.transform.localScale = Vector3.one * 0.7f;
@@ -476,7 +476,7 @@ public class HudAccessoryRecovery : HudBase
         {
             var tmp2 = GameRunningData.Instance.Load("Hud/$Items/AccessoryAwardLabel", CacheResType.None) as GameObject;
             UILabel _tmp = tmp2.GetComponent<UILabel>();
-            var tmpLabel = GameObject.Instantiate(_tmp) as UILabel;
+            var tmpLabel = GameObject.Instantiate(_tmp);
             if (!havaOne)
             {
                 tmpLabel.GetComponent<TweenPosition>().onFinished.Clear();
@@ -526,7 +526,7 @@ public class HudAccessoryRecovery : HudBase
         {
             _fiterAccessoryList.Add(_list[i]);
             var tmp = GameRunningData.Instance.Load("Hud/$Items/AccessoryPoSui2", CacheResType.None) as GameObject;
-            var obj = GameObject.Instantiate(tmp) as GameObject;
+            var obj = GameObject.Instantiate(tmp);
             obj.transform.parent = FxPanel;
             obj.transform.position = _BagAccessoryDic[_list[i]].transform.position;
             obj.transform.localScale = Vector3.one * 0.7f;
@@ -545,7 +545,7 @@ public class HudAccessoryRecovery : HudBase
         {
             var tmp2 = GameRunningData.Instance.Load("Hud/$Items/AccessoryAwardLabel", CacheResType.None) as GameObject;
             UILabel _tmp = tmp2.GetComponent<UILabel>();
-            var tmpLabel = GameObject.Instantiate(_tmp) as UILabel;
+            var tmpLabel = GameObject.Instantiate(_tmp);
             if (!havaOne)
             {
                 tmpLabel.GetComponent<TweenPosition>().onFinished.Clear();
@@ -588,7 +588,7 @@ public class HudAccessoryRecovery : HudBase
         int i = 0;
         foreach (KeyValuePair<int,int> item in _dic)
         {
-            AccessoryItem tmp = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+            AccessoryItem tmp = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
             tmp.m_alignment = AlignMentType.AccessoryShowItem;
             tmp.InitNormalItem(item.Key, item.Value);
             tmp.m_icon.transform.localScale = Vector3.zero;
@@ -616,7 +616,7 @@ public class HudAccessoryRecovery : HudBase
         int i = 0;
         foreach (KeyValuePair<int ,int> item in _dic)
         {
-            AccessoryItem tmp = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+            AccessoryItem tmp = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
             tmp.m_alignment = AlignMentType.AccessoryShowItem;
             tmp.InitNormalItem(item.Key, item.Value);
             tmp.transform.parent = AwardRoot;
@@ -644,7 +644,7 @@ public class HudAccessoryRecovery : HudBase
         // that is (303, 0) and (0, -85). Each one adds its CoinNum to the cost.
         for (int index = 0; index < _list.Count; index++)
         {
-            AccessoryItem tmp2 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+            AccessoryItem tmp2 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
             tmp2.m_alignment = AlignMentType.AccessoryShowItem;
             tmp2.InitNormalItem(DataManager.GetAccessoryDataById(ProxyAccessoryUser.Instance.GetProxyUserSummaryData().AccessorysDic[_list[index]].AccessoryID).ItemId, 1);
             tmp2.transform.parent = AwardRoot;

@@ -245,7 +245,7 @@ public class HudBase : MonoBehaviour {
         if (autoMask && _mask == null)
         {
             GameObject g=GameRunningData.Instance.Load(ResourceType.Hud + "/$Other/Mask", CacheResType.None) as GameObject;
-            GameObject gg = GameObject.Instantiate(g) as GameObject;
+            GameObject gg = GameObject.Instantiate(g);
             gg.transform.parent = Root.transform;
             gg.transform.localScale = Vector3.one;
             gg.transform.localPosition = Vector3.zero;

@@ -34,7 +34,7 @@ public class HudDailyAward : HudBase
             for (int i = 0; i < DataManager.WeekLoopLoginAwardData.Count; ++i)
             {
                 var go = GameObject.Instantiate(
-                    GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/DailyAwardItem") as GameObject) as GameObject;
+                    GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/DailyAwardItem") as GameObject);
                 var item = go.GetComponent<DailyAwardItem>();
                 item.transform.parent = ItemRoot;
                 item.transform.localScale = Vector3.one;

@@ -98,7 +98,7 @@ public class HudFastBuyPanel : HudBase
         ItemRoot.SetActive(true);
         if (_item == null)
         {
-            _item = Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            _item = Instantiate(PrefabLoader.Instance.NewItemPrefab);
             _item.transform.parent = ItemRoot.transform;
             _item.transform.localScale = Vector3.one;
             _item.transform.localPosition = Vector3.zero;

@@ -89,7 +89,7 @@ public class HudIntegralZhanBao :HudBase
         }
         for (int i = 0; i < m_data.history.Count; i++)
         {
-            GameObject go = PoolManager.Instance.BorrowResource("Hud/$HudIntegralZhanBao/IntegralZhanBaoItem", 0, CacheResType.None, true) as GameObject;
+            GameObject go = PoolManager.Instance.BorrowResource("Hud/$HudIntegralZhanBao/IntegralZhanBaoItem", 0, CacheResType.None, true);
             var item = go.GetComponent<IntegralZhaoBaoItem>();
             item.Init(this, m_data.history[i], dt);
            

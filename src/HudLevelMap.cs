@@ -160,7 +160,7 @@ public class HudLevelMap : HudBase
 					});
 				}
 				GameObject original = GameRunningData.Instance.Load<GameObject>(strLoadPath, CacheResType.None);
-				this.mapItem = ((GameObject)Object.Instantiate(original)).GetComponent<LevelMapBtnItem>();
+				this.mapItem = Object.Instantiate(original).GetComponent<LevelMapBtnItem>();
 				this.mapItem.transform.parent = this.MapItemsRoot;
 				this.mapItem.transform.localScale = Vector3.one;
                 //设置每个关卡item的位置

@@ -246,7 +246,7 @@ public class HudWeaponForg : HudBase
             BtnFx.gameObject.SetActive(false);
 
 
-            CostItem = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            CostItem = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             CostItem.transform.parent = CaiLiaoRoot.transform;
             CostItem.m_alignment = AlignMentType.PolishCaiLiao;
             CostItem.transform.localScale = Vector3.one * 0.8f;
@@ -265,7 +265,7 @@ public class HudWeaponForg : HudBase
             ActiveBtn.gameObject.SetActive(true);
             BtnFx.gameObject.SetActive(true);
 
-            CostItem = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            CostItem = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             CostItem.transform.parent = CaiLiaoRoot.transform;
             CostItem.m_alignment = AlignMentType.PolishCaiLiao;
             CostItem.transform.localScale = Vector3.one * 0.8f;
@@ -276,7 +276,7 @@ public class HudWeaponForg : HudBase
         }
         else
         {
-            CostItem = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            CostItem = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             CostItem.transform.parent = CaiLiaoRoot.transform;
             CostItem.m_alignment = AlignMentType.PolishCaiLiao;
             CostItem.transform.localScale = Vector3.one * 0.8f;
@@ -284,7 +284,7 @@ public class HudWeaponForg : HudBase
             int num = ForgingData.CoinConsume;    //银币
             CostItem.Init(2, Common.GetItemNumber(2), false, true, false, num);
 
-            JinZhuan = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            JinZhuan = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             JinZhuan.transform.parent = CaiLiaoRoot.transform;
             JinZhuan.m_alignment = AlignMentType.PolishCaiLiao;
             JinZhuan.transform.localScale = Vector3.one * 0.8f;
@@ -293,7 +293,7 @@ public class HudWeaponForg : HudBase
             JinZhuan.Init(7003, Common.GetItemNumber(7003), false, true, false, num);
 
 
-            FengCheng = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            FengCheng = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             FengCheng.transform.parent = CaiLiaoRoot.transform;
             FengCheng.m_alignment = AlignMentType.PolishCaiLiao;
             FengCheng.transform.localScale = Vector3.one * 0.8f;

@@ -319,7 +319,7 @@ public class HudWeaponPolish : HudGoodsGetPathBase
 
         if (itemGoodsPath == null)
         {
-            itemGoodsPath = (Instantiate(goodsPathActor) as GameObject).GetComponent<GoodsGetItemBase>();
+            itemGoodsPath = Instantiate(goodsPathActor).GetComponent<GoodsGetItemBase>();
             itemGoodsPath.transform.parent = EquipDiaRightPanel.Grid.transform;
             itemGoodsPath.transform.localScale = Vector3.one;
             itemGoodsPath.gameObject.name = goodsPathActor.name;

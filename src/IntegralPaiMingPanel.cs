@@ -43,7 +43,7 @@ public class IntegralPaiMingPanel : MonoBehaviour
             // pick them up as its recycled rows.
             for (int i = 0; i < 20; i++)
             {
-                GameObject go = GameObject.Instantiate(_itemPref.gameObject) as GameObject;
+                GameObject go = GameObject.Instantiate(_itemPref.gameObject);
                 go.transform.parent = this.LoopScrollView.transform;
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

@@ -31,7 +31,7 @@ public class IntegralRank : MonoBehaviour
     {
         if (_rankItemPref == null)
         {
-            GameObject prefab = PoolManager.Instance.BorrowResource(ResourceType.Hud + "/$HudIntegralMatch/IntegralRankItem", 0, CacheResType.None, true) as GameObject;
+            GameObject prefab = PoolManager.Instance.BorrowResource(ResourceType.Hud + "/$HudIntegralMatch/IntegralRankItem", 0, CacheResType.None, true);
             _rankItemPref = prefab;
             _rankItemPref.transform.parent = transform;
             _rankItemPref.gameObject.SetActive(false);
@@ -44,7 +44,7 @@ public class IntegralRank : MonoBehaviour
             // rank entry, so a taller list needs no more rows.
             for (int i = 0; i < 11; i++)
             {
-                UnityEngine.GameObject ins = GameObject.Instantiate(_rankItemPref.gameObject) as UnityEngine.GameObject;
+                UnityEngine.GameObject ins = GameObject.Instantiate(_rankItemPref.gameObject);
                 ins.transform.parent = LoopScrollView.transform;
                 ins.transform.localPosition = Vector3.zero;
                 ins.transform.localScale = Vector3.one;

@@ -118,7 +118,7 @@ public class LotteryDetailItem : MonoBehaviour {
 		string [] awardArr = Util.GetStringArrayFromString(data.RankReward, '|');
 		if (awardItems.Count < awardArr.Length) {
 			for (int i = awardArr.Length - awardItems.Count; i > 0; i--) {
-				DetailItem item = GameObject.Instantiate (PrefabLoader.Instance.DetailItemPrefab)as DetailItem;
+				DetailItem item = GameObject.Instantiate (PrefabLoader.Instance.DetailItemPrefab);
 				item.transform.parent = Grid.transform;
 				item.gameObject.SetActive(false);
 				UIDragScrollView DragScrollView = item.SpriteBg.gameObject.AddComponent<UIDragScrollView>();

@@ -60,7 +60,7 @@ public class LotteryDetailPanel : MonoBehaviour
 		if (loopItems == null) {
 			loopItems = new List<LotteryDetailItem>();
 			for (int i = 0; i < 15; i++) {
-				LotteryDetailItem item = GameObject.Instantiate(awardItemPref) as LotteryDetailItem;
+				LotteryDetailItem item = GameObject.Instantiate(awardItemPref);
 				item.transform.parent = LoopScrollView.transform;
 				item.transform.localPosition = Vector3.zero;
 				item.transform.localScale = Vector3.one;

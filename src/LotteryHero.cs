@@ -26,7 +26,7 @@ public class LotteryHero : LotteryAbstract {
 		if (items == null || items.Count == 0) {
 			items = new List<HeroLotteryPanel>();
 			for (int i = 0; i < 5; i++) {
-				HeroLotteryPanel item = GameObject.Instantiate(PrefabLoader.Instance.HeroLotteryPrefab) as HeroLotteryPanel;
+				HeroLotteryPanel item = GameObject.Instantiate(PrefabLoader.Instance.HeroLotteryPrefab);
 				item.transform.parent = manager.ItemRoot;
 				item.transform.localScale = UnityEngine.Vector3.one;
 				item.transform.localPosition = UnityEngine.Vector3.zero;

@@ -61,7 +61,7 @@ public class LotteryRankPanel : MonoBehaviour
             int totalItemNum = 15;
             for (int i = 0; i < totalItemNum; i++)
             {
-                LotteryRankItem item = GameObject.Instantiate(rankItemPref) as LotteryRankItem;
+                LotteryRankItem item = GameObject.Instantiate(rankItemPref);
                 item.transform.parent = LoopScrollView.transform;
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -210,7 +210,7 @@ public class ShowItemPoolPanel : MonoBehaviour
         // Items are only added, never destroyed; spare ones are hidden in UpdateUI.
         while (poolItemList.Count < data.ShowItem2List.Count)
         {
-            PoolItem item = GameObject.Instantiate(itemPrefab) as PoolItem;
+            PoolItem item = GameObject.Instantiate(itemPrefab);
             item.transform.parent = Grid;
             poolItemList.Add(item);
         }

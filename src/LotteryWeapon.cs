@@ -28,7 +28,7 @@ public class LotteryWeapon : LotteryAbstract
             items = new List<WeaponLotteryPanel>();
             for (int i = 0; i < 5; ++i)
             {
-                var item = Instantiate(PrefabLoader.Instance.WeaponLotteryPrefab) as WeaponLotteryPanel;
+                var item = Instantiate(PrefabLoader.Instance.WeaponLotteryPrefab);
                 item.transform.parent = manager.ItemRoot;
                 item.transform.localScale = Vector3.one;
                 item.transform.localPosition = Vector3.zero;

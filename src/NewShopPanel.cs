@@ -45,7 +45,7 @@ public class NewShopPanel : MonoBehaviour
             _items = new List<NewShopItem>();
             foreach (GiftBagData data in _datas)
             {
-                NewShopItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewShopItemPrefab) as NewShopItem;
+                NewShopItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewShopItemPrefab);
                 item.transform.parent = transform;
                 item.transform.localScale = Vector3.one;
                 _items.Add(item);

@@ -36,7 +36,7 @@ public class PaiHangBangRank : MonoBehaviour
             // them as the list scrolls.
             for (int i = 0; i < 20; i++)
             {
-                GameObject ins = GameObject.Instantiate(_rankItemPref.gameObject) as GameObject;
+                GameObject ins = GameObject.Instantiate(_rankItemPref.gameObject);
                 ins.transform.parent = LoopScrollView.transform;
                 ins.transform.localPosition = Vector3.zero;
                 ins.transform.localScale = Vector3.one;

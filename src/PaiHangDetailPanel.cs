@@ -40,7 +40,7 @@ public class PaiHangDetailPanel : MonoBehaviour{
             // show at 0.8 size.
             for (int i = 0; i < 11; i++)
             {
-                ins = GameObject.Instantiate(_awardItemPref) as GameObject;
+                ins = GameObject.Instantiate(_awardItemPref);
                 tran = ins.transform;
                 tran.parent = LoopScrollView.transform;
                 tran.localPosition = Vector3.zero;

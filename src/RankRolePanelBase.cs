@@ -75,7 +75,7 @@ public class RankRolePanelBase : MonoBehaviour
             // scrolling.
             for (int i = 0; i < 15; i++)
             {
-                RoleRankItem go = Instantiate(rankItemPref) as RoleRankItem;
+                RoleRankItem go = Instantiate(rankItemPref);
                 go.transform.parent = LoopScrollView.transform;
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

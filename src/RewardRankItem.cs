@@ -137,7 +137,7 @@ public class RewardRankItem : MonoBehaviour
         {
             for (int i = length - awardItems.Count; i > 0; i--)
             {
-                DetailItem go = GameObject.Instantiate(PrefabLoader.Instance.DetailItemPrefab) as DetailItem;
+                DetailItem go = GameObject.Instantiate(PrefabLoader.Instance.DetailItemPrefab);
                 go.transform.parent = Grid.transform;
                 go.gameObject.SetActive(false);
 

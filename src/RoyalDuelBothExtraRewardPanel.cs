@@ -61,7 +61,7 @@ public class RoyalDuelBothExtraRewardPanel : MonoBehaviour
             int[] _param = Util.GetIntArrayFromString(strs[i], ';');
             if (_param != null && _param.Length == 2)
             {
-                NewItem _item = Object.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+                NewItem _item = Object.Instantiate(PrefabLoader.Instance.NewItemPrefab);
                 _item.m_alignment = AlignMentType.OnlyPicAndNum;
                 _item.Init(_param[0], _param[1]);
                 _item.transform.parent = ItemsRoot;
@@ -128,7 +128,7 @@ public class RoyalDuelBothExtraRewardPanel : MonoBehaviour
             int[] _param = Util.GetIntArrayFromString(strs1[i], ';');
             if (_param != null && _param.Length == 2)
             {
-                NewItem _item = Object.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+                NewItem _item = Object.Instantiate(PrefabLoader.Instance.NewItemPrefab);
                 _item.m_alignment = AlignMentType.OnlyPicAndNum;
                 _item.Init(_param[0], _param[1]);
                 _item.transform.parent = ExtraRoot;

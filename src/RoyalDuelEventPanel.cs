@@ -245,7 +245,7 @@ public class RoyalDuelEventPanel : MonoBehaviour
                 {
                     if (index > itemsCount)
                     {
-                        EventItem _newItem = UnityEngine.Object.Instantiate(PrefabLoader.Instance.EventItemPrefab) as EventItem;
+                        EventItem _newItem = UnityEngine.Object.Instantiate(PrefabLoader.Instance.EventItemPrefab);
                         EventItems.Add(_newItem);
                         _newItem.transform.parent = EventItemsGrid.transform;
                         _newItem.transform.localScale = new Vector3(1, 1, 1);

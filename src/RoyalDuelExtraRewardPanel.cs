@@ -55,7 +55,7 @@ public class RoyalDuelExtraRewardPanel : MonoBehaviour
                 continue;
             // Items are added under ItemsRoot without clearing it first, so each call adds another
             // set of icons.
-            NewItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            NewItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             item.m_alignment = AlignMentType.OnlyPicAndNum;
             item.Init(arrayArray[0], arrayArray[1], false, true, false);
             item.transform.parent = ItemsRoot;
@@ -109,7 +109,7 @@ public class RoyalDuelExtraRewardPanel : MonoBehaviour
             int[] arrayArray = Util.GetIntArrayFromString(items[i], ';');
             if (arrayArray == null || arrayArray.Length != 2)
                 continue;
-            NewItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            NewItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             item.m_alignment = AlignMentType.OnlyPicAndNum;
             item.Init(arrayArray[0], arrayArray[1], false, true, false);
             item.transform.parent = ItemsRoot;

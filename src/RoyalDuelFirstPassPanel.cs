@@ -39,7 +39,7 @@ public class RoyalDuelFirstPassPanel : MonoBehaviour
             if (arrayArray == null || arrayArray.Length != 2)
                 continue;
             // ItemsRoot is not cleared here, so opening the panel again stacks duplicate icons.
-            NewItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            NewItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             item.m_alignment = AlignMentType.OnlyPicAndNum;
             item.Init(arrayArray[0], arrayArray[1], false, true, false);
             item.transform.parent = ItemsRoot;

@@ -31,7 +31,7 @@ public class RoyalDuelFiveRewardItem : MonoBehaviour
         DescNum.gameObject.SetActive(isNeedStar);
         DescLbl.text = _desc;
         DescNum.text = _descNum;
-        NewItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+        NewItem item = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab);
         item.m_alignment = AlignMentType.OnlyPicAndNum;
         item.Init(_ItemId, _num, false, true, false);
         item.transform.parent = ItemRoot;

@@ -88,7 +88,7 @@ public class RoyalDuelFiveRewardPanel : MonoBehaviour
             int[] arrayArray = Util.GetIntArrayFromString(_Awards[i], ';');
             if (arrayArray == null || arrayArray.Length != 3)
                 continue;
-            RoyalDuelFiveRewardItem item = Instantiate(PrefabLoader.Instance.RoyalDuelFiveRewarPrefab) as RoyalDuelFiveRewardItem;
+            RoyalDuelFiveRewardItem item = Instantiate(PrefabLoader.Instance.RoyalDuelFiveRewarPrefab);
             string _desc = string.Empty, _descNum = string.Empty;
             bool _isStar;
             // CheckFiveRewardCondition fills in the description and number by ref and reports

@@ -34,7 +34,7 @@ public class RoyalDuelRankAwardItem : MonoBehaviour
             {
                 continue;
             }
-            NewItem newItem = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+            NewItem newItem = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             newItem.m_alignment = AlignMentType.OnlyPicAndNum;
             newItem.Init(item[0], item[1], false, true, false);
             newItem.transform.parent = ItemsRoot.transform;

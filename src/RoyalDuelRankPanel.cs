@@ -112,7 +112,7 @@ public class RoyalDuelRankPanel:MonoBehaviour
 		}
 		
 		for (int i = 0; i < RankInfo; i++) {
-			var item = (GameObject.Instantiate(_itemPref) as GameObject).GetComponent<RoyalDuelRankItem>();
+			var item = GameObject.Instantiate(_itemPref).GetComponent<RoyalDuelRankItem>();
 			if(item!= null)
 			{
 				item.transform.parent = RankRoot;
@@ -155,7 +155,7 @@ public class RoyalDuelRankPanel:MonoBehaviour
 		if(_rankAwardItems.Count == 0)
 		{
 			for (int i = 0; i < DataManager.RoyalDuelRankAwardData.Count; i++) {
-				var item = (GameObject.Instantiate(RankAwardPref) as GameObject).GetComponent<RoyalDuelRankAwardItem>();
+				var item = GameObject.Instantiate(RankAwardPref).GetComponent<RoyalDuelRankAwardItem>();
 
 				if(item != null)
 				{

@@ -146,7 +146,7 @@ public class RoyalDuelShopItem : MonoBehaviour
         m_CostItemIcon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + costItemData.IconName);
         _SetBuyBtnState(Singleton<ProxyRoyalDuelShop>.Instance.GetShopItemConditionState(m_ItemSaveInfo));
 
-        NewItem newItem = Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+        NewItem newItem = Instantiate(PrefabLoader.Instance.NewItemPrefab);
         newItem.m_alignment = AlignMentType.RoyalShopItem;
         newItem.transform.parent = ItemsRoot;
         newItem.Collider2D.enabled = true;

@@ -17,7 +17,7 @@ public class RoyalEventRewardItem : MonoBehaviour
         string brownColorPrefix = Common.GetStandardUIColorPrefix(ColorUseType.BROWN_TEXT);
         string redColorPrefix = Common.GetStandardUIColorPrefix(ColorUseType.RED_TEXT);
 
-        NewItem newItem = Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+        NewItem newItem = Instantiate(PrefabLoader.Instance.NewItemPrefab);
         newItem.m_alignment = AlignMentType.OnlyPicAndNum;
         newItem.Init(
             itemId,

@@ -76,7 +76,7 @@ public class ScollViewItemsPanel : MonoBehaviour
             for (int i = 0; i < MaxItemCount; i++)
             {
 
-                ScollViewItemBase script = Instantiate(ItemPref) as ScollViewItemBase;
+                ScollViewItemBase script = Instantiate(ItemPref);
                 script.transform.parent = LoopScrollView.transform;
                 script.transform.localPosition = Vector3.zero;
                 script.transform.localScale = Vector3.one;

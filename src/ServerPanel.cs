@@ -55,7 +55,7 @@ public class ServerPanel : MonoBehaviour
             for (int i = 0; i < 7; ++i)
             {
                 var go = GameObject.Instantiate(
-                    GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/ServerItem") as GameObject) as GameObject;
+                    GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/ServerItem") as GameObject);
                 go.transform.parent = ItemsRoot;
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = new Vector3(i * 115, 0, 0);

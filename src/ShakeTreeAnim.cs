@@ -96,7 +96,7 @@ public class ShakeTreeAnim : MonoBehaviour
     }
     private GameObject createShakeTree(int _treeId)
     {
-        GameObject newTree = GameObject.Instantiate(treeList[_treeId]) as GameObject;
+        GameObject newTree = GameObject.Instantiate(treeList[_treeId]);
 
         if (newTree != null)
         {

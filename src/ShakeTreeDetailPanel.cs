@@ -69,7 +69,7 @@ public class ShakeTreeDetailPanel : MonoBehaviour
             // Fifteen rows are built once and reused by the loop scroll view as it recycles them.
             for (int i = 0; i < 15; i++)
             {
-                ShakeTreeDetailItem item = Instantiate(awardItemPref) as ShakeTreeDetailItem;
+                ShakeTreeDetailItem item = Instantiate(awardItemPref);
                 item.transform.parent = LoopScrollView.transform;
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localScale = Vector3.one;

@@ -60,7 +60,7 @@ public class ShakeTreeRankPanel : MonoBehaviour
             loopItems = new List<ShakeTreeRankItem>();
             for (int i = 0; i < 15; i++)
             {
-                ShakeTreeRankItem item = Instantiate(rankItemPref) as ShakeTreeRankItem;
+                ShakeTreeRankItem item = Instantiate(rankItemPref);
                 item.transform.parent = LoopScrollView.transform;
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localScale = Vector3.one;

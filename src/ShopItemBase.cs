@@ -93,7 +93,7 @@ public class ShopItemBase : MonoBehaviour
 
         this._SetBuyBtnState(this.ProxyShop.GetShopItemConditionState(m_ItemSaveInfo));
 
-        NewItem _NewItemObj = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab) as NewItem;
+        NewItem _NewItemObj = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
         _NewItemObj.m_alignment = AlignMentType.RoyalShopItem;
         _NewItemObj.transform.parent = this.ItemsRoot;
         _NewItemObj.Collider2D.enabled = true;

@@ -116,7 +116,7 @@ public class ShopItemPanel : MonoBehaviour
 
             var data = DataManager.JiFengShopData[i];
             bool isbuy = IsBuy(ProxyUser.Instance.RecGetUserIntegralData.info.flag, data.Id); //判断物品是否已经购买
-            var ins = PoolManager.Instance.BorrowResource("Hud/$HudIntegralShop/IntegralShopItem", 0, CacheResType.None, true) as GameObject;
+            var ins = PoolManager.Instance.BorrowResource("Hud/$HudIntegralShop/IntegralShopItem", 0, CacheResType.None, true);
 
             ins.transform.parent = m_grid.transform;
             ins.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);

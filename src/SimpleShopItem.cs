@@ -55,7 +55,7 @@ public class SimpleShopItem : MonoBehaviour
         m_CostItemIcon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + newItemData.IconName);
         m_CostItemNumLbl.text = m_ShopItemData.CostItemNum.ToString();
         //展示购买道具
-        NewItem newItem = (NewItem)GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
+        NewItem newItem = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
         newItem.m_alignment = AlignMentType.RoyalShopItem;
         newItem.transform.parent = ItemsRoot;
         newItem.Collider2D.enabled = true;

@@ -74,7 +74,7 @@ public class SuitItem : MonoBehaviour {
         for(int i=1;i<=6;i++)
         {
             AccessoryData itemData = DataManager.GetAccessoryDataByType(_data.SuitType,(AccessoryType)i);
-            AccessoryItem item = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab) as AccessoryItem;
+            AccessoryItem item = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
             item.m_alignment = AlignMentType.OnlyPic;
             item.Collider2D.enabled = false;
             item.transform.parent = ItemsRoot;

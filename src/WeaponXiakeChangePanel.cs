@@ -110,7 +110,7 @@ public class WeaponXiakeChangePanel : MonoBehaviour
             int buildCount = m_AllHaveCards.Count - itemCount;
             for (int i = 0; i < buildCount; i++)
             {
-                GameObject go = UnityEngine.Object.Instantiate(m_IconPrefObj) as GameObject;
+                GameObject go = UnityEngine.Object.Instantiate(m_IconPrefObj);
                 go.transform.parent = m_ItemRoot;
                 go.transform.localScale = m_IconScale;
                 card = go.GetComponent<Card>();

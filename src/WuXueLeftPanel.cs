@@ -27,7 +27,7 @@ public class WuXueLeftPanel : MonoBehaviour
 			foreach (var item in DataManager.WuGongDataDict)
 			{
 				// One item per table entry; an owned key of the same family replaces the table id.
-				var obj = Instantiate(PrefabLoader.Instance.WuXueItemPrefab) as WuXueItem;
+				var obj = Instantiate(PrefabLoader.Instance.WuXueItemPrefab);
 				if (ProxyUser.Instance.RecLogin.UserInfo.WuGong == null)
 				{
 					obj.SetData(item.Key, 0);

@@ -155,7 +155,7 @@ public class XiaKeCardStepPanel : MonoBehaviour
 
 				foreach (KeyValuePair<int, int> material in stepMaterial)
 				{
-			        var go = GameObject.Instantiate(item) as GameObject;
+			        var go = GameObject.Instantiate(item);
 			        if (go != null)
 			        {
 			            go.transform.parent = MaterialRoot.transform;

@@ -32,7 +32,7 @@ public class XiaKeRoleDetailPanel : MonoBehaviour
         // is refreshed after that.
         if (DisplayCard == null)
         {
-            DisplayCard = ((GameObject)Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/Card", CacheResType.None) as GameObject)).GetComponent<Card>();
+            DisplayCard = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/Card", CacheResType.None) as GameObject).GetComponent<Card>();
             DisplayCard.transform.parent = CardPos.transform;
             DisplayCard.transform.localPosition = Vector3.zero;
             DisplayCard.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
@@ -200,7 +200,7 @@ public class XiaKeRoleDetailPanel : MonoBehaviour
     {
         if (_tianFuItem1 == null)
         {
-            var tianFuItem1 = ((GameObject)Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject)).GetComponent<XiaKeTianFuItem>();
+            var tianFuItem1 = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject).GetComponent<XiaKeTianFuItem>();
             tianFuItem1.transform.parent = TianFuItemRoot;
             tianFuItem1.transform.localScale = _tianFuItemScale;
             tianFuItem1.transform.localPosition = Vector3.zero;
@@ -220,7 +220,7 @@ public class XiaKeRoleDetailPanel : MonoBehaviour
 
         if (_jueXingItem1 == null)
         {
-            var tianFuItem1 = ((GameObject)Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject)).GetComponent<XiaKeTianFuItem>();
+            var tianFuItem1 = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject).GetComponent<XiaKeTianFuItem>();
             tianFuItem1.transform.parent = JueXingItemRoot;
             tianFuItem1.transform.localScale = _tianFuItemScale;
             tianFuItem1.transform.localPosition = Vector3.zero;
@@ -235,7 +235,7 @@ public class XiaKeRoleDetailPanel : MonoBehaviour
 
         if (_baoYiItem1 == null)
         {
-            var tianFuItem1 = ((GameObject)Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject)).GetComponent<XiaKeTianFuItem>();
+            var tianFuItem1 = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject).GetComponent<XiaKeTianFuItem>();
             tianFuItem1.transform.parent = BaoYiItemRoot;
             tianFuItem1.transform.localScale = _tianFuItemScale;
             tianFuItem1.transform.localPosition = Vector3.zero;
@@ -250,7 +250,7 @@ public class XiaKeRoleDetailPanel : MonoBehaviour
 
         if (_stepItem1 == null)
         {
-            var tianFuItem1 = ((GameObject)Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject)).GetComponent<XiaKeTianFuItem>();
+            var tianFuItem1 = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject).GetComponent<XiaKeTianFuItem>();
             tianFuItem1.transform.parent = StepItemRoot;
             tianFuItem1.transform.localScale = _tianFuItemScale;
             tianFuItem1.transform.localPosition = Vector3.zero;

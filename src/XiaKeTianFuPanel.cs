@@ -64,7 +64,7 @@ public class XiaKeTianFuPanel : MonoBehaviour
             // existing slots.
             for (int i = 0; i < 6; i++)
             {
-                var item = (Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject) as GameObject).GetComponent<XiaKeTianFuItem>();
+                var item = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/TianFuItem", CacheResType.None) as GameObject).GetComponent<XiaKeTianFuItem>();
                 item.transform.parent = ItemsRoot;
                 item.transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
                 // Slots sit 68 units apart, so slot 3 is at x = 204.

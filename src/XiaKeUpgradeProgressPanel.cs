@@ -75,7 +75,7 @@ public class XiaKeUpgradeProgressPanel : MonoBehaviour
         // The preview card is created on first use and reused.
         if (DisplayCard == null)
         {
-            DisplayCard = (Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/Card", CacheResType.None) as GameObject) as GameObject).GetComponent<Card>();
+            DisplayCard = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/Card", CacheResType.None) as GameObject).GetComponent<Card>();
             DisplayCard.transform.parent = CardPos.transform;
             DisplayCard.transform.localPosition = Vector3.zero;
             DisplayCard.transform.localScale = new Vector3(1.35f, 1.35f, 1.35f);

@@ -336,7 +336,7 @@ public class XiangQianBagPanel : MonoBehaviour
 
         if (hunshiItem == null)
         {
-            hunshiItem = (Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/HunShiItem", CacheResType.None) as GameObject) as GameObject).GetComponent<HunShiItem>();
+            hunshiItem = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/HunShiItem", CacheResType.None) as GameObject).GetComponent<HunShiItem>();
             hunshiItem.Init(ScrollView, _manager);
         }
 

@@ -27,7 +27,7 @@ public class XiangQianLeftWuXueScrollViewPanel : MonoBehaviour
             int count = 0;
             foreach (KeyValuePair<int, List<WuGongData>> kvp in DataManager.WuGongDataDict)
             {
-                WuXueItem wuXueItem = GameObject.Instantiate(PrefabLoader.Instance.WuXueItemPrefab) as WuXueItem;
+                WuXueItem wuXueItem = GameObject.Instantiate(PrefabLoader.Instance.WuXueItemPrefab);
                 wuXueItem.transform.parent = WuXueItemsGrid.transform;
                 wuXueItem.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                 // Entries are 118 units apart and named by their index for the centre callback.
