@@ -104,7 +104,7 @@ public class CaveRushBossPanel : MonoBehaviour
 
     public void Init()
     {
-        CaveRushData data = DataManager.CaveRushData.GetObject((int)ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.CurrentLayer) as CaveRushData;
+        CaveRushData data = DataManager.CaveRushData.GetObject((int)ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.CurrentLayer);
 
         int bossWaveID = data.BossWaveID;
 
@@ -144,7 +144,7 @@ public class CaveRushBossPanel : MonoBehaviour
           57,
           "UI", false, true, false, false);
 
-        CharacterData charaData = DataManager.CharacterData.GetObject(m_BossData.m_CharacterID) as CharacterData;
+        CharacterData charaData = DataManager.CharacterData.GetObject(m_BossData.m_CharacterID);
         m_NameLbl.text = Common.GetNameByIp(charaData.Name);
 
         m_ZDLLbl.text = m_BossData.m_RecZDL.ToString();

@@ -3438,7 +3438,7 @@ public class Common
     /// </summary>
     public static void ResetAllVipRefreshData(RecLogin recLogin, bool deltaReset = false)
     {
-        if ((object)recLogin.UserInfo.ResetCount == null) recLogin.UserInfo.ResetCount = new Dictionary<int, EncryptInt>();
+        if (recLogin.UserInfo.ResetCount == null) recLogin.UserInfo.ResetCount = new Dictionary<int, EncryptInt>();
 
         foreach (VipRefreshType vipType in Enum.GetValues(typeof(VipRefreshType)))
         {

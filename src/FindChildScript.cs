@@ -6,7 +6,7 @@ public class FindChildScript : MonoBehaviour {
 	void Start () {
 		
 		// Looks up the direct child named "7" and logs its GuideBtn id when it has that component.
-		Transform aa = (Transform)transform.Find("7");
+		Transform aa = transform.Find("7");
 		
 		if(aa.GetComponent<GuideBtn>() != null)
 		{

@@ -455,7 +455,7 @@ public class GameRunningData : MonoBehaviour
             {
                 if (kvp.Value.Type == SIroot.Type)
                 {
-                    list.Add((UnequipedHunshiInfo)kvp.Value);
+                    list.Add(kvp.Value);
                 }
             }
             ProxyUser.Instance.PxHunShi.ReqHeCheng(1, list, false);

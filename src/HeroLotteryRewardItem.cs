@@ -43,14 +43,14 @@ public class HeroLotteryRewardItem : MonoBehaviour
             cardinfo.CardId = data.Id;
             // The card is built with the character's default weapon and skin, not the player's
             // current ones.
-            CharacterData chaData = DataManager.CharacterData.GetObject(data.Id) as CharacterData;
+            CharacterData chaData = DataManager.CharacterData.GetObject(data.Id);
             cardinfo.WeaponId = chaData.DefaultWeapon;
             cardinfo.SkinId = chaData.DefaultSkin;
             //给HeroCard赋值
             HeroCard.gameObject.SetActive(true);
             HeroCard.UpdateUI(cardinfo, false, depth);
             CardObj.transform.localScale = Vector3.one;
-            NameLbl.text = Common.GetNameByIp((DataManager.CharacterData.GetObject(data.Id) as CharacterData).Name);
+            NameLbl.text = Common.GetNameByIp(DataManager.CharacterData.GetObject(data.Id).Name);
         }
         else
         {

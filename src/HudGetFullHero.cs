@@ -125,7 +125,7 @@ public class HudGetFullHero : HudBase
 	{
 		cardId = cardIdLst[0].Id;
 		isHasHero = cardIdLst[0].IsHave;
-		itemData = Ex.GetObject(DataManager.NewItemData, cardId) as NewItemData;
+		itemData = Ex.GetObject(DataManager.NewItemData, cardId);
 		cardData = Ex.GetObject(DataManager.CardData, itemData.Id);
 		characterData = Ex.GetObject(DataManager.CharacterData, itemData.Id);
 		cardInfo = new CardInfo();

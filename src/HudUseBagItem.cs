@@ -60,7 +60,7 @@ public class HudUseBagItem : HudBase
 
 	public void SetData(int itemID, int limitCount, int ownCount, int multiNum = 10, string titleName = "使用道具", Action<int> successCallback = null, int defaultUseCount = 1)
 	{
-		m_ItemData = (NewItemData)DataManager.NewItemData.GetObject(itemID);
+		m_ItemData = DataManager.NewItemData.GetObject(itemID);
 		
 		m_BagLimtiUseCount = Singleton<ProxyBag>.Instance.GetCanUseItemCount(m_ItemData.Id, out m_NoEnoughBagType);
 		if (m_BagLimtiUseCount == -1)
@@ -106,7 +106,7 @@ public class HudUseBagItem : HudBase
         m_ItemUseHintLbl.text = string.Empty;
 		if (m_IsShowChangeNumRoot && m_BagLimtiUseCount < m_LimitUseCount)
 		{
-			StorageData storageData = (StorageData)DataManager.StorageData .GetObject((int)m_NoEnoughBagType);
+			StorageData storageData = DataManager.StorageData .GetObject((int)m_NoEnoughBagType);
 			if (storageData == null)
 			{
 				m_ItemUseHintLbl.text = string.Empty;

@@ -132,7 +132,7 @@ public class LotteryItemsPanel : MonoBehaviour
     public void UpdateUI()
     {
         // Assumes the pack has at least one reward; an empty reward list throws here.
-        var newItemData = (NewItemData)DataManager.NewItemData.GetObject((int)_rewards[0].x);
+        var newItemData = DataManager.NewItemData.GetObject((int)_rewards[0].x);
 
         _allItems[0].SetData(newItemData, _depth, _data.IsXiYou);
         _allItems[0].transform.localPosition = new Vector3(0, -150, 0);

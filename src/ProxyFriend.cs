@@ -172,7 +172,7 @@ public class ProxyFriend : Singleton<ProxyFriend>
     public void OnReqLoadData(RecWebBase msg)
     {
         var type = msg as RecDownLoadData;
-        var loadType = (LoadDataType)type.DataType;
+        var loadType = type.DataType;
         switch (loadType)
         {
             case LoadDataType.EXCHANGE_HEADE:

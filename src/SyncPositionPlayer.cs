@@ -18,7 +18,7 @@ public class SyncPositionPlayer
         // Only x and y come from the server position; z stays at the character's current depth.
         // MoveCallBack is passed instead of MoveCallback so state is reset before the user
         // callback runs.
-        Character.MoveCtrl.MovingTo(new Vector3(this.LastSyncPosition.x, this.LastSyncPosition.y, ((Component)this.Character).transform.position.z), new Callback<object, object>(this.MoveCallBack), this.MoveCallbackParam1, this.MoveCallbackParam2, this.SyncPositionSpeed, this.SyncPositionStopToEnd, true);
+        Character.MoveCtrl.MovingTo(new Vector3(this.LastSyncPosition.x, this.LastSyncPosition.y, this.Character.transform.position.z), new Callback<object, object>(this.MoveCallBack), this.MoveCallbackParam1, this.MoveCallbackParam2, this.SyncPositionSpeed, this.SyncPositionStopToEnd, true);
         // Set after the move starts.
         this._moving = true;
     }

@@ -104,7 +104,7 @@ public class WuXueStepPanel : MonoBehaviour
         _curLv = curLv;
 
         _wuGongId = wuGongId;
-        _wuGongData = DataManager.WuGongData.GetObject(wuGongId) as WuGongData;
+        _wuGongData = DataManager.WuGongData.GetObject(wuGongId);
 
         _wuGongNextData = DataManager.GetNextStepWuGongData(_wuGongData);
     }
@@ -177,7 +177,7 @@ public class WuXueStepPanel : MonoBehaviour
             ProgressRoot.SetActive(true);
             // Only reached when a next step exists. The material always comes from the next step's
             // data, not the current step's.
-            NewItemData itemData = DataManager.NewItemData.GetObject(_nextWuGongData.UpgradeStepItemId2) as NewItemData;
+            NewItemData itemData = DataManager.NewItemData.GetObject(_nextWuGongData.UpgradeStepItemId2);
             StepItemSprite.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + itemData.IconName);//更改物品设置
             // An item missing from the bag counts as 0 owned.
             int currentItemNum = 0;
@@ -308,7 +308,7 @@ public class WuXueStepPanel : MonoBehaviour
         #region 技能状态
         float buffTime = 0f, nextBuffTime;
         List<int> skillComp = null;
-        SkillData data = DataManager.SkillData.GetObject(_wuGongData.SkillId) as SkillData;
+        SkillData data = DataManager.SkillData.GetObject(_wuGongData.SkillId);
         if (data != null)
         {
             skillComp = new List<int>();
@@ -333,7 +333,7 @@ public class WuXueStepPanel : MonoBehaviour
         // one non-zero comp, otherwise skillComp[0] throws.
         if (skillComp != null)//取出表象组合里面的，第一个表象里面的，BUFF参数，查表获取数值
         {
-            SkillCompData skillCompData = DataManager.SkillCompData.GetObject(skillComp[0]) as SkillCompData;
+            SkillCompData skillCompData = DataManager.SkillCompData.GetObject(skillComp[0]);
             BuffParamBase skillBufParam = BuffFactory.Instance.CreateBuffParam((BuffType)skillCompData.BuffType1, skillCompData.BuffParam1);//获取BUFF参数
             buffTime = skillBufParam.BuffTime;
         }

@@ -79,10 +79,10 @@ public class WuXueUpgradePanel : MonoBehaviour
         _curLv = curLv;
 
         _wuGongId = wuGongId;
-        _wuGongData = DataManager.WuGongData.GetObject(wuGongId) as WuGongData;
+        _wuGongData = DataManager.WuGongData.GetObject(wuGongId);
         // Upgrade rows are keyed by level. A missing row leaves _wuGongNextUpgradeData holding its
         // previous value.
-        _wuGongUpgradeData = DataManager.WuGongUpgradeData.GetObject(_curLv) as WuGongUpgradeData;
+        _wuGongUpgradeData = DataManager.WuGongUpgradeData.GetObject(_curLv);
         if (_wuGongUpgradeData != null)
           _wuGongNextUpgradeData = DataManager.GetNextLvWuGongData(_wuGongUpgradeData);
     }

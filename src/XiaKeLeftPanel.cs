@@ -151,7 +151,7 @@ public class XiaKeLeftPanel : MonoBehaviour
             return;
         }
         var guideComponent = AllHeroCards[cardId].GetComponent<GuideBtn>();
-        if ((UnityEngine.Object) guideComponent == (UnityEngine.Object) null)
+        if (guideComponent == null)
             guideComponent = AllHeroCards[cardId].gameObject.AddComponent<GuideBtn>();
         guideComponent.GuideBtnId = guideBtnId;
     }

@@ -311,7 +311,7 @@ public class XiangQianBagPanel : MonoBehaviour
     /// <param name="item"></param>
     private void Recycle(HunShiItem item)
     {
-        HunShiItem t = item as HunShiItem;
+        HunShiItem t = item;
         if (_items.Contains(t))
         {
             _items.Remove(t);
