@@ -399,7 +399,7 @@ public class AccessoryItem : MonoBehaviour {
 		Sprite spriteItem = Common.GetSpriteFromResources( ResourceType.Textures + "/$Goods/" + _data.IconName,false);
 
         m_icon.sprite2D = null;
-		if(spriteItem != (Sprite)null)
+		if(spriteItem != null)
         {
 			float rate = (float)spriteItem.rect.width/(float)spriteItem.rect.height;
 			m_icon.sprite2D = spriteItem;

@@ -285,7 +285,7 @@ public class CaveRushBottomPanel : MonoBehaviour
         }
         else
         {
-            m_HudCaveRush.m_CaveRushChangeCurrentXiaKePanel.Init((System.Action)null);
+            m_HudCaveRush.m_CaveRushChangeCurrentXiaKePanel.Init(null);
         }
     }
 
@@ -619,7 +619,7 @@ public class CaveRushBottomPanel : MonoBehaviour
         {
             Singleton<CaveRushMopUtils>.Instance.CheckCanStartMop(() =>
             {
-                m_HudCaveRush.m_CaveRushChangeCurrentXiaKePanel.Init(_ConfirmStartMop, (System.Action)null);
+                m_HudCaveRush.m_CaveRushChangeCurrentXiaKePanel.Init(_ConfirmStartMop, null);
                 Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.CAVE_RUSH_UPDATE_CHANGE_MEMBER_UI_MOP.ToString());
             });
         }

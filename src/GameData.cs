@@ -620,7 +620,7 @@ public class UserInfo
                 _flag = true;
             }
         }
-        return _flag ? _best : (KeyValuePair<int, int>?)null;
+        return _flag ? _best : null;
     }
 
     //检查魂石是否足够

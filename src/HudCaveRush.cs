@@ -220,7 +220,7 @@ public class HudCaveRush : HudBase
 
     private void _OpenChangeCurrentBattleXiaKe()
     {
-        m_CaveRushChangeCurrentXiaKePanel.Init((Action)null);
+        m_CaveRushChangeCurrentXiaKePanel.Init(null);
     }
 
     private void _OnClickEnemy(CaveRushEnemyData enemyData, int pathIndex)

@@ -1618,7 +1618,7 @@ public class ReqWebBase
     private void TimeOut()
     {
         PGDebug.LogError("超时请求: " + WebMsgType.ToString());
-        OnRequestFinished((BestHTTP.HTTPRequest) null, (BestHTTP.HTTPResponse) null);
+        OnRequestFinished(null, null);
     }
 
     /// <summary>
