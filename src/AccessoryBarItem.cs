@@ -17,7 +17,7 @@ public class AccessoryBarItem : MonoBehaviour
 		int TotalExp = _targetLevel;
 		int UsedExp = Singleton<ProxyAccessoryUser>.Instance.GetRefineLevelByExp((int)_info.CurExp, _info.AccessoryID);
 		ProcessLabel.text = UsedExp.ToString() + "/" + TotalExp.ToString();
-		ItemSlider.value = (float)UsedExp / (float)TotalExp;
+		ItemSlider.value = (float)UsedExp / TotalExp;
 		ItemNaneLabel.text = Ex.GetObject(DataManager.NewItemData,DataManager.GetAccessoryDataById(_info.AccessoryID).ItemId).Name;
 		// Qualities outside these four leave the label's colour as it was.
 		switch((QUALITY_EMUM)Ex.GetObject(DataManager.NewItemData,DataManager.GetAccessoryDataById(_info.AccessoryID).ItemId).ItemQuality)

@@ -411,7 +411,7 @@ public class AccessoryItem : MonoBehaviour {
             m_icon.width = m_width;
 			// Height keeps the sprite's aspect ratio; for example a 96 by 128 sprite has rate
 			// 0.75, so a width of 54 gives a height of 72.
-			m_icon.height = (int)((float)m_width/rate);
+			m_icon.height = (int)(m_width/rate);
             _AdjustWuXueIconSize();
         }
         

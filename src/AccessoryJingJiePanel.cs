@@ -85,9 +85,9 @@ public class AccessoryJingJiePanel : MonoBehaviour
         // configured ratio + awake rate × awake add. Each float product is truncated to int
         // separately. The ratio is cast to int before the multiply, so any fractional ratio is
         // dropped.
-        int AttackBefore = ed.BasicsAttack + (int)((float)DataManager.GetAccessoryUpgradeDataByLevel(lv).AttackAdd * ed.LevelAttackAddRate * (1f + aad.AccessoryRefineAdd)) + (_AccessoryData.AttackPotential * (int)Common.GetStaticData(StaticDataEnum.GONGJIQIANLIZHI_BILI)) + (int)((float)ed.AwakeAttackAddRate * aad.AttackAdd);
-        int DefenceBefore = ed.BasicsDefence + (int)((float)DataManager.GetAccessoryUpgradeDataByLevel(lv).DefenceAdd * ed.LevelDefenceAddRate * (1f + aad.AccessoryRefineAdd)) + (_AccessoryData.DefensePotential * (int)Common.GetStaticData(StaticDataEnum.FANGYUQIANLIZHI_BILI)) + (int)((float)ed.AwakeDefenceAddRate * aad.DefenceAdd);
-        int LifeBefore = ed.BasicsHealth + (int)((float)DataManager.GetAccessoryUpgradeDataByLevel(lv).HealthAdd * ed.LevelHealthAddRate * (1f + aad.AccessoryRefineAdd)) + (_AccessoryData.HpPotential * (int)Common.GetStaticData(StaticDataEnum.XULIANGQIANLIZHI_BILI)) + (int)((float)ed.AwakelHealthAddRate * aad.HealthAdd);
+        int AttackBefore = ed.BasicsAttack + (int)(DataManager.GetAccessoryUpgradeDataByLevel(lv).AttackAdd * ed.LevelAttackAddRate * (1f + aad.AccessoryRefineAdd)) + (_AccessoryData.AttackPotential * (int)Common.GetStaticData(StaticDataEnum.GONGJIQIANLIZHI_BILI)) + (int)((float)ed.AwakeAttackAddRate * aad.AttackAdd);
+        int DefenceBefore = ed.BasicsDefence + (int)(DataManager.GetAccessoryUpgradeDataByLevel(lv).DefenceAdd * ed.LevelDefenceAddRate * (1f + aad.AccessoryRefineAdd)) + (_AccessoryData.DefensePotential * (int)Common.GetStaticData(StaticDataEnum.FANGYUQIANLIZHI_BILI)) + (int)((float)ed.AwakeDefenceAddRate * aad.DefenceAdd);
+        int LifeBefore = ed.BasicsHealth + (int)(DataManager.GetAccessoryUpgradeDataByLevel(lv).HealthAdd * ed.LevelHealthAddRate * (1f + aad.AccessoryRefineAdd)) + (_AccessoryData.HpPotential * (int)Common.GetStaticData(StaticDataEnum.XULIANGQIANLIZHI_BILI)) + (int)((float)ed.AwakelHealthAddRate * aad.HealthAdd);
 
         AccessoryData ef = DataManager.GetAccessoryDataById(Newinfo.AccessoryID);
         AccessoryAwakeData aaf = DataManager.GetAccessoryAwakeDataByStar(Newinfo.AwakeLevel);
@@ -95,9 +95,9 @@ public class AccessoryJingJiePanel : MonoBehaviour
         // This uses the same formula as the "before" totals, but with the evolved item's data.
         // Awake level, exp and potentials are copied unchanged, so only the per-item rates and
         // base values can differ.
-        int AttackAfter = ef.BasicsAttack + (int)((float)DataManager.GetAccessoryUpgradeDataByLevel(lf).AttackAdd * ef.LevelAttackAddRate * (1f + aaf.AccessoryRefineAdd)) + (Newinfo.AttackPotential * (int)Common.GetStaticData(StaticDataEnum.GONGJIQIANLIZHI_BILI)) + (int)((float)ef.AwakeAttackAddRate * aaf.AttackAdd);
-        int DefenceAfter = ef.BasicsDefence + (int)((float)DataManager.GetAccessoryUpgradeDataByLevel(lf).DefenceAdd * ef.LevelDefenceAddRate * (1f + aaf.AccessoryRefineAdd)) + (Newinfo.DefensePotential * (int)Common.GetStaticData(StaticDataEnum.FANGYUQIANLIZHI_BILI)) + (int)((float)ef.AwakeDefenceAddRate * aaf.DefenceAdd);
-        int LifeAfter = ef.BasicsHealth + (int)((float)DataManager.GetAccessoryUpgradeDataByLevel(lf).HealthAdd * ef.LevelHealthAddRate * (1f + aaf.AccessoryRefineAdd)) + (Newinfo.HpPotential * (int)Common.GetStaticData(StaticDataEnum.XULIANGQIANLIZHI_BILI)) + (int)((float)ef.AwakelHealthAddRate * aaf.HealthAdd);
+        int AttackAfter = ef.BasicsAttack + (int)(DataManager.GetAccessoryUpgradeDataByLevel(lf).AttackAdd * ef.LevelAttackAddRate * (1f + aaf.AccessoryRefineAdd)) + (Newinfo.AttackPotential * (int)Common.GetStaticData(StaticDataEnum.GONGJIQIANLIZHI_BILI)) + (int)((float)ef.AwakeAttackAddRate * aaf.AttackAdd);
+        int DefenceAfter = ef.BasicsDefence + (int)(DataManager.GetAccessoryUpgradeDataByLevel(lf).DefenceAdd * ef.LevelDefenceAddRate * (1f + aaf.AccessoryRefineAdd)) + (Newinfo.DefensePotential * (int)Common.GetStaticData(StaticDataEnum.FANGYUQIANLIZHI_BILI)) + (int)((float)ef.AwakeDefenceAddRate * aaf.DefenceAdd);
+        int LifeAfter = ef.BasicsHealth + (int)(DataManager.GetAccessoryUpgradeDataByLevel(lf).HealthAdd * ef.LevelHealthAddRate * (1f + aaf.AccessoryRefineAdd)) + (Newinfo.HpPotential * (int)Common.GetStaticData(StaticDataEnum.XULIANGQIANLIZHI_BILI)) + (int)((float)ef.AwakelHealthAddRate * aaf.HealthAdd);
 
         // Each gain shown is the after total minus the before total, with a "+" added in front. A
         // negative difference therefore renders as "+-3", not as a loss.

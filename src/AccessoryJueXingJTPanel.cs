@@ -82,7 +82,7 @@ public class AccessoryJueXingJTPanel : MonoBehaviour
 			accessoryBarItem.transform.parent = this.ItemRoot;
 			// Three-column grid, 215.5 apart across and 86 down; item 4 sits at column 1, row 1,
 			// giving (215.5, -86).
-			accessoryBarItem.transform.localPosition = new Vector3((float)(i % 3) * 215.5f, (float)(-(float)(i / 3)) * 86f, 0f);
+			accessoryBarItem.transform.localPosition = new Vector3((i % 3) * 215.5f, (float)(-(float)(i / 3)) * 86f, 0f);
 			accessoryBarItem.transform.localScale = Vector3.one * 1f;
 			accessoryBarItem.InitJueXing(equipAccessorysData[i], num);
 		}

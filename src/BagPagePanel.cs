@@ -94,8 +94,8 @@ public class BagPagePanel : MonoBehaviour
         {
             return -1;
         }
-        int lhsQuality = (int)lhsData.ItemQuality;
-        int rhsQuality = (int)rhsData.ItemQuality;
+        int lhsQuality = lhsData.ItemQuality;
+        int rhsQuality = rhsData.ItemQuality;
 
         if (lhsQuality != rhsQuality)//品质小的排后
         {

@@ -43,7 +43,7 @@ public class BattleReadyInfoPanel : MonoBehaviour
 		else
 		{
 			// Casting to int truncates rather than rounds: 2 wins of 3 gives 66.66, shown as 66%.
-			WinRate.text = string.Format("{0}%", (int)((float)ProxyUser.Instance.RecPVPInfo.pvpinfo.win / (float)ProxyUser.Instance.RecPVPInfo.pvpinfo.total * 100f));
+			WinRate.text = string.Format("{0}%", (int)((float)ProxyUser.Instance.RecPVPInfo.pvpinfo.win / ProxyUser.Instance.RecPVPInfo.pvpinfo.total * 100f));
 		}
 		Common.CreateDuanWeiIcon(paragraphData, DuanWeiItemRoot, ref _duanWeiItem, false);
 		

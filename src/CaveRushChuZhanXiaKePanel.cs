@@ -119,7 +119,7 @@ public class CaveRushXiaKeData
             // Example: 0.5 × 1001 = 500.5 gives 500, because Mathf.RoundToInt rounds halves to
             // even. A small percent such as 0.0004 × 1000 rounds to 0, which counts as dead
             // elsewhere.
-            return (int)Mathf.RoundToInt(m_CurHPPercent * Health);
+            return Mathf.RoundToInt(m_CurHPPercent * Health);
         }
     }
 

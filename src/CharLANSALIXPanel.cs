@@ -41,7 +41,7 @@ public class CharLANSALIXPanel : MonoBehaviour
 		}
 		else
 		{
-			this._curStar = (int)(ProxyUser.Instance.RecLogin.UserInfo.Cards[this._cardInfo.CardId] + this._cardData.CardStarShowAdd);
+			this._curStar = ProxyUser.Instance.RecLogin.UserInfo.Cards[this._cardInfo.CardId] + this._cardData.CardStarShowAdd;
 			this._curStarLANSALIX = ProxyUser.Instance.CalculateSingleCardValue(this._cardData);
 			this.CurAddAttackLbl.text = this._curStarLANSALIX.x.ToString();
 			this.CurAddDefenceLbl.text = this._curStarLANSALIX.y.ToString();

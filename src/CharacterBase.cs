@@ -1425,7 +1425,7 @@ public class CharacterBase : WorldGoods
     {
         // Returns a value in the range 0 to 1 when health is clamped. If MaxHealth is 0, the float
         // division gives NaN or infinity.
-        return (float)CharacterUnit.CurHealth / (float)CharacterUnit.MaxHealth;
+        return (float)CharacterUnit.CurHealth / CharacterUnit.MaxHealth;
     }
 
     /// <summary>

@@ -2970,7 +2970,7 @@ public class Common
         float teamFightingCapacity = (floatArr1[card1.CardStar + cardData1.CardStarShowAdd - 1] +
                                      floatArr2[card2.CardStar + cardData2.CardStarShowAdd - 1] +
                                      floatArr3[card3.CardStar + cardData3.CardStarShowAdd - 1])
-                                     * (int)CalculateFightingCapacity((float)attack, (float)defence, (float)health);
+                                     * (int)CalculateFightingCapacity(attack, defence, health);
         return (int)teamFightingCapacity;
     }
 
@@ -3418,7 +3418,7 @@ public class Common
 
         for (int i = 0; i < number; i++)
         {
-            int index = (int)UnityEngine.Random.Range(0, newItemData.Count);
+            int index = UnityEngine.Random.Range(0, newItemData.Count);
 
             if (!retData.ContainsKey(newItemData[index].Id))
             {
@@ -3708,7 +3708,7 @@ public class Common
     /// </summary>
     public static float GetScreenAdjustValue()
     {
-        float _adjust = ((float)Screen.width / (float)Screen.height) / (16f / 9f);
+        float _adjust = ((float)Screen.width / Screen.height) / (16f / 9f);
         return _adjust;
     }
 

@@ -1382,7 +1382,7 @@ public static class DataManager
         // A nonzero skinID is looked up directly without touching the character table.
         if (skinID != 0)
         {
-            return SkinData.GetObject((int)skinID);
+            return SkinData.GetObject(skinID);
         }
         CharacterData charaterData = CharacterData.GetObject(charID);
         return GetSkinDataByID(charaterData, skinID);
@@ -2422,7 +2422,7 @@ public static class DataManager
     {
         // v is the ratio of our power to theirs. Float division does not throw: a zero divisor
         // gives Infinity, or NaN when both are zero.
-        float v = (float)myCPPoint / (float)theirCPPoint;
+        float v = (float)myCPPoint / theirCPPoint;
         float attackRatio = 1;
         float attackRate = 1;
         float min = 0;
@@ -2483,7 +2483,7 @@ public static class DataManager
     /// </summary>
     public static float GetJiFenShaiHealthRate(int myCPPoint, int theirCPPoint)
     {
-        float v = (float)myCPPoint / (float)theirCPPoint;
+        float v = (float)myCPPoint / theirCPPoint;
         float attackRatio = 1;
         float attackRate = 1;
         float min = 0;

@@ -34,7 +34,7 @@ public class DefenceModeUIPanel : LevelModeUIPanel
     {
         base.OnLevelWaveTrigger(index);
         // Index is zero-based; index 2 of 5 waves shows 3/5 and a slider value of 0.6.
-        CurWaveSlider.value = (float)(index + 1)/(float)_manager.LevelMode.WaveCount;
+        CurWaveSlider.value = (float)(index + 1)/_manager.LevelMode.WaveCount;
         CurWaveLbl.text = (index + 1).ToString() + "/" + _manager.LevelMode.WaveCount.ToString();
         WaveValueLbl.text = (index + 1).ToString();
         WaveTips.gameObject.SetActive(true);

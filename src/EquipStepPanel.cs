@@ -131,12 +131,12 @@ public class EquipStepPanel : MonoBehaviour
 
     if (_itemData != null)
     {
-      int haveNum = ProxyUser.Instance.GetPackageItemNumber((int)_itemData.Id);
+      int haveNum = ProxyUser.Instance.GetPackageItemNumber(_itemData.Id);
       int needNum = _equipData.UpgradeStepItemNumber;
       ProgressLbl.text = haveNum.ToString() + "/" + needNum.ToString();
       // Ratio of owned to needed materials, e.g. 3 owned of 5 needed gives 0.6. Stepping is
       // allowed only at 1 or more.
-      ProgressSlider.value = (float)haveNum/(float)needNum;
+      ProgressSlider.value = (float)haveNum/needNum;
       if (ProgressSlider.value < 1)
       {
         _canStep = false;

@@ -56,7 +56,7 @@ public class FightModeKOF : FightModeBase
         StreetControl.Instance.CreateStreet(false, _sceneStreetId);
         // Half the visible width in world units: orthographic size times aspect ratio, e.g. 2.7 *
         // 1920/1080 = 4.8.
-        float offset = CameraManager.Instance.Camera.orthographicSize * ((float)Screen.width / (float)Screen.height);
+        float offset = CameraManager.Instance.Camera.orthographicSize * ((float)Screen.width / Screen.height);
         // The x range is shrunk on both sides by that half width plus the configured PVP offset,
         // so fighters stay within the part of the arena the camera shows.
         SceneManager.Instance.SetMoveRange(new Vector2(6.5f - 0.2f - offset - Common.GetStaticData(StaticDataEnum.PVP_MOVE_OFFSET), 4.5f + offset + Common.GetStaticData(StaticDataEnum.PVP_MOVE_OFFSET)), Common.GetMapRangeY(_sceneStreetId));

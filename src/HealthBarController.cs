@@ -37,7 +37,7 @@ public class HealthBarController : MonoBehaviour
     {
         // This divides by MaxHealth, so a zero MaxHealth gives NaN or infinity. A ratio of zero or
         // less hides the whole bar.
-        valuee = (float)_manager.Character.CharacterUnit.CurHealth / (float)_manager.Character.CharacterUnit.MaxHealth;
+        valuee = (float)_manager.Character.CharacterUnit.CurHealth / _manager.Character.CharacterUnit.MaxHealth;
         if (valuee <= 0)
         {
             gameObject.SetActive(false);
@@ -63,7 +63,7 @@ public class HealthBarController : MonoBehaviour
 
                 // Markers sit at fractions of the bar width. With 5 segments they are at 0.2, 0.4,
                 // and so on up to 1.0.
-                HealthDuans[i].transform.localPosition = new Vector3((float)(i + 1) / (float)curDua, 0f, 0f);
+                HealthDuans[i].transform.localPosition = new Vector3((float)(i + 1) / curDua, 0f, 0f);
             }
             else
             {

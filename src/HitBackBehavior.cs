@@ -96,11 +96,11 @@ public class HitBackBehavior : HitBehaviorBase
         float oldCharacterPosX = _character.GetPlanePosition2D().x;
         // Unclamped target: the defender's own X plus the signed HitBackOffset along _hitDir.
         // Example: at X 2, _hitDir 1, offset 3, this gives 5.
-        float totalOffsetX = oldCharacterPosX + (float)_hitDir * skillCompCtrl.Data.HitBackOffset;
+        float totalOffsetX = oldCharacterPosX + _hitDir * skillCompCtrl.Data.HitBackOffset;
         // Cap measured from the attacker rather than the defender: the defender may not end
         // farther than HitBackMaxOffset from the attacker. Example: attacker at 0, _hitDir 1, max
         // 4, cap 4.
-        float curPosOffset = oldAttackCharacterPosX + (float)_hitDir * skillCompCtrl.Data.HitBackMaxOffset;
+        float curPosOffset = oldAttackCharacterPosX + _hitDir * skillCompCtrl.Data.HitBackMaxOffset;
 
         _finalHitPosX = oldCharacterPosX;
         // 绝对退后，直接赋值

@@ -308,7 +308,7 @@ public class HitFlyBehavior : HitBehaviorBase
         // Unclamped landing X is horizontal force times flight time. Example: force 3, time 0.8,
         // gives 2.4 past the start.
         float originOffsetX = flyForce.x * timeForFloat;
-        float curPosOffset = oldSrcPosX + (float)_hitDir * _skillCompCtrl.Data.HitFlyMaxOffsetX;
+        float curPosOffset = oldSrcPosX + _hitDir * _skillCompCtrl.Data.HitFlyMaxOffsetX;
         float futurePosUnclampedOffsetX = this._character.GetPlanePosition2D().x + originOffsetX;
         float oldCharacterPosX = _character.GetPlanePosition2D().x;
         // 最终计算出来的偏移X

@@ -72,8 +72,8 @@ public class HudBattleSettle : HudBase
 		// Daily and weekly match counters each rise by one per finished match.
 		pvpdayNumm += 1;
 		pvpweekNumm += 1;
-		PlayerPrefsUtil.SetInt (PlayerPrefsEnum.PvpdayNum.ToString(), (int)pvpdayNumm);
-		PlayerPrefsUtil.SetInt (PlayerPrefsEnum.PvpweekNum.ToString(), (int)pvpweekNumm);
+		PlayerPrefsUtil.SetInt (PlayerPrefsEnum.PvpdayNum.ToString(), pvpdayNumm);
+		PlayerPrefsUtil.SetInt (PlayerPrefsEnum.PvpweekNum.ToString(), pvpweekNumm);
 	}
 
 	public void UpdateUI(int winUserId, int loseUserId, int winAddScore, int loseAddScore)

@@ -185,7 +185,7 @@ public class HudFesDrop : HudBase
                     return;
                 }
 
-                Singleton<HuoDongFesDropManager>.Instance.ReqUpdateIntegral((int)(ProxyUser.Instance.RecLogin.UserInfo.m_FesDropRankIntegral + buyNum), 
+                Singleton<HuoDongFesDropManager>.Instance.ReqUpdateIntegral(ProxyUser.Instance.RecLogin.UserInfo.m_FesDropRankIntegral + buyNum, 
                     () => 
                 {
                     fastBuy.Invoke_Buy();

@@ -124,9 +124,9 @@ public class HudMultiAwards : HudBase
         NewItemData newItemData = Ex.GetObject(DataManager.NewItemData, (int)itemData.id);
         // The quality is checked against the array bounds. An out-of-range quality keeps the
         // label's existing colour.
-        if (0 <= (int)newItemData.ItemQuality && (int)newItemData.ItemQuality < m_SpecificQualityColorArr.Length)
+        if (0 <= newItemData.ItemQuality && newItemData.ItemQuality < m_SpecificQualityColorArr.Length)
         {
-            itemObjScript.m_NameLbl.color = m_SpecificQualityColorArr[(int)newItemData.ItemQuality];
+            itemObjScript.m_NameLbl.color = m_SpecificQualityColorArr[newItemData.ItemQuality];
         }
         itemObjScript.m_NameLbl.effectStyle = UILabel.Effect.None;
         itemObjScript.m_NameLbl.transform.localScale = new Vector3(0.6f,0.6f,0.6f);
@@ -173,7 +173,7 @@ public class HudMultiAwards : HudBase
         string fxPath = string.Empty;
         // The effect path is chosen by item quality. Only the non-empty entries of m_FxPathArr
         // spawn an effect.
-        int selectedFxNum = (int)(newItemData.ItemQuality);
+        int selectedFxNum = newItemData.ItemQuality;
         if (0 <= selectedFxNum && selectedFxNum < m_FxPathArr.Length)
         {
             fxPath = m_FxPathArr[selectedFxNum];

@@ -250,7 +250,7 @@ public class HudNextLevelTip : MonoBehaviour {
 
         CurMaxSuiPianLbl.text = _curSuiPian + "/" + _needSuiPianNum;
         // The fill is capped at 1, e.g. 150 of 140 would give 1.07.
-        SuiPianProgressSprite.fillAmount = (float)_curSuiPian / (float)_needSuiPianNum;
+        SuiPianProgressSprite.fillAmount = (float)_curSuiPian / _needSuiPianNum;
         if (SuiPianProgressSprite.fillAmount > 1.0f)
         {
             SuiPianProgressSprite.fillAmount = 1.0f;

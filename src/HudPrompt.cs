@@ -62,7 +62,7 @@ public class HudPrompt : HudBase
         // Cost scales with the count: full fast-finish cost times remindCount over the limit
         // count. With cost 30, limit 3 and count 2: 30 * (2/3) = 20. The int cast truncates, and a
         // limit of zero divides by zero.
-        int num = (int)((float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_FAST_FINISH_COST) * ((float)this._remindCount / (float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT)));
+        int num = (int)((float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_FAST_FINISH_COST) * (this._remindCount / (float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT)));
         this.CostGoldLbl.text = num.ToString();
     }
 
@@ -70,7 +70,7 @@ public class HudPrompt : HudBase
     {
         // Must match the figure shown in UpdateUI, or the player is charged a different amount
         // than displayed.
-        int num = (int)((float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_FAST_FINISH_COST) * ((float)this._remindCount / (float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT)));
+        int num = (int)((float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_FAST_FINISH_COST) * (this._remindCount / (float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT)));
         if (this._data.Id == 1002)
         {
             AudioManager.PlaySound(AudioManager.ResourcesExpArwardPath, 0.1f, 1f);

@@ -248,7 +248,7 @@ public class HudYaoQianShu : HudBase
 	{
 		if (this.RemindSecond > 0.0)
 		{
-			this.RemindSecond -= (double)Time.deltaTime;
+			this.RemindSecond -= Time.deltaTime;
 		}
 		this.updateCountDown();
 		this.updateBtnsState();
@@ -398,14 +398,14 @@ public class HudYaoQianShu : HudBase
 
 	private int getOnceExpend()
 	{
-		int time = (int)this.TreeDataManager.TreeInfo.ShakeCount - (int)(this.TreeDataManager.TreeInfo.ZhaoCaiTieCount + (3 - this.TreeDataManager.TreeInfo.FreeCount));
+		int time = (int)this.TreeDataManager.TreeInfo.ShakeCount - (this.TreeDataManager.TreeInfo.ZhaoCaiTieCount + (3 - this.TreeDataManager.TreeInfo.FreeCount));
 		return DataManager.GetShakeOnceExpend(time);
 	}
 
 	private float getTenExpend()
 	{
-		int time = (int)this.TreeDataManager.TreeInfo.ShakeCount - (int)(this.TreeDataManager.TreeInfo.ZhaoCaiTieCount + (3 - this.TreeDataManager.TreeInfo.FreeCount));
-		return (float)DataManager.GetShakeTenExpend(time) * MonoSingleton<ProxyShakeTree>.instance.Discount;
+		int time = (int)this.TreeDataManager.TreeInfo.ShakeCount - (this.TreeDataManager.TreeInfo.ZhaoCaiTieCount + (3 - this.TreeDataManager.TreeInfo.FreeCount));
+		return DataManager.GetShakeTenExpend(time) * MonoSingleton<ProxyShakeTree>.instance.Discount;
 	}
 
 	public void OnOnceShakeFreeClick()
@@ -475,13 +475,13 @@ public class HudYaoQianShu : HudBase
 				HudTips.Instance.PlayTip("大侠您今天已经摇满200次，休息一下明天再来吧！", 1f, 0f, false, null);
 				return false;
 			}
-			if ((int)(this.TreeDataManager.TreeInfo.ShakeCount + _num) > this.TreeDataManager.MaxShakeNumber)
+			if (this.TreeDataManager.TreeInfo.ShakeCount + _num > this.TreeDataManager.MaxShakeNumber)
 			{
 				HudTips.Instance.PlayTip("大侠您今日的剩余摇钱次数已经无法十连抽了哦！", 1f, 0f, false, null);
 				return false;
 			}
 		}
-		else if ((int)(this.TreeDataManager.TreeInfo.ShakeCount + _num) > this.TreeDataManager.MaxShakeNumber)
+		else if (this.TreeDataManager.TreeInfo.ShakeCount + _num > this.TreeDataManager.MaxShakeNumber)
 		{
 			HudTips.Instance.PlayTip("大侠您今天已经摇满200次，休息一下明天再来吧！", 1f, 0f, false, null);
 			return false;

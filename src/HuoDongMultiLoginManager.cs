@@ -36,7 +36,7 @@ public class HuoDongMultiLoginManager : Singleton<HuoDongMultiLoginManager>
             activityDatas.Add(ProxyUser.Instance.RecServerControl.MultiDayLoginActivity);
         }
 
-        return (bool)Singleton<HuoDongManager>.Instance.AddActivityData_Multi<HuoDongMultiLoginPanel, MultiDayLoginActivity>(hudHuoDong, activityDatas,
+        return Singleton<HuoDongManager>.Instance.AddActivityData_Multi<HuoDongMultiLoginPanel, MultiDayLoginActivity>(hudHuoDong, activityDatas,
             (int)HuoDongType.MultiLogin, (int)HuoDongType.MultiLogin, "HuoDongMultiLoginPanel", RedPointType.活动_多日连续登陆);
     }
 

@@ -24,7 +24,7 @@ public class HuoDongZhaoMuManager : Singleton<HuoDongZhaoMuManager>
 
     public bool AddActivityData(HudHuoDongBase hudHuoDong)
     {
-        return (bool)Singleton<HuoDongManager>.instance.AddActivityData_Multi<HuoDongZhaoMuTaskPanel, NewLotteryActivity>(hudHuoDong, ProxyUser.Instance.RecServerControl.NewLotteryActivity,
+        return Singleton<HuoDongManager>.instance.AddActivityData_Multi<HuoDongZhaoMuTaskPanel, NewLotteryActivity>(hudHuoDong, ProxyUser.Instance.RecServerControl.NewLotteryActivity,
             (int)HuoDongStyle.NewLottery, "ZhaoMuTaskPanel", RedPointType.活动_招募活动);
     }
 

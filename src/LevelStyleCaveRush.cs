@@ -143,7 +143,7 @@ public class LevelStyleCaveRush : LevelStyleBase
 
         // The old role is read here after _ClearOldRole, so this relies on CharacterManager.Role
         // still holding it.
-        OneCharacterData oneCharacterData = new OneCharacterData((int)characterId, CharacterType.Role, CharacterManager.Instance.Role.OneCharacterData.UserLevel);
+        OneCharacterData oneCharacterData = new OneCharacterData(characterId, CharacterType.Role, CharacterManager.Instance.Role.OneCharacterData.UserLevel);
         oneCharacterData.UserId = CharacterManager.Instance.Role.OneCharacterData.UserId;
         oneCharacterData.ParentUserId = CharacterManager.Instance.Role.OneCharacterData.UserId;
         oneCharacterData.UserLevel = CharacterManager.Instance.Role.OneCharacterData.UserLevel;

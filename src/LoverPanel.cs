@@ -89,7 +89,7 @@ public class LoverPanel : MonoBehaviour
             if ((int)lockShowHappiness > ProxyUser.Instance.RecServerControl.SwitchControl.BeautyClothes)
             {
                 lockShowHappiness = (HappinessType)ProxyUser.Instance.RecServerControl.SwitchControl.BeautyClothes;
-                if ((int)lockShowHappiness == 0)
+                if (lockShowHappiness == 0)
                 {
                     lockShowHappiness = HappinessType.Calm;//加入默认焕发
                 }

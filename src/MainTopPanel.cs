@@ -109,7 +109,7 @@ public class MainTopPanel : MonoBehaviour
         }
         ExpLbl.text = string.Format("{0}/{1}",_exp1, _exp2);
 
-        float _silver = (float)ProxyUser.Instance.RecLogin.UserInfo.Silver;
+        float _silver = ProxyUser.Instance.RecLogin.UserInfo.Silver;
 
         // Values up to 999999 are shown in full. Larger values switch to the short form with a "w"
         // suffix.
@@ -122,7 +122,7 @@ public class MainTopPanel : MonoBehaviour
             SilverNum.text = (Mathf.Floor(_silver / 10000) + (_silver % 10000) / 10000).ToString("0.0") + "w";
         }
 
-        float _gold = (float)ProxyUser.Instance.RecLogin.UserInfo.Gold;
+        float _gold = ProxyUser.Instance.RecLogin.UserInfo.Gold;
         // Common.GetEasyNumStr receives an int, so gold is truncated before formatting.
         GoldNum.text = Common.GetEasyNumStr((int)_gold);
 

@@ -153,7 +153,7 @@ public class NestCommonPanel : MonoBehaviour
 
         if (ProxyUser.Instance.RecLogin != null)
         {
-            float coins = (float)ProxyUser.Instance.RecLogin.UserInfo.Silver;
+            float coins = ProxyUser.Instance.RecLogin.UserInfo.Silver;
             // Below 999999 the raw value is shown. Above it the value is shown in units of ten
             // thousand with one decimal, so 1234567 becomes "123.5w".
             if (coins < 999999f)
@@ -166,9 +166,9 @@ public class NestCommonPanel : MonoBehaviour
                 // 1234567 that is 123 + 0.4567 = 123.4567, formatted as "123.5".
                 CurCoins.text = ((int)(coins / 10000) + coins % 10000 / 10000).ToString("0.0") + "w";
             }			
-            float gems = (float)ProxyUser.Instance.RecLogin.UserInfo.Gold;
+            float gems = ProxyUser.Instance.RecLogin.UserInfo.Gold;
             CurGems.text = Common.GetEasyNumStr((int)gems);
-            float WuMus = (float)ProxyUser.Instance.RecLogin.UserInfo.WuMuCoin;
+            float WuMus = ProxyUser.Instance.RecLogin.UserInfo.WuMuCoin;
             if (WuMus < 999999f)
             {
                 CurWuMus.text = WuMus.ToString();

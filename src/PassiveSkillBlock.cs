@@ -34,7 +34,7 @@ public class PassiveSkillBlock:PassiveSkillBeAttack
 
         // Reduction is _rate plus Block percent but capped so at least 10% of damage remains: 40
         // plus 20 leaves 40%, 120 leaves 10%.
-        damage = damage * Mathf.Max(0.1f, 1 - (float)(this._rate + this._manager.Character.CharacterUnit.Block) * 0.01f);
+        damage = damage * Mathf.Max(0.1f, 1 - (this._rate + this._manager.Character.CharacterUnit.Block) * 0.01f);
         _using = true;
         End();
         return true;

@@ -39,14 +39,14 @@ public class PassiveSkillStateAddLANSALIX:PassiveSkillState
     {
         base.Trigger();
         //加攻防血上限
-        _manager.Character.CharacterUnit.OldAttack = (int)((float)_manager.Character.CharacterUnit.OldAttack * (1 + (float)_addGong / 100));
+        _manager.Character.CharacterUnit.OldAttack = (int)(_manager.Character.CharacterUnit.OldAttack * (1 + (float)_addGong / 100));
         if (FightManager.Instance.CurFightMode != null)
         {
             _manager.Character.CharacterUnit.Attack = FightManager.Instance.CurFightMode.GetReallyAttack(_manager.Character, _manager.Character.CharacterUnit.OldAttack);
         }
         if (FightManager.Instance.CurFightMode != null)
         {
-            _manager.Character.CharacterUnit.Defence = (int)((float)_manager.Character.CharacterUnit.Defence * (1 + (float)_addFang / 100));
+            _manager.Character.CharacterUnit.Defence = (int)(_manager.Character.CharacterUnit.Defence * (1 + (float)_addFang / 100));
         }
         // Max health is rebuilt from the fight mode's value rather than the stored one, so
         // repeated triggers do not compound; 1000 with 10 gives 1100.

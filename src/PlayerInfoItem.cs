@@ -31,7 +31,7 @@ public class PlayerInfoItem : MonoBehaviour
     public virtual void Init()
     {
         //没有显示内容
-        if ((int)Type == 0)
+        if (Type == 0)
         {
             return;
         }
@@ -170,7 +170,7 @@ public class PlayerInfoItem : MonoBehaviour
    public virtual  void UpdateUI()
     {
         //没有显示内容
-        if ((int)Type == 0)
+        if (Type == 0)
         {
             return;
         }

@@ -1077,9 +1077,9 @@ public class ProxyFriend : Singleton<ProxyFriend>
         var num = 0;
         foreach (var item in ProxyUser.Instance.RecLogin.UserInfo.Cards)
         {
-            if ((int)(item.Value + Ex.GetObject(DataManager.CardData, item.Key).CardStarShowAdd) >= 3
-                && (int)(item.Value + Ex.GetObject(DataManager.CardData, item.Key).CardStarShowAdd) >= 4
-                && (int)(item.Value + Ex.GetObject(DataManager.CardData, item.Key).CardStarShowAdd) >= 5)
+            if (item.Value + Ex.GetObject(DataManager.CardData, item.Key).CardStarShowAdd >= 3
+                && item.Value + Ex.GetObject(DataManager.CardData, item.Key).CardStarShowAdd >= 4
+                && item.Value + Ex.GetObject(DataManager.CardData, item.Key).CardStarShowAdd >= 5)
             {
                 num++;
             }

@@ -2506,7 +2506,7 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
     {
         CardData curTmpInfo = Ex.GetObject<CardData>(DataManager.CardData, cardId);
         Vector3 unit = Vector3.zero;
-        int star = (int)(WebServerMonitor.Instance.LoginData.UserInfo.Cards[cardId] + curTmpInfo.CardStarShowAdd);
+        int star = WebServerMonitor.Instance.LoginData.UserInfo.Cards[cardId] + curTmpInfo.CardStarShowAdd;
         unit = ProxyUser.Instance.CalculateSingleCardValue(curTmpInfo);
 
         return (int)Common.CalculateFightingCapacity((int)unit.x, (int)unit.y, (int)unit.z);

@@ -221,7 +221,7 @@ public class ProxySaveInfoConvert: Singleton<ProxySaveInfoConvert>
     {
         List<LEVEL_STAR_TYPE> starTypeLst = new List<LEVEL_STAR_TYPE>();
 
-        if ((short)starType == (short)LEVEL_STAR_TYPE.None)
+        if (starType == (short)LEVEL_STAR_TYPE.None)
         {
             return starTypeLst;
         }
@@ -230,7 +230,7 @@ public class ProxySaveInfoConvert: Singleton<ProxySaveInfoConvert>
         {
             // Keeps each flag fully set in starType; None is skipped because it would always
             // match.
-            if ((((short)v & (short)starType) == (short)v) && ((short)v != (short)LEVEL_STAR_TYPE.None))
+            if ((((short)v & (short)starType) == (short)v) && (v != (short)LEVEL_STAR_TYPE.None))
             {
                 starTypeLst.Add(v);
             }

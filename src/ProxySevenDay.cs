@@ -62,7 +62,7 @@ public class ProxySevenDay : Singleton<ProxySevenDay>
             {
                 continue;
             }
-            int star = (int)(item.Value + cardData.CardStarShowAdd);
+            int star = item.Value + cardData.CardStarShowAdd;
             if (star >= 3) star3++;
             if (star >= 4) star4++;
             if (star >= 5) star5++;

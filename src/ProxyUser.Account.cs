@@ -544,7 +544,7 @@ public partial class ProxyUser : ProxyBase
 
         // The binary digit string is parsed back as a decimal int. Masks with more than ten binary
         // digits do not fit in an int, so TryParse fails and the method returns false.
-        if (!int.TryParse(Convert.ToString((int)Instance.RecServerControl.UserTag.BlackListType, 2), out number))
+        if (!int.TryParse(Convert.ToString(Instance.RecServerControl.UserTag.BlackListType, 2), out number))
         {
             return false;
         }

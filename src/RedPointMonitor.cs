@@ -1559,7 +1559,7 @@ public static class RedPointMonitor
         // shows the dot.
         foreach (var pair in ProxyAccessoryUser.Instance.GetProxyUserSummaryData().RefineStoneDic)
         {
-            potency = (int)(potency + pair.Value);
+            potency = potency + pair.Value;
         }
         if (ProxyAccessoryUser.Instance.GetRefineLevelByExp((int)_accessorySavaInfo.CurExp, _accessorySavaInfo.AccessoryID) < _newAccessoryData.UpgradeLevel && potency > 0)
         {

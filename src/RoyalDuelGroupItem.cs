@@ -32,7 +32,7 @@ public class RoyalDuelGroupItem : MonoBehaviour
         // If no enemy is marked as boss, the id stays -1 and the data lookups below run with it.
         // If several are marked, the last one wins.
         _sceneChardataId = GetSceneChardataId(_sceneChardataId);
-        SetGroupItems((int)_groupInfo.GoBattleCardNum, (int)_groupInfo.EnemysInfo.Count,
+        SetGroupItems(_groupInfo.GoBattleCardNum, _groupInfo.EnemysInfo.Count,
                         Common.GetNameByIp(DataManager.SceneCharacterData.GetObject(_sceneChardataId).Name),
                         DataManager.SkinData.GetObject(DataManager.SceneCharacterData.GetObject(_sceneChardataId).SkinID, true).HalfGraphName);
     }

@@ -47,7 +47,7 @@ public class ShakeAwardPanel : MonoBehaviour
 
 	public void SetData()
 	{
-		this.gridRoot.localPosition = new Vector3((float)((this.data.BoxRewardArray.Length - 1) * -42), 55f, 0f);
+		this.gridRoot.localPosition = new Vector3((this.data.BoxRewardArray.Length - 1) * -42, 55f, 0f);
 		for (int i = 0; i < this.awardItems.Count; i++)
 		{
 			if (i < this.data.BoxRewardArray.Length)
@@ -60,7 +60,7 @@ public class ShakeAwardPanel : MonoBehaviour
 				this.itemNum = int.Parse(array[1]);
 				this.awardItems[i].gameObject.SetActive(true);
 				this.awardItems[i].gameObject.transform.localScale = Vector3.one;
-				this.awardItems[i].gameObject.transform.localPosition = new Vector3((float)i * this.offset, 0f, 0f);
+				this.awardItems[i].gameObject.transform.localPosition = new Vector3(i * this.offset, 0f, 0f);
 				this.awardItems[i].SetData(this.itemId, this.itemNum);
 			}
 			else

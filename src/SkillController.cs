@@ -664,7 +664,7 @@ public class SkillController
         }
 
         //设置为【召唤技能后立即冷却】
-        if (_skillBtnBehaviors.ContainsKey(skillId) && (int)_curSkillData.CoolDownTriggerType == 0)
+        if (_skillBtnBehaviors.ContainsKey(skillId) && _curSkillData.CoolDownTriggerType == 0)
         {
             _skillBtnBehaviors[skillId].TriggerSkillSuccess(-1f);
         }
@@ -1232,11 +1232,11 @@ public class SkillController
                 RaycastHit2D hit = _CheckRayCast(moveDis);
                 if (hit.collider == null)
                 {
-                    _character.transform.Translate((float)_character.GetOffsetRootSymbol() * new Vector3(1, 0, 0) * moveDis);
+                    _character.transform.Translate(_character.GetOffsetRootSymbol() * new Vector3(1, 0, 0) * moveDis);
                 }
                 else
                 {
-                    _character.transform.Translate((float)_character.GetOffsetRootSymbol() * new Vector3(1, 0, 0) * hit.distance);
+                    _character.transform.Translate(_character.GetOffsetRootSymbol() * new Vector3(1, 0, 0) * hit.distance);
                     this._skillMove = false;
                 }
                 

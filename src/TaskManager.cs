@@ -291,7 +291,7 @@ public class TaskManager
                     temp = "五星英雄";
                 } else if (dailyTaskData.TaskAchieveType == TaskAchieveType.WuXueColor) {
                     // Quality 0 produces the plain "绝学" label with no colour prefix.
-                    if ((int)quality == 0) {
+                    if (quality == 0) {
                         temp = "绝学";
                     } else {
                         temp = ((QUALITY_CHINESE_EMUM)quality).ToString() + "绝学";
@@ -1105,19 +1105,19 @@ public class TaskManager
             TaskAchieveType taskAchieveType = TaskAchieveType.None;
             // The displayed star is the owned value plus CardStarShowAdd, truncated to an int.
             // Only 1 to 5 count. Each card also counts once by grade and once under AllCharacter.
-            if ((int)(item.Value + cardData.CardStarShowAdd) == 1) {
+            if (item.Value + cardData.CardStarShowAdd == 1) {
                 taskAchieveType = TaskAchieveType.ByCard_1Star;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
-            } else if ((int)(item.Value + cardData.CardStarShowAdd) == 2) {
+            } else if (item.Value + cardData.CardStarShowAdd == 2) {
                 taskAchieveType = TaskAchieveType.ByCard_2Star;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
-            } else if ((int)(item.Value + cardData.CardStarShowAdd) == 3) {
+            } else if (item.Value + cardData.CardStarShowAdd == 3) {
                 taskAchieveType = TaskAchieveType.ByCard_3Star;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
-            } else if ((int)(item.Value + cardData.CardStarShowAdd) == 4) {
+            } else if (item.Value + cardData.CardStarShowAdd == 4) {
                 taskAchieveType = TaskAchieveType.ByCard_4Star;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
-            } else if ((int)(item.Value + cardData.CardStarShowAdd) == 5) {
+            } else if (item.Value + cardData.CardStarShowAdd == 5) {
                 taskAchieveType = TaskAchieveType.ByCard_5Star;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
             }

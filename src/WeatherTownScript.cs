@@ -96,7 +96,7 @@ public class WeatherTownScript : MonoBehaviour
         }
         // Value 0 is treated as day here. None or any other value leaves the time-of-day objects
         // unchanged.
-        if ((int)_weatherType == 0)
+        if (_weatherType == 0)
         {
             foreach (var dayObj in DuskTimeObjs)
             {

@@ -10,7 +10,7 @@ public partial class WebServerMonitor : MonoBehaviour
     private void _setShuangXiuCntNotMaxTime(int DeltaSeconds)
     {
         DateTime time = ServerTime.Instance.GetTime();
-        time = time.AddSeconds(-(int)DeltaSeconds);
+        time = time.AddSeconds(-DeltaSeconds);
         _setNetWorkPlayerTags(PlayerPrefsEnum.SXTime.ToString(), time.ToString("yyyy-MM-dd HH:mm:ss"));
     }
 
@@ -673,7 +673,7 @@ public partial class WebServerMonitor : MonoBehaviour
                     break;
                 case (int)IdSpecialType.圣器币:  //圣器币
                     LoginData.UserInfo.WeaponCoin += item.Value;
-                    attach.Add(item.Key, (int)LoginData.UserInfo.WeaponCoin);
+                    attach.Add(item.Key, LoginData.UserInfo.WeaponCoin);
                     break;
                 case (int)IdSpecialType.仙器币:  //皮肤币 
                     LoginData.UserInfo.SkinCoin += item.Value;

@@ -672,7 +672,7 @@ public partial class WebServerMonitor : MonoBehaviour
                 break;
             }
 
-            battleHPValue = (int)Singleton<CaveRushMopUtils>.Instance.GetMopBeatHP(enemyData.m_RecZDL, xiaKeZDLValue, xiaKeData.Health);
+            battleHPValue = Singleton<CaveRushMopUtils>.Instance.GetMopBeatHP(enemyData.m_RecZDL, xiaKeZDLValue, xiaKeData.Health);
             xiaKeMopBattleData.m_MopBeatRoleType = MopBeatRole.Self;
             xiaKeMopBattleData.m_BeatHP = battleHPValue;
             xiaKeData.CurHPPercent -= xiaKeMopBattleData.m_BeatHP * 1.0f / xiaKeData.Health;

@@ -219,7 +219,7 @@ public class XiaKeCardStepPanel : MonoBehaviour
 			return ;
 		}
 		// The stored star value plus CardStarShowAdd must equal exactly 5, or no request is sent.
-		if((int)(ProxyUser.Instance.RecLogin.UserInfo.Cards[cardId] + _stepCardData.CardStarShowAdd) != 5)
+		if(ProxyUser.Instance.RecLogin.UserInfo.Cards[cardId] + _stepCardData.CardStarShowAdd != 5)
 		{
 			PGDebug.LogError("该卡牌未达五星");
 			return ;

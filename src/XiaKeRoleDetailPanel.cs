@@ -314,7 +314,7 @@ public class XiaKeRoleDetailPanel : MonoBehaviour
         // star count plus CardStarShowAdd.
         if (ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(_cardData.Id))
         {
-            astarId = (int)(ProxyUser.Instance.RecLogin.UserInfo.Cards[_cardData.Id] + _cardData.CardStarShowAdd);
+            astarId = ProxyUser.Instance.RecLogin.UserInfo.Cards[_cardData.Id] + _cardData.CardStarShowAdd;
         }
 
         _tianFuItem1.SetData(_cardData, astarId, TianFuType.TianFu);

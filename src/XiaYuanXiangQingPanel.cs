@@ -60,7 +60,7 @@ public class XiaYuanXiangQingPanel : MonoBehaviour
             if (i < curData.CharacterGroupList.Count)
             {
                 var obj = Ex.GetObject<CharacterData>(DataManager.CharacterData, curData.CharacterGroupList[i]);
-                var flag = ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey((int)curData.CharacterGroupList[i]);
+                var flag = ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(curData.CharacterGroupList[i]);
                 cardList[i].gameObject.SetActive(true);
                 cardList[i].Init(obj, flag ? 1 : 0);
                 cardList[i].SetFrameLevelSize(68);

@@ -395,8 +395,8 @@ public class XiangQianCombinePanel : MonoBehaviour
 			// next-level Exp of 300, the sliders read 0.4 and about 0.67 and the label reads
 			// "200/300". Both ratios are capped at 1 because the materials can push past the
 			// threshold.
-			this.CurExpSlider.value = ((float)this._hunShiInfo.Exp / (float)this._maxExp <= 1f) ? ((float)this._hunShiInfo.Exp / (float)this._maxExp) : 1f;
-			this.AddExpSlider.value = ((float)this._curExp / (float)this._maxExp <= 1f) ? ((float)this._curExp / (float)this._maxExp) : 1f;
+			this.CurExpSlider.value = ((float)this._hunShiInfo.Exp / this._maxExp <= 1f) ? ((float)this._hunShiInfo.Exp / this._maxExp) : 1f;
+			this.AddExpSlider.value = ((float)this._curExp / this._maxExp <= 1f) ? ((float)this._curExp / this._maxExp) : 1f;
 		}
 		else
 		{
