@@ -165,7 +165,7 @@ public class HudYaoQianShu : HudBase
 		this.RankParent.gameObject.SetActive(false);
 		this.shakeRankPanel.gameObject.SetActive(false);
 		this.shakeDetailPanel.gameObject.SetActive(false);
-		this.RemindSecond = (double)this.TreeDataManager.WaitTime;
+		this.RemindSecond = this.TreeDataManager.WaitTime;
 		this.MovePanel.Init();
 	}
 
@@ -211,7 +211,7 @@ public class HudYaoQianShu : HudBase
 	{
 		if (_num == 1)
 		{
-			this.RemindSecond = (double)this.TreeDataManager.WaitTime;
+			this.RemindSecond = this.TreeDataManager.WaitTime;
 		}
 		while (_num > 0)
 		{
@@ -425,7 +425,7 @@ public class HudYaoQianShu : HudBase
 		reqShakeFree.ReqSuccessCallback = new Callback(this.playShakeTreeAnim);
 		reqShakeFree.ReqFailedCallback = new Action<int>(this.shakingFailed);
 		reqShakeFree.HttpRequest();
-		this.RemindSecond = (double)this.TreeDataManager.WaitTime;
+		this.RemindSecond = this.TreeDataManager.WaitTime;
 	}
 
 	private void playShakeTreeAnim()
