@@ -103,7 +103,7 @@ public class CaveRushRulesTest : InProcessTest
 		CaveRushReqUtils.Instance.ReqCaveRushComfirmBattleMember(CaveRushUtils.GetCurOnBattleXiaKeDataList(Both()[0]));
 		CaveRushReqUtils.Instance.ReqCaveRushSaveLevelBattleInfo(101, -1, 0f, int.MinValue);
 		CaveRushChangeCurrentXiaKePanel change = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>("Hud/HudCaveRush")).GetComponent<HudCaveRush>().m_CaveRushChangeCurrentXiaKePanel;
-		change.Init((System.Action)null);
+		change.Init(null);
 		change.Invoke_Confirm();
 		Assert.All(Both(), info => Assert.Equal(new[] { 103 }, info.CurBattleXiaKeIDList));
 	}

@@ -38,7 +38,7 @@ public class LoveRulesTest : InProcessTest
 		ProxyUser.Instance.ReqResetShuangXiuCnt(null, cost, () => { }, r => failed = r);
 		Assert.NotEqual(0, failed);
 		Assert.Equal(0, (int)user.ShuangXiuCnt);
-		Assert.Equal(5, (int)user.Gold);
+		Assert.Equal(5, user.Gold);
 		// with the gold: the day's counts back, the gold spent
 		user.Gold = cost + 5;
 		bool bought = false;
@@ -46,7 +46,7 @@ public class LoveRulesTest : InProcessTest
 		Assert.True(bought);
 		Assert.Equal(day, (int)user.ShuangXiuCnt);
 		Assert.Equal(day, (int)ProxyUser.Instance.RecLogin.UserInfo.ShuangXiuCnt);
-		Assert.Equal(5, (int)user.Gold);
+		Assert.Equal(5, user.Gold);
 	}
 
 	[Fact]

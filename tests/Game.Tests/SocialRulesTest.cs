@@ -108,7 +108,7 @@ public class SocialRulesTest : InProcessTest
 			ranklist = { new CombatPowerRankInfo { uid = 7, name = "甲", cp = 9000 }, new CombatPowerRankInfo { uid = 8, name = "乙", cp = 8000 } },
 			urank = 3,
 		};
-		PaiHangBangRank rank = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Hud/PaiHangBangRank"))).GetComponent<PaiHangBangRank>();
+		PaiHangBangRank rank = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Hud/PaiHangBangRank")).GetComponent<PaiHangBangRank>();
 		rank.UpdateUI();
 		Assert.Empty(rank.DianZanLst);
 		Assert.True(rank.ZanCollection[7] && rank.ZanCollection[8]);
