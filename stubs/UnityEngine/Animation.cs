@@ -172,7 +172,7 @@ namespace UnityEngine
 				if (data["length"] != null) clip._length = (float)data["length"];
 				foreach (Newtonsoft.Json.Linq.JObject e in (data["events"] as Newtonsoft.Json.Linq.JArray) ?? new Newtonsoft.Json.Linq.JArray())
 				{
-					object parameter = e["int"] != null ? (object)(int)e["int"] : e["float"] != null ? (object)(float)e["float"] : e["string"] != null ? (string)e["string"] : null;
+					object parameter = e["int"] != null ? (int)e["int"] : e["float"] != null ? (float)e["float"] : e["string"] != null ? (string)e["string"] : null;
 					clip._events.Add(new AnimationClip.Event { Time = (float)e["time"], Function = (string)e["function"], Parameter = parameter });
 				}
 				clip._events.Sort((x, y) => x.Time.CompareTo(y.Time));
