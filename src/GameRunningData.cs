@@ -625,8 +625,8 @@ public class GameRunningData : MonoBehaviour
     /// </summary>
     public void TimerLogic()
     {
-        int num = 0;
-        float num2 = 0f;
+        int dueKey = 0;
+        float now = 0f;
         InvokeTimerCallback invokeTimerCallback = null;
         // The callback runs outside this loop so that it may call Timer or RemoveTimer without
         // changing the dictionary while it is being enumerated.
@@ -635,23 +635,23 @@ public class GameRunningData : MonoBehaviour
             InvokeTimerCallback value = current.Value;
             if (value != null)
             {
-                num2 = (value.IsUnscaledTime ? _unscaledTiming : _timing);
-                if (num2 >= value.CallbackTime)
+                now = (value.IsUnscaledTime ? _unscaledTiming : _timing);
+                if (now >= value.CallbackTime)
                 {
-                    num = current.Key;
+                    dueKey = current.Key;
                     invokeTimerCallback = current.Value;
                     break;
                 }
             }
             else
             {
-                num = current.Key;
+                dueKey = current.Key;
                 break;
             }
         }
         // Keys start at 1 because Timer pre-increments the index, so 0 means nothing was found
         // this frame.
-        if (num != 0)
+        if (dueKey != 0)
         {
             if (invokeTimerCallback != null)
             {
@@ -659,7 +659,7 @@ public class GameRunningData : MonoBehaviour
             }
             // The entry is removed after the callback returns. If the callback throws, the entry
             // stays and is tried again next frame.
-            _timerCallbacks.Remove(num);
+            _timerCallbacks.Remove(dueKey);
         }
     }
     private void InitSetTimeScale()
@@ -803,13 +803,13 @@ public class GameRunningData : MonoBehaviour
     /// </summary>
     public bool HaveIllegalChar(string inputChar)
     {
-        string text = Resources.Load<TextAsset>("Font/NewestFont").text;
-        string text2 = inputChar;
-        for (int i = 0; i < text2.Length; i++)
+        string allowedChars = Resources.Load<TextAsset>("Font/NewestFont").text;
+        string input = inputChar;
+        for (int i = 0; i < input.Length; i++)
         {
-            char c = text2[i];
+            char c = input[i];
             string value = c.ToString();
-            if (!text.Contains(value))
+            if (!allowedChars.Contains(value))
             {
                 return true;
             }
