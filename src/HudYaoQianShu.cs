@@ -90,12 +90,12 @@ public class HudYaoQianShu : HudBase
 	{
 		get
 		{
-			int num = 200 - this.ShakeCount;
-			if (num < 0)
+			int surplus = 200 - this.ShakeCount;
+			if (surplus < 0)
 			{
-				num = 0;
+				surplus = 0;
 			}
-			return num;
+			return surplus;
 		}
 	}
 
@@ -534,19 +534,19 @@ public class HudYaoQianShu : HudBase
 		MonoSingleton<ProxyShakeTree>.instance.ShakeSilverList.Clear();
 		MonoSingleton<ProxyShakeTree>.instance.ShakeRateList.Clear();
 		float rate = this.TreeDataManager.ShakeRule.GetRate();
-		float num = DataManager.GetShakeBaseOutPut(ProxyUser.Instance.RecLogin.UserInfo.Lv, (int)this.TreeDataManager.TreeInfo.Level) * rate;
-		EncryptInt encryptInt = 0;
+		float output = DataManager.GetShakeBaseOutPut(ProxyUser.Instance.RecLogin.UserInfo.Lv, (int)this.TreeDataManager.TreeInfo.Level) * rate;
+		EncryptInt expend = 0;
 		if (_isFree)
 		{
-			encryptInt = 0;
+			expend = 0;
 			MonoSingleton<ProxyShakeTree>.instance.IsFree = true;
 		}
 		else
 		{
-			encryptInt = this.getOnceExpend();
+			expend = this.getOnceExpend();
 		}
-		MonoSingleton<ProxyShakeTree>.instance.AddJumpItem((int)num, rate);
-		this.shakingTree(num, (int)encryptInt, _action);
+		MonoSingleton<ProxyShakeTree>.instance.AddJumpItem((int)output, rate);
+		this.shakingTree(output, (int)expend, _action);
 		this.ShakeJumpItemPanel.Rate = rate;
 	}
 
@@ -578,29 +578,29 @@ public class HudYaoQianShu : HudBase
 		this.isShaking = true;
 		MonoSingleton<ProxyShakeTree>.instance.ShakeSilverList.Clear();
 		MonoSingleton<ProxyShakeTree>.instance.ShakeRateList.Clear();
-		float num = 0f;
+		float totalOutput = 0f;
 		for (int i = 0; i < this.TreeDataManager.ShakeMoreTimes; i++)
 		{
 			float rate = this.TreeDataManager.ShakeRule.GetRate();
-			float num2 = DataManager.GetShakeBaseOutPut(ProxyUser.Instance.RecLogin.UserInfo.Lv, (int)this.TreeDataManager.TreeInfo.Level) * rate;
-			num += num2;
-			MonoSingleton<ProxyShakeTree>.instance.AddJumpItem((int)num2, rate);
+			float output = DataManager.GetShakeBaseOutPut(ProxyUser.Instance.RecLogin.UserInfo.Lv, (int)this.TreeDataManager.TreeInfo.Level) * rate;
+			totalOutput += output;
+			MonoSingleton<ProxyShakeTree>.instance.AddJumpItem((int)output, rate);
 		}
-		int num3 = this.TreeDataManager.ShakeMoreTimes;
-		EncryptInt encryptInt;
+		int shakeTimes = this.TreeDataManager.ShakeMoreTimes;
+		EncryptInt expend;
 		if (_isFree)
 		{
-			encryptInt = 0;
+			expend = 0;
 		}
 		else
 		{
-			encryptInt = (int)this.getTenExpend();
+			expend = (int)this.getTenExpend();
 		}
-		EncryptInt encryptInt2 = (int)num;
-		MonoSingleton<ProxyShakeTree>.instance.ShakeExpendGold = encryptInt;
-		MonoSingleton<ProxyShakeTree>.instance.ShakeGetGold = encryptInt2;
-		MonoSingleton<ProxyShakeTree>.instance.ShakeCount = num3;
-		ReqShakeExpend reqShakeExpend = new ReqShakeExpend(num3, (int)encryptInt2, (int)encryptInt);
+		EncryptInt gainedGold = (int)totalOutput;
+		MonoSingleton<ProxyShakeTree>.instance.ShakeExpendGold = expend;
+		MonoSingleton<ProxyShakeTree>.instance.ShakeGetGold = gainedGold;
+		MonoSingleton<ProxyShakeTree>.instance.ShakeCount = shakeTimes;
+		ReqShakeExpend reqShakeExpend = new ReqShakeExpend(shakeTimes, (int)gainedGold, (int)expend);
 		reqShakeExpend.ReqSuccessCallback = new Callback(delegate
 		{
 			this.playTenShakeAnim();
@@ -611,7 +611,7 @@ public class HudYaoQianShu : HudBase
 		});
 		reqShakeExpend.ReqFailedCallback = new Action<int>(this.shakingFailed);
 		reqShakeExpend.HttpRequest();
-		this.collectSC(num, (int)encryptInt);
+		this.collectSC(totalOutput, (int)expend);
 	}
 
 	private void shakingFailed(int _failedId)
