@@ -127,40 +127,40 @@ public class HudPlotDialog : HudBase
 		}
 		// Portrait fields are '|'-separated per slot; positions use "x;y;z" and colours "r;g;b;a"
 		// within each slot.
-		string[] stringArrayFromString = Util.GetStringArrayFromString(plotDialogData.CharPic, '|');
-		string[] stringArrayFromString2 = Util.GetStringArrayFromString(plotDialogData.CharPos, '|');
-		List<Vector3> list = new List<Vector3>();
-		for (int i = 0; i < stringArrayFromString2.Length; i++)
+		string[] picNames = Util.GetStringArrayFromString(plotDialogData.CharPic, '|');
+		string[] posTexts = Util.GetStringArrayFromString(plotDialogData.CharPos, '|');
+		List<Vector3> positions = new List<Vector3>();
+		for (int i = 0; i < posTexts.Length; i++)
 		{
-			float[] floatArrayFromString = Util.GetFloatArrayFromString(stringArrayFromString2[i], ';');
-			Vector3 item = new Vector3(floatArrayFromString[0], floatArrayFromString[1], floatArrayFromString[2]);
-			list.Add(item);
+			float[] xyz = Util.GetFloatArrayFromString(posTexts[i], ';');
+			Vector3 position = new Vector3(xyz[0], xyz[1], xyz[2]);
+			positions.Add(position);
 		}
-		float[] floatArrayFromString2 = Util.GetFloatArrayFromString(plotDialogData.CharScale, '|');
-		string[] stringArrayFromString3 = Util.GetStringArrayFromString(plotDialogData.CharColor, '|');
-		List<Color> list2 = new List<Color>();
-		for (int j = 0; j < stringArrayFromString3.Length; j++)
+		float[] scales = Util.GetFloatArrayFromString(plotDialogData.CharScale, '|');
+		string[] colorTexts = Util.GetStringArrayFromString(plotDialogData.CharColor, '|');
+		List<Color> colors = new List<Color>();
+		for (int j = 0; j < colorTexts.Length; j++)
 		{
-			float[] floatArrayFromString3 = Util.GetFloatArrayFromString(stringArrayFromString3[j], ';');
-			Color item2 = new Color(floatArrayFromString3[0], floatArrayFromString3[1], floatArrayFromString3[2], floatArrayFromString3[3]);
-			list2.Add(item2);
+			float[] rgba = Util.GetFloatArrayFromString(colorTexts[j], ';');
+			Color color = new Color(rgba[0], rgba[1], rgba[2], rgba[3]);
+			colors.Add(color);
 		}
-		string[] stringArrayFromString4 = Util.GetStringArrayFromString(Common.GetNameByIp(plotDialogData.CharName), '|');
+		string[] charNames = Util.GetStringArrayFromString(Common.GetNameByIp(plotDialogData.CharName), '|');
 		for (int k = 0; k < Pics.Count; k++)
 		{
 			// Slots beyond the listed portraits, or with an empty name, are hidden.
-			if (k <= stringArrayFromString.Length - 1)
+			if (k <= picNames.Length - 1)
 			{
 				Pics[k].gameObject.SetActive(true);
-				Pics[k].transform.localPosition = list[k];
-				Pics[k].color = list2[k];
-				if (!string.IsNullOrEmpty(stringArrayFromString[k]))
+				Pics[k].transform.localPosition = positions[k];
+				Pics[k].color = colors[k];
+				if (!string.IsNullOrEmpty(picNames[k]))
 				{
 					// The sprite is reloaded only when its name changes; a failed load keeps the
 					// old sprite.
-					if (Pics[k].sprite2D.name != stringArrayFromString[k])
+					if (Pics[k].sprite2D.name != picNames[k])
 					{
-						Sprite spriteFromResources = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$CharUpperBody/" + stringArrayFromString[k]);
+						Sprite spriteFromResources = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$CharUpperBody/" + picNames[k]);
 						if (spriteFromResources != null)
 						{
 							Pics[k].sprite2D = spriteFromResources;
@@ -169,7 +169,7 @@ public class HudPlotDialog : HudBase
 					Pics[k].MakePixelPerfect();
 					// A negative scale flips the portrait horizontally while the height stays
 					// positive through Abs.
-					Pics[k].transform.localScale = new Vector3(floatArrayFromString2[k], Mathf.Abs(floatArrayFromString2[k]), 1f);
+					Pics[k].transform.localScale = new Vector3(scales[k], Mathf.Abs(scales[k]), 1f);
 				}
 				else
 				{
@@ -186,10 +186,10 @@ public class HudPlotDialog : HudBase
 		for (int l = 0; l < NameLbls.Count; l++)
 		{
 			NameLbls[l].gameObject.SetActive(true);
-			NameLbls[l].transform.parent.localPosition = list[l];
-			if (!string.IsNullOrEmpty(stringArrayFromString4[l]))
+			NameLbls[l].transform.parent.localPosition = positions[l];
+			if (!string.IsNullOrEmpty(charNames[l]))
 			{
-				NameLbls[l].text = Common.GetNameByIp(stringArrayFromString4[l]);
+				NameLbls[l].text = Common.GetNameByIp(charNames[l]);
 				// A tinted portrait gets the dark name colour; only full white gets the light one.
 				if (Pics[l].color != new Color(1f, 1f, 1f, 1f))
 				{
@@ -205,19 +205,19 @@ public class HudPlotDialog : HudBase
 				NameLbls[l].gameObject.SetActive(false);
 			}
 		}
-		string[] stringArrayFromString5 = Util.GetStringArrayFromString(plotDialogData.Shake, '|');
-		if (stringArrayFromString5 != null && stringArrayFromString5.Length != 0)
+		string[] shakeTexts = Util.GetStringArrayFromString(plotDialogData.Shake, '|');
+		if (shakeTexts != null && shakeTexts.Length != 0)
 		{
-			for (int m = 0; m < stringArrayFromString5.Length; m++)
+			for (int m = 0; m < shakeTexts.Length; m++)
 			{
 				if (m <= Shakes.Count - 1)
 				{
-					float[] floatArrayFromString4 = Util.GetFloatArrayFromString(stringArrayFromString5[m], ';');
+					float[] shakeArgs = Util.GetFloatArrayFromString(shakeTexts[m], ';');
 					// Each shake needs three numbers; the third is truncated to an int, and shakes
 					// beyond the wired count are ignored.
-					if (floatArrayFromString4 != null && floatArrayFromString4.Length >= 3)
+					if (shakeArgs != null && shakeArgs.Length >= 3)
 					{
-						Shakes[m].Shake(floatArrayFromString4[0], floatArrayFromString4[1], (int)floatArrayFromString4[2]);
+						Shakes[m].Shake(shakeArgs[0], shakeArgs[1], (int)shakeArgs[2]);
 					}
 				}
 			}
