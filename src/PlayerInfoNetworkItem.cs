@@ -86,13 +86,13 @@ public class PlayerInfoNetworkItem : PlayerInfoItem
 			{
 				for (int i = 0; i < _clildItemMaxNum; i++)
 				{
-					GameObject item = Object.Instantiate(GameRunningData.Instance.Load<GameObject>("Hud/$Items/Card"));
-					item.transform.parent = ItemsRootTrans;
+					GameObject card = Object.Instantiate(GameRunningData.Instance.Load<GameObject>("Hud/$Items/Card"));
+					card.transform.parent = ItemsRootTrans;
 					// Cards sit 75 units apart at scale 1.2, so the three cover x = 0, 75 and 150
 					// under the root.
-					item.transform.localPosition = new Vector3(75 * i, 0f, 0f);
-					item.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-					_childItems.Add(item.gameObject);
+					card.transform.localPosition = new Vector3(75 * i, 0f, 0f);
+					card.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+					_childItems.Add(card.gameObject);
 				}
 			}
 			Title.text = "英雄大会";
@@ -106,11 +106,11 @@ public class PlayerInfoNetworkItem : PlayerInfoItem
 			{
 				for (int j = 0; j < _clildItemMaxNum; j++)
 				{
-					GameObject gameObject = Object.Instantiate(GameRunningData.Instance.Load<GameObject>("Hud/$Items/Card"));
-					gameObject.transform.parent = ItemsRootTrans;
-					gameObject.transform.localPosition = new Vector3(75 * j, 0f, 0f);
-					gameObject.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-					_childItems.Add(gameObject);
+					GameObject card = Object.Instantiate(GameRunningData.Instance.Load<GameObject>("Hud/$Items/Card"));
+					card.transform.parent = ItemsRootTrans;
+					card.transform.localPosition = new Vector3(75 * j, 0f, 0f);
+					card.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+					_childItems.Add(card);
 				}
 			}
 			Title.text = "生死论剑";
@@ -126,34 +126,34 @@ public class PlayerInfoNetworkItem : PlayerInfoItem
 		base.UpdateUI();
 		if (Type == SystemType.JiFenShai && ProxyUser.Instance.RecGetUserIntegralData != null)
 		{
-			List<CardInfo> list = new List<CardInfo>();
-			list.Add(ProxyUser.Instance.RecGetUserIntegralData.info.Card1);
-			list.Add(ProxyUser.Instance.RecGetUserIntegralData.info.Card2);
-			list.Add(ProxyUser.Instance.RecGetUserIntegralData.info.Card3);
+			List<CardInfo> cardInfos = new List<CardInfo>();
+			cardInfos.Add(ProxyUser.Instance.RecGetUserIntegralData.info.Card1);
+			cardInfos.Add(ProxyUser.Instance.RecGetUserIntegralData.info.Card2);
+			cardInfos.Add(ProxyUser.Instance.RecGetUserIntegralData.info.Card3);
 			// Assumes three preview cards were built and the response holds three card entries.
 			for (int i = 0; i < _clildItemMaxNum; i++)
 			{
-				Card component = _childItems[i].GetComponent<Card>();
-				component.Init(Ex.GetObject(DataManager.CharacterData, list[i].CardId), list[i].CardStar);
+				Card card = _childItems[i].GetComponent<Card>();
+				card.Init(Ex.GetObject(DataManager.CharacterData, cardInfos[i].CardId), cardInfos[i].CardStar);
 				// Previews are shown only, so their colliders are turned off to take no taps.
-				component.BoxCollider2d.enabled = false;
-				component.gameObject.SetActive(true);
+				card.BoxCollider2d.enabled = false;
+				card.gameObject.SetActive(true);
 			}
 			Tip1.text = ProxyUser.Instance.RecGetUserIntegralData.info.rank.ToString();
 			Tip2.text = ProxyUser.Instance.RecGetUserIntegralData.info.point.ToString();
 		}
 		if (Type == SystemType.JueDouChang && ProxyUser.Instance.RecPVPInfo != null)
 		{
-			List<CardInfo> list2 = new List<CardInfo>();
-			list2.Add(ProxyUser.Instance.RecPVPInfo.pvpinfo.card1);
-			list2.Add(ProxyUser.Instance.RecPVPInfo.pvpinfo.card2);
-			list2.Add(ProxyUser.Instance.RecPVPInfo.pvpinfo.card3);
+			List<CardInfo> cardInfos = new List<CardInfo>();
+			cardInfos.Add(ProxyUser.Instance.RecPVPInfo.pvpinfo.card1);
+			cardInfos.Add(ProxyUser.Instance.RecPVPInfo.pvpinfo.card2);
+			cardInfos.Add(ProxyUser.Instance.RecPVPInfo.pvpinfo.card3);
 			for (int j = 0; j < _clildItemMaxNum; j++)
 			{
-				Card component2 = _childItems[j].GetComponent<Card>();
-				component2.Init(Ex.GetObject(DataManager.CharacterData, list2[j].CardId), list2[j].CardStar);
-				component2.BoxCollider2d.enabled = false;
-				component2.gameObject.SetActive(true);
+				Card card = _childItems[j].GetComponent<Card>();
+				card.Init(Ex.GetObject(DataManager.CharacterData, cardInfos[j].CardId), cardInfos[j].CardStar);
+				card.BoxCollider2d.enabled = false;
+				card.gameObject.SetActive(true);
 			}
 			Tip1.text = ProxyUser.Instance.RecPVPInfo.pvpinfo.rank.ToString();
 			Tip2.text = ProxyUser.Instance.RecPVPInfo.pvpinfo.pvppoint.ToString();
