@@ -120,25 +120,25 @@ public class PlotDirector : PlotBase
 	private bool TriggerPlot(int index)
 	{
 		PlotDirectorData plotDirectorData = this._directorDatas[index];
-		List<CharacterBase> list = new List<CharacterBase>();
+		List<CharacterBase> actors = new List<CharacterBase>();
 		if (plotDirectorData.AvatarId != 0)
 		{
-			List<CharacterBase> list2 = PlotManager.Instance.FindAvatars(plotDirectorData.AvatarId);
-			if (list2 != null && list2.Count != 0)
+			List<CharacterBase> avatars = PlotManager.Instance.FindAvatars(plotDirectorData.AvatarId);
+			if (avatars != null && avatars.Count != 0)
 			{
-				list.AddRange(list2);
+				actors.AddRange(avatars);
 			}
 		}
 		else if (plotDirectorData.Actor == -2 || plotDirectorData.Actor == 0)
 		{
-			list.Add(CharacterManager.Instance.Role);
+			actors.Add(CharacterManager.Instance.Role);
 		}
 		else if (plotDirectorData.Actor == -3)
 		{
 			CharacterBase partner = CharacterManager.Instance.GetPartnerCharacter(0);
 			if (partner != null)
 			{
-				list.Add(partner);
+				actors.Add(partner);
 			}
 		}
 		else if (plotDirectorData.Actor == -4)
@@ -146,7 +146,7 @@ public class PlotDirector : PlotBase
 			CharacterBase partner = CharacterManager.Instance.GetPartnerCharacter(1);
 			if (partner != null)
 			{
-				list.Add(partner);
+				actors.Add(partner);
 			}
 		}
 		else if (plotDirectorData.Actor != 0)
@@ -163,14 +163,14 @@ public class PlotDirector : PlotBase
 					if (levelCharSpawner.Data.Id == plotDirectorData.Actor)
 					{
 						int j = 0;
-						int count2 = levelCharSpawner.Characters.Count;
-						while (j < count2)
+						int charCount = levelCharSpawner.Characters.Count;
+						while (j < charCount)
 						{
 							// Only active spawned characters take part, so inactive ones in the
 							// current wave are left out.
 							if (levelCharSpawner.Characters[j].gameObject.activeSelf)
 							{
-								list.Add(levelCharSpawner.Characters[j]);
+								actors.Add(levelCharSpawner.Characters[j]);
 							}
 							j++;
 						}
@@ -181,7 +181,7 @@ public class PlotDirector : PlotBase
 		}
 		// A step with no matching characters returns false and PlayNextPlot moves on without
 		// halting the sequence.
-		if (list == null || list.Count == 0)
+		if (actors == null || actors.Count == 0)
 		{
 			PGDebug.LogError("没有找到对应角色 : " + plotDirectorData.Actor);
 			return false;
@@ -189,13 +189,13 @@ public class PlotDirector : PlotBase
 		AIStateData aIStateData = new AIStateData();
 		aIStateData.StateType = (int)plotDirectorData.EventType;
 		aIStateData.StateParam = plotDirectorData.EventParam;
-		for (int k = 0; k < list.Count; k++)
+		for (int k = 0; k < actors.Count; k++)
 		{
 			if (k == 0)
 			{
 				// Only the first character's state can advance the sequence; the rest run with no
 				// callback, so the next step never waits on them.
-				StateBase stateBase = StateFactory.Instance.CreateState(aIStateData, list[k], null);
+				StateBase stateBase = StateFactory.Instance.CreateState(aIStateData, actors[k], null);
 				// When RightNowToNext is positive the next step is started before this state is
 				// triggered, so the following step begins at once instead of waiting for this
 				// action to end.
@@ -212,9 +212,9 @@ public class PlotDirector : PlotBase
 			}
 			else
 			{
-				StateBase stateBase2 = StateFactory.Instance.CreateState(aIStateData, list[k], null);
-				stateBase2.Trigger(null, false);
-				this._states.Add(stateBase2);
+				StateBase stateBase = StateFactory.Instance.CreateState(aIStateData, actors[k], null);
+				stateBase.Trigger(null, false);
+				this._states.Add(stateBase);
 			}
 		}
 		return true;
