@@ -14,13 +14,13 @@ public class AIVarMethod : AIMethodBase {
 	/// argument must be a boxed int.
 	/// </summary>
 	private AIVarBase GetAIVar(System.Object obj1, System.Object obj2) {
-		CharacterBase character2 = obj1 as CharacterBase;
-		if(character2 == null){
+		CharacterBase character = obj1 as CharacterBase;
+		if(character == null){
 			return null;
 		}
 		int key = (int)obj2;
-		if(character2.CharAICtrl.AIVarDic.ContainsKey(key)){
-			return character2.CharAICtrl.AIVarDic[key];
+		if(character.CharAICtrl.AIVarDic.ContainsKey(key)){
+			return character.CharAICtrl.AIVarDic[key];
 		}
 		return null;
 	}

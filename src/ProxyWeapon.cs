@@ -330,30 +330,30 @@ public class ProxyWeapon : Singleton<ProxyWeapon>
     private bool CheckOrder(int _id1, int _id2)
     {
         IList<CardData> _card = DataManager.CardData;
-        bool flag1 = false;
-        bool flag2 = false;
+        bool id1Found = false;
+        bool id2Found = false;
         for (int i = 0, count = _card.Count; i < count; i++)
         {
             if (_card[i].Id == _id1)
             {
-                if (flag2)
+                if (id2Found)
                 {
                     return false;
                 }
                 else
                 {
-                    flag1 = true;
+                    id1Found = true;
                 }
             }
             if (_card[i].Id == _id2)
             {
-                if (flag1)
+                if (id1Found)
                 {
                     return true;
                 }
                 else
                 {
-                    flag2 = true;
+                    id2Found = true;
                 }
             }
         }

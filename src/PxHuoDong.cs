@@ -325,15 +325,15 @@ public class PxHuoDong : PxBase
         }
 
         // 保存
-        int num2 = 0;
+        int written = 0;
         string resultStr = string.Empty;
         // Writes pairs joined by '|', as in "133_1|141_2", with no '|' after the last pair. Only
         // current activities are saved, so ended ones drop out.
         foreach (KeyValuePair<int, int> item in id)
         {
             resultStr += item.Key + "_" + item.Value;
-            num2++;
-            if (num2 < id.Count)
+            written++;
+            if (written < id.Count)
             {
                 resultStr += "|";
             }
