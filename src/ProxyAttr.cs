@@ -723,15 +723,15 @@ public class ProxyAttr : Singleton<ProxyAttr>
                     combine.m_ModAttrDic.Add(item.Key, item.Value);
                     continue;
                 }
-                foreach (var item1 in item.Value)
+                foreach (var attr in item.Value)
                 {
-                    if (!combine.m_ModAttrDic[item.Key].ContainsKey(item1.Key))
+                    if (!combine.m_ModAttrDic[item.Key].ContainsKey(attr.Key))
                     {
-                        combine.m_ModAttrDic[item.Key].Add(item1.Key, new SubAttrStruct(item1.Key));
+                        combine.m_ModAttrDic[item.Key].Add(attr.Key, new SubAttrStruct(attr.Key));
                     }
-                    foreach (var item2 in item1.Value.m_AttrValueDic)
+                    foreach (var ownerValue in attr.Value.m_AttrValueDic)
                     {
-                        combine.m_ModAttrDic[item.Key][item1.Key].AddValue(item2.Key, item2.Value);
+                        combine.m_ModAttrDic[item.Key][attr.Key].AddValue(ownerValue.Key, ownerValue.Value);
                     }
                 }
             }
@@ -770,20 +770,20 @@ public class ProxyAttr : Singleton<ProxyAttr>
                     continue;
                 }
 
-                foreach (var item1 in item.Value)
+                foreach (var attr in item.Value)
                 {
                     // If the target has no table for its own type, nothing is merged into it.
                     if (!targetMod.m_ModAttrDic.ContainsKey(subModType))
                     {
                         continue;
                     }
-                    if (!targetMod.m_ModAttrDic[subModType].ContainsKey(item1.Key))
+                    if (!targetMod.m_ModAttrDic[subModType].ContainsKey(attr.Key))
                     {
-                        targetMod.m_ModAttrDic[subModType].Add(item1.Key, new SubAttrStruct(item1.Key));
+                        targetMod.m_ModAttrDic[subModType].Add(attr.Key, new SubAttrStruct(attr.Key));
                     }
-                    foreach (var item2 in item1.Value.m_AttrValueDic)
+                    foreach (var ownerValue in attr.Value.m_AttrValueDic)
                     {
-                        targetMod.m_ModAttrDic[subModType][item1.Key].AddValue(item2.Key, item2.Value);
+                        targetMod.m_ModAttrDic[subModType][attr.Key].AddValue(ownerValue.Key, ownerValue.Value);
                     }
                 }
             }
