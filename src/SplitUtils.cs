@@ -308,10 +308,10 @@ public class SplitUtils : Singleton<SplitUtils> {
         }
 
         var result = new List<NewItemStruct>();
-        var array1 = ParseToRewardsStruct(srcStr, splitChar1, splitChar2);
-        for (int i = 0, length = array1.Length; i < length; i++) {
+        var rewards = ParseToRewardsStruct(srcStr, splitChar1, splitChar2);
+        for (int i = 0, length = rewards.Length; i < length; i++) {
             // Each entry's amount comes from its own Random draw, so results vary between calls.
-            result.Add(new NewItemStruct((int)array1[i].itemID, array1[i].Random()));
+            result.Add(new NewItemStruct((int)rewards[i].itemID, rewards[i].Random()));
         }
 
         return result;
