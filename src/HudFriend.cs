@@ -139,12 +139,12 @@ public class HudFriend : HudBase
     /// <summary>
     /// Exactly one panel is meant to be active. Each case passes a single true.
     /// </summary>
-    private void SetUI(bool flag1, bool flag2, bool flag3, bool flag4)
+    private void SetUI(bool showMyFriend, bool showAddFriend, bool showBlack, bool showApply)
     {	          
-        _MyFriendPanel.gameObject.SetActive(flag1);
-        _AddFriendPanel.gameObject.SetActive(flag2);
-        _FriendBlackPanel.gameObject.SetActive(flag3);
-        _FriendApplyPanel.gameObject.SetActive(flag4);
+        _MyFriendPanel.gameObject.SetActive(showMyFriend);
+        _AddFriendPanel.gameObject.SetActive(showAddFriend);
+        _FriendBlackPanel.gameObject.SetActive(showBlack);
+        _FriendApplyPanel.gameObject.SetActive(showApply);
     }
 
     public void OnGetFriendList()

@@ -137,10 +137,10 @@ public class RoyalDuelComTips : MonoBehaviour
     /// <summary>
     /// Exactly one of the three sub-panels is shown: end, quick clear, buff totals, in that order.
     /// </summary>
-    private void PanelSelect(bool flag1,bool flag2,bool flag3)
+    private void PanelSelect(bool showEnd,bool showFastSaoDang,bool showBuffAdd)
     {
-        EndPanel.SetActive(flag1);
-        FastSaoDangPanel.SetActive(flag2);
-        BuffAddPanel.SetActive(flag3);
+        EndPanel.SetActive(showEnd);
+        FastSaoDangPanel.SetActive(showFastSaoDang);
+        BuffAddPanel.SetActive(showBuffAdd);
     }
 }
