@@ -57,24 +57,24 @@ public class AccessoryJingJiePanel : MonoBehaviour
         Newinfo.AttackPotential = _AccessoryData.AttackPotential;
         Newinfo.DefensePotential = _AccessoryData.DefensePotential;
         Newinfo.HpPotential = _AccessoryData.HpPotential;
-        AccessoryItem item2 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
-        item2.transform.parent = AccessoryRoot;
-        item2.m_alignment = AlignMentType.AccessoryJingJieItem;
-        item2.transform.localScale = Vector3.one * 1.8f;
-        item2.transform.localPosition = Vector3.zero;
-        item2.Collider2D.enabled = false;
-        item2.Init(Newinfo, Singleton<ProxyAccessoryUser>.Instance.GetRefineLevelByExp((int)Newinfo.CurExp, Newinfo.AccessoryID));
+        AccessoryItem evolvedItem = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
+        evolvedItem.transform.parent = AccessoryRoot;
+        evolvedItem.m_alignment = AlignMentType.AccessoryJingJieItem;
+        evolvedItem.transform.localScale = Vector3.one * 1.8f;
+        evolvedItem.transform.localPosition = Vector3.zero;
+        evolvedItem.Collider2D.enabled = false;
+        evolvedItem.Init(Newinfo, Singleton<ProxyAccessoryUser>.Instance.GetRefineLevelByExp((int)Newinfo.CurExp, Newinfo.AccessoryID));
 
         // EvolveResource is read as "itemId;count". Only the first two fields are used, so a
         // single material is required.
         string[] strs = _AccessroyRevolutionData.EvolveResource.Split(';');
 
-        AccessoryItem item3 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
-        item3.transform.parent = CaiLiaoRoot2;
-        item3.m_alignment = AlignMentType.OnlyPicAndNum;
-        item3.transform.localScale = Vector3.one * 1.5f;
-        item3.transform.localPosition = Vector3.zero;
-        item3.Init2(int.Parse(strs[0]), Common.GetItemNumber(int.Parse(strs[0])), int.Parse(strs[1]));
+        AccessoryItem materialItem = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
+        materialItem.transform.parent = CaiLiaoRoot2;
+        materialItem.m_alignment = AlignMentType.OnlyPicAndNum;
+        materialItem.transform.localScale = Vector3.one * 1.5f;
+        materialItem.transform.localPosition = Vector3.zero;
+        materialItem.Init2(int.Parse(strs[0]), Common.GetItemNumber(int.Parse(strs[0])), int.Parse(strs[1]));
 
         SliverCost.text = _AccessroyRevolutionData.CostMoney.ToString();
 

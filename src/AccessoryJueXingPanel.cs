@@ -131,10 +131,10 @@ public class AccessoryJueXingPanel : MonoBehaviour
         for (int i = 0; i < AccessoryConsume.Length; i++)
         {
             string[] _consumes = AccessoryConsume[i].Split(';');
-            AccessoryItem item1 = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
-            item1.transform.parent = CaiLiaoRoot;
-            item1.m_alignment = AlignMentType.OnlyPicAndNum;
-            item1.transform.localScale = Vector3.one * 1.1f;
+            AccessoryItem materialItem = UnityEngine.Object.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
+            materialItem.transform.parent = CaiLiaoRoot;
+            materialItem.m_alignment = AlignMentType.OnlyPicAndNum;
+            materialItem.transform.localScale = Vector3.one * 1.1f;
 
             // Even counts alternate left and right in steps of 94: with 4 items the x values are
             // -47, 47, -141, 141.
@@ -142,12 +142,12 @@ public class AccessoryJueXingPanel : MonoBehaviour
             {
                 if ((i + 1) % 2 != 0)
                 {
-                    item1.transform.localPosition = new Vector3(-47 * (offecsetX + 1), 0, 0);
+                    materialItem.transform.localPosition = new Vector3(-47 * (offecsetX + 1), 0, 0);
                     offecsetX = offecsetX + 2;
                 }
                 else
                 {
-                    item1.transform.localPosition = new Vector3(47 * (offsetX_F + 1), 0, 0);
+                    materialItem.transform.localPosition = new Vector3(47 * (offsetX_F + 1), 0, 0);
                     offsetX_F = offsetX_F + 2;
                 }
             }
@@ -157,15 +157,15 @@ public class AccessoryJueXingPanel : MonoBehaviour
                 // fifth item would also go to 100.
                 if (i == 0)
                 {
-                    item1.transform.localPosition = new Vector3(0, 0, 0);
+                    materialItem.transform.localPosition = new Vector3(0, 0, 0);
                 }
                 else if (i == 1)
                 {
-                    item1.transform.localPosition = new Vector3(-100, 0, 0);
+                    materialItem.transform.localPosition = new Vector3(-100, 0, 0);
                 }
                 else
                 {
-                    item1.transform.localPosition = new Vector3(100, 0, 0);
+                    materialItem.transform.localPosition = new Vector3(100, 0, 0);
                 }
 
             }
@@ -173,11 +173,11 @@ public class AccessoryJueXingPanel : MonoBehaviour
             // An owned count of 0 is shown when the fragment has never been collected.
             if (ProxyAccessoryUser.Instance.GetAccessoryFragmentData().ContainsKey(int.Parse(_consumes[0])))
             {
-                item1.Init2(int.Parse(_consumes[0]), ProxyAccessoryUser.Instance.GetAccessoryFragmentData()[int.Parse(_consumes[0])], int.Parse(_consumes[1]), true);
+                materialItem.Init2(int.Parse(_consumes[0]), ProxyAccessoryUser.Instance.GetAccessoryFragmentData()[int.Parse(_consumes[0])], int.Parse(_consumes[1]), true);
             }
             else
             {
-                item1.Init2(int.Parse(_consumes[0]), 0, int.Parse(_consumes[1]), true);
+                materialItem.Init2(int.Parse(_consumes[0]), 0, int.Parse(_consumes[1]), true);
             }
         }
 
