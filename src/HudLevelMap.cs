@@ -111,31 +111,31 @@ public class HudLevelMap : HudBase
         this._levelDatas = DataManager.GetLevelDatasByChapter(this._curLevelSystemType, this._curChapterId);
         foreach (NewLevelData newLevelData in _levelDatas)
 		{
-			bool flag = false;
-			int num = 0;
+			bool show = false;
+			int star = 0;
 		    // Star value rule: cleared stages use their saved stars, the next stage uses 0, and
 		    // every other stage uses -1, which is drawn as locked.
 		    if (stageDic.ContainsKey(newLevelData.Id))
 			{
-				flag = true;
-				num = stageDic[newLevelData.Id].StarCount;
+				show = true;
+				star = stageDic[newLevelData.Id].StarCount;
 			}
 		    else if (ProxyUser.Instance.GetNextLevelId(this._curLevelSystemType) == newLevelData.Id)
 			{
-				flag = true;
-				num = 0;
+				show = true;
+				star = 0;
 			}
 		    else if (!ConfigManager.Instance.UnlockAllLevel)
 		    {
-		        flag = true;
-		        num = -1;
+		        show = true;
+		        star = -1;
 		    }
 		    else if (ConfigManager.Instance.UnlockAllLevel)
 		    {
-		        flag = true;
-		        num = -1;
+		        show = true;
+		        star = -1;
 		    }
-			if (flag)
+			if (show)
 			{
 				string strLoadPath = string.Empty;
 
@@ -170,13 +170,13 @@ public class HudLevelMap : HudBase
 					PGDebug.LogError(newLevelData.Id);
                    
 				}
-				float[] array = this.LevelPosInfo[newLevelData.Id];
+				float[] pos = this.LevelPosInfo[newLevelData.Id];
 				// Arrays shorter than two values leave the item at the prefab's position.
-				if (array != null && array.Length >= 2)
+				if (pos != null && pos.Length >= 2)
 				{
-					this.mapItem.transform.localPosition = new Vector3(array[0], array[1]);
+					this.mapItem.transform.localPosition = new Vector3(pos[0], pos[1]);
 				}
-				this.mapItem.SetData(newLevelData, num);
+				this.mapItem.SetData(newLevelData, star);
 			}
 			// The field holds the current item only while it is being set up.
 			this.mapItem = null;
@@ -184,12 +184,12 @@ public class HudLevelMap : HudBase
 		this.UpdateLeftRightBtn();
 		// The chapter name comes from the first level in the table that matches both the chapter
 		// and the mode.
-		foreach (NewLevelData newLevelData2 in DataManager.NewLevelData)
+		foreach (NewLevelData levelData in DataManager.NewLevelData)
 		{
-            if (this._curChapterId == newLevelData2.ChapterId && newLevelData2.LevelSystemType == this._curLevelSystemType)
+            if (this._curChapterId == levelData.ChapterId && levelData.LevelSystemType == this._curLevelSystemType)
 			{
-				this.chapterName = newLevelData2.ChapterName;
-				this._charpterLittleName = newLevelData2.CharpterLittleTitle;
+				this.chapterName = levelData.ChapterName;
+				this._charpterLittleName = levelData.CharpterLittleTitle;
 				break;
 			}
 		}
