@@ -91,17 +91,17 @@ public class HudPlotStory : HudBase
 	/// </summary>
 	public void OverCur()
 	{
-		int num = -1;
-		bool flag = false;
+		int poolIndex = -1;
+		bool callbackSet = false;
 		for (int i = 0; i < LblEffects.Count; i++)
 		{
 			if (LblEffects[i].Trans == _curLbl.transform && _curData.DisappearWithId == 0)
 			{
 				LblEffects[i].Do(0.5f, true, OverCurCallback);
-				flag = true;
+				callbackSet = true;
 			}
 		}
-		List<UILabel> list = new List<UILabel>();
+		List<UILabel> fadedLabels = new List<UILabel>();
 		foreach (KeyValuePair<UILabel, int> disappearPool in _disappearPools)
 		{
 			if (disappearPool.Value != _curData.Id)
@@ -114,20 +114,20 @@ public class HudPlotStory : HudBase
 				{
 					continue;
 				}
-				num++;
-				if (num == 0 && !flag)
+				poolIndex++;
+				if (poolIndex == 0 && !callbackSet)
 				{
 					LblEffects[j].Do(0.5f, true, OverCurCallback);
-					flag = true;
+					callbackSet = true;
 				}
 				else
 				{
 					LblEffects[j].Do(0.5f, true);
 				}
 			}
-			list.Add(disappearPool.Key);
+			fadedLabels.Add(disappearPool.Key);
 		}
-		foreach (UILabel item in list)
+		foreach (UILabel item in fadedLabels)
 		{
 			if (_disappearPools.ContainsKey(item))
 			{
@@ -135,7 +135,7 @@ public class HudPlotStory : HudBase
 			}
 		}
 		// With nothing to fade, the plot advances at once.
-		if (!flag)
+		if (!callbackSet)
 		{
 			OverCurCallback();
 		}

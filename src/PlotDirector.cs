@@ -83,15 +83,15 @@ public class PlotDirector : PlotBase
 		}
 		HudManager.Instance.CloseHud(HudType.HudPlotDirector, true, default(Callback), false);
 		HudManager.Instance.OpenHud(HudType.HudSingle, true, null, true, string.Empty);
-		bool flag = true;
+		bool endHere = true;
 		// When the last entry names a next plot, that plot receives EndCallback and runs in its
 		// place; the callback only fires here when there is no chained plot.
 		if (this._plotDatas != null && this._plotDatas.Count > 0 && this._plotDatas[this._plotDatas.Count - 1].NextPlotId > 0)
 		{
-			flag = false;
+			endHere = false;
 			PlotManager.Instance.TriggerPlot(this._plotDatas[this._plotDatas.Count - 1].NextPlotId, EndCallback, string.Empty);
 		}
-		if (flag && EndCallback != null)
+		if (endHere && EndCallback != null)
 		{
 			EndCallback();
 			// Cleared after the call so it cannot fire twice.
