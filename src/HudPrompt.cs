@@ -47,30 +47,30 @@ public class HudPrompt : HudBase
 
     public void UpdateUI()
     {
-        string text = string.Empty;
+        string resourceName = string.Empty;
         // Level 1002 is the experience stage; every other id is treated as the silver stage.
         if (this._data.Id == 1002)
         {
-            text = "经验";
+            resourceName = "经验";
         }
         else
         {
-            text = "银币";
+            resourceName = "银币";
         }
-        this.ContentUpperLbl.text = string.Format("快速完成{0}关卡", text);
+        this.ContentUpperLbl.text = string.Format("快速完成{0}关卡", resourceName);
         this.ContentBottomLbl.text = "[634037]完成次数:[c61300]" + this._remindCount.ToString() + "[-]";
         // Cost scales with the count: full fast-finish cost times remindCount over the limit
         // count. With cost 30, limit 3 and count 2: 30 * (2/3) = 20. The int cast truncates, and a
         // limit of zero divides by zero.
-        int num = (int)((float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_FAST_FINISH_COST) * (this._remindCount / (float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT)));
-        this.CostGoldLbl.text = num.ToString();
+        int cost = (int)((float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_FAST_FINISH_COST) * (this._remindCount / (float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT)));
+        this.CostGoldLbl.text = cost.ToString();
     }
 
     public void Invoke_Commit()
     {
         // Must match the figure shown in UpdateUI, or the player is charged a different amount
         // than displayed.
-        int num = (int)((float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_FAST_FINISH_COST) * (this._remindCount / (float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT)));
+        int cost = (int)((float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_FAST_FINISH_COST) * (this._remindCount / (float)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT)));
         if (this._data.Id == 1002)
         {
             AudioManager.PlaySound(AudioManager.ResourcesExpArwardPath, 0.1f, 1f);
@@ -82,10 +82,10 @@ public class HudPrompt : HudBase
         int gold = ProxyUser.Instance.RecLogin.UserInfo.Gold;
         // When gold is short, the buy-gold screen opens asking for the shortfall and this prompt
         // closes without sending anything.
-        if (gold < num)
+        if (gold < cost)
         {
             HudBuyGoldOrSilver hudBuyGoldOrSilver = HudManager.Instance.OpenHud(HudType.HudBuyGoldOrSilver, true, null, true, string.Empty) as HudBuyGoldOrSilver;
-            hudBuyGoldOrSilver.SetData(1, num - gold, SystemType.Resource_FuBen, null, string.Empty, false);
+            hudBuyGoldOrSilver.SetData(1, cost - gold, SystemType.Resource_FuBen, null, string.Empty, false);
             HudManager.Instance.CloseHud(HudType, false, null, false);
             return;
         }
@@ -98,14 +98,14 @@ public class HudPrompt : HudBase
             this._allRewards.AddRange(levelPassReward);
         }
         int[] starConditionsArr = this._data.StarConditionsArr;
-        List<LevelStarConditionType> list = new List<LevelStarConditionType>();
+        List<LevelStarConditionType> starConditions = new List<LevelStarConditionType>();
         for (int j = 0; j < starConditionsArr.Length; j++)
         {
-            list.Add((LevelStarConditionType)starConditionsArr[j]);
+            starConditions.Add((LevelStarConditionType)starConditionsArr[j]);
         }
-        ProxyUser.Instance.ReqPassLevel(this._data.Id, list, Common.LevelRewardItemDatasToDict(this._allRewards), new Callback(this.ReqPassLevelCallback), this._remindCount, num, true, false);
+        ProxyUser.Instance.ReqPassLevel(this._data.Id, starConditions, Common.LevelRewardItemDatasToDict(this._allRewards), new Callback(this.ReqPassLevelCallback), this._remindCount, cost, true, false);
         CollectInfoManager.TalkingDataEvent(TalkingDataEvent.Level_OneClick, this._data.Id.ToString(), string.Empty, string.Empty);
-        CollectInfoManager.OnSourcesOutputConsumpt(TalkingDataEvent.Gold_Use, SourceUseChineseType.资源副本一键完成.ToString(), num);
+        CollectInfoManager.OnSourcesOutputConsumpt(TalkingDataEvent.Gold_Use, SourceUseChineseType.资源副本一键完成.ToString(), cost);
     }
 
     /// <summary>
@@ -122,28 +122,28 @@ public class HudPrompt : HudBase
             reqPassResource.HttpRequest();
         }
         HudLevelResult hudLevelResult = HudManager.Instance.OpenHud(HudType.HudLevelResult, false, null, true, string.Empty) as HudLevelResult;
-        int num = 0;
+        int itemId = 0;
         int rewardHudNum = 0;
         if (this._data.Id == 1002)
         {
             // Item 5 is counted for the experience stage and item 2 otherwise; only matching
             // entries feed the result total.
-            num = 5;
+            itemId = 5;
         }
         else
         {
-            num = 2;
+            itemId = 2;
         }
         for (int j = 0; j < this._allRewards.Count; j++)
         {
-            if (this._allRewards[j].ItemId == num)
+            if (this._allRewards[j].ItemId == itemId)
             {
                 rewardHudNum += this._allRewards[j].ItemNum;
             }
         }
-        hudLevelResult.HudLevelResourceResult.OpenPanel(num, rewardHudNum, (ResourceLevelType)this._data.Id);
+        hudLevelResult.HudLevelResourceResult.OpenPanel(itemId, rewardHudNum, (ResourceLevelType)this._data.Id);
         HudManager.Instance.CloseHud(HudType, false, null, false);
-        if (num == 2)
+        if (itemId == 2)
         {
             CollectInfoManager.OnSourcesOutputConsumpt(TalkingDataEvent.Silver_Get, SourceGetChineseType.通关试炼洞.ToString(), rewardHudNum);
         }
