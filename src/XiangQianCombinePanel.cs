@@ -231,15 +231,15 @@ public class XiangQianCombinePanel : MonoBehaviour
 			HudTips.Instance.PlayTip("无需合成,已经是最强魂石!", 1f, 0f, false, null);
 			return;
 		}
-		List<UnequipedHunshiInfo> list = new List<UnequipedHunshiInfo>();
+		List<UnequipedHunshiInfo> materials = new List<UnequipedHunshiInfo>();
 		foreach (KeyValuePair<int, UnequipedHunshiInfo> keyValuePair in this._hunShiMaterials)
 		{
 			if (keyValuePair.Value != null)
 			{
-				list.Add(keyValuePair.Value);
+				materials.Add(keyValuePair.Value);
 			}
 		}
-		ProxyUser.Instance.PxHunShi.ReqHeCheng(this._hunShiInfo.Id, list, false);
+		ProxyUser.Instance.PxHunShi.ReqHeCheng(this._hunShiInfo.Id, materials, false);
 	}
 
 	/// <summary>
@@ -377,15 +377,15 @@ public class XiangQianCombinePanel : MonoBehaviour
 	public void UpdateCenterItemDisplay()
 	{
 		this.HandleAttribution();
-		int num = 0;
+		int materialExp = 0;
 		foreach (KeyValuePair<int, UnequipedHunshiInfo> keyValuePair in this._hunShiMaterials)
 		{
 			if (keyValuePair.Value != null)
 			{
-				num += keyValuePair.Value.Exp;
+				materialExp += keyValuePair.Value.Exp;
 			}
 		}
-		this._curExp = this._hunShiInfo.Exp + num;
+		this._curExp = this._hunShiInfo.Exp + materialExp;
 		// The target is the Exp of the table row whose Id is one above the current one. At max
 		// level it is 0, which makes both sliders full and the label read "cur/0".
 		this._maxExp = ((this._hunShiData.Level >= DataManager.GetHunShiMaxLevelByType(this._hunShiInfo.Type)) ? 0 : Ex.GetObject<HunShiData>(DataManager.HunShiData, this._hunShiData.Id + 1).Exp);
@@ -418,29 +418,29 @@ public class XiangQianCombinePanel : MonoBehaviour
 	/// </summary>
 	private string _GetHunShiAddValueStr(int baseValue, HunShiData hunShiData, int attrType)
 	{
-		string text = "[008058]";
+		string colorTag = "[008058]";
 		if (hunShiData == null)
 		{
-			return string.Format("{0} --[-]", text);
+			return string.Format("{0} --[-]", colorTag);
 		}
-		int num = 0;
+		int addValue = 0;
 		switch (attrType)
 		{
 		case 0:
-			num = hunShiData.AddAttack;
+			addValue = hunShiData.AddAttack;
 			break;
 		case 1:
-			num = hunShiData.AddDefence;
+			addValue = hunShiData.AddDefence;
 			break;
 		case 2:
-			num = hunShiData.AddHealth;
+			addValue = hunShiData.AddHealth;
 			break;
 		}
-		if (num != 0)
+		if (addValue != 0)
 		{
-			return string.Format("{0}+{1}[-]", text, Common.GetEasyNumStr(baseValue));
+			return string.Format("{0}+{1}[-]", colorTag, Common.GetEasyNumStr(baseValue));
 		}
-		return string.Format("{0} --[-]", text);
+		return string.Format("{0} --[-]", colorTag);
 	}
 
 	/// <summary>
