@@ -152,20 +152,20 @@ public class PxHuoDong : PxBase
     {
         // Clearing runs only when at least one activity has items; with an empty list nothing is
         // removed.
-        bool flag = false;
+        bool anyActivityItems = false;
         if (ProxyUser.Instance.RecServerControl.ConsumeGainActivity != null)
         {
             for (int i = 0; i < ProxyUser.Instance.RecServerControl.ConsumeGainActivity.Count; ++i)
             {
                 if (ProxyUser.Instance.RecServerControl.ConsumeGainActivity[i].ConsumeGainItem != null && ProxyUser.Instance.RecServerControl.ConsumeGainActivity[i].ConsumeGainItem.Count > 0)
                 {
-                    flag = true;
+                    anyActivityItems = true;
                     break;
                 }
             }
         }
 
-        if (flag)
+        if (anyActivityItems)
         {
             // 需要清存档的数据列表
             List<int> removeIdList = new List<int>();

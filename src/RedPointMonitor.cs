@@ -541,17 +541,17 @@ public static class RedPointMonitor
             // Breakthrough is possible only if every material in this step's list is present in
             // the bag in the required amount. The flag is set on the first shortfall.
             var mat = Common.GetCardStepMaterial(CardId, nowStep);
-            bool flag = false;
+            bool shortfall = false;
             foreach (var kvp in mat)
             {
                 if (_userSave.UserInfo.Bag.ContainsKey(kvp.Key) && (int)_userSave.UserInfo.Bag[kvp.Key] >= kvp.Value)
                 {
                     continue;
                 }
-                flag = true;
+                shortfall = true;
                 break;
             }
-            if (flag == false)
+            if (shortfall == false)
             {
                 return true;
             }

@@ -22,9 +22,9 @@ public partial class WebServerMonitor : MonoBehaviour
 
     private void _setInitStageFlag()
     {
-        StageRefreshInfo flag = new StageRefreshInfo();
-        flag.StageCountResetFlag.Add(Common.GetStandardCurDateTimeStr());
-        _setNetWorkPlayerTags(PlayerPrefsEnum.StageRefreshInfo.ToString(), JsonConvert.SerializeObject(flag));
+        StageRefreshInfo refreshInfo = new StageRefreshInfo();
+        refreshInfo.StageCountResetFlag.Add(Common.GetStandardCurDateTimeStr());
+        _setNetWorkPlayerTags(PlayerPrefsEnum.StageRefreshInfo.ToString(), JsonConvert.SerializeObject(refreshInfo));
     }
 
     private void _initWeekLoginRewardTime()

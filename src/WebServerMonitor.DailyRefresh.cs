@@ -305,7 +305,7 @@ public partial class WebServerMonitor : MonoBehaviour
         _reqResource = reqResource;
         RecResourceLevelInfo localResourceInfo = _getResourceLevelInfo();
 
-        bool flag = false;
+        bool refilled = false;
         for (int i = 0; i < localResourceInfo.info.Count; i++)
         {
             // Once a day has passed since the last clear, attempts refill to the daily limit. The
@@ -313,11 +313,11 @@ public partial class WebServerMonitor : MonoBehaviour
             if (Common.IsAnotherDay(localResourceInfo.info[i].lasttime))
             {
                 localResourceInfo.info[i].leftnum = (int)Common.GetStaticData(StaticDataEnum.RESOURCE_LEVEL_LIMIT_COUNT);
-                flag = true;
+                refilled = true;
             }
         }
 
-        if (flag)
+        if (refilled)
         {
             this._saveResource(msg.UserId, WEB_MSG_TYPE.REQ_RESOURCE_LEVEL_INFO, localResourceInfo);
         }
