@@ -105,10 +105,10 @@ public class XiaYuanItem : MonoBehaviour
         {
             if (i < bandData.CharacterGroupList.Count)
             {
-                var obj = Ex.GetObject<CharacterData>(DataManager.CharacterData, bandData.CharacterGroupList[i]);
-                var flag = ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(bandData.CharacterGroupList[i]);
+                var characterData = Ex.GetObject<CharacterData>(DataManager.CharacterData, bandData.CharacterGroupList[i]);
+                var owned = ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(bandData.CharacterGroupList[i]);
                 childItems[i].gameObject.SetActive(true);
-                childItems[i].Init(obj, flag?1:0);
+                childItems[i].Init(characterData, owned?1:0);
                 childItems[i].SetFrameLevelSize(55);
                 childItems[i].UpdateHeroIcon();
             }

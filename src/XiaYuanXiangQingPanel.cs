@@ -59,10 +59,10 @@ public class XiaYuanXiangQingPanel : MonoBehaviour
         {
             if (i < curData.CharacterGroupList.Count)
             {
-                var obj = Ex.GetObject<CharacterData>(DataManager.CharacterData, curData.CharacterGroupList[i]);
-                var flag = ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(curData.CharacterGroupList[i]);
+                var characterData = Ex.GetObject<CharacterData>(DataManager.CharacterData, curData.CharacterGroupList[i]);
+                var owned = ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(curData.CharacterGroupList[i]);
                 cardList[i].gameObject.SetActive(true);
-                cardList[i].Init(obj, flag ? 1 : 0);
+                cardList[i].Init(characterData, owned ? 1 : 0);
                 cardList[i].SetFrameLevelSize(68);
                 cardList[i].UpdateHeroIcon();
             }
