@@ -38,7 +38,7 @@ public class AccessoryJueXingJTPanel : MonoBehaviour
 		List<AccessorySavaInfo> equipAccessorysData = Singleton<ProxyAccessoryUser>.Instance.GetEquipAccessorysData();
 		this.CurLevel = Singleton<ProxyAccessoryUser>.Instance.GetCurJueXingGongMinLevel(equipAccessorysData);
 		int count = DataManager.GetMartialDataByType(MartialType.JingLian).Count;
-		int num = 0;
+		int targetGrade = 0;
 		if (this.CurLevel == 0)
 		{
 			MartialData martialDataById = DataManager.GetMartialDataById(DataManager.GetMartialDataByLevel(this.CurLevel, MartialType.JueXing).Id + 1);
@@ -49,7 +49,7 @@ public class AccessoryJueXingJTPanel : MonoBehaviour
 			// The grade holds stars in the tens digit and the grade in the units digit, so 34
 			// shows as 3 stars, grade 4.
 			this.Tip.text = "(全部装备觉醒到" + (martialDataById.MartislGrade / 10).ToString() + "星" + (martialDataById.MartislGrade % 10).ToString() + "品)";
-			num = martialDataById.MartislGrade;
+			targetGrade = martialDataById.MartislGrade;
 		}
 		else
 		{
@@ -60,7 +60,7 @@ public class AccessoryJueXingJTPanel : MonoBehaviour
 				this.SetString(martialDataByLevel.AttackAdd.ToString(), martialDataByLevel.DefenceAdd.ToString(), martialDataByLevel.HealthAdd.ToString(), "--", "--", "--", martialDataByLevel.DamageReduce.ToString(), "--");
 				this.NextLabel.text = "--";
 				this.Tip.text = " ";
-				num = this.CurLevel;
+				targetGrade = this.CurLevel;
 			}
 			else
 			{
@@ -68,7 +68,7 @@ public class AccessoryJueXingJTPanel : MonoBehaviour
 				this.SetString(martialDataByLevel.AttackAdd.ToString(), martialDataByLevel.DefenceAdd.ToString(), martialDataByLevel.HealthAdd.ToString(), martialDataById.AttackAdd.ToString(), martialDataById.DefenceAdd.ToString(), martialDataById.HealthAdd.ToString(), martialDataByLevel.DamageReduce.ToString(), martialDataById.DamageReduce.ToString());
 				this.NextLabel.text = "觉醒精通" + (martialDataById.Id % count).ToString() + "级";
 				this.Tip.text = "(全部装备觉醒到" + (martialDataById.MartislGrade / 10).ToString() + "星" + (martialDataById.MartislGrade % 10).ToString() + "品)";
-				num = martialDataById.MartislGrade;
+				targetGrade = martialDataById.MartislGrade;
 			}
 		}
 		this.Title.text = "觉醒精通" + (DataManager.GetMartialDataByLevel(this.CurLevel, MartialType.JueXing).Id % count).ToString() + "级";
@@ -84,7 +84,7 @@ public class AccessoryJueXingJTPanel : MonoBehaviour
 			// giving (215.5, -86).
 			accessoryBarItem.transform.localPosition = new Vector3((i % 3) * 215.5f, (float)(-(float)(i / 3)) * 86f, 0f);
 			accessoryBarItem.transform.localScale = Vector3.one * 1f;
-			accessoryBarItem.InitJueXing(equipAccessorysData[i], num);
+			accessoryBarItem.InitJueXing(equipAccessorysData[i], targetGrade);
 		}
 	}
 

@@ -59,7 +59,7 @@ public class GoodsPathRightPanel : MonoBehaviour
 
         // Shared row index across feature routes and stage rows, so stage rows continue below them
         // at 72 units per row: the third row sits at y = -144.
-        int num = 0;
+        int row = 0;
         Dictionary<SystemType, string> sysDict = Common.GetItemSystemPath(Common.GetItemType(_manager.ItemId), _manager.ItemId);
         foreach (KeyValuePair<SystemType, string> pair in sysDict)
         {
@@ -69,8 +69,8 @@ public class GoodsPathRightPanel : MonoBehaviour
             (item as GoodsGetItemSmall).SetData(pair.Key, pair.Value);
             item.gameObject.SetActive(true);
 
-            item.transform.localPosition = new Vector3(0, -72 * num, 0);
-            num++;
+            item.transform.localPosition = new Vector3(0, -72 * row, 0);
+            row++;
         }
         if (Common.GetItemType(_manager.ItemId) == ItemType.EquipMaterials ||
             Common.GetItemType(_manager.ItemId) == ItemType.KungFuFlagmemt ||
@@ -113,8 +113,8 @@ public class GoodsPathRightPanel : MonoBehaviour
                 (item as GoodsGetItem).SetData(levels[i].Id);
                 item.gameObject.SetActive(true);
 
-                item.transform.localPosition = new Vector3(0, -72 * num, 0);
-                num++;
+                item.transform.localPosition = new Vector3(0, -72 * row, 0);
+                row++;
             }
         }
 
@@ -154,8 +154,8 @@ public class GoodsPathRightPanel : MonoBehaviour
                 (item as GoodsGetItem).SetData(levels[i].Id);
                 item.gameObject.SetActive(true);
 
-                item.transform.localPosition = new Vector3(0, -72 * num, 0);
-                num++;
+                item.transform.localPosition = new Vector3(0, -72 * row, 0);
+                row++;
             }
         }
 

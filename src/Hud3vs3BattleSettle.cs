@@ -45,16 +45,16 @@ public class Hud3vs3BattleSettle : HudBase
 	public void UpdateUI(int winUserId, int loseUserId, int winAddScore, int loseAddScore)
 	{
 		FightMode3vs3 mode = FightManager.Instance.CurFightMode as FightMode3vs3;
-		int num = 0;
+		int dyingCount = 0;
 		// Counts the winner's characters still in the Dying state, which decides whether the win
 		// is flawless.
 		foreach (KeyValuePair<int, CharacterBase> item in mode.CharacterPool[winUserId]) {
 			if (item.Value.OneCharacterData.CharacterState == CharacterState.Dying) {
-				num += 1;
+				dyingCount += 1;
 			}
 		}
 
-		if(ProxyUser.Instance.UserId == winUserId && num == 0){
+		if(ProxyUser.Instance.UserId == winUserId && dyingCount == 0){
 			ResultIconRoot.transform.SetChildActive(0);
 			JiFenNum.text = "[3bdb27]+" + winAddScore.ToString() + "[-]";
 			// Silver reward scales with player level, e.g. a base of 50 at level 10 shows +500.
