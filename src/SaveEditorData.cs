@@ -33,19 +33,19 @@ public class SaveEditorData : MonoBehaviour
             {
                 SkillData data = new SkillData();
                 MemoryTools.ParseData( data, contentByLine[i].Split( ',' ) );
-                bool flag = true;
+                bool keepLine = true;
                 foreach( KeyValuePair<SkillDataType, List<SkillData>> item in _datas )
                 {
                     for( int j = 0; j < item.Value.Count; j++ )
                     {
                         if( item.Value[j].Id == data.Id )
                         {
-                            flag = false;
+                            keepLine = false;
                             break;
                         }
                     }
                 }
-                if( flag )
+                if( keepLine )
                 {
                     // Lines were trimmed of '\n' above, so the newline is always added back here.
                     lineList.Add( contentByLine[i] + (contentByLine[i].Contains( "\n" ) ? string.Empty : "\n") );
@@ -96,16 +96,16 @@ public class SaveEditorData : MonoBehaviour
             {
                 SkillCompData data = new SkillCompData();
                 MemoryTools.ParseData( data, contentByLine[i].Split( ',' ) );
-                bool flag = true;
+                bool keepLine = true;
                 foreach( SkillCompData item in _datas )
                 {
                     if( item.Id == data.Id )
                     {
-                        flag = false;
+                        keepLine = false;
                         break;
                     }
                 }
-                if( flag )
+                if( keepLine )
                 {
                     lineList.Add( contentByLine[i] + (contentByLine[i].Contains( "\n" ) ? string.Empty : "\n") );
                 }
@@ -150,18 +150,18 @@ public class SaveEditorData : MonoBehaviour
             {
                 AISelfDefineVariable data = new AISelfDefineVariable();
                 MemoryTools.ParseData<AISelfDefineVariable>(data, contentByLine[i].Split(','));
-                bool flag = aiId == -1 || data.AIID != aiId;
+                bool keepLine = aiId == -1 || data.AIID != aiId;
                 // Keyed by AIID. Every existing line for an AI in the list, or for aiId, is removed,
                 // and only the passed rows are written back for it.
                 foreach (AISelfDefineVariable item in _datas)
                 {
                     if (item.AIID == data.AIID)
                     {
-                        flag = false;
+                        keepLine = false;
                         break;
                     }
                 }
-                if (flag)
+                if (keepLine)
                 {
                     lineList.Add(contentByLine[i] + (contentByLine[i].Contains("\n") ? string.Empty : "\n"));
                 }
@@ -203,14 +203,14 @@ public class SaveEditorData : MonoBehaviour
             {
                 AIStateData data = new AIStateData();
                 MemoryTools.ParseData<AIStateData>(data, contentByLine[i].Split(','));
-                bool flag = true;
+                bool keepLine = true;
                 foreach (AIStateData stateData in _datas)
                 {
                     if (stateData.AIId == oldAIID)
                     {
                         if (stateData.AIId == data.AIId)
                         {
-                            flag = false;
+                            keepLine = false;
                             break;
                         }
                     }
@@ -218,12 +218,12 @@ public class SaveEditorData : MonoBehaviour
                     {
                         if (oldAIID == data.AIId)
                         {
-                            flag = false;
+                            keepLine = false;
                             break;
                         }
                     }
                 }
-                if (flag)
+                if (keepLine)
                 {
                     lineList.Add(contentByLine[i] + (contentByLine[i].Contains("\n") ? string.Empty : "\n"));
                 }
@@ -269,16 +269,16 @@ public class SaveEditorData : MonoBehaviour
             {
                 AIStateData data = new AIStateData();
                 MemoryTools.ParseData<AIStateData>(data, contentByLine[i].Split(','));
-                bool flag = true;
+                bool keepLine = true;
                 foreach (AIStateData stateData in _datas)
                 {
                     if (stateData.AIId == data.AIId)
                     {
-                        flag = false;
+                        keepLine = false;
                         break;
                     }
                 }
-                if (flag)
+                if (keepLine)
                 {
                     lineList.Add(contentByLine[i] + (contentByLine[i].Contains("\n") ? string.Empty : "\n"));
                 }
@@ -323,18 +323,18 @@ public class SaveEditorData : MonoBehaviour
             {
                 CharacterSpawnerData data = new CharacterSpawnerData();
                 MemoryTools.ParseData( data, contentByLine[i].Split( ',' ) );
-                // flag never becomes true, so every data line after the header is dropped and the
+                // keepLine never becomes true, so every data line after the header is dropped and the
                 // file becomes the header plus the passed list.
-                bool flag = false;//直接重写数据.
+                bool keepLine = false;//直接重写数据.
                 foreach( CharacterSpawnerData item in _datas )
                 {
                     if( item.Id == data.Id )
                     {
-                        flag = false;
+                        keepLine = false;
                         break;
                     }
                 }
-                if( flag )
+                if( keepLine )
                 {
                     lineList.Add( contentByLine[i] + (contentByLine[i].Contains( "\n" ) ? string.Empty : "\n") );
                 }
@@ -383,16 +383,16 @@ public class SaveEditorData : MonoBehaviour
                 MemoryTools.ParseData( data, contentByLine[i].Split( ',' ) );
                 // As with spawner data, all old data lines are discarded, and only the header and
                 // the passed list are written.
-                bool flag = false;//直接重写数据
+                bool keepLine = false;//直接重写数据
                 foreach( NewLevelData item in _datas )
                 {
                     if( item.Id == data.Id )
                     {
-                        flag = false;
+                        keepLine = false;
                         break;
                     }
                 }
-                if( flag )
+                if( keepLine )
                 {
                     lineList.Add( contentByLine[i] + (contentByLine[i].Contains( "\n" ) ? string.Empty : "\n") );
                 }
@@ -447,18 +447,18 @@ public class SaveEditorData : MonoBehaviour
                 data.EventType = (StateType) int.Parse( content[5] );
                 data.EventParam = content[6];
                 data.RightNowToNext = int.Parse(content[7]);
-                bool flag = true;
+                bool keepLine = true;
                 foreach( PlotDirectorData item in _datas )
                 {
                     // Keyed by PlotId. All old rows of every sequence in the list are replaced by
                     // the list's rows, which are appended at the end of the file.
                     if (item.PlotId == data.PlotId)
                     {
-                        flag = false;
+                        keepLine = false;
                         break;
                     }
                 }
-                if( flag )
+                if( keepLine )
                 {
                     lineList.Add( contentByLine[i] + (contentByLine[i].Contains( "\n" ) ? string.Empty : "\n") );
                 }
