@@ -202,8 +202,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
         {
             uniqueID = Convert.ToInt32(param);
         }
-        MainModAttr mainModAttr = new MainModAttr(mainModType, subModDic, uniqueID);
-        return mainModAttr;
+        return new MainModAttr(mainModType, subModDic, uniqueID);
     }
 
     /// <summary>
@@ -805,8 +804,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
         string defence = userLvData.BaseDefenceAttr;
         string health = userLvData.BaseHealthAttr;
         string totalAttr = string.Format("{0}|{1}|{2}", attack, defence, health);
-        SubModAttr userLvSubMod = new SubModAttr(AttrSubModType.UserLv, totalAttr, 0);
-        return userLvSubMod;
+        return new SubModAttr(AttrSubModType.UserLv, totalAttr, 0);
     }
 
     //玩家等级
@@ -819,8 +817,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
     private Dictionary<AttrType, float> _CalUserLvAttr()
     {
         SubModAttr subMod = _CalCurUserLv();
-        Dictionary<AttrType, float> attr = GetAttrValue(subMod, 0);
-        return attr;
+        return GetAttrValue(subMod, 0);
     }
     #endregion
 
@@ -835,8 +832,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
             SubModAttr subModAttr = SingleSubAttrFuncDic[subModType].Invoke(item.Key);
             modAttrLst.Add(subModAttr);
         }
-        SubModAttr subMod = CombineModAttr(modAttrLst, subModType);
-        return subMod;
+        return CombineModAttr(modAttrLst, subModType);
     }
 
     /// <summary>
@@ -1106,8 +1102,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
         string criticalAdd = idf.CriticalAttr;
         
         string totalAttr = string.Format("{0}|{1}|{2}|{3}|{4}|{5}", attack, defence, health,damageAdd,damageCut,criticalAdd);
-        SubModAttr idfSubMod = new SubModAttr(AttrSubModType.Title, totalAttr, 0);
-        return idfSubMod;
+        return new SubModAttr(AttrSubModType.Title, totalAttr, 0);
     }
 
     #endregion
@@ -1423,8 +1418,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
     {
         int tmpWuGongID = Convert.ToInt32(wuGongID);
 
-        SubModAttr subMod = new SubModAttr(AttrSubModType.WuGongStep);
-        return subMod;
+        return new SubModAttr(AttrSubModType.WuGongStep);
     }
 
     private SubModAttr _CalAllWuGongStep()
@@ -1610,8 +1604,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
             if (!kvp.Value.IsActive) { continue; }
             subModLst.Add(_CalLiking(kvp.Key));
         }
-        SubModAttr subMod = CombineModAttr(subModLst, AttrSubModType.LikingLv);
-        return subMod;
+        return CombineModAttr(subModLst, AttrSubModType.LikingLv);
     }
 
     /// <summary>
@@ -1649,8 +1642,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
         {
             modAttrLst.Add(SingleSubAttrFuncDic[subModType].Invoke(accEquipLst[i].InstanceID));
         }
-        SubModAttr subMod = CombineModAttr(modAttrLst, subModType);
-        return subMod;
+        return CombineModAttr(modAttrLst, subModType);
     }
 
     /// <summary>
@@ -1839,8 +1831,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
                 }
             }
         }
-        SubModAttr subMod = new SubModAttr(AttrSubModType.AccSuit, sb.ToString(), 0);
-        return subMod;
+        return new SubModAttr(AttrSubModType.AccSuit, sb.ToString(), 0);
     }
 
     /// <summary>
@@ -1859,8 +1850,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
         {
             attr = string.Format("{0}|{1}|{2}|{3}|{4}", martialData.AttackAddAttr, martialData.DefenceAddAttr, martialData.HealthAddAttr, martialData.DamageAddAttr, martialData.DamageReduceAttr);
         }
-        SubModAttr martialSubMod = new SubModAttr(AttrSubModType.MartialAccRefine, attr, 0);
-        return martialSubMod;
+        return new SubModAttr(AttrSubModType.MartialAccRefine, attr, 0);
     }
 
     private SubModAttr _CalAllMartialAwaken()
@@ -1873,8 +1863,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
         {
             attr = string.Format("{0}|{1}|{2}|{3}|{4}", martialData.AttackAddAttr, martialData.DefenceAddAttr, martialData.HealthAddAttr, martialData.DamageAddAttr, martialData.DamageReduceAttr);
         }
-        SubModAttr martialSubMod = new SubModAttr(AttrSubModType.MartialAccAwaken, attr, 0);
-        return martialSubMod;
+        return new SubModAttr(AttrSubModType.MartialAccAwaken, attr, 0);
     }
 
 
@@ -1902,8 +1891,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
             // computed.
             indentityAttrLst.Add(_CalTitle(DataManager.GetIdentityFrameByItemId(item.Key).ID));
         }
-        SubModAttr indentitySubMod = CombineModAttr(indentityAttrLst, AttrSubModType.Title);
-        m_CachedTitleSubModAttr = indentitySubMod;
+        m_CachedTitleSubModAttr = CombineModAttr(indentityAttrLst, AttrSubModType.Title);
         return m_CachedTitleSubModAttr;
     }
 
@@ -2002,8 +1990,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
             subModDic.Add(subMod[i], subModAttr);
         }
         int tmpUniqueID = Convert.ToInt32(uniqueID);
-        MainModAttr mainModAttr = new MainModAttr(mainModType, subModDic, tmpUniqueID);
-        return mainModAttr;
+        return new MainModAttr(mainModType, subModDic, tmpUniqueID);
     }
 
     /// <summary>
@@ -2019,8 +2006,7 @@ public class ProxyAttr : Singleton<ProxyAttr>
                 attr = _CalUserLvAttr();
                 break;
             case AttrMainModType.XiaKe:
-                Dictionary<AttrType, float> xiaKe = _CalAllXiaKeAttr();
-                attr = xiaKe;
+                attr = _CalAllXiaKeAttr();
                 break;
             case AttrMainModType.Equip:
                 attr = _CalAllEquipAttr();
