@@ -2064,14 +2064,12 @@ public class Common
     /// <returns></returns>
     public static Sprite GetItemQualityKuang(QUALITY_EMUM type)
     {
-        Sprite sprite = GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + type.ToString(), false);
-        return sprite;
+        return GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + type.ToString(), false);
     }
 
     public static Sprite GetEquipSprite(int equipId)
     {
-        Sprite sprite = GetSpriteFromResources(ResourceType.Textures + "/$Equip/" + Ex.GetObject(DataManager.EquipData, equipId).SpriteName);
-        return sprite;
+        return GetSpriteFromResources(ResourceType.Textures + "/$Equip/" + Ex.GetObject(DataManager.EquipData, equipId).SpriteName);
     }
 
     /// <summary>
@@ -3106,8 +3104,7 @@ public class Common
                 m_ImgCtrl.LoadImage(register_path, "HuoDong/Pic",  huodongBgName, TextureFormat.ETC_RGB4, false, () =>
                 {
                     HudManager.Instance.CloseHud(HudType.HudWaitLoadPanel, false);
-                    HudFesDrop _weaponHud = HudManager.Instance.OpenHud(HudType.HudFesDrop, false, null, true, tHudName) as HudFesDrop;
-                    _rHud = _weaponHud;
+                    _rHud = HudManager.Instance.OpenHud(HudType.HudFesDrop, false, null, true, tHudName) as HudFesDrop;
                 });
             }
         }
@@ -3708,8 +3705,7 @@ public class Common
     /// </summary>
     public static float GetScreenAdjustValue()
     {
-        float _adjust = ((float)Screen.width / Screen.height) / (16f / 9f);
-        return _adjust;
+        return ((float)Screen.width / Screen.height) / (16f / 9f);
     }
 
     /// <summary>
@@ -4521,8 +4517,7 @@ public class Common
         string lastDay = lastDT.ToString("yyyy-MM-dd");
         string curDay = curDT.ToString("yyyy-MM-dd");
 
-        bool isAnotherDay = !lastDay.Equals(curDay);
-        return isAnotherDay;
+        return !lastDay.Equals(curDay);
     }
 
     public static string GetReallyDayStr(string timeStr)
