@@ -393,8 +393,7 @@ public class AccessoryItem : MonoBehaviour {
 		AdjustAlignment();
 
 		QUALITY_EMUM iQuality = (QUALITY_EMUM)_data.ItemQuality;
-		Sprite spritebg = Common.GetSpriteFromResources (ResourceType.Textures + "/$Goods/" + iQuality,false);
-		m_spritebg.sprite2D = spritebg;
+		m_spritebg.sprite2D = Common.GetSpriteFromResources (ResourceType.Textures + "/$Goods/" + iQuality,false);
 
 		Sprite spriteItem = Common.GetSpriteFromResources( ResourceType.Textures + "/$Goods/" + _data.IconName,false);
 

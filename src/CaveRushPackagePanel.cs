@@ -117,8 +117,7 @@ public class CaveRushPackagePanel : MonoBehaviour
         item.Init(0, 1, false);
         // qualitySprite
         QUALITY_EMUM level = QUALITY_EMUM.QUALITY_NONE;
-        Sprite itemBGSprite = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + level.ToString());
-        item.m_spritebg.sprite2D = itemBGSprite;
+        item.m_spritebg.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + level.ToString());
 
         item.m_itemname.text = string.Empty;
         item.m_numLabel.text = string.Empty;

@@ -1718,8 +1718,7 @@ public class CharacterBase : WorldGoods
     public Vector2 GetMiddlePosition2D()
     {
         var pos = GetMiddlePosition();
-        Vector2 pos2d = pos;
-        return pos2d;
+        return pos;
     }
 
     /// <summary>
@@ -1992,8 +1991,7 @@ public class CharacterBase : WorldGoods
         }
 
         // The sprite name is the buff's sprite prefix followed by the current count.
-        Sprite sp = Common.GetSprite(ResourceType.Textures.ToString() + "/$BuffCount/" + buff.BuffParam.BuffSp + buff.BuffCounter.Count);
-        _buffCountSp.sprite = sp;
+        _buffCountSp.sprite = Common.GetSprite(ResourceType.Textures.ToString() + "/$BuffCount/" + buff.BuffParam.BuffSp + buff.BuffCounter.Count);
     }
 
     public void DisylayeBuffCountShow(BuffCount buff)

@@ -78,8 +78,7 @@ public class DetailItem : MonoBehaviour
         ed = new EventDelegate(this, "OpenDetailPanel");
         uiEvent.onClick.Add(ed);
         // 刷新Icon
-        Sprite sp = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _data.IconName);
-        SpriteIcon.sprite2D = sp;
+        SpriteIcon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _data.IconName);
 
         // 刷新数量
         if (id==2)

@@ -315,8 +315,7 @@ public class FashionItem : MonoBehaviour
             return;
         }
 
-        Sprite tempSprite = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + tempItemData.IconName);
-        CostItemSprite.sprite2D = tempSprite;
+        CostItemSprite.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + tempItemData.IconName);
         CostValueLbl.text = _data.CostThisCoin.ToString();
     }
 

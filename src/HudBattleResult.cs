@@ -54,8 +54,7 @@ public class HudBattleResult : HudBase {
             _winCharName = Common.GetNameByIp(winCharacter.OneCharacterData.SceneCharacterData.Name);
 		}
 
-		Sprite sprite = Common.GetSpriteFromResources (_winHeadPath);
-		WinHeadSprite.sprite2D = sprite;
+		WinHeadSprite.sprite2D = Common.GetSpriteFromResources (_winHeadPath);
 		
 		WinNickName.text = _winNickName;
 		WinCharName.text = _winCharName;

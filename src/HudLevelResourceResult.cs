@@ -27,8 +27,7 @@ public class HudLevelResourceResult : MonoBehaviour
 
 		NewItemData nd = DataManager.NewItemData.GetObject(itemId);
 
-		Sprite s = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + nd.IconName);
-		RewardSprite.sprite2D = s;
+		RewardSprite.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + nd.IconName);
 		RewardSprite.MakePixelPerfect();
 
 		// Any type other than EXP is shown as silver coins, with the coin sound and label.

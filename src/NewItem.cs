@@ -224,8 +224,7 @@ public class NewItem : MonoBehaviour
         QUALITY_EMUM quality_emum = (QUALITY_EMUM)_data.ItemQuality;
         // Frame sprites are named after the quality enum member, so renaming a QUALITY_EMUM value
         // breaks its frame lookup.
-        Sprite sp = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + quality_emum.ToString());
-        m_spritebg.sprite2D = sp;
+        m_spritebg.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + quality_emum.ToString());
         // Qualities outside green to red leave path empty, so no glow is spawned and any old glow
         // under LiuGuangRoot is kept.
         if (isLiuGuang)

@@ -40,8 +40,7 @@ public class NewItem2 : MonoBehaviour
             _data = DataManager.GetItemInfo(m_ID);
         }
         //正常图片模式
-        Sprite sprite = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _data.IconName);
-        m_icon.sprite2D = sprite;
+        m_icon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _data.IconName);
         //简洁显示信息 1,cu ; 2,gold ; 3,zuanshi
         if (isAbbreviation && m_ID == 2)
         {

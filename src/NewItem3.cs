@@ -82,8 +82,7 @@ public class NewItem3 : MonoBehaviour
 		Root.gameObject.SetActive(true);
 
 		QUALITY_EMUM quality_emum = (QUALITY_EMUM) _data.ItemQuality;
-		Sprite sprite_FrameBg = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + quality_emum.ToString());
-		m_FrameBg.sprite2D = sprite_FrameBg;
+		m_FrameBg.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + quality_emum.ToString());
 
 		Sprite goodsicon = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _data.IconName);
 		m_icon.sprite2D = null;

@@ -66,8 +66,7 @@ public class PoolItem : MonoBehaviour
 
 
         QUALITY_EMUM iconQuality = (QUALITY_EMUM)_data.ItemQuality;
-        Sprite iconFrameSprite = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + iconQuality.ToString());
-        m_FrameBg.sprite2D = iconFrameSprite;
+        m_FrameBg.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + iconQuality.ToString());
 
 
         Sprite iconSprite = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _data.IconName);

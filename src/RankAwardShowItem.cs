@@ -80,8 +80,7 @@ public class RankAwardShowItem : MonoBehaviour
             NewItemData itemData = Ex.GetObject(DataManager.NewItemData, itemLst.Item1[i]);
             if(itemData!=null)
             {
-                var itemSp = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + itemData.IconName);
-                m_ItemLst[i].m_IconSp.sprite2D = itemSp;
+                m_ItemLst[i].m_IconSp.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + itemData.IconName);
                 m_ItemLst[i].m_ShowLb.text = itemLst.Item2[i].ToString();
             }
         }

@@ -19,8 +19,7 @@ public class RoyalAchieveItem : MonoBehaviour
         Data = _data;
         NameLbl.text = _data.Name;
         DescLbl.text = _data.Describe;
-        Sprite _sprite = Common.GetSpriteFromResources(ResourceType.Hud + "/$HudRoyalDuel/" + Data.Icon);
-        Icon.sprite2D = _sprite;
+        Icon.sprite2D = Common.GetSpriteFromResources(ResourceType.Hud + "/$HudRoyalDuel/" + Data.Icon);
         bool _isLock = Singleton<ProxyRoyalDuel>.Instance.CheckAchieveLock(Singleton<ProxyRoyalDuel>.Instance.LocalRoyalDuelSaveInfo, (RoyalAchieveType)Data.Id);
         // OnSprite follows the CheckAchieveLock result. When the result is true, the condition
         // label and closed sprite are both hidden.

@@ -44,8 +44,7 @@ public class RoyalDuelBuffItem : MonoBehaviour
         string nameColor = Common.GetStandardUIColorPrefix(ColorUseType.BROWN_TEXT);
 
         CostStar.text = _costStarNum.ToString();
-        Sprite _sprite = Common.GetSpriteFromResources(ResourceType.Hud + "/$HudRoyalDuel/" + _data.RoyalBuffPic);
-        AddIcon.sprite2D = _sprite;
+        AddIcon.sprite2D = Common.GetSpriteFromResources(ResourceType.Hud + "/$HudRoyalDuel/" + _data.RoyalBuffPic);
 
 
 		// Addition holds "attribute;value" entries separated by '|'. The value is parsed as a

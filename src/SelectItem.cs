@@ -87,15 +87,13 @@ public class SelectItem : MonoBehaviour
             }
         }
         QUALITY_EMUM quality = (QUALITY_EMUM)_data.ItemQuality;
-        Sprite bgSprite = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + quality.ToString(), false);
-        SpriteBg.sprite2D = bgSprite;
+        SpriteBg.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + quality.ToString(), false);
         UIEventTrigger trigger = SpriteBg.GetComponent<UIEventTrigger>();
         ed = new EventDelegate(this, "SelectCurItem");
         trigger.onClick.Add(ed);
         ItemName.text = name;
         ItemName.color = Common.GetQualityColor(quality);
-        Sprite iconSprite = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + _data.IconName, false);
-        SpriteIcon.sprite2D = iconSprite;
+        SpriteIcon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + _data.IconName, false);
         if (_data.ItemType == 700)
         {
             SpriteIcon.width = 58;

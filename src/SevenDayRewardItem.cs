@@ -43,8 +43,7 @@ public class SevenDayRewardItem : MonoBehaviour
         NewItemData newItem = DataManager.GetItemInfo(m_ID);
         IntegralLbl.text = "积分：" + sev.MissionScore;
         QUALITY_EMUM xx = (QUALITY_EMUM)(newItem.ItemQuality);
-        Sprite sprite_bg = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + xx.ToString());
-        m_spritebg.sprite2D = sprite_bg;
+        m_spritebg.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + xx.ToString());
 
         if (string.IsNullOrEmpty(sev.MIssionPic))
         {
