@@ -49,8 +49,7 @@ public sealed class HudMultiReward : HudBase
         if (_rankItemPref == null)
         {
             // The borrowed prefab is only a template and is hidden so it never shows itself.
-            GameObject rankItemRes = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud.ToString() + "/$Items/MultiRewardPreviewItem");
-            _rankItemPref = rankItemRes;
+            _rankItemPref = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud.ToString() + "/$Items/MultiRewardPreviewItem");
             _rankItemPref.gameObject.SetActive(false);
         }
         if (m_RankObjList == null)

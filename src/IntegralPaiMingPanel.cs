@@ -31,8 +31,7 @@ public class IntegralPaiMingPanel : MonoBehaviour
         // scroll view shows.
         if (_itemPref == null)
         {
-            GameObject temp = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud + "/$HudIntegralAward/IntegralPanMingItem");
-            _itemPref = temp;
+            _itemPref = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud + "/$HudIntegralAward/IntegralPanMingItem");
             _itemPref.gameObject.SetActive(false);
         }
 

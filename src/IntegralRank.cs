@@ -31,8 +31,7 @@ public class IntegralRank : MonoBehaviour
     {
         if (_rankItemPref == null)
         {
-            GameObject prefab = PoolManager.Instance.BorrowResource(ResourceType.Hud + "/$HudIntegralMatch/IntegralRankItem", 0, CacheResType.None, true);
-            _rankItemPref = prefab;
+            _rankItemPref = PoolManager.Instance.BorrowResource(ResourceType.Hud + "/$HudIntegralMatch/IntegralRankItem", 0, CacheResType.None, true);
             _rankItemPref.transform.parent = transform;
             _rankItemPref.gameObject.SetActive(false);
         }

@@ -19,8 +19,7 @@ public class PVPRank : MonoBehaviour
     {
         if (this._rankItemPref == null)
         {
-            GameObject rankItem = Singleton<PoolManager>.Instance.BorrowResource("Hud/$DuanWeiAward/HudPvpRank/RankItem", 0, CacheResType.None, true);
-            this._rankItemPref = rankItem;
+            this._rankItemPref = Singleton<PoolManager>.Instance.BorrowResource("Hud/$DuanWeiAward/HudPvpRank/RankItem", 0, CacheResType.None, true);
             this._rankItemPref.gameObject.SetActive(false);
         }
         if (this._inss == null)

@@ -25,8 +25,7 @@ public class PaiHangBangRank : MonoBehaviour
     {
         if (_rankItemPref == null)
         {
-            GameObject itemPrefab = Singleton<PoolManager>.Instance.BorrowResource("Hud/$HudPaiHangBang/ZhanLiRankItem");
-            _rankItemPref = itemPrefab;
+            _rankItemPref = Singleton<PoolManager>.Instance.BorrowResource("Hud/$HudPaiHangBang/ZhanLiRankItem");
             _rankItemPref.gameObject.SetActive(false);
         }
         if (_inss == null)

@@ -26,8 +26,7 @@ public class PaiHangDetailPanel : MonoBehaviour{
         LoopScrollView.m_scrollView.scale = Vector3.zero;
         if (_awardItemPref == null)
         {
-            GameObject itemPrefab = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud.ToString() + "/$HudPaiHangBang/PaiHangBangAwardItem");
-            _awardItemPref = itemPrefab;
+            _awardItemPref = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud.ToString() + "/$HudPaiHangBang/PaiHangBangAwardItem");
             _awardItemPref.SetActive(false);
         }
 

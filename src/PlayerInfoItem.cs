@@ -158,8 +158,7 @@ public class PlayerInfoItem : MonoBehaviour
             // Accessories create no children here. UpdateUI builds them each time from the
             // currently equipped list.
             _distance = 60.5f;
-            var listNum = Singleton<ProxyAccessoryUser>.Instance.GetEquipAccessorysData().Count;
-            _clildItemMaxNum = listNum;
+            _clildItemMaxNum = Singleton<ProxyAccessoryUser>.Instance.GetEquipAccessorysData().Count;
             _clildItemScale = 0.8f;
             ADHRoot.SetActive(true);
         }
