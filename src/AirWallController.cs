@@ -158,8 +158,7 @@ public class AirWallController : Singleton<AirWallController>
 		// How far X shifts at a given height. For example, an angle of 45 gives a factor of 1, so
 		// a character 2 units below the wall top shifts by 2.
 		float deltaX = LhsWallPosY - charPosY;
-		float offsetX = deltaX * OffsetXByAngleFactor;
-		return offsetX;
+		return deltaX * OffsetXByAngleFactor;
 	}
 
 	public float ClampToAirWallPosX(float posX, float posY)

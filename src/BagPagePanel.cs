@@ -35,8 +35,7 @@ public class BagPagePanel : MonoBehaviour
         int perLine = 4;
         // Rounds up to whole rows of perLine, with at least minCount cells. Example: 0 items gives
         // 20, 21 items gives 24, 23 items gives 24.
-        int curNeedCount = ((Mathf.Max(m_SortedItemsLst.Count, minCount) - 1) / perLine + 1)* perLine;
-        return curNeedCount;
+        return ((Mathf.Max(m_SortedItemsLst.Count, minCount) - 1) / perLine + 1)* perLine;
     }
 	// ================================================================ Logic Functions
 	public void Init(HudBag manager)

@@ -134,8 +134,7 @@ public class BroadcastTipsManager : Singleton<BroadcastTipsManager>
     {
         if (m_CachedTipsList.Count != 0)
         {
-            var tip = m_CachedTipsList[0];
-            return tip;
+            return m_CachedTipsList[0];
         }
         return null;
     }

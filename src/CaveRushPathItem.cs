@@ -257,8 +257,7 @@ public class CaveRushPathItem : MonoBehaviour
         // CurHP 50 of MaxHP 200 gives 24+round(0.25*125)=55. It reads HP from m_ExploreSaveData
         // but MaxHP from m_ThiefData, so both must refer to the same tile. m_ThiefData must be set
         // first, and MaxHP must not be zero.
-        int targetWidth = m_MinHPWidth + Mathf.RoundToInt(m_ExploreSaveData.CurHP * 1.0F / (m_ThiefData.MaxHP * 1.0F) * m_DeltaHPWidth);
-        m_ThiefHPSprite.width = targetWidth;
+        m_ThiefHPSprite.width = m_MinHPWidth + Mathf.RoundToInt(m_ExploreSaveData.CurHP * 1.0F / (m_ThiefData.MaxHP * 1.0F) * m_DeltaHPWidth);
     }
 
     /// <summary>

@@ -104,8 +104,7 @@ public class ConditionGUIItem : MonoBehaviour
                 menuData.callBack = () =>
                 {
                     Debug.LogError(type);
-                    ConditionParamBase param = StateFactory.Instance.CreateConditionParam((ConditionType)menuData.Typee, Condition, string.Empty);
-                    Condition.Param = param;
+                    Condition.Param = StateFactory.Instance.CreateConditionParam((ConditionType)menuData.Typee, Condition, string.Empty);
                     Condition.Param.Condition = Condition;
                     Condition.ConditionType = (ConditionType)menuData.Typee;
 

@@ -196,8 +196,7 @@ public class HudCaveRush : HudBase
     private void _OnCaveRushBattleMemberChanged()
     {
         CaveRushUtils.UpdateBattleList(m_CaveRushChuZhanXiaKePanel.GetBattleList(), ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.BattleList);
-        CaveRushXiaKeData curXiaKeData = GetCurShowXiaKeData();
-        m_CaveRushBottomPanel.CurBattleXiaKe = curXiaKeData;
+        m_CaveRushBottomPanel.CurBattleXiaKe = GetCurShowXiaKeData();
         m_CaveRushBottomPanel.OnCharacterHPChanged();
     }
 

@@ -34,8 +34,7 @@ public class HudDialog : HudBase
         get
         {
             HudBase hudBase = HudManager.Instance.OpenHud(HudType.HudDialog, true);
-            var hud = hudBase as HudDialog;
-            return hud;
+            return hudBase as HudDialog;
         }
     }
 

@@ -12,8 +12,7 @@ public class HudFloatTips : HudBase
     {
         get
         {
-            var hud = HudManager.Instance.OpenHud(HudType.HudFloatTips, true) as HudFloatTips;
-            return hud;
+            return HudManager.Instance.OpenHud(HudType.HudFloatTips, true) as HudFloatTips;
         }
     }
 

@@ -103,8 +103,7 @@ public class HudManager
         }
         // The returned HUD may only have been added to the hidden list, when another HUD of the
         // same level is still closing.
-        HudBase hud = _openHud(hudType, force, lockTip, false, _openHudCallBack, hudName, callback);
-        return hud;
+        return _openHud(hudType, force, lockTip, false, _openHudCallBack, hudName, callback);
     }
 
 	/// <summary>
@@ -387,8 +386,7 @@ public class HudManager
 	/// <param name="callback">关闭回调函数</param>
 	public HudBase CloseHud(HudType hudType, bool force = false, Callback callback = null, bool _immediate = false)
 	{
-		HudBase hud = _closeHud(hudType, force, callback, _immediate);
-		return hud;
+		return _closeHud(hudType, force, callback, _immediate);
 	}
 
 	/// <summary>

@@ -68,8 +68,7 @@ public class LevelSceneEditItem : MonoBehaviour
             }
             var rangeValues = Util.GetFloatArrayFromString(LevelSceneInfo.RoundMoveRangeXLst[i]);
             // Each range string must parse to at least two floats, the min and max X.
-            var moveRange = new Vector2(rangeValues[0], rangeValues[1]);
-            levelWaveInfo.MoveRangeX = moveRange;
+            levelWaveInfo.MoveRangeX = new Vector2(rangeValues[0], rangeValues[1]);
 
             GameObject origItem = GameRunningData.Instance.Load(ResourceType.Other+"/LevelWaveEditItem", CacheResType.None) as GameObject;
             GameObject levelWvaeEditItem = Instantiate(origItem);

@@ -270,8 +270,7 @@ public class LevelResultVictoryPanel : MonoBehaviour
                 return false;
         }
 
-        bool haveNextLevelBtn = _data.HaveNextLevelBtn;
-        return haveNextLevelBtn;
+        return _data.HaveNextLevelBtn;
     }
 
     public void Invoke_GoToNextLevel()

@@ -136,8 +136,7 @@ public class WBChooseBattleCardsPanel : MonoBehaviour
     {
         var mainAttrDic = Singleton<ProxyAttr>.Instance.CalMainModCorAttr(AttrMainModType.XiaKe, cardId).m_MainAttrDic;
         var attrMeasure = Singleton<ProxyAttr>.Instance.ParseToMeasurements(mainAttrDic);
-        var power = (int)Common.CalculateFightingCapacity(attrMeasure.x, attrMeasure.y, attrMeasure.z);
-        return power;
+        return (int)Common.CalculateFightingCapacity(attrMeasure.x, attrMeasure.y, attrMeasure.z);
     }
     /// <summary>
     /// 关闭按钮
