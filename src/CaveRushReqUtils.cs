@@ -805,8 +805,7 @@ public class CaveRushReqUtils
 		CaveFloorRewardsData curFloorData = DataManager.CaveFloorData.GetObject(m_FloorID);
 		// Only the range's MinFloor is recorded as the claimed floor. CaveFloorData must contain
 		// m_FloorID.
-		int toBeGotFloor = curFloorData.MinFloor;
-		ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.HasGotRewardFloor = toBeGotFloor;
+		ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo.HasGotRewardFloor = curFloorData.MinFloor;
 		Instance.AddToPackageByRewardsID(m_FloorRewardList, ProxyUser.Instance.RecLogin.UserInfo.CaveRushInfo);
 
 		HudAwardsPanel hud = HudManager.Instance.GetHud(HudType.HudAwardsPanel) as HudAwardsPanel;

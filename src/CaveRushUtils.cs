@@ -886,8 +886,7 @@ public class CaveRushUtils
         battleData.m_RecZDL = levelData.RecommendedFighting;
 
         SceneCharacterData sceneData = Ex.GetObject(DataManager.SceneCharacterData, enemyData.SceneCharacterId);
-        int characterID = sceneData.CharacterId;
-        battleData.m_CharacterID = characterID;
+        battleData.m_CharacterID = sceneData.CharacterId;
         battleData.LevelID = levelID;
 
         return battleData;

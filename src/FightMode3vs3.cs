@@ -624,7 +624,6 @@ public partial class FightMode3vs3 : FightModeBase
 			// parts opponent power, so each side's health leans on its own rating.
 			Health = (int)(((myZDL * 0.5f) + (GameRunningData.Instance.OpponentZDL * 1.5f)) / 16f * 11.7f * DataManager.CharacterData.GetObject(oneCharacterData.SceneCharacterData.CharacterId).JiFenSaiRadioHealth);
 		}
-		Dictionary<AttrType, float> result = Singleton<ProxyAttr>.Instance.CreateAttrDic(Attack, Defence, Health);
-		return result;
+		return Singleton<ProxyAttr>.Instance.CreateAttrDic(Attack, Defence, Health);
 	}
 }

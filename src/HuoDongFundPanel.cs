@@ -109,8 +109,7 @@ public class HuoDongFundPanel : HuoDongSecondPanel
     {
         DateTime time = Common.GetStandardDateTime(Convert.ToDateTime(timeStr));
 
-        string result = time.ToString("M月d号");
-        return result;
+        return time.ToString("M月d号");
     }
 
     public override void AddListener()

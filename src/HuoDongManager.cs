@@ -29,8 +29,7 @@ public class HuoDongManager : Singleton<HuoDongManager> {
         if (isRealTime)
         {
             DateTime dt_Now = ServerTime.Instance.GetTime();
-            bool isValid = (startTime <= dt_Now && dt_Now < endTime);
-            return isValid;
+            return (startTime <= dt_Now && dt_Now < endTime);
         }
         DateTime standDateTimeStart;
         if (!realToStandDateDic.TryGetValue(startTime, out standDateTimeStart))

@@ -573,8 +573,7 @@ public class LevelStyleRoyalDuel : LevelStyleBase
         {// 不是首杀默认消灭所有的敌人
             conditions.Add(LevelStarConditionType.BeatEnemy);
             ret.DieXieKes = CurBattleDieCharacters;
-            int factor = CalPassRoyalLevelBloodRemain();
-            ret.BloodRemianPct = factor;
+            ret.BloodRemianPct = CalPassRoyalLevelBloodRemain();
         }
 
         ret.Conditions = conditions;

@@ -270,8 +270,7 @@ public class LoadImageController : MonoBehaviour
 
     public string GetPersistentData()
     {
-        string data = Application.persistentDataPath + "/" + PathTool.Platform + PersisPath + "/" + GetPicName();
-        return data;
+        return Application.persistentDataPath + "/" + PathTool.Platform + PersisPath + "/" + GetPicName();
     }
 
     public string GetPicName()

@@ -1066,8 +1066,7 @@ public class LotteryPoolManager : Singleton<LotteryPoolManager>
 
         if (sdata != null)
         {
-            LotteryRewardsStruct _temItem = getLotteryItem(sdata.ItemPoolList);
-            return _temItem;
+            return getLotteryItem(sdata.ItemPoolList);
         }
         return new LotteryRewardsStruct();
     }

@@ -15,13 +15,11 @@ public class ProxyAccessoryUser : Singleton<ProxyAccessoryUser>
     //获取饰品数据
     public AccessorySummaryData GetProxyUserSummaryData()
     {
-        AccessorySummaryData tModel = ProxyUser.Instance.RecLogin.UserInfo.AccessorySummaryData;
-        return tModel;
+        return ProxyUser.Instance.RecLogin.UserInfo.AccessorySummaryData;
     }
     public AccessorySummaryData GetWebserverSummaryData()
     {
-        AccessorySummaryData tModel = WebServerMonitor.Instance.LoginData.UserInfo.AccessorySummaryData;
-        return tModel;
+        return WebServerMonitor.Instance.LoginData.UserInfo.AccessorySummaryData;
     }
     public List<AccessorySavaInfo> GetAccessorysData()
     {

@@ -63,8 +63,7 @@ public class ProxyGameStaticData:ProxyBase
     {
         try
         {
-            var json = JsonConvert.SerializeObject(obj);
-            return json;
+            return JsonConvert.SerializeObject(obj);
         }
         catch (Exception e)
         {
@@ -194,8 +193,7 @@ public class ProxyGameStaticData:ProxyBase
             GameStaticData.Instance = null;
             return;
         }
-        var gamedata =RecGetGameData.gamedata;
-        GameStaticData.Instance = gamedata;
+        GameStaticData.Instance = RecGetGameData.gamedata;
         LoadFinished = true;
     }
     void LoadComplete(string message)

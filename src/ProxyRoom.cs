@@ -121,8 +121,7 @@ public class ProxyRoom : ProxyBase {
     }
 
     public void OnRoomState(MsgBase msg) {
-        RecRoomState msgR = msg as RecRoomState;
-        RoomState = msgR;
+        RoomState = msg as RecRoomState;
             BroadcastMsg.Instance.Broadcast(MSG_HUD.CHANGE_ROOM_STATE.ToString());
     }
 

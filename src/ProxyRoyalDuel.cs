@@ -552,8 +552,7 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
     private void RoyalDuelSaoDangSync(RoyalDuelSaveInfo saveInfo, int _layer)
     {
         // 同步最后登录时间
-        string curDateTimeStr = Common.GetStandardCurDateTimeStr(true);
-        saveInfo.LastJoinTime = curDateTimeStr;
+        saveInfo.LastJoinTime = Common.GetStandardCurDateTimeStr(true);
 
         // 同步关卡层数
         saveInfo.CurrentLayer = _layer + 1;
@@ -574,13 +573,11 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
             // objects to copy.
             saveInfo.CurrentLayer = _layer + 1;
             string curLayerInfoStr = Newtonsoft.Json.JsonConvert.SerializeObject(this._SaoDangCurLayerInfo);
-            RoyalDuelLayerInfo curInfoLayer = Newtonsoft.Json.JsonConvert.DeserializeObject<RoyalDuelLayerInfo>(curLayerInfoStr);
-            saveInfo.CurLayerInfo = curInfoLayer;
+            saveInfo.CurLayerInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<RoyalDuelLayerInfo>(curLayerInfoStr);
 
             // 同步下一关卡数据
             string NextLayerInfoStr = Newtonsoft.Json.JsonConvert.SerializeObject(this._SaoDangNextLayerInfo);
-            RoyalDuelLayerInfo nextInfoLayer = Newtonsoft.Json.JsonConvert.DeserializeObject<RoyalDuelLayerInfo>(NextLayerInfoStr);
-            saveInfo.NextLayerInfo = nextInfoLayer;
+            saveInfo.NextLayerInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<RoyalDuelLayerInfo>(NextLayerInfoStr);
         }
         else if (saveInfo.CurrentLayer == MaxLayer)
         {
@@ -1284,8 +1281,7 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
 
         // 结算时的层数
         string _layerInfo = Newtonsoft.Json.JsonConvert.SerializeObject(this._layerInfo);
-        RoyalDuelLayerInfo tmpLayerInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<RoyalDuelLayerInfo>(_layerInfo);
-        info.NextLayerInfo = tmpLayerInfo;
+        info.NextLayerInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<RoyalDuelLayerInfo>(_layerInfo);
 
         // Clearing the last layer uses up the day's battle and keeps CurrentLayer on the last
         // layer.
@@ -1840,8 +1836,7 @@ public class ProxyRoyalDuel : Singleton<ProxyRoyalDuel> {
     public int GetBeatHP(int selfZDL, int targetZDL, int targetMaxHP)
     {
         float factor = (selfZDL + targetZDL) * 0.1f;
-        int beatHP = Mathf.RoundToInt(targetMaxHP * (baseFactor1 + baseFactor2 * (1.0f + Mathf.Clamp((selfZDL - targetZDL) * (1.0f / factor), -1f, 1f))));
-        return beatHP;
+        return Mathf.RoundToInt(targetMaxHP * (baseFactor1 + baseFactor2 * (1.0f + Mathf.Clamp((selfZDL - targetZDL) * (1.0f / factor), -1f, 1f))));
     }
 
     // 获取指定队伍对应的活着的MopCharData 对应如果是0号位敌方人物的话直接返回敌方该列当前活着的人数

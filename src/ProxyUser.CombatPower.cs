@@ -155,8 +155,7 @@ public partial class ProxyUser : ProxyBase
             PlayerPrefsUtil.SetInt(PlayerPrefsEnum.JFS_HC.ToString(), 0);
             PlayerPrefsUtil.SetString(PlayerPrefsEnum.JFS_HT.ToString(), ServerTime.Instance.GetTime(true).ToString("yyyy-MM-dd HH:mm:ss"));
         }
-        int refreshCount = PlayerPrefsUtil.GetInt(PlayerPrefsEnum.JFS_HC.ToString(), 0);
-        return refreshCount;
+        return PlayerPrefsUtil.GetInt(PlayerPrefsEnum.JFS_HC.ToString(), 0);
     }
 
     void OnStartPvp(RecWebBase msg)
@@ -295,8 +294,7 @@ public partial class ProxyUser : ProxyBase
     public Vector3 CalculateAllCardsValue()
     {
          Dictionary<AttrType, float> tDic = Singleton<ProxyAttr>.Instance.CalMainModAttr(AttrMainModType.XiaKe);
-        Vector3 measureValue = Singleton<ProxyAttr>.Instance.ParseToMeasurements(tDic);
-        return measureValue;
+        return Singleton<ProxyAttr>.Instance.ParseToMeasurements(tDic);
     }
     /// <summary>
     /// 单个武功的属性值

@@ -103,8 +103,7 @@ public class ProxyWeapon : Singleton<ProxyWeapon>
         }
         WeaponPolishingData weaponPolish = DataManager.GetWeaponPolishingDataByLevelAndQulity(ProxyUser.Instance.RecLogin.UserInfo.WeaponsDic[itemFashion.Id], item.ItemQuality);
         //洗练的属性
-        Vector3 attrPolish = new Vector3(ProxyAttr.GetAttrIntValue(weaponPolish.AddAttackAttr), ProxyAttr.GetAttrIntValue(weaponPolish.AddDefenceAttr), ProxyAttr.GetAttrIntValue(weaponPolish.AddHealthAttr));
-        return attrPolish;
+        return new Vector3(ProxyAttr.GetAttrIntValue(weaponPolish.AddAttackAttr), ProxyAttr.GetAttrIntValue(weaponPolish.AddDefenceAttr), ProxyAttr.GetAttrIntValue(weaponPolish.AddHealthAttr));
     }
     /// <summary>
     /// 获得神兵强化属性（攻防血）

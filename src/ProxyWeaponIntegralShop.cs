@@ -149,8 +149,7 @@ public class ProxyWeaponIntegralShop : Singleton<ProxyWeaponIntegralShop>
     {
         // Example: seed 1000, page 2, slot 3 gives 1000-200-3 = 797. Slots on different pages can
         // collide when slot index reaches 100 or more.
-        int randseed = saveRandSeed - pageType*100 - holeIndex;
-        return randseed;
+        return saveRandSeed - pageType*100 - holeIndex;
     }
 
     public void ResetAllShopItemsByPage(RoyalDuelShopPageType pageType, WeaponIntegralShopSaveInfo saveInfo, int randSeed)

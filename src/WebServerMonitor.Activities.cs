@@ -852,8 +852,7 @@ public partial class WebServerMonitor : MonoBehaviour
         // run.
         if (royalDuelSaveInfo.CurrentLayer == 1)
         {
-            string nowTime = Common.GetStandardCurDateTimeStr(true);
-            royalDuelSaveInfo.LastJoinTime = nowTime;
+            royalDuelSaveInfo.LastJoinTime = Common.GetStandardCurDateTimeStr(true);
         }
         ProxyRoyalDuel.Instance.ChangeRoyalDuelSaveInfo(royalDuelSaveInfo);
         this.SaveLoginMsgPerFrame = true;

@@ -183,8 +183,7 @@ public partial class WebServerMonitor : MonoBehaviour
     {
 
         long ticks = long.Parse(PlayerPrefsUtil.GetString(PlayerPrefsEnum.TiLiT.ToString(), "0", false, LoginData));
-        DateTime time = new DateTime(ticks);
-        return time;
+        return new DateTime(ticks);
     }
 
     private void _setNetWorkPlayerTags(string Key, string Value)

@@ -233,8 +233,7 @@ public partial class WebServerMonitor : MonoBehaviour
                     );
             }
 
-        var RecResourceLevelInfo = (GetRecWebLocalData(_reqResource) as RecResourceLevelInfo);
-        return RecResourceLevelInfo;
+        return GetRecWebLocalData(_reqResource) as RecResourceLevelInfo;
     }
 
     private void OnExchangeItem(ReqWebBase msg)
