@@ -53,7 +53,6 @@ public class BuffBaTiParam : BuffParamBase
     
     public override string ToString()
     {
-        string str = base.ToString();
-        return str;
+        return base.ToString();
     }
 }

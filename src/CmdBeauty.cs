@@ -996,8 +996,7 @@ public class ReqContinueChargeReset : ReqWebBase
 
     public override BestHTTP.HTTPRequest CreateRequest()
     {
-        HTTPRequest request = base.CreateRequest();
-        return request;
+        return base.CreateRequest();
     }
 }
 public class RecContinueChargeReset : RecWebBase

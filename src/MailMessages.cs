@@ -46,8 +46,7 @@ public class ReqMailList : ReqWebBase
 	/// </summary>
 	public override HTTPRequest CreateRequest()
 	{
-		HTTPRequest request = base.CreateRequest();
-		return request;
+		return base.CreateRequest();
 	}
 }
 
