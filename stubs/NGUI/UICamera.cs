@@ -54,8 +54,7 @@ public class UICamera : MonoBehaviour
 		int frame = Time.frameCount;
 		if (mMouse.mFrame == frame) return;
 		Vector3 mp = Input.mousePosition;
-		Vector2 p = new Vector2(mp.x, mp.y);
-		mMouse.pos = p;
+		mMouse.pos = new Vector2(mp.x, mp.y);
 		mMouse.mFrame = frame;
 	}
 
