@@ -204,20 +204,20 @@ public class LevelReadyLeftPanel : MonoBehaviour
         }
         else
         {
-            string text = string.Empty;
+            string names = string.Empty;
             int j = 0;
             int appointCount = appointCharacterIds.Length;
             while (j < appointCount)
             {
                 int characterId = DataManager.SceneCharacterData.GetObject(appointCharacterIds[j]).CharacterId;
-                text += Common.GetNameByIp(DataManager.CharacterData.GetObject(characterId).Name);
+                names += Common.GetNameByIp(DataManager.CharacterData.GetObject(characterId).Name);
                 if (j != appointCharacterIds.Length - 1 && appointCharacterIds.Length > 1)
                 {
-                    text += ",";
+                    names += ",";
                 }
                 j++;
             }
-            this.CountLimit.text = string.Format("[634037]本关限制[-] [A12828]{0}[-] [634037] 出战[-]", text);
+            this.CountLimit.text = string.Format("[634037]本关限制[-] [A12828]{0}[-] [634037] 出战[-]", names);
         }
 		// With more than three drops the grid aligns left from x = -80 so the list can scroll;
 		// otherwise it is centred.

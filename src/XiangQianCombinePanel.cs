@@ -41,16 +41,16 @@ public class XiangQianCombinePanel : MonoBehaviour
 			this._oneHunShiItems.Clear();
 			for (int i = 0; i < this.Holes.Count; i++)
 			{
-				OneHunShiItem component = ((GameObject)UnityEngine.Object.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/OneHunShiItem", CacheResType.None))).GetComponent<OneHunShiItem>();
-				component.Init(this);
-				component.SetData(null);
+				OneHunShiItem hunShiItem = ((GameObject)UnityEngine.Object.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/$Items/OneHunShiItem", CacheResType.None))).GetComponent<OneHunShiItem>();
+				hunShiItem.Init(this);
+				hunShiItem.SetData(null);
 				// Reparenting keeps the world transform, so the local position and scale are reset
 				// to sit the item at the hole's center at unit scale.
-				component.transform.parent = this.Holes[i].transform;
-				component.transform.localPosition = Vector3.zero;
-				component.transform.localScale = Vector3.one;
-				component.gameObject.name = i.ToString();
-				this._oneHunShiItems.Add(component);
+				hunShiItem.transform.parent = this.Holes[i].transform;
+				hunShiItem.transform.localPosition = Vector3.zero;
+				hunShiItem.transform.localScale = Vector3.one;
+				hunShiItem.gameObject.name = i.ToString();
+				this._oneHunShiItems.Add(hunShiItem);
 				this._hunShiMaterials.Add(i, null);
 				this._tempMaterials.Add(i, null);
 			}
