@@ -252,9 +252,9 @@ public class HudWeaponForg : HudBase
             CostItem.transform.localScale = Vector3.one * 0.8f;
             CostItem.transform.localPosition = Vector3.zero;
 
-            int num = 1;    //神兵密卷
+            int needNum = 1;    //神兵密卷
             // One scroll is needed. WeaponActive checks the same count of 1.
-            CostItem.Init(7004, Common.GetItemNumber(7004), false, true, false, num);
+            CostItem.Init(7004, Common.GetItemNumber(7004), false, true, false, needNum);
         }
         else if (!ProxyUser.Instance.RecLogin.UserInfo.WeaponsSoul.ContainsKey(_soul.ID))     //激活神兵
         {
@@ -271,8 +271,8 @@ public class HudWeaponForg : HudBase
             CostItem.transform.localScale = Vector3.one * 0.8f;
             CostItem.transform.localPosition = Vector3.zero;
 
-            int num = 1;    //神兵密卷
-            CostItem.Init(7004, Common.GetItemNumber(7004), false, true, false, num);
+            int needNum = 1;    //神兵密卷
+            CostItem.Init(7004, Common.GetItemNumber(7004), false, true, false, needNum);
         }
         else
         {
@@ -281,16 +281,16 @@ public class HudWeaponForg : HudBase
             CostItem.m_alignment = AlignMentType.PolishCaiLiao;
             CostItem.transform.localScale = Vector3.one * 0.8f;
             CostItem.transform.localPosition = Vector3.zero;
-            int num = ForgingData.CoinConsume;    //银币
-            CostItem.Init(2, Common.GetItemNumber(2), false, true, false, num);
+            int needNum = ForgingData.CoinConsume;    //银币
+            CostItem.Init(2, Common.GetItemNumber(2), false, true, false, needNum);
 
             JinZhuan = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             JinZhuan.transform.parent = CaiLiaoRoot.transform;
             JinZhuan.m_alignment = AlignMentType.PolishCaiLiao;
             JinZhuan.transform.localScale = Vector3.one * 0.8f;
             JinZhuan.transform.localPosition = Vector3.zero;
-            num = ForgingData.ForgingStoneNum;    //金砖
-            JinZhuan.Init(7003, Common.GetItemNumber(7003), false, true, false, num);
+            needNum = ForgingData.ForgingStoneNum;    //金砖
+            JinZhuan.Init(7003, Common.GetItemNumber(7003), false, true, false, needNum);
 
 
             FengCheng = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
@@ -298,8 +298,8 @@ public class HudWeaponForg : HudBase
             FengCheng.m_alignment = AlignMentType.PolishCaiLiao;
             FengCheng.transform.localScale = Vector3.one * 0.8f;
             FengCheng.transform.localPosition = Vector3.zero;
-            num = ForgingData.DustConsume;    //风澄
-            FengCheng.Init(7005, Common.GetItemNumber(7005), false, true, false, num);
+            needNum = ForgingData.DustConsume;    //风澄
+            FengCheng.Init(7005, Common.GetItemNumber(7005), false, true, false, needNum);
 
             // This only controls the forge button. The level cap and the material checks are
             // enforced in WeaponForg.

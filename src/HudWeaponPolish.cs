@@ -342,8 +342,8 @@ public class HudWeaponPolish : HudGoodsGetPathBase
         {
             // Unowned weapons ask for the fragments still missing for crafting; owned weapons ask
             // for 1.
-            int num = !FashionUtil.HasThisFashion(_fashionData, ItemType.Weapon) ? (_fashionData.FragmentCompoundNum - Common.GetItemNumber(_fashionData.WeaponFragmentId)) : 1;
-            WeaponTipsPanel.OpenPanel(_fashionData.WeaponFragmentId, num,UpdateUI);
+            int needNum = !FashionUtil.HasThisFashion(_fashionData, ItemType.Weapon) ? (_fashionData.FragmentCompoundNum - Common.GetItemNumber(_fashionData.WeaponFragmentId)) : 1;
+            WeaponTipsPanel.OpenPanel(_fashionData.WeaponFragmentId, needNum,UpdateUI);
         }));
     }
     public void SetSpritesColor(Color color)
