@@ -216,12 +216,12 @@ public static class RedPointMonitor
             if (_id < level && !ProxyUser.Instance.RecLogin.UserInfo.ShakeTreeInfo.LevelRewardsId.Contains(_id))
                 return true;
         }
-        int num = (int)Singleton<ShakeTreeDataManager>.Instance.TreeInfo.ShakeCount;
+        int shakeCount = (int)Singleton<ShakeTreeDataManager>.Instance.TreeInfo.ShakeCount;
         for (int i = 0; i < DataManager.ShakeTimeRewardData.Count; i++)
         {
             // Shake-count rewards become claimable once the total shake count reaches the row's
             // threshold, unless already claimed.
-            if (num >= DataManager.ShakeTimeRewardData[i].ShakeNumber
+            if (shakeCount >= DataManager.ShakeTimeRewardData[i].ShakeNumber
                 && !Singleton<ShakeTreeDataManager>.Instance.TreeInfo.TimeRewardsId.Contains(DataManager.ShakeTimeRewardData[i].ID))
                 return true;
         }

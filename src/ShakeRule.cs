@@ -124,7 +124,7 @@ public class ShakeRule
         // one guaranteed zero plus up to 2 more until restNum runs out.
         int evenRem = restNum / minimum;
 
-        int num;
+        int slot;
         for (int i = 1; i <= length; i++)
         {
             _list.Add(1);
@@ -146,10 +146,10 @@ public class ShakeRule
                     // Random.Range(int,int) excludes the upper bound, so picks stay inside the
                     // current block of minimum slots; length must be a multiple of minimum or the
                     // index runs past the list.
-                    num = UnityEngine.Random.Range(_curListIndex, _curListIndex + minimum);
-                    if (_list[num] == 1)
+                    slot = UnityEngine.Random.Range(_curListIndex, _curListIndex + minimum);
+                    if (_list[slot] == 1)
                     {
-                        _list[num] = 0;
+                        _list[slot] = 0;
                         break;
                     }
                 }
@@ -157,10 +157,10 @@ public class ShakeRule
                 {
                     while (restNum > 0)
                     {
-                        num = UnityEngine.Random.Range(_curListIndex, _curListIndex + minimum);
-                        if (_list[num] == 1)
+                        slot = UnityEngine.Random.Range(_curListIndex, _curListIndex + minimum);
+                        if (_list[slot] == 1)
                         {
-                            _list[num] = 0;
+                            _list[slot] = 0;
                             restNum--;
                             break;
                         }
