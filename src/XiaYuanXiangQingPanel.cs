@@ -169,10 +169,7 @@ public class XiaYuanXiangQingPanel : MonoBehaviour
 
     private void updatePropertyPanel()
     {
-        bool flag = false;
-
-        flag = isFinish;
-        propertyList.Init(curData, flag);
+        propertyList.Init(curData, isFinish);
     }
 
     public void ReqGetXiaYuanAward()
