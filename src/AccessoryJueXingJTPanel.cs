@@ -109,18 +109,18 @@ public class AccessoryJueXingJTPanel : MonoBehaviour
 	{
 		for (int i = 0; i < _list.Count; i++)
 		{
-			AccessoryType accessoryType = DataManager.GetAccessoryDataById(_list[i].AccessoryID).AccessoryType;
+			AccessoryType minType = DataManager.GetAccessoryDataById(_list[i].AccessoryID).AccessoryType;
 			for (int j = i; j < _list.Count; j++)
 			{
-				AccessoryType accessoryType2 = DataManager.GetAccessoryDataById(_list[j].AccessoryID).AccessoryType;
-				if (accessoryType > accessoryType2)
+				AccessoryType otherType = DataManager.GetAccessoryDataById(_list[j].AccessoryID).AccessoryType;
+				if (minType > otherType)
 				{
 					AccessorySavaInfo value = _list[i];
 					_list[i] = _list[j];
 					_list[j] = value;
 					// Keep the running minimum in step with the element now at i, so later
 					// comparisons in this pass are made against it.
-					accessoryType = accessoryType2;
+					minType = otherType;
 				}
 			}
 		}
