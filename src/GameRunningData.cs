@@ -360,8 +360,8 @@ public class GameRunningData : MonoBehaviour
         }
         if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.D) && FightManager.Instance.CurFightMode is FightModeSingleTest)
         {
-            FightModeSingleTest fightModeSingleTest2 = FightManager.Instance.CurFightMode as FightModeSingleTest;
-            fightModeSingleTest2.LevelManager.LevelMode.GameOver(false);
+            FightModeSingleTest fightModeSingleTest = FightManager.Instance.CurFightMode as FightModeSingleTest;
+            fightModeSingleTest.LevelManager.LevelMode.GameOver(false);
         }
         if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.G))
         {
