@@ -270,14 +270,14 @@ public class HudLevelMap : HudBase
 			{
 				this.Init();
 			}
-			int val2 = this._maxChapterId;
-			// When parsing fails, val2 is set to 0, which then falls back to the highest chapter.
-			int.TryParse(param, out val2);
-			if (val2 <= 0)
+			int chapterId = this._maxChapterId;
+			// When parsing fails, chapterId is set to 0, which then falls back to the highest chapter.
+			int.TryParse(param, out chapterId);
+			if (chapterId <= 0)
 			{
-				val2 = this._maxChapterId;
+				chapterId = this._maxChapterId;
 			}
-			this.SetData(val2);
+			this.SetData(chapterId);
 		}
 	}
 
