@@ -474,8 +474,8 @@ public class HudAccessoryRecovery : HudBase
         bool havaOne = false;
         foreach (AccessoryItem item in _AwardItems)
         {
-            var tmp2 = GameRunningData.Instance.Load("Hud/$Items/AccessoryAwardLabel", CacheResType.None) as GameObject;
-            UILabel _tmp = tmp2.GetComponent<UILabel>();
+            var labelPrefab = GameRunningData.Instance.Load("Hud/$Items/AccessoryAwardLabel", CacheResType.None) as GameObject;
+            UILabel _tmp = labelPrefab.GetComponent<UILabel>();
             var tmpLabel = GameObject.Instantiate(_tmp);
             if (!havaOne)
             {
@@ -543,8 +543,8 @@ public class HudAccessoryRecovery : HudBase
         GoldCost.gameObject.SetActive(false);
         foreach (AccessoryItem item in _AwardItems)
         {
-            var tmp2 = GameRunningData.Instance.Load("Hud/$Items/AccessoryAwardLabel", CacheResType.None) as GameObject;
-            UILabel _tmp = tmp2.GetComponent<UILabel>();
+            var labelPrefab = GameRunningData.Instance.Load("Hud/$Items/AccessoryAwardLabel", CacheResType.None) as GameObject;
+            UILabel _tmp = labelPrefab.GetComponent<UILabel>();
             var tmpLabel = GameObject.Instantiate(_tmp);
             if (!havaOne)
             {
@@ -644,16 +644,16 @@ public class HudAccessoryRecovery : HudBase
         // that is (303, 0) and (0, -85). Each one adds its CoinNum to the cost.
         for (int index = 0; index < _list.Count; index++)
         {
-            AccessoryItem tmp2 = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
-            tmp2.m_alignment = AlignMentType.AccessoryShowItem;
-            tmp2.InitNormalItem(DataManager.GetAccessoryDataById(ProxyAccessoryUser.Instance.GetProxyUserSummaryData().AccessorysDic[_list[index]].AccessoryID).ItemId, 1);
-            tmp2.transform.parent = AwardRoot;
-            tmp2.m_icon.transform.localScale = Vector3.zero;
-            DG.Tweening.ShortcutExtensions.DOScale(tmp2.m_icon.transform, Vector3.one, 0.3f);
+            AccessoryItem awardItem = GameObject.Instantiate(PrefabLoader.Instance.NewAccessoryItemPrefab);
+            awardItem.m_alignment = AlignMentType.AccessoryShowItem;
+            awardItem.InitNormalItem(DataManager.GetAccessoryDataById(ProxyAccessoryUser.Instance.GetProxyUserSummaryData().AccessorysDic[_list[index]].AccessoryID).ItemId, 1);
+            awardItem.transform.parent = AwardRoot;
+            awardItem.m_icon.transform.localScale = Vector3.zero;
+            DG.Tweening.ShortcutExtensions.DOScale(awardItem.m_icon.transform, Vector3.one, 0.3f);
 
-            tmp2.transform.localScale = Vector3.one * 1.15f;
-            tmp2.transform.localPosition = new Vector3((i % 4) * 101, (i / 4) * -85, 0);
-            _AwardItems.Add(tmp2);
+            awardItem.transform.localScale = Vector3.one * 1.15f;
+            awardItem.transform.localPosition = new Vector3((i % 4) * 101, (i / 4) * -85, 0);
+            _AwardItems.Add(awardItem);
             _goldCost += (DataManager.GetAccessoryDataById(ProxyAccessoryUser.Instance.GetProxyUserSummaryData().AccessorysDic[_list[index]].AccessoryID).CoinNum);
             i++;
         }
