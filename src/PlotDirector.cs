@@ -245,8 +245,8 @@ public class PlotDirector : PlotBase
 			{
 				LevelCharSpawner levelCharSpawner = curWave.CharSpawnerLst[i];
 				int j = 0;
-				int count2 = levelCharSpawner.Alivecharacters.Count;
-				while (j < count2)
+				int charCount = levelCharSpawner.Alivecharacters.Count;
+				while (j < charCount)
 				{
 					if (levelCharSpawner.Alivecharacters[j] != null)
 					{
