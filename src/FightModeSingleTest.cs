@@ -134,7 +134,7 @@ public class FightModeSingleTest : FightModeBase
     {
         base.ReallyGameStart();
         IsReallyGameStart = true;
-        _levelManager.RealllyGameStart();
+        _levelManager.ReallyGameStart();
         Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REALLY_GAME_START.ToString());
     }
 

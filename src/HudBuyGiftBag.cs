@@ -52,7 +52,7 @@ public class HudBuyGiftBag : HudBase
 
 
     public Transform PanelRoot;
-    private bool _inittt;
+    private bool _inited;
 
     // 需要显示的武功和角色
     private CardData _cardData;
@@ -91,7 +91,7 @@ public class HudBuyGiftBag : HudBase
     public override void Init1()
     {
         base.Init1();
-        _inittt = false;
+        _inited = false;
 
         if (_ulTralSkillUI != null)
         {
@@ -109,7 +109,7 @@ public class HudBuyGiftBag : HudBase
         TestBtn.SetActive(false);
         ClostBtn.gameObject.SetActive(false);
 
-        _inittt = true;
+        _inited = true;
         _playerRepeat = 0;
 
         //这里添加一个Tween动画吧
@@ -255,7 +255,7 @@ public class HudBuyGiftBag : HudBase
             if (null != _ulTralSkillUI)
             {
                 // The preview is left inactive. PlayerRepeat switches it back on, and it only runs
-                // after Init has set _inittt.
+                // after Init has set _inited.
                 _ulTralSkillUI.gameObject.SetActive(false);
                 UltralSkillUIRoot.gameObject.SetActive(true);
             }
@@ -271,7 +271,7 @@ public class HudBuyGiftBag : HudBase
     void PlayerRepeat()
     {
 
-        if (!_inittt)
+        if (!_inited)
         {
             return;
         }

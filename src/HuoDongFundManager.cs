@@ -32,7 +32,7 @@ public class HuoDongFundManager : Singleton<HuoDongFundManager>
     }
 
     #region test
-    private void ____Test()
+    private void AddMissingDefaultSaveInfos()
     {
         for (int i = 0, count = m_FundActivityList.Count; i < count; i++)
         {

@@ -205,7 +205,7 @@ public class LevelManager
     /// <summary>
     /// 战斗真正开始
     /// </summary>
-    public virtual void RealllyGameStart()
+    public virtual void ReallyGameStart()
     {
         if (_levelMode != null)
         {

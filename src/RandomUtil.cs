@@ -33,7 +33,7 @@ public class RandomUtil : MonoBehaviour
     {
         if (ConfigManager.Instance.RandomArrawLog)
         {
-            Debuggggg("开始随机 -> " + randomSystemType + "\t分子 : " + fenZi + "\tfenMu : " + fenMu);
+            LogTrace("开始随机 -> " + randomSystemType + "\t分子 : " + fenZi + "\tfenMu : " + fenMu);
         }
 
         // The static fields are reset on every call because they are shared across all calls.
@@ -43,7 +43,7 @@ public class RandomUtil : MonoBehaviour
         //因为分母高的情况下，无需有人为的加减调整，所以直接走随机逻辑而不采用存档逻辑
         if (fenMu > 25)
         {
-            Debuggggg("因为分母大于25 为" + fenMu + ",则真随机并返回");
+            LogTrace("因为分母大于25 为" + fenMu + ",则真随机并返回");
             // A denominator above 25 uses a plain roll: a float in [0, fenMu) below fenZi.
             // It wins with about fenZi/fenMu chance.
             if (UnityEngine.Random.Range(0f, fenMu) < fenZi)
@@ -60,7 +60,7 @@ public class RandomUtil : MonoBehaviour
         string playerPrefsString = Get(randomSystemType, fenZi, fenMu);
         if (ConfigManager.Instance.RandomArrawLog)
         {
-            Debuggggg("获取存档数据 : " + playerPrefsString);
+            LogTrace("获取存档数据 : " + playerPrefsString);
         }
         string[] playerPrefsStrArr = null;
 
@@ -79,7 +79,7 @@ public class RandomUtil : MonoBehaviour
                 //如果后期的存档结构有改变，需要删除原先的存档数据
                 if (ConfigManager.Instance.RandomArrawLog)
                 {
-                    Debuggggg("数据结构和之前不一样, 清空");
+                    LogTrace("数据结构和之前不一样, 清空");
                 }
                 playerPrefsString = string.Empty;
             }
@@ -91,7 +91,7 @@ public class RandomUtil : MonoBehaviour
             //初始数据生成规则（当存档为空时）
             if (ConfigManager.Instance.RandomArrawLog)
             {
-                Debuggggg("存档数据为空,开始创建初始数据!");
+                LogTrace("存档数据为空,开始创建初始数据!");
             }
 
             playerPrefsString = string.Empty;
@@ -119,9 +119,9 @@ public class RandomUtil : MonoBehaviour
             {
                 for (int i = 0; i < seedLis.Count; i++)
                 {
-                    Debuggggg("随机出种子 : " + seedLis[i]);
+                    LogTrace("随机出种子 : " + seedLis[i]);
                 }
-                Debuggggg("随机种子结束!!!!!");
+                LogTrace("随机种子结束!!!!!");
             }
 
             for (int i = 0; i < seedLis.Count; i++)
@@ -134,7 +134,7 @@ public class RandomUtil : MonoBehaviour
 
             if (ConfigManager.Instance.RandomArrawLog)
             {
-                Debuggggg("创建初始数据结果 : " + playerPrefsString);
+                LogTrace("创建初始数据结果 : " + playerPrefsString);
             }
         }
 
@@ -149,8 +149,8 @@ public class RandomUtil : MonoBehaviour
 
         if (ConfigManager.Instance.RandomArrawLog)
         {
-            Debuggggg("-------------------------------------------");
-            Debuggggg("-------------------------------------------");
+            LogTrace("-------------------------------------------");
+            LogTrace("-------------------------------------------");
         }
 
         //种子数据是一个由1~fenmu数值构成的不重复数列
@@ -160,7 +160,7 @@ public class RandomUtil : MonoBehaviour
         {
             for (int i = 0; i < seeds.Count; i++)
             {
-                Debuggggg("获得种子数据 : " + seeds[i]);
+                LogTrace("获得种子数据 : " + seeds[i]);
             }
         }
 
@@ -172,7 +172,7 @@ public class RandomUtil : MonoBehaviour
 
         if (ConfigManager.Instance.RandomArrawLog)
         {
-            Debuggggg("获取到了下一个位置 : " + _curIndexData);
+            LogTrace("获取到了下一个位置 : " + _curIndexData);
         }
 
         //判定是否中奖
@@ -182,7 +182,7 @@ public class RandomUtil : MonoBehaviour
             Save(randomSystemType, playerPrefsStrArr, fenZi, fenMu, _curIndexData);
             if (ConfigManager.Instance.RandomArrawLog)
             {
-                Debuggggg("恭喜您中奖啦!获取到的数据得到种子");
+                LogTrace("恭喜您中奖啦!获取到的数据得到种子");
             }
             return true;
         }
@@ -192,7 +192,7 @@ public class RandomUtil : MonoBehaviour
             Save(randomSystemType, playerPrefsStrArr, fenZi, fenMu, _curIndexData);
             if (ConfigManager.Instance.RandomArrawLog)
             {
-                Debuggggg("不好意思 没中奖。。。");
+                LogTrace("不好意思 没中奖。。。");
             }
             return false;
         }
@@ -213,7 +213,7 @@ public class RandomUtil : MonoBehaviour
         {
             if (ConfigManager.Instance.RandomArrawLog)
             {
-                Debuggggg("随机数组已满，需要清除存储 : " + randomSystemType + "|" + fenZi.ToString() + "_" + fenMu.ToString());
+                LogTrace("随机数组已满，需要清除存储 : " + randomSystemType + "|" + fenZi.ToString() + "_" + fenMu.ToString());
             }
             // The key joins the type, fenZi and fenMu, so the same type with different odds keeps
             // separate sequences.
@@ -231,7 +231,7 @@ public class RandomUtil : MonoBehaviour
 
             if (ConfigManager.Instance.RandomArrawLog)
             {
-                Debuggggg("保存数据 : key : " + randomSystemType.ToString() + "|" + fenZi.ToString() + "_" + fenMu.ToString() + "\t\tvalue : " + str);
+                LogTrace("保存数据 : key : " + randomSystemType.ToString() + "|" + fenZi.ToString() + "_" + fenMu.ToString() + "\t\tvalue : " + str);
             }
             PGPlayerPrefs.SetString(randomSystemType.ToString() + "|" + fenZi.ToString() + "_" + fenMu.ToString(), str);
         }
@@ -242,7 +242,7 @@ public class RandomUtil : MonoBehaviour
         return PGPlayerPrefs.GetString(randomSystemType.ToString() + "|" + fenZi.ToString() + "_" + fenMu.ToString(), string.Empty);
     }
 
-    private static void Debuggggg(string str)
+    private static void LogTrace(string str)
     {
         // Trace output is logged at error level.
         PGDebug.LogError(str);

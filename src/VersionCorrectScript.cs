@@ -33,7 +33,7 @@ public class VersionCorrectScript
                 {
 
                     string _k = ((PlayerPrefsEnum)item.Id).ToString();
-                    Setttt(_k, item);
+                    ResaveKey(_k, item);
                 }
             }
 
@@ -50,14 +50,14 @@ public class VersionCorrectScript
 
             foreach (int item in _guideIds)
             {
-                Setttt(PlayerPrefsEnum.Guide_.ToString() + item.ToString(), DataManager.GetPlayerPrefsEnumDataByType(PlayerPrefsEnum.Guide_));
+                ResaveKey(PlayerPrefsEnum.Guide_.ToString() + item.ToString(), DataManager.GetPlayerPrefsEnumDataByType(PlayerPrefsEnum.Guide_));
             }
 
 
             // One key per SystemType value, built from "SystemUnlock_" and the enum name.
             foreach (SystemType item in Enum.GetValues(typeof(SystemType)))
             {
-                Setttt(PlayerPrefsEnum.SystemUnlock_.ToString() + item, DataManager.GetPlayerPrefsEnumDataByType(PlayerPrefsEnum.SystemUnlock_));
+                ResaveKey(PlayerPrefsEnum.SystemUnlock_.ToString() + item, DataManager.GetPlayerPrefsEnumDataByType(PlayerPrefsEnum.SystemUnlock_));
             }
         }
         PGPlayerPrefs.SetString(PlayerPrefsEnum2.CurCorrectVersion.ToString(), ConfigManager.Instance.Version);
@@ -204,7 +204,7 @@ public class VersionCorrectScript
     /// Rewrites an existing key under the same name through PlayerPrefsUtil. Missing keys and
     /// unknown SaveType values are left alone.
     /// </summary>
-    public void Setttt(string key, PlayerPrefsEnumData data)
+    public void ResaveKey(string key, PlayerPrefsEnumData data)
     {
         if (PGPlayerPrefs.HasKey(key))
         {

@@ -247,10 +247,10 @@ public class XiaKeFashionPanel:MonoBehaviour
         }
         guideBtn.GuideBtnId = 4104;
 
-        CenterOnnnn(item);
+        CenterOnItem(item);
     }
 
-    private void CenterOnnnn(FashionItem item)
+    private void CenterOnItem(FashionItem item)
     {
         if (item != null)
         {
