@@ -261,9 +261,9 @@ public class CaveRushReqUtils
 			return;
 		}
 
-		// This counts living heroes despite the name; zero means nobody can fight.
-		int iDeadCount = CaveRushUtils.GetAliveXiaKeSaveInfoList().Count;
-		if (iDeadCount == 0)
+		// Zero living heroes means nobody can fight.
+		int iAliveCount = CaveRushUtils.GetAliveXiaKeSaveInfoList().Count;
+		if (iAliveCount == 0)
 		{
 			HudTips.Instance.PlayTip("没有可以出战的侠客");
 			return;

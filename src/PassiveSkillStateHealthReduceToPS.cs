@@ -7,9 +7,9 @@ using UnityEngine;
 public class PassiveSkillStateHealthReduceToPS : PassiveSkillState
 {
     /// <summary>
-    /// Flag is named for buffs but marks that the passive skill has been granted.
+    /// Marks that the passive skill has been granted.
     /// </summary>
-    private bool _createBuff;
+    private bool _skillGranted;
     private int _edge;
     private int _passiveSkillTypeInt;
     private string _pssiveSkillParam;
@@ -25,7 +25,7 @@ public class PassiveSkillStateHealthReduceToPS : PassiveSkillState
         base.Init(manager, param);
 
         _passiveSkillType = PassiveSkillType.HealthReduceToPS;
-        _createBuff = false;
+        _skillGranted = false;
 
         // Rejoins parameters from index 4 onward with '|' so the granted passive skill gets its
         // own parameter string intact.
@@ -68,7 +68,7 @@ public class PassiveSkillStateHealthReduceToPS : PassiveSkillState
             return false;
         }
 
-        if (!_createBuff)
+        if (!_skillGranted)
         {
             // Grants the passive skill once when health falls to _edge percent or below; a NULL
             // type only sets the flag.
@@ -92,7 +92,7 @@ public class PassiveSkillStateHealthReduceToPS : PassiveSkillState
                     }
                 }
 
-                _createBuff = true;
+                _skillGranted = true;
             }
         }
         else
@@ -111,7 +111,7 @@ public class PassiveSkillStateHealthReduceToPS : PassiveSkillState
                     _fx.Return();
                 }
 
-                _createBuff = false;
+                _skillGranted = false;
             }
         }
 

@@ -49,13 +49,12 @@ public class PlayerInfoLeftPanel : MonoBehaviour
 
     public void Init()
     {
-        // Holds experience as an int, even though the name suggests a vector. It stays 0 when no
-        // login data exists.
-        var v3 = 0;
+        // It stays 0 when no login data exists.
+        var exp = 0;
         
         if (ProxyUser.Instance.RecLogin != null)
         {
-            v3 = ProxyUser.Instance.RecLogin.UserInfo.Exp;
+            exp = ProxyUser.Instance.RecLogin.UserInfo.Exp;
         }
         var keyValues = new Dictionary<int, int>();
         // Builds the level-to-required-experience map for the progress bar. Duplicate level ids in
@@ -64,7 +63,7 @@ public class PlayerInfoLeftPanel : MonoBehaviour
         {
             keyValues.Add(DataManager.UserLevelData[i].Id, DataManager.UserLevelData[i].Exp);
         }
-        SliderProgress.Init(v3, ExpSlider, null, null, string.Empty, keyValues);
+        SliderProgress.Init(exp, ExpSlider, null, null, string.Empty, keyValues);
         // Both rank badges start hidden. UpdateDuanWeiUI shows each one only when its data has
         // arrived.
         WuLinDuanWeiRoot.gameObject.SetActive(false);

@@ -800,7 +800,7 @@ public class ProxyAccessoryUser : Singleton<ProxyAccessoryUser>
         AccessoryQuenchSync(GetProxyUserSummaryData(), _id, _Cost, _attack, _defanse, _hp, isOK, _type);
         AccessoryQuenchSync(GetWebserverSummaryData(), _id, _Cost, _attack, _defanse, _hp, isOK, _type);
 
-        var _addDic = new Dictionary<int, int>();
+        var _costDic = new Dictionary<int, int>();
         var _subDic = new Dictionary<int, int>();
 
         int tPerCost = (int)Common.GetStaticData(StaticDataEnum.CUILIANSHI_XIAOHAO_PUTONG);
@@ -811,20 +811,19 @@ public class ProxyAccessoryUser : Singleton<ProxyAccessoryUser>
         {
             //精细需消耗两种货币
             int tCost = (int)Common.GetStaticData(StaticDataEnum.CUILIAN_XIAOHAOJINZHUAN);
-            _addDic.Add(1, tCost);
-            _addDic.Add(4301, tSupCost);
+            _costDic.Add(1, tCost);
+            _costDic.Add(4301, tSupCost);
         }
         else
         {
-            _addDic.Add(4301, tPerCost);
+            _costDic.Add(4301, tPerCost);
         }
 
 
         ProxyUser.Instance.ExChangeItemTip = "扣钱";
-        // _addDic is passed in the taken position here, so despite its name it holds the quench
-        // cost.
+        // _costDic is passed in the taken position here.
         ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.NONE, SourceGetChineseType.NONE, SourceUseChineseType.NONE, SourceUseChineseType.NONE,
-                   _addDic, _subDic, 1, false, null, null, true);
+                   _costDic, _subDic, 1, false, null, null, true);
         WebServerMonitor.Instance.SaveLoginMsgPerFrame = true;
 
         Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.ACCESSORY_QUENCH_SUCCESS.ToString(), _id, isOK);
