@@ -373,7 +373,7 @@ public class AccessoryItem : MonoBehaviour {
 
         // When the server switch CardName is nonzero the plain Name is always used; otherwise
         // NameNoIp is preferred when it is not empty.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0) 
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None) 
         {
 			_name = _data.Name;
 		} else if (string.IsNullOrEmpty(_data.NameNoIp)) {

@@ -1687,7 +1687,7 @@ public class Common
 
         nullString = itemData.Name;
 
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0 && !string.IsNullOrEmpty(itemData.NameNoIp))
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None && !string.IsNullOrEmpty(itemData.NameNoIp))
         {
             nullString = itemData.NameNoIp;
         }
@@ -4383,7 +4383,7 @@ public class Common
     /// </summary>
     public static string GetNameByIp(string oldName)
     {
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             return oldName;
         }

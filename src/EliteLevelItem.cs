@@ -114,7 +114,7 @@ public class EliteLevelItem : MonoBehaviour
 		//关卡星星显示
 		TransformExtension.SetChildActiveForStar(StarRoot, _star);
 		//关卡名称
-		if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+		if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
 		{
 			if (string.IsNullOrEmpty (_data.NameNoIp))
 			{

@@ -108,7 +108,7 @@ public class FashionItem : MonoBehaviour
     /// </summary>
     public void UpdateUI()
     {
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
         {
             if (string.IsNullOrEmpty(_data.NameNoIp))
             {
@@ -125,7 +125,7 @@ public class FashionItem : MonoBehaviour
         }
 
         _tempStr = string.Empty;
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
         {
             if (string.IsNullOrEmpty(_data.NameNoIp))
             {

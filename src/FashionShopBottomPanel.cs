@@ -41,7 +41,7 @@ public class FashionShopBottomPanel : MonoBehaviour {
 		{
 			// With the CardName switch at 0, NameNoIp is shown when it is set, otherwise Name. A
 			// colon is always appended.
-			if(ProxyUser.Instance.RecServerControl.SwitchControl.CardName==0)
+			if(ProxyUser.Instance.RecServerControl.SwitchControl.CardName==(int)CardNameSwitchType.None)
 			{
 				if(string.IsNullOrEmpty(_curFashionItem.FashionData.NameNoIp))
 				{

@@ -42,7 +42,7 @@ public class GoodsGetItem : GoodsGetItemBase
         }
        // When the switch is non-zero the full name is shown. Otherwise the alternate name is used
        // if one exists.
-       if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+       if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
        {
            TitleLbl.text = _levelData.Name;
         }

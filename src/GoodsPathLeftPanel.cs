@@ -47,7 +47,7 @@ public class GoodsPathLeftPanel : MonoBehaviour {
         NewItemData data = DataManager.NewItemData.GetObject(_manager.ItemId);
         // When CardName is nonzero the plain name is always used; otherwise NameNoIp replaces it
         // unless that field is empty.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             NameLbl.text = data.Name;
         } 
@@ -69,7 +69,7 @@ public class GoodsPathLeftPanel : MonoBehaviour {
         AddAttackLbl.text = Common.GetQualityColorByString((QUALITY_EMUM) data.ItemQuality) + "+" + data.AttackAdd;
         AddDefenceLbl.text = Common.GetQualityColorByString((QUALITY_EMUM) data.ItemQuality) + "+" + data.DefenceAdd;
         AddHealthLbl.text = Common.GetQualityColorByString((QUALITY_EMUM) data.ItemQuality) + "+" + data.HealthAdd;
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             ItemDescriptLbl.text = data.Comment;
         }

@@ -274,7 +274,7 @@ public class GuideManager
 		
 		// The switch value picks which text is shown: Tips when it is nonzero, otherwise TipsNoIp
 		// if that is set.
-		if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+		if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             _tempStr = _curGuide.Tips;
         }

@@ -319,7 +319,7 @@ public class HudAccessoryDetail : HudBase
         {
             // When CardName is 0, the NoIp name is used if it is filled in, and the plain Name
             // otherwise.
-            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
             {
                 if (string.IsNullOrEmpty(_data.NameNoIp))
                 {
@@ -338,7 +338,7 @@ public class HudAccessoryDetail : HudBase
 
         // The description follows the same switch: CommentNoIp when CardName is 0 and it is not
         // empty, Comment otherwise.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
         {
             if (string.IsNullOrEmpty(_data.CommentNoIp))
             {

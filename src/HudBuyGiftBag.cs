@@ -300,7 +300,7 @@ public class HudBuyGiftBag : HudBase
         string giftCgName;
         // When SwitchControl.CardName is 0, the NoIp artwork is preferred whenever it is
         // configured. The name sprite below follows the same rule.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
         {
             if (string.IsNullOrEmpty(_giftBagData.CGNoIp))
             {
@@ -359,7 +359,7 @@ public class HudBuyGiftBag : HudBase
 
         TestBtn.SetActive(_testBtn);
 
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
         {
             if (string.IsNullOrEmpty(_giftBagData.NameNoIpSprite))
             {

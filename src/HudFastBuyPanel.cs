@@ -233,7 +233,7 @@ public class HudFastBuyPanel : HudBase
 
         if (string.IsNullOrEmpty(_titleName))
         {
-            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
             {
                 if (string.IsNullOrEmpty(_data.NameNoIp))
                     _titleName = _data.Name;
@@ -251,7 +251,7 @@ public class HudFastBuyPanel : HudBase
             m_TitleTextLbl.text = _titleName;
         }
 
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
         {
             if (string.IsNullOrEmpty(_data.NameNoIp))
                 _titleName = _data.Name;

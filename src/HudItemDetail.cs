@@ -138,7 +138,7 @@ public class HudItemDetail : HudBase
         {
             // For non-card items, NameNoIp is shown only when CardName is 0, NameNoIp is filled
             // in, and the quality is not white. Every other case shows Name.
-            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
             {
                 if (string.IsNullOrEmpty(_data.NameNoIp))
                 {
@@ -179,7 +179,7 @@ public class HudItemDetail : HudBase
         {
             // Cards get their full name built from the id, using NameNoIp under the same switch
             // and emptiness rules.
-            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
             {
                 if (string.IsNullOrEmpty(_data.NameNoIp))
                 {
@@ -196,7 +196,7 @@ public class HudItemDetail : HudBase
             }
         }
 
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
         {
             if (string.IsNullOrEmpty(_data.CommentNoIp))
             {
@@ -267,7 +267,7 @@ public class HudItemDetail : HudBase
         // type. Otherwise the labels keep their previous text.
         if (_data.ItemType != (int)ItemType.Card)
         {
-            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
             {
                 if (quility == QUALITY_EMUM.QUALITY_WHITE)
                 {
@@ -320,7 +320,7 @@ public class HudItemDetail : HudBase
                 }
             }
 
-            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == 0)
+            if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName == (int)CardNameSwitchType.None)
             {
                 // CommentNoIp is used only when HaveIp is off and CommentNoIp is not empty.
                 if (ConfigManager.Instance.HaveIp || string.IsNullOrEmpty(_cardData.CommentNoIp))

@@ -68,7 +68,7 @@ public class HudNextLevelTip : MonoBehaviour {
         _itemId = t[0];
         _itemNum = t[1];
         ItemData = DataManager.NewItemData.GetObject(_itemId);
-        _tempName = (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0 || string.IsNullOrEmpty(ItemData.NameNoIp)) ? ItemData.Name : ItemData.NameNoIp;
+        _tempName = (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None || string.IsNullOrEmpty(ItemData.NameNoIp)) ? ItemData.Name : ItemData.NameNoIp;
 
         // Character fragments are hinted only while the player does not yet own that character;
         // the goal is the first entry of CardFragmentNumArr.
@@ -229,7 +229,7 @@ public class HudNextLevelTip : MonoBehaviour {
     {
         // A non-zero CardName switch from the server forces Name; otherwise NameNoIp is used when
         // it has a value.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             _tempName = ItemData.Name;
         }

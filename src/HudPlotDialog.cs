@@ -113,7 +113,7 @@ public class HudPlotDialog : HudBase
 		PlotDialogData plotDialogData = _datas[_progressIndex];
 		// A nonzero CardName switch always uses Content; otherwise NoIPContent is used when it is
 		// not empty.
-		if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+		if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
 		{
 			TextContentPlayer.Init(plotDialogData.Content, null);
 		}

@@ -150,7 +150,7 @@ public class HudPlotStory : HudBase
 	{
 		_curData = _datas[_progressIndex];
 		_curLbl = GetFreeLbl();
-		if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+		if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
 		{
 			_curLbl.text = _curData.Descript;
 		}

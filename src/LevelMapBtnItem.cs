@@ -30,7 +30,7 @@ public class LevelMapBtnItem : MonoBehaviour
         StarRootBg = StarRoot.GetComponent<UI2DSprite>();
 
         // A nonzero CardName switch always shows Name; otherwise NameNoIp is used when it is set.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             LevelNameLbl.text = _levelData.Name;
         }

@@ -144,7 +144,7 @@ public class LevelReadyLeftPanel : MonoBehaviour
             }
         }
         // A non-zero CardName switch shows the normal name; otherwise NameNoIp is used when set.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             LevelNameLbl.text = levelData.Name;
         }

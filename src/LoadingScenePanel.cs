@@ -64,7 +64,7 @@ public class LoadingScenePanel : MonoBehaviour
         SkinData skinData = DataManager.GetDefaultSkinData(_characterData);
         LoadImageCtrl.LoadImage(ResourceType.CG + "/Loading/" + skinData.ShortModelName, DownLoadSmallCardFinished);
         // TipsNoIp is used only when the CardName switch is off and that text is non-empty.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             TipsLbl.text = _data.Tips;
         }

@@ -99,7 +99,7 @@ public class LotteryRewardItem:MonoBehaviour {
                 WeaponRoot.UpdateUI(fashionData, _depth);
                 // A non-zero CardName switch always uses the full weapon name; otherwise the
                 // NameNoIp name is used when it is set.
-                if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+                if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
                 {
                     NameLbl.text = fashionData.Name;
                 }

@@ -40,7 +40,7 @@ public class LoverSelectItem : MonoBehaviour
     {
         this._manager = manager;
         this._data = data;
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName !=0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName !=(int)CardNameSwitchType.None)
         {
             this._name = this._data.Name;
         }

@@ -200,7 +200,7 @@ public class NewItem : MonoBehaviour
 
         // With the CardName switch on, the full Name is always used; otherwise NameNoIp is
         // preferred when present.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             _name = _data.Name;
         }

@@ -149,7 +149,7 @@ public class WeaponLotteryPanel : MonoBehaviour
     {
         WeaponSprite.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$" + ItemType.Weapon + "/" + Util.GetStringArrayFromString(fashionData.ShortModelName, '|')[0]);
         // When the CardName switch is 0 the NameNoIp name is shown if one is set.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
 
             WeaponName.text = fashionData.Name;

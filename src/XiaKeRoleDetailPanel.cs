@@ -161,7 +161,7 @@ public class XiaKeRoleDetailPanel : MonoBehaviour
 
         // When the CardName switch is non-zero, Comment is always shown. Otherwise CommentNoIp is
         // preferred, falling back to Comment when it is empty.
-        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != 0)
+        if (ProxyUser.Instance.RecServerControl.SwitchControl.CardName != (int)CardNameSwitchType.None)
         {
             RoleText.text = _tempCard.Comment;
         }
