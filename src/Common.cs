@@ -1141,7 +1141,7 @@ public class Common
                     }
 
                     // The server announcement goes out only for newly unlocked cards with Level 1.
-                    if(!isolded && tData.Level == 1)
+                    if(!isolded && tData.Level == (int)CARD_LEVEL.S)
                         Singleton<ProxyFriend>.Instance.ReqSystemGongGao(SystemGongGaoType.UNLOCK_SSRCARD, new string[] { ProxyUser.Instance.NickName,Common.GetNameByIp(tData.Name) });
                 }
 
@@ -3350,7 +3350,7 @@ public class Common
         {
             foreach (CardData data in DataManager.CardData)
             {
-                if (data.Level == 3 || data.Level == 4)
+                if (data.Level == (int)CARD_LEVEL.B || data.Level == (int)CARD_LEVEL.C)
                 {
                     NewItemData newData = Ex.GetObject(DataManager.NewItemData, data.Id);
                     if (newData != null)

@@ -132,7 +132,7 @@ public class HuoDongLotteryManager : Singleton<HuoDongLotteryManager>
         if (data != null)
         {
             resultData.Level = (CARD_LEVEL)data.Level;
-            if(data.Level == 1)
+            if(data.Level == (int)CARD_LEVEL.S)
             {
                 resultData.IsXiYou = true;
             }

@@ -506,9 +506,9 @@ public class ProxyRoom : ProxyBase {
             TaskManager.Instance.UserStatisticsFight(SystemType.JiFenShai);
             ProxyUser.Instance.UserStatistics.AddSevenDayStatistics(SevenDayCeleType.IntegralFightWin, 1, true);
 
-            if (Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecGetUserIntegralData.info.Card1.CardId).Level == 4
-                && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecGetUserIntegralData.info.Card2.CardId).Level == 4
-                && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecGetUserIntegralData.info.Card3.CardId).Level == 4)
+            if (Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecGetUserIntegralData.info.Card1.CardId).Level == (int)CARD_LEVEL.C
+                && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecGetUserIntegralData.info.Card2.CardId).Level == (int)CARD_LEVEL.C
+                && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecGetUserIntegralData.info.Card3.CardId).Level == (int)CARD_LEVEL.C)
             {
                 Singleton<ProxyNewYear>.Instance.AddStaticLeiJi(NewYearCeleType.WuLin3CCount, 1);
             }
@@ -713,15 +713,15 @@ public class ProxyRoom : ProxyBase {
             ProxyUser.Instance.UserStatistics.AddSevenDayStatistics(SevenDayCeleType.HuaShanWinCount,
                    ProxyUser.Instance.UserStatistics.GetSevenDayStatistics(SevenDayCeleType.HuaShanWinCount) + 1);
 
-            if (Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card1.CardId).Level == 2
-                && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card2.CardId).Level == 2
-                && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card3.CardId).Level == 2)
+            if (Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card1.CardId).Level == (int)CARD_LEVEL.A
+                && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card2.CardId).Level == (int)CARD_LEVEL.A
+                && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card3.CardId).Level == (int)CARD_LEVEL.A)
             {
                 Singleton<ProxyNewYear>.Instance.AddHuaShan3ACount(1);
             }
-            else if (Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card1.CardId).Level == 3
-               && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card2.CardId).Level == 3
-               && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card3.CardId).Level == 3)
+            else if (Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card1.CardId).Level == (int)CARD_LEVEL.B
+               && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card2.CardId).Level == (int)CARD_LEVEL.B
+               && Ex.GetObject(DataManager.CardData, ProxyUser.Instance.RecPVPInfo.pvpinfo.card3.CardId).Level == (int)CARD_LEVEL.B)
             {
                 Singleton<ProxyNewYear>.Instance.AddStaticLeiJi(NewYearCeleType.HuaShan3BCount, 1);
             }

@@ -402,13 +402,13 @@ public class TaskManager
             if (tempCardData != null) {
                 // Card Level 1 to 4 corresponds to grades S, A, B and C. Other levels add no grade
                 // statistic.
-                if (tempCardData.Level == 1) {
+                if (tempCardData.Level == (int)CARD_LEVEL.S) {
                     ProxyUser.Instance.UserStatistics.AddStatistics(statisticsType, count, 0, TaskAchieveType.ByCard_S);
-                } else if (tempCardData.Level == 2) {
+                } else if (tempCardData.Level == (int)CARD_LEVEL.A) {
                     ProxyUser.Instance.UserStatistics.AddStatistics(statisticsType, count, 0, TaskAchieveType.ByCard_A);
-                } else if (tempCardData.Level == 3) {
+                } else if (tempCardData.Level == (int)CARD_LEVEL.B) {
                     ProxyUser.Instance.UserStatistics.AddStatistics(statisticsType, count, 0, TaskAchieveType.ByCard_B);
-                } else if (tempCardData.Level == 4) {
+                } else if (tempCardData.Level == (int)CARD_LEVEL.C) {
                     ProxyUser.Instance.UserStatistics.AddStatistics(statisticsType, count, 0, TaskAchieveType.ByCard_C);
                 }
             }
@@ -1121,16 +1121,16 @@ public class TaskManager
                 taskAchieveType = TaskAchieveType.ByCard_5Star;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
             }
-            if (cardData.Level == 1) {
+            if (cardData.Level == (int)CARD_LEVEL.S) {
                 taskAchieveType = TaskAchieveType.ByCard_S;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
-            } else if (cardData.Level == 2) {
+            } else if (cardData.Level == (int)CARD_LEVEL.A) {
                 taskAchieveType = TaskAchieveType.ByCard_A;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
-            }else if (cardData.Level == 3) {
+            }else if (cardData.Level == (int)CARD_LEVEL.B) {
                 taskAchieveType = TaskAchieveType.ByCard_B;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
-            } else if (cardData.Level == 4) {
+            } else if (cardData.Level == (int)CARD_LEVEL.C) {
                 taskAchieveType = TaskAchieveType.ByCard_C;
                 _addCardToUserStatics(cardCounts, taskAchieveType);
             }

@@ -74,7 +74,7 @@ public class XiaKeGuidePanel : MonoBehaviour
     {
         if (_selectCardInfo == null)
             return;
-        if (Ex.GetObject(DataManager.CardData, _selectCardInfo.CardId).Level == 4)
+        if (Ex.GetObject(DataManager.CardData, _selectCardInfo.CardId).Level == (int)CARD_LEVEL.C)
         {
             DetailBtn.SetActive(false);
         }
