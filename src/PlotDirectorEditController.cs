@@ -161,8 +161,8 @@ public class PlotDirectorEditController : MonoBehaviour
 
         // State types 0 and 6 get no delete entry. The type-change loop below also skips them, so
         // those nodes only offer "add".
-        if(State.AIStateData.StateType != 0)
-        if (State.AIStateData.StateType != 6)
+        if(State.AIStateData.StateType != (int)StateType.AIBehaviorNothing)
+        if (State.AIStateData.StateType != (int)StateType.AIBehaviorHit)
         {
             GUIMenuData deleteData = new GUIMenuData();
             deleteData.Descript = "删除状态";
@@ -188,7 +188,7 @@ public class PlotDirectorEditController : MonoBehaviour
         // of that type while keeping its Id and PlotId.
         foreach (StateType item in Enum.GetValues(typeof(StateType)))
         {
-            if (State.AIStateData.StateType == 0 || State.AIStateData.StateType == 6)
+            if (State.AIStateData.StateType == (int)StateType.AIBehaviorNothing || State.AIStateData.StateType == (int)StateType.AIBehaviorHit)
             {
                 continue;
             }
