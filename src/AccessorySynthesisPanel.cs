@@ -67,7 +67,7 @@ public class AccessorySynthesisPanel:MonoBehaviour
             Icon.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
             // Type 700 always gets width 80. Other items get 94 if the sprite is wider than 90
             // pixels, otherwise 66.
-            if (_ItemData.ItemType == 700)
+            if (_ItemData.ItemType == (int)ItemType.KungFuFlagmemt)
             {
                 Icon.width = 80;
             }

@@ -123,7 +123,7 @@ public class DailyNoLoopAwardItem : MonoBehaviour
             _item.Collider2D.enabled = true;
 
             // Items of type 100 open the detail panel on tap, replacing any earlier handler.
-            if (_rewardItemData.ItemType == 100)
+            if (_rewardItemData.ItemType == (int)ItemType.CharacterFlagment)
             {
                 _item.Collider2D.GetComponent<UIEventTrigger>().onClick.Clear();
                 _item.Collider2D.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(OpenDetailPanel));

@@ -36,8 +36,8 @@ public class DetailItem : MonoBehaviour
             _data = DataManager.GetItemInfo(id);
         }
         // Item types 100, 700 and 4000 show the fragment mark.
-        if (_data.ItemType == 100 || _data.ItemType == 700 ||
-            _data.ItemType == 4000)
+        if (_data.ItemType == (int)ItemType.CharacterFlagment || _data.ItemType == (int)ItemType.KungFuFlagmemt ||
+            _data.ItemType == (int)ItemType.AccessoryFragment)
         {
             FragmentIcon.gameObject.SetActive(true);
         }
@@ -48,7 +48,7 @@ public class DetailItem : MonoBehaviour
         // 饰品品质小图标
         if (m_AccessoryLevelSprite != null && _data != null)
         {
-            if (_data.ItemType == 3000)
+            if (_data.ItemType == (int)ItemType.Accessory)
             {
                 if (!m_AccessoryLevelSprite.gameObject.activeSelf)
                 {

@@ -91,11 +91,11 @@ public class GoodsPathLeftPanel : MonoBehaviour {
 		SynthesisButton.SetActive(false);
 		// Type 4000 is treated as an accessory fragment; the ContainsKey check comes first so the
 		// indexer in the next branch cannot throw for an unowned fragment.
-		if (data.ItemType == 4000 && !Singleton<ProxyAccessoryUser>.Instance.GetAccessoryFragmentData().ContainsKey(_manager.ItemId))//如果还没拥有这个饰品碎片
+		if (data.ItemType == (int)ItemType.AccessoryFragment && !Singleton<ProxyAccessoryUser>.Instance.GetAccessoryFragmentData().ContainsKey(_manager.ItemId))//如果还没拥有这个饰品碎片
 		{
 			SynthesisButton.SetActive(false);
 		}
-        else if (data.ItemType == 4000 && Singleton<ProxyAccessoryUser>.Instance.GetAccessoryFragmentData()[_manager.ItemId] >= _manager.NeedNumber && _manager.NeedNumber != 0)
+        else if (data.ItemType == (int)ItemType.AccessoryFragment && Singleton<ProxyAccessoryUser>.Instance.GetAccessoryFragmentData()[_manager.ItemId] >= _manager.NeedNumber && _manager.NeedNumber != 0)
         {
             SynthesisButton.SetActive(true);
         }

@@ -36,7 +36,7 @@ public class HeroLotteryRewardItem : MonoBehaviour
 
     public void UpdateUI()
     {
-        if (data.ItemType == 100)
+        if (data.ItemType == (int)ItemType.CharacterFlagment)
         {
             //数据处理
             CardInfo cardinfo = new CardInfo();

@@ -123,7 +123,7 @@ public class HudUseBagItem : HudBase
 
     private void _UpdateRandomGiftBag()
     {
-        if (m_ItemData.ItemType == 5500)
+        if (m_ItemData.ItemType == (int)ItemType.RandomBox)
         {
             m_ItemScrollView.gameObject.SetActive(true);
             m_ItemIcon.gameObject.SetActive(false);

@@ -129,7 +129,7 @@ public class LevelResultVictoryPanel : MonoBehaviour
             NewItemData itemData = Ex.GetObject(DataManager.NewItemData, reward.ItemId);
             // Items of type 100 or 700 get a round effect child. These are destroyed in
             // ReturnResource, not pooled.
-            if (itemData.ItemType == 100 || itemData.ItemType == 700)
+            if (itemData.ItemType == (int)ItemType.CharacterFlagment || itemData.ItemType == (int)ItemType.KungFuFlagmemt)
             {
                 GameObject roundItem = Singleton<PoolManager>.Instance.BorrowResource(ResourceType.Hud + "/$Items/RoundEffectItem", 0, CacheResType.None, true);
                 roundItem.transform.parent = item.transform;

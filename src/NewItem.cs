@@ -93,11 +93,11 @@ public class NewItem : MonoBehaviour
             NewItemData newItemData = Ex.GetObject(DataManager.NewItemData, m_ID);
             if (newItemData != null)
             {
-                if (newItemData.ItemType == 100)
+                if (newItemData.ItemType == (int)ItemType.CharacterFlagment)
                 {
                     m_width = 54;
                 }
-                else if (newItemData.ItemType == 700)
+                else if (newItemData.ItemType == (int)ItemType.KungFuFlagmemt)
                 {
                     m_width = 43;
                 }

@@ -81,7 +81,7 @@ public class PoolItem : MonoBehaviour
             {
                 m_width = 54;
             }
-            else if (_data.ItemType == 700) //武学
+            else if (_data.ItemType == (int)ItemType.KungFuFlagmemt) //武学
             {
                 m_width = 43;
             }

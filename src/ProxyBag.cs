@@ -242,7 +242,7 @@ public class ProxyBag : Singleton<ProxyBag>
 
             int _emptyCnt = -1;
             // Type 5000 items check the gift table's positionstate through the id-taking overload.
-            if (_itemData.ItemType == 5000)
+            if (_itemData.ItemType == (int)ItemType.GiftBox)
             {
                 _emptyCnt = GetBagEmptyPlaceCountByPageType((BagPageType)_tabId, _itemData.Id);
             }

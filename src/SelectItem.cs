@@ -62,7 +62,7 @@ public class SelectItem : MonoBehaviour
         {
             _data = DataManager.GetItemInfo(id);
         }
-        if (_data.ItemType == 100 || _data.ItemType == 700 || _data.ItemType == 4000)
+        if (_data.ItemType == (int)ItemType.CharacterFlagment || _data.ItemType == (int)ItemType.KungFuFlagmemt || _data.ItemType == (int)ItemType.AccessoryFragment)
         {
             FragmentIcon.gameObject.SetActive(true);
         }
@@ -72,7 +72,7 @@ public class SelectItem : MonoBehaviour
         }
         if (m_AccessoryLevelSprite != null && _data != null)
         {
-            if (_data.ItemType == 3000)
+            if (_data.ItemType == (int)ItemType.Accessory)
             {
                 if (!m_AccessoryLevelSprite.gameObject.activeSelf)
                 {
@@ -94,7 +94,7 @@ public class SelectItem : MonoBehaviour
         ItemName.text = name;
         ItemName.color = Common.GetQualityColor(quality);
         SpriteIcon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/$Goods/" + _data.IconName, false);
-        if (_data.ItemType == 700)
+        if (_data.ItemType == (int)ItemType.KungFuFlagmemt)
         {
             SpriteIcon.width = 58;
         }

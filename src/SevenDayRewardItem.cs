@@ -78,7 +78,7 @@ public class SevenDayRewardItem : MonoBehaviour
         }
 
         // These item types show the fragment badge.
-        if (newItem.ItemType == 100 || newItem.ItemType == 700 || newItem.ItemType == 4000 || newItem.ItemType == 11100)
+        if (newItem.ItemType == (int)ItemType.CharacterFlagment || newItem.ItemType == (int)ItemType.KungFuFlagmemt || newItem.ItemType == (int)ItemType.AccessoryFragment || newItem.ItemType == (int)ItemType.FashionWeaponFlagment)
         {
             FragmentIcon.gameObject.SetActive(true);
         }

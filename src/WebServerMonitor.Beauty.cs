@@ -803,7 +803,7 @@ public partial class WebServerMonitor : MonoBehaviour
                         attach.Add(item.Key, item.Value);
                         break;
                     }
-                    else if (itemData.ItemType == 4310)//炼器石
+                    else if (itemData.ItemType == (int)ItemType.RefineStone)//炼器石
                     {
                         if (LoginData.UserInfo.AccessorySummaryData.RefineStoneDic.ContainsKey((RefineType)item.Key))
                         {
@@ -816,7 +816,7 @@ public partial class WebServerMonitor : MonoBehaviour
                         attach.Add(item.Key, LoginData.UserInfo.AccessorySummaryData.RefineStoneDic[(RefineType)item.Key]);
                         break;
                     }
-                    else if (itemData.ItemType == 4000)//饰品碎片
+                    else if (itemData.ItemType == (int)ItemType.AccessoryFragment)//饰品碎片
                     {
                         if (LoginData.UserInfo.AccessorySummaryData.AccessoryFragmentsDic.ContainsKey(item.Key))
                         {

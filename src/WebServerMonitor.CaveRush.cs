@@ -72,13 +72,13 @@ public partial class WebServerMonitor : MonoBehaviour
                     break;
                 default:
                     NewItemData itemData = Ex.GetObject<NewItemData>(DataManager.NewItemData, x.Key);
-                    if (itemData.ItemType == 4310)
+                    if (itemData.ItemType == (int)ItemType.RefineStone)
                     {
                         if ((!UserSave.UserInfo.AccessorySummaryData.RefineStoneDic.ContainsKey((RefineType)x.Key) && x.Value != 0) ||
                         (int)UserSave.UserInfo.AccessorySummaryData.RefineStoneDic[(RefineType)x.Key] < x.Value)
                             return false;
                     }
-                    else if (itemData.ItemType == 4000)
+                    else if (itemData.ItemType == (int)ItemType.AccessoryFragment)
                     {
                         if (!UserSave.UserInfo.AccessorySummaryData.AccessoryFragmentsDic.ContainsKey(x.Key)
                             || (int)UserSave.UserInfo.AccessorySummaryData.AccessoryFragmentsDic[x.Key] < x.Value)
@@ -157,12 +157,12 @@ public partial class WebServerMonitor : MonoBehaviour
                         break;
                     default:
                         NewItemData itemData = Ex.GetObject<NewItemData>(DataManager.NewItemData, k);
-                        if (itemData.ItemType == 4310)
+                        if (itemData.ItemType == (int)ItemType.RefineStone)
                         {
                             LoginData.UserInfo.AccessorySummaryData.RefineStoneDic[(RefineType)k] -= items[k];
                             temp.Add(k, (int)LoginData.UserInfo.AccessorySummaryData.RefineStoneDic[(RefineType)k]);
                         }
-                        else if (itemData.ItemType == 4000)
+                        else if (itemData.ItemType == (int)ItemType.AccessoryFragment)
                         {
                             LoginData.UserInfo.AccessorySummaryData.AccessoryFragmentsDic[k] -= items[k];
                             temp.Add(k, (int)LoginData.UserInfo.AccessorySummaryData.AccessoryFragmentsDic[k]);
