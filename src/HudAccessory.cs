@@ -719,7 +719,7 @@ public class HudAccessory : HudBase
         {
             AccessoryData _data = DataManager.GetAccessoryDataById(_infoList[i].AccessoryID);
             NewItemData _newData = DataManager.NewItemData.GetObject(_data.ItemId);
-            if (_newData.ItemQuality >= 3)
+            if (_newData.ItemQuality >= (int)QUALITY_EMUM.QUALITY_BLUE)
             {
                 _LanCount++;
             }

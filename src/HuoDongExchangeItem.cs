@@ -23,7 +23,7 @@ public class HuoDongExchangeItem : MonoBehaviour
         {
             return false;
         }
-        return data.ItemQuality == 5 || data.ItemQuality == 6;
+        return data.ItemQuality == (int)QUALITY_EMUM.QUALITY_ORANGE || data.ItemQuality == (int)QUALITY_EMUM.QUALITY_RED;
     }
     /// <summary>
     /// The scale is the same for every count; totalCount is taken but not used.

@@ -90,7 +90,7 @@ public class ProxyAccessoryUser : Singleton<ProxyAccessoryUser>
             AccessoryData tDat = DataManager.GetAccessoryDataById(tLst[i].AccessoryID);
             NewItemData tIdt = Ex.GetObject(DataManager.NewItemData, tDat.ItemId);
             // Counts owned accessories of item quality 3 or above for the seven-day statistic.
-            if (tIdt.ItemQuality >= 3)
+            if (tIdt.ItemQuality >= (int)QUALITY_EMUM.QUALITY_BLUE)
             {
                 tNum++;
             }

@@ -107,7 +107,7 @@ public partial class ProxyUser : ProxyBase
 
                     // Quality 3 and above counts as blue here. For example, qualities 2, 3 and 5
                     // give a count of 2.
-                    if (newItemData.ItemQuality >= 3)
+                    if (newItemData.ItemQuality >= (int)QUALITY_EMUM.QUALITY_BLUE)
                     {
                         blueEquipAccessoryCount++;
                     }
@@ -255,7 +255,7 @@ public partial class ProxyUser : ProxyBase
                 foreach (KeyValuePair<int, EncryptInt> item in this.RecLogin.UserInfo.Equip)
                 {
                     EquipData equipData = DataManager.EquipData.GetObject(item.Key);
-                    if ((int)equipData.Quality >= 3)
+                    if ((int)equipData.Quality >= (int)QUALITY_EMUM.QUALITY_BLUE)
                         jinJieBuleEquipCount++;
                 }
                 Instance.UserStatistics.AddSevenDayStatistics(SevenDayCeleType.JinJieBuleEquipCount, jinJieBuleEquipCount, false, false);

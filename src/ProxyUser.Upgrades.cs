@@ -479,7 +479,7 @@ public partial class ProxyUser : ProxyBase
         {
             // Counts every owned item whose table quality is 3 or more, rechecking the whole set
             // after each step.
-            if ((int)DataManager.EquipData.GetObject(item.Key).Quality >= 3)
+            if ((int)DataManager.EquipData.GetObject(item.Key).Quality >= (int)QUALITY_EMUM.QUALITY_BLUE)
             {
                 equipJinJieCount++;
             }

@@ -291,7 +291,7 @@ public class TaskManager
                     temp = "五星英雄";
                 } else if (dailyTaskData.TaskAchieveType == TaskAchieveType.WuXueColor) {
                     // Quality 0 produces the plain "绝学" label with no colour prefix.
-                    if (quality == 0) {
+                    if (quality == QUALITY_EMUM.QUALITY_NONE) {
                         temp = "绝学";
                     } else {
                         temp = ((QUALITY_CHINESE_EMUM)quality).ToString() + "绝学";
