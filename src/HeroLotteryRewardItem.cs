@@ -81,7 +81,7 @@ public class HeroLotteryRewardItem : MonoBehaviour
             // clears the reference.
             switch (data.ItemType)
             {
-                case 100:
+                case (int)ItemType.CharacterFlagment:
                     HeroCard.ReturnCardToPool();
                     HeroCard.card = null;
                     break;

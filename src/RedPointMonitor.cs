@@ -1954,19 +1954,19 @@ public static class RedPointMonitor
             {
                 switch (v.Key)
                 {
-                    case 1:
+                    case (int)IdSpecialType.人民币:
                         if (_userSave.UserInfo.Gold < v.Value)
                         {
                             return false;
                         }
                         break;
-                    case 2:
+                    case (int)IdSpecialType.银两:
                         if (_userSave.UserInfo.Silver < v.Value)
                         {
                             return false;
                         }
                         break;
-                    case 5:
+                    case (int)IdSpecialType.经验:
                         if (_userSave.UserInfo.Exp < v.Value)
                         {
                             return false;

@@ -628,23 +628,23 @@ public partial class WebServerMonitor : MonoBehaviour
         {
             switch (item.Key)
             {
-                case 1:
+                case (int)IdSpecialType.人民币:
                     LoginData.UserInfo.Gold += item.Value;
                     attach.Add((int)IdSpecialType.人民币, LoginData.UserInfo.Gold);
                     break;
-                case 2:
+                case (int)IdSpecialType.银两:
                     LoginData.UserInfo.Silver += item.Value;
                     attach.Add((int)IdSpecialType.银两, LoginData.UserInfo.Silver);
                     break;
-                case 4:
+                case (int)IdSpecialType.体力:
                     LoginData.UserInfo.TiLi += item.Value;
                     attach.Add((int)IdSpecialType.体力, LoginData.UserInfo.TiLi);
                     break;
-                case 5:
+                case (int)IdSpecialType.经验:
                     LoginData.UserInfo.Exp += item.Value;
                     attach.Add((int)IdSpecialType.经验, LoginData.UserInfo.Exp);
                     break;
-                case 18:
+                case (int)IdSpecialType.VIP经验:
                     int oldVipLv = LoginData.UserInfo.VipLv;
                     ProxyVip.Instance.VipLvBeforeAddExp = LoginData.UserInfo.VipLv;
                     LoginData.UserInfo.VipExp += item.Value;
