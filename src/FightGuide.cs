@@ -251,7 +251,7 @@ public class FightGuide
     {
         if (ConfigManager.Instance.GuideOpen)
         {
-            if (!ProxyUser.Instance.RecLogin.UserInfo.StageDic.ContainsKey(4))
+            if (!ProxyUser.Instance.RecLogin.UserInfo.StageDic.ContainsKey(FightGuide.JUEXUE_GUIDE_LEVEL))
             {
                 if (ConfigManager.Instance.TestLevel == FightGuide.JUEXUE_GUIDE_LEVEL)
                 {

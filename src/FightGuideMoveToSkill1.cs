@@ -32,7 +32,7 @@ public class FightGuideMoveToSkill1 : FightGuideStateBase
     /// </summary>
     private void OnStartSpwawnLevelCharacter(int id)
     {
-        if (id == 60102)
+        if (id == FightGuide.SECOND_SPAWNER_ID)
         {
             // Hides the joystick finger and the marker before switching state, so neither stays on
             // screen during the skill 1 guide.

@@ -45,7 +45,7 @@ public class FightGuideMoveToSkill3 : FightGuideStateBase
     private void OnStartSpwawnLevelCharacter(int id)
     {
         // Only spawn id 60103 starts the skill 3 guide.
-        if (id == 60103)
+        if (id == FightGuide.THIRD_SPAWNER_ID)
         {
             PGDebug.LogError("出怪，进行技能3引导状态切换");
             GuideManager.Instance.JoystickFinger.SetActive(false);

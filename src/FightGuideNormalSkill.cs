@@ -44,7 +44,7 @@ public class FightGuideNormalSkill : FightGuideStateBase
 
     private void OnLevelWaveAllDie(int id)
     {
-        if (id == 60101)
+        if (id == FightGuide.FIRST_SPAWNER_ID)
         {
             // Tip index 1 is the wave-cleared tip; index 0 is played on each guide tap.
             HudTips.Instance.PlayGuideTip(_fightGuide.FightGuideTips[_stateType][1]);

@@ -59,7 +59,7 @@ public class FightGuideSkill2 : FightGuideStateBase
         }
 
         // Once 60102 is recorded, every later wave event repeats this transition.
-        if (_dieIds.Contains(60102))
+        if (_dieIds.Contains(FightGuide.SECOND_SPAWNER_ID))
         {
             HudTips.Instance.PlayTip(_fightGuide.FightGuideTips[_stateType][0],0.8f,130f);
             _fightGuide.ChangeState(FightGuideStateType.FightGuideMoveToSkill3);

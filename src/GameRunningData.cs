@@ -753,9 +753,9 @@ public class GameRunningData : MonoBehaviour
     {
         if (ConfigManager.Instance.GuideOpen)
         {
-            if (ProxyUser.Instance.RecLogin.UserInfo.StageDic == null || !ProxyUser.Instance.RecLogin.UserInfo.StageDic.ContainsKey(0))
+            if (ProxyUser.Instance.RecLogin.UserInfo.StageDic == null || !ProxyUser.Instance.RecLogin.UserInfo.StageDic.ContainsKey(FightGuide.FOREWORD_LEVEL_INDEX))
             {
-                ConfigManager.Instance.TestLevel = 0;
+                ConfigManager.Instance.TestLevel = FightGuide.FOREWORD_LEVEL_INDEX;
                 ProxyRoom.Instance.RoomState = null;
                 if (useHudLoading)
                 {

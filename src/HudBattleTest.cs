@@ -125,7 +125,7 @@ public class HudBattleTest : HudBase
 		{
 			WuGongSkillBtnRoot.SetActive(true);
 			FightModeSingleTest fightModeSinleTest = FightManager.Instance.CurFightMode as FightModeSingleTest;
-            if (ConfigManager.Instance.TestLevel == 0)
+            if (ConfigManager.Instance.TestLevel == FightGuide.FOREWORD_LEVEL_INDEX)
             {
                 WuGongSkillBtnRoot.SetActive(false);
             }
@@ -777,7 +777,7 @@ public class HudBattleTest : HudBase
 			{
                 if(FightManager.Instance.CurFightMode.FightModeType == FightModeType.KOF
 				   || (FightManager.Instance.CurFightMode.FightModeType == FightModeType.SingleTest
-				       && ConfigManager.Instance.TestLevel == 0))
+				       && ConfigManager.Instance.TestLevel == FightGuide.FOREWORD_LEVEL_INDEX))
 				{
                     WuGongSkillBtnRoot.SetActive(false);
                 }
