@@ -242,7 +242,7 @@ public class HudCaveRush : HudBase
             {
                 // Fake-player enemies always use fixed test level 600 and do not use their own
                 // LevelID.
-                ConfigManager.Instance.TestLevel = 600;
+                ConfigManager.Instance.TestLevel = CaveRushUtils.CAVE_RUSH_FAKE_PLAYER_LEVEL_ID;
             }
             CaveRushUtils.m_CurEnemyData = enemyData;
 
