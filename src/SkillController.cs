@@ -1209,7 +1209,7 @@ public class SkillController
             0,
             new Vector2(_character.GetOffsetRootSymbol(), 0),
             distance,
-            1 << 14
+            1 << Layers.Obstacle
             );
         return hit;
     }
