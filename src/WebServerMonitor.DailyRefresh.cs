@@ -660,7 +660,7 @@ public partial class WebServerMonitor : MonoBehaviour
         {
             // Reset times grow by one per new day but never above 1, so missed days do not pile
             // up.
-            if (LoginData.UserInfo.CaveRushInfo.ResetTimes < 1)
+            if (LoginData.UserInfo.CaveRushInfo.ResetTimes < CaveRushUtils.MAX_RESET_TIMES)
             {
                 LoginData.UserInfo.CaveRushInfo.ResetTimes += 1;
             }
