@@ -90,7 +90,7 @@ public class HudYaoQianShu : HudBase
 	{
 		get
 		{
-			int surplus = 200 - this.ShakeCount;
+			int surplus = ShakeTreeDataManager.maxShakeNumber - this.ShakeCount;
 			if (surplus < 0)
 			{
 				surplus = 0;
@@ -552,7 +552,7 @@ public class HudYaoQianShu : HudBase
 
 	public void OnTenSnakeClick()
 	{
-		if (!this.canShake(10))
+		if (!this.canShake(ShakeTreeDataManager.shakeMoreTimes))
 		{
 			return;
 		}
