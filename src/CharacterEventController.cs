@@ -612,7 +612,7 @@ public class CharacterEventController : MonoBehaviour {
 
     public void CleanSkillKeyBuff() {
         // -2 is written directly into the shared static, so it affects every character reading it.
-        BattleSkillBtn.CurSkillIdx = -2;
+        BattleSkillBtn.CurSkillIdx = BattleSkillBtn.NONE_KEY_INDEX;
     }
 
     public void CleanAtkBuff() {

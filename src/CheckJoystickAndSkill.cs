@@ -142,11 +142,11 @@ public sealed class CheckJoystickAndSkill : CheckParamBase
             // dropped; -2 matches no pair and is outside AnyKeyWithReverseOne.
             if(ProxySkill.Instance.PressingSkill && !m_CleanPressBuff)
             {
-                BattleSkillBtn.CurSkillIdx = 0;
+                BattleSkillBtn.CurSkillIdx = BattleSkillBtn.NORMAL_KEY_INDEX;
             }
             else
             {
-                BattleSkillBtn.CurSkillIdx = -2;
+                BattleSkillBtn.CurSkillIdx = BattleSkillBtn.NONE_KEY_INDEX;
                 ProxySkill.Instance.PressingSkill = false;
             }
         }
