@@ -12,8 +12,7 @@ using DG.Tweening;
 public class HudNewYearCele : HudStoreBase
 {
     /// <summary>
-    /// Point target for the progress bar and the "x/60" labels. The sliders below divide by a
-    /// literal 60, so both must change together.
+    /// Point target for the progress bar and the "x/60" labels.
     /// </summary>
     public const int TargetProcess = 60;
     public Transform ItemsRoot;
@@ -241,7 +240,7 @@ public class HudNewYearCele : HudStoreBase
             }
         }
         FinishProcessSlider.value =
-            ProxyUser.Instance.RecLogin.UserInfo.NewYearCelebrationSaveInfo.Integral * 1f/60f ;
+            ProxyUser.Instance.RecLogin.UserInfo.NewYearCelebrationSaveInfo.Integral * 1f/TargetProcess ;
 
     }
 
