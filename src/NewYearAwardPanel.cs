@@ -56,8 +56,7 @@ public class NewYearAwardPanel : MonoBehaviour
     public void UpdateUI()
     {
     
-        // A literal 60 matches HudNewYearCele.TargetProcess.
-        ProcessSlider.value = ProxyUser.Instance.RecLogin.UserInfo.NewYearCelebrationSaveInfo.Integral * 1f/60f;
+        ProcessSlider.value = ProxyUser.Instance.RecLogin.UserInfo.NewYearCelebrationSaveInfo.Integral * 1f/HudNewYearCele.TargetProcess;
         FinishSp.gameObject.SetActive(false);
         // Claiming needs unclaimed points and day seven or later. The finished state is reached
         // only when nothing can be claimed and at least 60 points have been claimed.
@@ -68,7 +67,7 @@ public class NewYearAwardPanel : MonoBehaviour
             BtnTxt.text = "领取";
             
         }
-        else if (ProxyUser.Instance.RecLogin.UserInfo.NewYearCelebrationSaveInfo.HasGetCount >= 60)
+        else if (ProxyUser.Instance.RecLogin.UserInfo.NewYearCelebrationSaveInfo.HasGetCount >= HudNewYearCele.TargetProcess)
         {
             _SevenDayRewardStatus = SevenDayRewardStatus.Finish;
             BtnTxt.transform.parent.gameObject.SetActive(false);
