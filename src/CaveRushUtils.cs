@@ -669,7 +669,7 @@ public class CaveRushUtils
             // not be called on them.
             if (doorItemData.configIndex == EMPTY_DEFAULT_CONFIG_INDEX)
             {
-                saveInfo.ExploreItemType = 0;
+                saveInfo.ExploreItemType = (int)ExploreItemType.Empty;
                 saveInfo.ConfigIndex = EMPTY_DEFAULT_CONFIG_INDEX;
             }
             else if (doorItemData.configIndex == DOOR_DEFAULT_CONFIG_INDEX)
