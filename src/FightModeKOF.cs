@@ -515,7 +515,7 @@ public class FightModeKOF : FightModeBase
             ReqAddBuff reqAddBuff = new ReqAddBuff();
             reqAddBuff.UserId = new int[] { character.OneCharacterData.UserId };
             reqAddBuff.CharacterId = new int[] { character.CharacterData.Id };
-            reqAddBuff.BuffType = 2;
+            reqAddBuff.BuffType = (int)BuffType.BuffInvincible;
             reqAddBuff.BuffParam = buffInvincibleParam.ToString();
             reqAddBuff.SendMessage();
         }
