@@ -53,7 +53,7 @@ public class LevelManager
 
     public static void UpdateIsCaveRush(int levelID)
     {
-        if (ProxyRoom.Instance.RoomState.FightModeType != 3)
+        if (ProxyRoom.Instance.RoomState.FightModeType != (byte)FightModeType.SingleTest)
         {
             m_IsCaveRush = false;
             return;

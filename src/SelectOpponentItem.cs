@@ -124,7 +124,7 @@ public class SelectOpponentItem : MonoBehaviour
         _challengeBtn = false;
         var rec = new RecRoomState();
         rec.UserId = ProxyUser.Instance.UserId;
-        rec.FightModeType = 1;
+        rec.FightModeType = (byte)FightModeType.ThreeVSThree;
         rec.IsPlaying = 0;
         rec.RoomUserInfos = new RoomUserInfo[2];
 
