@@ -260,11 +260,11 @@ public class RedPointManager
         }
         else if (type == RedPointType.镶嵌_装备)
         {
-            return RedPointMonitor.XiangQianBySystemType(6);
+            return RedPointMonitor.XiangQianBySystemType((int)SystemType.EquipSystem);
         }
         else if (type == RedPointType.镶嵌_武学)
         {
-            return RedPointMonitor.XiangQianBySystemType(9);
+            return RedPointMonitor.XiangQianBySystemType((int)SystemType.WuXueSystem);
         }
         else if (type == RedPointType.主界面_剑冢)
         {
