@@ -282,7 +282,7 @@ public class HudWeaponForg : HudBase
             CostItem.transform.localScale = Vector3.one * 0.8f;
             CostItem.transform.localPosition = Vector3.zero;
             int needNum = ForgingData.CoinConsume;    //银币
-            CostItem.Init(2, Common.GetItemNumber(2), false, true, false, needNum);
+            CostItem.Init((int)ItemType.Tael, Common.GetItemNumber((int)ItemType.Tael), false, true, false, needNum);
 
             JinZhuan = GameObject.Instantiate(PrefabLoader.Instance.NewItemPrefab);
             JinZhuan.transform.parent = CaiLiaoRoot.transform;
@@ -299,7 +299,7 @@ public class HudWeaponForg : HudBase
             FengCheng.transform.localScale = Vector3.one * 0.8f;
             FengCheng.transform.localPosition = Vector3.zero;
             needNum = ForgingData.DustConsume;    //风澄
-            FengCheng.Init(7005, Common.GetItemNumber(7005), false, true, false, needNum);
+            FengCheng.Init((int)ItemType.Soul_Tries, Common.GetItemNumber((int)ItemType.Soul_Tries), false, true, false, needNum);
 
             // This only controls the forge button. The level cap and the material checks are
             // enforced in WeaponForg.
@@ -451,14 +451,14 @@ public class HudWeaponForg : HudBase
             return;
         }
 
-        if (Common.GetItemNumber(7005) < ForgingData.DustConsume)
+        if (Common.GetItemNumber((int)ItemType.Soul_Tries) < ForgingData.DustConsume)
         {
             HudGoodsGetPath mHud = HudManager.Instance.OpenHud(HudType.HudGoodsGetPath, false) as HudGoodsGetPath;
-            mHud.SetData(7005, 1, HudType.HudWeaponForg);
+            mHud.SetData((int)ItemType.Soul_Tries, 1, HudType.HudWeaponForg);
             return;
         }
 
-        if (Common.GetItemNumber(2) < ForgingData.CoinConsume)
+        if (Common.GetItemNumber((int)ItemType.Tael) < ForgingData.CoinConsume)
         {
             HudTips.Instance.PlayTip("当前银币不足！");
 
