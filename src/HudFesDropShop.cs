@@ -52,7 +52,7 @@ public class HudFesDropShop : HudBase
     {
         // Item 25 is read as the point balance shown here; the label shows whatever count
         // Common.GetItemNumber returns.
-        int a = Common.GetItemNumber(25);
+        int a = Common.GetItemNumber((int)ItemType.FesDropContributionValue);
         JiFengLbl.text = a.ToString();
     }
 }

@@ -383,7 +383,7 @@ public class ProxyAccessoryUser : Singleton<ProxyAccessoryUser>
 
         // EvolveResource has the form "itemId;count". Item 2 must cover CostMoney, and the listed
         // item must cover its count.
-        if (tDat.CostMoney <= Common.GetItemNumber(2) && Common.GetItemNumber(int.Parse(tMoneyDat[0])) >= int.Parse(tMoneyDat[1]))
+        if (tDat.CostMoney <= Common.GetItemNumber((int)ItemType.Silver) && Common.GetItemNumber(int.Parse(tMoneyDat[0])) >= int.Parse(tMoneyDat[1]))
         {
             return true;
         }
