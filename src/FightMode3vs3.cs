@@ -241,7 +241,7 @@ public partial class FightMode3vs3 : FightModeBase
 			// at or below 0. The local user is reported as the winner.
 			if (userId[i] != ProxyUser.Instance.UserId)
 			{
-				character.UpdateHealth(0, 0, null, false, 3, 1.0f);
+				character.UpdateHealth(0, 0, null, false, (int)DamageType.直接伤害, 1.0f);
 				if (character.CharacterUnit.CurHealth <= 0)
 				{
 					FightManager.Instance.CurFightMode.CharacterDie(null, character);

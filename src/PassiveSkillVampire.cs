@@ -43,7 +43,7 @@ public class PassiveSkillVampire : PassiveSkillAttack
             _temp2 = _manager.Character.CharacterUnit.MaxHealth;
         }
 
-        _manager.Character.UpdateHealth(_temp2, _temp, null, false, 3, 1f, false, null, true);
+        _manager.Character.UpdateHealth(_temp2, _temp, null, false, (int)DamageType.直接伤害, 1f, false, null, true);
         _using = true;
         End();
         return true;
