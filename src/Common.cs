@@ -542,7 +542,7 @@ public class Common
 
             if (weaponHud != null)
             {
-                if (itemId != 2)
+                if (itemId != (int)ItemType.Silver)
                 {
                     weaponHud.ShakeJumpItemPanel.AddItem(itemId, itemNum);
                 }

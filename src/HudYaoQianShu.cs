@@ -420,7 +420,7 @@ public class HudYaoQianShu : HudBase
 		MonoSingleton<ProxyShakeTree>.instance.GainItem.Clear();
 		MonoSingleton<ProxyShakeTree>.instance.ShakeSilverList.Clear();
 		MonoSingleton<ProxyShakeTree>.instance.ShakeRateList.Clear();
-		MonoSingleton<ProxyShakeTree>.instance.GainItem.Add(2, (int)reqShakeFree.getSilver);
+		MonoSingleton<ProxyShakeTree>.instance.GainItem.Add((int)ItemType.Silver, (int)reqShakeFree.getSilver);
 		MonoSingleton<ProxyShakeTree>.instance.AddJumpItem((int)reqShakeFree.getSilver, 1f);
 		reqShakeFree.ReqSuccessCallback = new Callback(this.playShakeTreeAnim);
 		reqShakeFree.ReqFailedCallback = new Action<int>(this.shakingFailed);
@@ -624,9 +624,9 @@ public class HudYaoQianShu : HudBase
 	{
 		this.isShaking = true;
 		MonoSingleton<ProxyShakeTree>.instance.GainItem.Clear();
-		MonoSingleton<ProxyShakeTree>.instance.GainItem.Add(2, (int)_getSilver);
+		MonoSingleton<ProxyShakeTree>.instance.GainItem.Add((int)ItemType.Silver, (int)_getSilver);
 		MonoSingleton<ProxyShakeTree>.instance.DeductItem.Clear();
-		MonoSingleton<ProxyShakeTree>.instance.DeductItem.Add(1, (int)_expendGold);
+		MonoSingleton<ProxyShakeTree>.instance.DeductItem.Add((int)ItemType.Gold, (int)_expendGold);
 		MonoSingleton<ProxyShakeTree>.instance.ShakeCount = 1;
 		ReqShakeExpend reqShakeExpend = new ReqShakeExpend(1, _getSilver, _expendGold);
 		reqShakeExpend.ReqSuccessCallback = new Callback(delegate

@@ -38,7 +38,7 @@ public class ShakeItemPanel : MonoBehaviour
 	{
 		this.playCallback = _callback;
 		base.gameObject.SetActive(true);
-		if ((int)_data.id == 2)
+		if ((int)_data.id == (int)ItemType.Silver)
 		{
 			if (_rate == 1f)
 			{
@@ -92,7 +92,7 @@ public class ShakeItemPanel : MonoBehaviour
 	private void UpdateUI()
 	{
 		this.newItem.m_alignment = AlignMentType.ShowName;
-		if (this.itemId == 2)
+		if (this.itemId == (int)ItemType.Silver)
 		{
 			this.newItem.Init(this.itemId, (EncryptInt)this.itemNum, false, false, false, 0);
 		}
