@@ -197,8 +197,8 @@ public class ProxyWeapon : Singleton<ProxyWeapon>
 
         Dictionary<int, int> addDic = new Dictionary<int, int>();
         Dictionary<int, int> useDic = new Dictionary<int, int>();
-        addDic.Add(2, forg.CoinConsume);
-        addDic.Add(7005, forg.DustConsume);
+        addDic.Add((int)ItemType.Tael, forg.CoinConsume);
+        addDic.Add((int)ItemType.Soul_Tries, forg.DustConsume);
         addDic.Add(7003, forg.ForgingStoneNum);
         ProxyUser.Instance.ExChangeItemTip = "扣钱";
         ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.NONE, SourceGetChineseType.NONE, SourceUseChineseType.NONE, SourceUseChineseType.NONE, addDic, useDic, 1f, false, null, null, true);
