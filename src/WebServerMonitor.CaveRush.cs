@@ -120,40 +120,40 @@ public partial class WebServerMonitor : MonoBehaviour
                 {
                     case ItemType.Gold:
                         LoginData.UserInfo.Gold -= items[k];
-                        temp.Add(1, LoginData.UserInfo.Gold);
+                        temp.Add((int)ItemType.Gold, LoginData.UserInfo.Gold);
 
                         Singleton<ProxyNewYear>.Instance.AddConstGoldCount(items[k]);
                         break;
                     case ItemType.Silver:
                         LoginData.UserInfo.Silver -= items[k];
-                        temp.Add(2, LoginData.UserInfo.Silver);
+                        temp.Add((int)ItemType.Silver, LoginData.UserInfo.Silver);
                         break;
                     case ItemType.PhysicalValues:
                         LoginData.UserInfo.TiLi -= items[k];
                         break;
                     case ItemType.Exp:
                         LoginData.UserInfo.Exp -= items[k];
-                        temp.Add(5, LoginData.UserInfo.Exp);
+                        temp.Add((int)ItemType.Exp, LoginData.UserInfo.Exp);
                         break;
                     case ItemType.WeaponCoin:
                         LoginData.UserInfo.WeaponCoin -= items[k];
-                        temp.Add(14, LoginData.UserInfo.WeaponCoin);
+                        temp.Add((int)ItemType.WeaponCoin, LoginData.UserInfo.WeaponCoin);
                         break;
                     case ItemType.SkinCoin:
                         LoginData.UserInfo.SkinCoin -= items[k];
-                        temp.Add(15, LoginData.UserInfo.SkinCoin);
+                        temp.Add((int)ItemType.SkinCoin, LoginData.UserInfo.SkinCoin);
                         break;
                     case ItemType.CaveRushMopCoin:
                         LoginData.UserInfo.CaveRushInfo.MopCoinNum -= items[k];
-                        temp.Add(16, (int)LoginData.UserInfo.CaveRushInfo.MopCoinNum);
+                        temp.Add((int)ItemType.CaveRushMopCoin, (int)LoginData.UserInfo.CaveRushInfo.MopCoinNum);
                         break;
                     case ItemType.SanShengShi:
                         LoginData.UserInfo.SanShengShi -= items[k];
-                        temp.Add(17, LoginData.UserInfo.SanShengShi);
+                        temp.Add((int)ItemType.SanShengShi, LoginData.UserInfo.SanShengShi);
                         break;
                     case ItemType.WuMuCoin:
                         LoginData.UserInfo.WuMuCoin -= items[k];
-                        temp.Add(20, LoginData.UserInfo.WuMuCoin);
+                        temp.Add((int)ItemType.WuMuCoin, LoginData.UserInfo.WuMuCoin);
                         break;
                     default:
                         NewItemData itemData = Ex.GetObject<NewItemData>(DataManager.NewItemData, k);
