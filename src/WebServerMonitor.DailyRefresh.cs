@@ -237,12 +237,12 @@ public partial class WebServerMonitor : MonoBehaviour
                 }
                 // Attach key 1 carries the gold total and key 4 the stamina total, as in the other
                 // handlers.
-                recMsg.Attach.Add(1, localLoginMsg.UserInfo.Gold);
+                recMsg.Attach.Add((int)IdSpecialType.人民币, localLoginMsg.UserInfo.Gold);
             }
 
             if (costTili > 0)
             {
-                recMsg.Attach.Add(4, localLoginMsg.UserInfo.TiLi);
+                recMsg.Attach.Add((int)IdSpecialType.体力, localLoginMsg.UserInfo.TiLi);
             }
 
         }
@@ -392,7 +392,7 @@ public partial class WebServerMonitor : MonoBehaviour
             {
                 int oldTiLi = localLoginMsg.UserInfo.TiLi;
                 localLoginMsg.UserInfo.TiLi -= reqTiLi.TiLi;
-                recMsg.Attach.Add(4, localLoginMsg.UserInfo.TiLi);
+                recMsg.Attach.Add((int)IdSpecialType.体力, localLoginMsg.UserInfo.TiLi);
                 // The recovery clock restarts only when this spend takes stamina from at or above
                 // the cap to below it. If stamina was already below the cap, its clock is already
                 // running and stays untouched.

@@ -644,7 +644,7 @@ public partial class WebServerMonitor : MonoBehaviour
                     // 승차
                     l.UserInfo.Equip[equipId]++;
 
-                    rec.Attach.Add(2, l.UserInfo.Silver);
+                    rec.Attach.Add((int)IdSpecialType.银两, l.UserInfo.Silver);
 
                     SaveLoginMsgPerFrame = true;
                 }
@@ -701,7 +701,7 @@ public partial class WebServerMonitor : MonoBehaviour
                     l.UserInfo.Equip = l.UserInfo.Equip.OrderBy(o => o.Key).ToDictionary(p => p.Key, p => p.Value);
 
                     rec.Attach.Add(curData.UpgradeStepItemId, l.UserInfo.Bag[curData.UpgradeStepItemId]);
-                    rec.Attach.Add(2, l.UserInfo.Silver);
+                    rec.Attach.Add((int)IdSpecialType.银两, l.UserInfo.Silver);
 
                     SaveLoginMsgPerFrame = true;
                 }
@@ -957,7 +957,7 @@ public partial class WebServerMonitor : MonoBehaviour
                         // 승차
                         l.UserInfo.WuGong[wugongId]++;
 
-                        rec.Attach.Add(2, l.UserInfo.Silver);
+                        rec.Attach.Add((int)IdSpecialType.银两, l.UserInfo.Silver);
 
                         SaveLoginMsgPerFrame = true;
                     }
@@ -1071,7 +1071,7 @@ public partial class WebServerMonitor : MonoBehaviour
                         rec.Attach.Add(curData.UpgradeStepItemId2, l.UserInfo.Bag[curData.UpgradeStepItemId2]);
                         if (req.CostMoney)
                         {
-                            rec.Attach.Add(2, l.UserInfo.Silver);
+                            rec.Attach.Add((int)IdSpecialType.银两, l.UserInfo.Silver);
                         }
 
                         SaveLoginMsgPerFrame = true;
