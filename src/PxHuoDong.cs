@@ -302,17 +302,17 @@ public class PxHuoDong : PxBase
             {
                 // Statistics are added only for item ids 1, 2 and 4; other ids only clear the
                 // matching daily tasks.
-                if (itemId == 1)
+                if (itemId == (int)ItemType.Gold)
                 {
-                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.XiaoHao, 0, 1, TaskAchieveType.XiaoHaoItem);
+                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.XiaoHao, 0, (int)ItemType.Gold, TaskAchieveType.XiaoHaoItem);
                 }
-                else if (itemId == 2)
+                else if (itemId == (int)ItemType.Silver)
                 {
-                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.XiaoHao, 0, 2, TaskAchieveType.XiaoHaoItem);
+                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.XiaoHao, 0, (int)ItemType.Silver, TaskAchieveType.XiaoHaoItem);
                 }
-                else if (itemId == 4)
+                else if (itemId == (int)ItemType.TiLiZhi)
                 {
-                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.XiaoHao, 0, 4, TaskAchieveType.XiaoHaoItem);
+                    ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.XiaoHao, 0, (int)ItemType.TiLiZhi, TaskAchieveType.XiaoHaoItem);
                 }
                 for (int num = 0; num < DataManager.DailyTaskData.Count; ++num)
                 {
