@@ -131,7 +131,7 @@ public class HudLevelResult : HudBase
                 }
 
                 // add 数据打点 获取银币 通关试炼洞
-                if (itemId == 2)
+                if (itemId == (int)ItemType.Silver)
                 {
                     CollectInfoManager.OnSourcesOutputConsumpt(TalkingDataEvent.Silver_Get, SourceGetChineseType.通关试炼洞.ToString(), itemNum);
                 }
