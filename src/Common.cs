@@ -531,7 +531,7 @@ public class Common
         }
         // While the lottery HUD is open, pop-ups are suppressed for everything except item 23,
         // unless ForceRewardPopInLottery is set.
-        if (!GameRunningData.Instance.ForceRewardPopInLottery && itemId != 23 && HudManager.Instance.GetHud(HudType.HudNewLottery) != null)
+        if (!GameRunningData.Instance.ForceRewardPopInLottery && itemId != (int)ItemType.HeroToken && HudManager.Instance.GetHud(HudType.HudNewLottery) != null)
             return;
 
         // While the money-tree HUD is open, rewards go to its own panel and skip the normal
@@ -567,7 +567,7 @@ public class Common
 
       
         // Item 6 is excluded from the awards panel, but the panel is still opened.
-        if (awardsHud != null && itemId != 6)
+        if (awardsHud != null && itemId != (int)ItemType.ActiveValue)
         {
             awardsHud.AddItem(itemId, itemNum);
         }
