@@ -334,7 +334,7 @@ public class TaskItem : MonoBehaviour
         // Id 6 holds the active-value bonus. Dictionary.Add throws on a duplicate key, so a task
         // whose RewardId1..5 repeats an id, or uses 6 while RewardActiveValueNum is non-zero,
         // fails before any request is sent.
-        if (_taskData.RewardActiveValueNum != 0) { rewards.Add(6, _taskData.RewardActiveValueNum); }
+        if (_taskData.RewardActiveValueNum != 0) { rewards.Add((int)ItemType.ActiveValue, _taskData.RewardActiveValueNum); }
         if (_taskData.RewardId1 != 0) { rewards.Add(_taskData.RewardId1, _taskData.RewardNum1); }
         if (_taskData.RewardId2 != 0) { rewards.Add(_taskData.RewardId2, _taskData.RewardNum2); }
         if (_taskData.RewardId3 != 0) { rewards.Add(_taskData.RewardId3, _taskData.RewardNum3); }
