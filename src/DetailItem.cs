@@ -81,7 +81,7 @@ public class DetailItem : MonoBehaviour
         SpriteIcon.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/$Goods/" + _data.IconName);
 
         // 刷新数量
-        if (id==2)
+        if (id==(int)ItemType.Silver)
         {
             // Only item id 2 is shortened to units of ten thousand: 25000 shows as "2.5W", 9999
             // stays "9999".

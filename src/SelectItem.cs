@@ -102,7 +102,7 @@ public class SelectItem : MonoBehaviour
         {
             SpriteIcon.width = 66;
         }
-        if (id == 2)
+        if (id == (int)ItemType.Silver)
         {
             if (num < 10000)
             {
