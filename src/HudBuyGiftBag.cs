@@ -386,10 +386,10 @@ public class HudBuyGiftBag : HudBase
             if (!string.IsNullOrEmpty(_giftBagData.NameSpritePos) && NameSprite.sprite2D != null)
             {
                 // NameSpritePos is split on '|', while the button positions are split on ';'.
-                float[] bbbb = Util.GetFloatArrayFromString(_giftBagData.NameSpritePos, '|');
-                if (null != bbbb && bbbb.Length >= 2)
+                float[] namePos = Util.GetFloatArrayFromString(_giftBagData.NameSpritePos, '|');
+                if (null != namePos && namePos.Length >= 2)
                 {
-                    this.NameSprite.transform.localPosition = new Vector3(bbbb[0], bbbb[1], 0);
+                    this.NameSprite.transform.localPosition = new Vector3(namePos[0], namePos[1], 0);
                     NameSprite.pivot = UIWidget.Pivot.Left;
                 }
             }
