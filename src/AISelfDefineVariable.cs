@@ -118,9 +118,9 @@ public class AISelfDefineVariable : IClassInit<AISelfDefineVariable>, ICloneable
 		return this.Clone();
 	}
 
-	public AIStateData Clone ()
+	public AISelfDefineVariable Clone ()
 	{
-		return (AIStateData)this.MemberwiseClone ();
+		return (AISelfDefineVariable)this.MemberwiseClone ();
 	}
 
 	private int _AIID;
