@@ -73,10 +73,10 @@ public class BuffCount : BuffBase
     }
     public override void Update()
     {
-        // Unlike BuffBase, this returns early until triggered, so base.Update never runs before
-        // that point.
+        // Until the buff triggers, only the base delay timer runs.
         if (!_using)
         {
+            base.Update();
             return;
         }
         
