@@ -66,9 +66,8 @@ public class BuffVertigo : BuffBase
         {
             _character.MoveCtrl.PauseMove(false);
             _character.Vertigo = false;
+            _character.CharAICtrl.ResetStateAI();
         }
-        // Runs even when _character is null, after the guarded block.
-        _character.CharAICtrl.ResetStateAI();
         base.End();
     }
 }
