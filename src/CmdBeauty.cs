@@ -874,7 +874,7 @@ public class ReqChangeBattleCards : ReqWebBase
     public override BestHTTP.HTTPRequest CreateRequest()
     {
         HTTPRequest request = base.CreateRequest();
-        request.AddField("wugongid", CardId.ToString());
+        request.AddField("cardid", CardId.ToString());
         request.AddField("isequip", IsEquip.ToString());
         return request;
     }
