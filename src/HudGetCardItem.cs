@@ -28,6 +28,7 @@ public class HudGetCardItem : HudBase
 
     public void SetData(int itemId)
     {
+        _characterData = DataManager.CharacterData.GetObject(itemId);
         SkinData skinData = DataManager.GetDefaultSkinData(itemId);
         if (skinData != null)
         {
@@ -51,8 +52,6 @@ public class HudGetCardItem : HudBase
 
     public void UpdateUI()
     {
-        // Reads _characterData, which this class never assigns, so it must be set before UpdateUI,
-        // Invoke_Click and SetData run.
         CardInfo _cardInfo = ProxyUser.Instance.GetCardInfo(_characterData.Id);
         // No card info or zero stars means not owned, so the button leads to recruiting; otherwise
         // to starring up.
