@@ -133,7 +133,7 @@ public class HuoDongShowPanel : MonoBehaviour
             return;
         }
 
-        if (string.IsNullOrEmpty(_huoDongs[index].JumpToUI) && string.IsNullOrEmpty(_huoDongs[index].UITriggerArea))
+        if (string.IsNullOrEmpty(_huoDongs[index].JumpToUI) && string.IsNullOrEmpty(_huoDongs[index].UITriggerArea) && string.IsNullOrEmpty(_huoDongs[index].WebUrl))
         {
             return;
         }
