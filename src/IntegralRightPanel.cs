@@ -89,13 +89,13 @@ public class IntegralRightPanel : MonoBehaviour
         _cardInfos.Add(m_data.Card3);
         for (int i = 0; i < m_cardlists.Count; i++)
         {
-            // A star of 0 is raised to 1 inside the shared CardInfo itself, so the stored data
-            // changes too.
-            if (_cardInfos[i].CardStar == 0)
+            // A star of 0 is shown as 1; the shared CardInfo keeps its own star.
+            int cardStar = _cardInfos[i].CardStar;
+            if (cardStar == 0)
             {
-                _cardInfos[i].CardStar = 1;
+                cardStar = 1;
             }
-            m_cardlists[i].Init(DataManager.CharacterData.GetObject(_cardInfos[i].CardId), _cardInfos[i].CardStar);
+            m_cardlists[i].Init(DataManager.CharacterData.GetObject(_cardInfos[i].CardId), cardStar);
             m_cardlists[i].BoxCollider2d.enabled = false;
         }
 
