@@ -81,14 +81,14 @@ public class SelectOpponentItem : MonoBehaviour
         // least that many entries. If Init has not run, no cards are drawn.
         for (int i = 0; i < _cards.Count; i++)
         {
-            // A star count of zero is shown as one star, and this writes the change back into the
-            // opponent's card data.
-            if(_cardInfos[i].CardStar==0)
+            // A star count of zero is shown as one star; the opponent's card data keeps its own.
+            int cardStar = _cardInfos[i].CardStar;
+            if(cardStar==0)
             {
-                _cardInfos[i].CardStar = 1;
+                cardStar = 1;
             }
             _cards[i].Init(DataManager.CharacterData.GetObject(_cardInfos[i].CardId),
-                _cardInfos[i].CardStar, 0, 0, 0);
+                cardStar, 0, 0, 0);
             // The collider is turned off so that tapping a preview card does nothing here.
             _cards[i].BoxCollider2d.enabled = false;
         }
