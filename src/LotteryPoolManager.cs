@@ -1675,6 +1675,8 @@ public class LotteryPoolManager : Singleton<LotteryPoolManager>
             ProxyUser.Instance.ReqExchangeItem(SourceGetChineseType.十连抽购买, SourceGetChineseType.十连抽购买, SourceUseChineseType.十连抽, SourceUseChineseType.十连抽, deductItem, gainItem, 1f, false, null);
         }
 
+        //首抽和首十连的统计在useLottery_First中已计入
+        bool firstDraw = lotteryNumber == 1 ? WebSaveInfo.SingleFirstDrawLst.Count > 0 : IsSingleTen();
         if(lotteryNumber == 1)
         {
             if (IsSingleFirst())
@@ -1702,6 +1704,10 @@ public class LotteryPoolManager : Singleton<LotteryPoolManager>
         else
         {
             PG.PGDebug.LogError("数据异常");
+            return;
+        }
+        if (firstDraw)
+        {
             return;
         }
 
