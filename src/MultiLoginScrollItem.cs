@@ -20,9 +20,9 @@ public class MultiLoginScrollItem : MonoBehaviour
         m_RewardItem = rewardItem;
         // Item views are built only on the first Init, at most five, and reused afterwards; a
         // later Init with more rewards still shows only the views already built.
+        m_RewardItemArr = Singleton<SplitUtils>.Instance.ParseToNewItemStructArr(m_RewardItem.Rewards);
         if (m_RewardItemList.Count == 0)
         {
-            m_RewardItemArr = Singleton<SplitUtils>.Instance.ParseToNewItemStructArr(m_RewardItem.Rewards);
             for (int i = 0, imax = Mathf.Min(5, m_RewardItemArr.Length); i < imax; i++)
             {
                 NewItem item = Instantiate(PrefabLoader.Instance.NewItemPrefab);
