@@ -21,11 +21,11 @@ public class PassiveSkillStateAddHealth : PassiveSkillState
     public override void Trigger()
     {
         base.Trigger();
-        // Recomputed from the fight mode each time, so repeated triggers do not stack.
-        _manager.Character.CharacterUnit.MaxOldHealth = (int)(FightManager.Instance.CurFightMode.GetMaxHealth(_manager.Character) * (1 + (float)this._rate / 100));
-        _manager.Character.CharacterUnit.MaxHealth = FightManager.Instance.CurFightMode.GetReallyMaxHealth(_manager.Character, _manager.Character.CharacterUnit.MaxOldHealth);
         if (FightManager.Instance.CurFightMode != null)
         {
+            // Recomputed from the fight mode each time, so repeated triggers do not stack.
+            _manager.Character.CharacterUnit.MaxOldHealth = (int)(FightManager.Instance.CurFightMode.GetMaxHealth(_manager.Character) * (1 + (float)this._rate / 100));
+            _manager.Character.CharacterUnit.MaxHealth = FightManager.Instance.CurFightMode.GetReallyMaxHealth(_manager.Character, _manager.Character.CharacterUnit.MaxOldHealth);
             FightManager.Instance.CurFightMode.SetCurHealth(_manager.Character);
         }
     }

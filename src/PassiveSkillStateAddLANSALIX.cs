@@ -48,13 +48,13 @@ public class PassiveSkillStateAddLANSALIX:PassiveSkillState
         {
             _manager.Character.CharacterUnit.Defence = (int)(_manager.Character.CharacterUnit.Defence * (1 + (float)_addFang / 100));
         }
-        // Max health is rebuilt from the fight mode's value rather than the stored one, so
-        // repeated triggers do not compound; 1000 with 10 gives 1100.
-        _manager.Character.CharacterUnit.MaxOldHealth = (int)(FightManager.Instance.CurFightMode.GetMaxHealth(_manager.Character) * (1 + (float)_addXue / 100));
-        _manager.Character.CharacterUnit.MaxHealth = FightManager.Instance.CurFightMode.GetReallyMaxHealth(_manager.Character, _manager.Character.CharacterUnit.MaxOldHealth);
-        
         if (FightManager.Instance.CurFightMode != null)
         {
+            // Max health is rebuilt from the fight mode's value rather than the stored one, so
+            // repeated triggers do not compound; 1000 with 10 gives 1100.
+            _manager.Character.CharacterUnit.MaxOldHealth = (int)(FightManager.Instance.CurFightMode.GetMaxHealth(_manager.Character) * (1 + (float)_addXue / 100));
+            _manager.Character.CharacterUnit.MaxHealth = FightManager.Instance.CurFightMode.GetReallyMaxHealth(_manager.Character, _manager.Character.CharacterUnit.MaxOldHealth);
+        
             // Runs after MaxHealth is set so current health is aligned with the new cap.
             FightManager.Instance.CurFightMode.SetCurHealth(_manager.Character);
         }
