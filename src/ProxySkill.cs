@@ -156,11 +156,11 @@ public class ProxySkill : ProxyBase
                         {
                             RecStartSkill recStartSkill = pair.Key;
                             characterBase.SkillCtrl.SetCurSkillNull();
-                            SkillCallback2(recStartSkill, characterBase);
-                            
                             //移动会被技能打断
                             ppair.Value.RecStartSkills[pair.Key] = true;
                             MovingBecauseSkill = true;
+                            // SkillCallback2 then takes the entry off the queue and clears MovingBecauseSkill.
+                            SkillCallback2(recStartSkill, characterBase);
                            
                         }
                     }
