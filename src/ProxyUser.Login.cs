@@ -269,7 +269,7 @@ public partial class ProxyUser : ProxyBase
                 {
                     // The thresholds are nested, so one equip can count toward several totals. A
                     // value of 55 counts toward the first and second totals but not the 60 one.
-                    if ((int)(item.Value) >= 35)
+                    if ((int)(item.Value) >= 30)
                     {
                         get30EquipCount++;
                         if ((int)(item.Value) >= 50)
