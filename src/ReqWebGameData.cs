@@ -299,8 +299,7 @@ public class ReqFinishTaskFlag : ReqWebBase
 
     public override void HttpRequest()
     {
-        // Uses REQ_BECOME_VIP as its message type, though the class reports a finished task.
-        WebMsgType = WEB_MSG_TYPE.REQ_BECOME_VIP;
+        WebMsgType = WEB_MSG_TYPE.REQ_FINISH_TASK_FLAG;
         base.HttpRequest();
     }
 
