@@ -393,7 +393,7 @@ namespace SyncLoad
             LoadResource(_path, (_param, _obj) =>
             {
                 _ld?.Invoke((_obj as GameObject).GetComponent<UIAtlas>());
-            }, null);
+            }, new ResLoadParams() { info = _path });
         }
 
         /// <summary>
@@ -404,7 +404,7 @@ namespace SyncLoad
             LoadResource(_path, (_param, _obj) =>
             {
                 _ld?.Invoke((_obj as GameObject).GetComponent<UIAtlas>(), _spIcon);
-            }, null);
+            }, new ResLoadParams() { info = _path });
         }
         #endregion
 
@@ -414,7 +414,7 @@ namespace SyncLoad
             LoadResource(_path, (_param, _obj) =>
             {
                 _ld?.Invoke(_param, _obj);
-            }, null, typeof(Sprite));
+            }, new ResLoadParams() { info = _path }, typeof(Sprite));
         }
         #endregion
         #endregion
