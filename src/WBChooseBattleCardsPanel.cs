@@ -170,7 +170,7 @@ public class WBChooseBattleCardsPanel : MonoBehaviour
     }
     private void _realGo()
     {
-        // These two early returns leave the wait panel open.
+        HudManager.Instance.CloseHud(HudType.HudWaitLoadPanel);
         if (Singleton<ProxyWorldBoss>.Instance.IsInOpenTime() == false)
         {
             HudTips.Instance.PlayTip("未在挑战时间内");
@@ -181,7 +181,6 @@ public class WBChooseBattleCardsPanel : MonoBehaviour
             HudTips.Instance.PlayTip("Boss已经被击败");
             return;
         }
-        HudManager.Instance.CloseHud(HudType.HudWaitLoadPanel);
         var userInfo = ProxyUser.Instance.RecLogin.UserInfo;
         WorldBossInfo info = userInfo.m_WorldBossInfo;
         // The cost row is chosen by the number of challenges already made. A missing row would
