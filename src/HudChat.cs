@@ -302,15 +302,14 @@ public class HudChat : HudBase
             return;
         }
 
-        // IsOpenning blocks a second send until OnSendSuccess clears it via SetItem. A send that
-        // never succeeds leaves further sends blocked.
+        // IsOpenning blocks a second send until the server replies or the send fails.
         if (IsOpenning == false)
         {
             // Each send takes the next InstanceId. The same ID later finds the bubble in
             // SetMyChatState.
             int uniID = Singleton<ProxyFriend>.Instance.InstanceId++;
             string _content = Singleton<ProxyFriend>.Instance.FilterMsg(ChatContent.value);
-            Singleton<ProxyFriend>.Instance.ReqWorldChat(uniID, _content);
+            Singleton<ProxyFriend>.Instance.ReqWorldChat(uniID, _content, () => IsOpenning = false);
             IsOpenning = true;        
         }
     }

@@ -712,11 +712,13 @@ public class ProxyFriend : Singleton<ProxyFriend>
     /// The content is kept under _uniId until the server confirms it. Dictionary.Add throws if the
     /// same _uniId is used twice.
     /// </summary>
-    public void ReqWorldChat(int _uniId, string _content)
+    public void ReqWorldChat(int _uniId, string _content, Callback _replied)
     {
         var req = new ReqWorldChat();
         req.Content = _content;
         req.UniId = _uniId;
+        req.ReqSuccessCallback = _replied;
+        req.ReqFailedCallback = (e) => _replied();
         WorldChatD.Add(_uniId, _content);
         req.Request();
     }
