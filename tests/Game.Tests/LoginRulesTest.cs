@@ -5,7 +5,8 @@ using UnityEngine;
 using Xunit;
 
 // The rules the start rests on: a new player set up from the first-login template on the release build, and the
-// guard of ReqWebBase.HttpRequest against a request type that is already on its way (in-process).
+// guard of ReqWebBase.HttpRequest against a request type that is already on its way (in-process); at login, the
+// seven-day celebration's count of equips of level 30 counts each equip of level 30 or higher.
 public class LoginRulesTest : InProcessTest
 {
 	[Fact]
@@ -54,5 +55,13 @@ public class LoginRulesTest : InProcessTest
 		Assert.True(answered);
 		// the answer frees the type for the next request
 		Assert.DoesNotContain(WEB_MSG_TYPE.REQ_GET_SEVER_LIST, ReqWebBase.RequestingMsgTypes);
+	}
+
+	[Fact]
+	public void EquipOfLevel30OrHigherCountsTowardTheLevel30EquipsAtLogin()
+	{
+		// a level-16 player (equips up to level 32) logs in with one equip of level 32
+		Login(info => { info["Exp"] = 12000; info["Equip"]["101"] = 32; });
+		Assert.Equal(1, ProxyUser.Instance.UserStatistics.GetSevenDayStatistics(SevenDayCeleType.Get30EquipCount));
 	}
 }
