@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // The rules the lotteries and shops rest on, in-process: a draw's pool (and every tenth draw's), the first draws and the
-// free draw's count and time, the server's drawn item taken into the bag and the save's pool, and a limited shop item
-// sold out for the day.
+// free draw's count and time, the first ten-draw counted once, the server's drawn item taken into the bag and the save's
+// pool, and a limited shop item sold out for the day.
 public class LotteryRulesTest : InProcessTest
 {
 	static LotteryPoolManager HeroPool()
@@ -95,6 +95,25 @@ public class LotteryRulesTest : InProcessTest
 		Assert.Equal(0, (int)pool.WebSaveInfo.FreeCount);
 		// a draw counts down the tenth draw's pool in the save
 		Assert.All(pool.WebSaveData.itemPoolForTenDataNum, n => Assert.Equal(9, n));
+	}
+
+	[Fact]
+	public void FirstTenDrawCountsTenDrawsOnce()
+	{
+		Login(info => { });
+		LotteryPoolManager pool = HeroPool();
+		Assert.True(pool.IsSingleTen());
+		DailyTaskData task = DataManager.GetDailyTaskDataById((int)UserStatisticsType.XiaKeZhaoMu, TaskAchieveType.Normal, 0);
+		int drawn = ProxyUser.Instance.UserStatistics.GetStatistics(task);
+		int celebrated = ProxyUser.Instance.UserStatistics.GetSevenDayStatistics(SevenDayCeleType.ZhaoMuCount);
+
+		// the server's answer to the first ten-draw: the draws come from the first ten-draw's own pools
+		RecUseLottery rec = new RecUseLottery { LotteryNumber = 10, Items = new System.Collections.Generic.List<LotteryRewardsStruct>() };
+		Broadcast.BroadcastMsg.Instance.Broadcast<RecWebBase>(WEB_MSG_TYPE.REQ_LOTTERY_USELOTTERY.ToString(), rec);
+		Assert.False(pool.IsSingleTen());
+		// ten draws for the draw's daily task and the seven-day celebration's draws, not twenty
+		Assert.Equal(drawn + 10, ProxyUser.Instance.UserStatistics.GetStatistics(task));
+		Assert.Equal(celebrated + 10, ProxyUser.Instance.UserStatistics.GetSevenDayStatistics(SevenDayCeleType.ZhaoMuCount));
 	}
 
 	[Fact]
