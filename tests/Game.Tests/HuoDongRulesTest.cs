@@ -14,12 +14,15 @@ using Xunit;
 // the continuous recharge reaches one day a day; the big gift bag's reward follows its own gift bag's paid purchase;
 // the consume-gain counts the silver spent, not gained, and offers its gold once the count is reached. The seven-day
 // celebration's missions give a point each once what they count is done; its total reward opens at its points and is
-// taken once.
+// taken once. A banner with only a web link, clicked, opens its page.
 public class HuoDongRulesTest : PaidInProcessTest
 {
-	static void ServerControl()
+	// the server control, changed by change
+	static void ServerControl(Action<RecServerControl> change = null)
 	{
-		ProxyUser.Instance.OnServerControl(JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json"))));
+		RecServerControl control = JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json")));
+		change?.Invoke(control);
+		ProxyUser.Instance.OnServerControl(control);
 		EngineHost.RunFrames(2);
 	}
 
@@ -203,5 +206,20 @@ public class HuoDongRulesTest : PaidInProcessTest
 		EngineHost.RunFrames(2);
 		Assert.Equal(gold + 50, user.Gold);
 		Assert.Equal(SevenDayRewardStatus.Finish, seven.CheckSevenDayRewardStatus(1));
+	}
+
+	[Fact]
+	public void BannerWithOnlyAWebLinkOpensItsPageOnClick()
+	{
+		Login();
+		ServerControl(control => control.HuoDong[0].WebUrl = "https://events.example/open");
+		HudHuoDong hud = (HudHuoDong)HudManager.Instance.OpenHud(HudType.HudHuoDong, false, null, true);
+		HuoDongSinglePic1Panel banners = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Hud/HuoDongSinglePic1Panel")).GetComponent<HuoDongSinglePic1Panel>();
+		banners.Init(hud);
+		EngineHost.RunFrames(2);
+
+		// the opening event's banner: no jump, no trigger area, only the link; the web page opened is counted
+		banners.HuoDongShowPanel.PicPanel.GetComponentInChildren<CDNPicPanel>().Invoke_Click();
+		Assert.Contains("[TalkingData] OnEvent Activity_Web", _log.ToString());
 	}
 }
