@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // The world boss's damage, in-process: what the fight counts as the player's damage (and uploads when it ends) is the
-// health the player's heroes take from the enemies; the enemies' blows, heals and another player's blows do not count.
+// health the player's heroes take from the enemies; the enemies' blows, heals and another player's blows do not count;
+// the start of a challenge on a beaten boss (the server's blood at 0) is refused with a tip and the wait panel closed.
 public class WorldBossRulesTest : InProcessTest
 {
 	public override void Dispose()
@@ -45,6 +46,45 @@ public class WorldBossRulesTest : InProcessTest
 		finally
 		{
 			Broadcast.BroadcastMsg.Instance.ReleaseListener(MSG_HUD.UPDATE_RECORDDAMAGEVALUE.ToString(), onShow);
+		}
+	}
+
+	[Fact]
+	public void StartOnABeatenBossIsRefusedWithATipAndClosesTheWaitPanel()
+	{
+		// the boss's challenge hours whatever the clock (the game's world boss test mode)
+		ConfigManager.Instance.m_IsWorldBossTest = true;
+		try
+		{
+			using (new GameServerRun())
+			{
+				Login();
+				// the device's account on the server, as the town's world boss button makes it; the name screen is left
+				ProxyUser.Instance.ReqRegDevice();
+				EngineHost.RunSeconds(1);
+				HudManager.Instance.CloseHud(HudType.HudCreateName, true);
+				// the boss screen, then a fight's damage uploaded that takes all the boss's blood
+				Singleton<ProxyWorldBoss>.Instance.OpenHudWorldBoss();
+				EngineHost.RunSeconds(1);
+				HudWorldBoss boss = (HudWorldBoss)AllHuds.Instance.FindHud(HudType.HudWorldBoss);
+				new ReqWorldBossUpLoadPlayerDamage { m_BossId = 1, m_PlayerDamage = 10000000 }.HttpRequest();
+				EngineHost.RunSeconds(1);
+
+				// start on the heroes' panel: the server's blood is 0, the tip, and the wait panel closed
+				boss.OpenChooseBattleCardsPanel();
+				boss.m_ChooseBattleCardsPanel.Invoke_Go();
+				EngineHost.RunSeconds(1);
+				Assert.Contains("[HudTips] Boss已经被击败", _log.ToString());
+				Assert.Null(HudManager.Instance.GetHud(HudType.HudWaitLoadPanel));
+				boss.Invoke_Close();
+				EngineHost.RunSeconds(1);
+			}
+		}
+		finally
+		{
+			ConfigManager.Instance.m_IsWorldBossTest = false;
+			// the next tests' logins are the unregistered player's
+			ProxyUser.Instance.UserId = -1;
 		}
 	}
 }
