@@ -1676,7 +1676,7 @@ public class LotteryPoolManager : Singleton<LotteryPoolManager>
         }
 
         //首抽和首十连的统计在useLottery_First中已计入
-        bool firstDraw = lotteryNumber == 1 ? WebSaveInfo.SingleFirstDrawLst.Count > 0 : IsSingleTen();
+        bool firstDraw = lotteryNumber == 1 ? IsSingleFirst() || IsSingleTwo() : IsSingleTen();
         if(lotteryNumber == 1)
         {
             if (IsSingleFirst())
