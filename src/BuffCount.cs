@@ -44,6 +44,11 @@ public class BuffCount : BuffBase
     public override void Trigger()
     {
         base.Trigger();
+        // A 0 duration has already ended the buff in the base trigger; no counter is made for it.
+        if (_end)
+        {
+            return;
+        }
         //创建计数器
         _buffCounter = BuffCounterFactory.CreateBuffCounter(this,_buffParam.BuffCountType, _buffParam.BuffCountTypeParam);
         UpdateBuffCountShow();
