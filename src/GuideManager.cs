@@ -108,22 +108,23 @@ public class GuideManager
         {
             return;
         }
-        // Replaces the step list even while another guide is running; an unknown id leaves the
-        // list null or empty and nothing starts.
-        _curGuideDatas = DataManager.GetGuideDatasByGuideId(guideId);
-        if (_curGuideDatas != null && _curGuideDatas.Count > 0)
+        // The step list is replaced only when the guide starts; a passed or unknown id leaves a
+        // running guide's list as it is.
+        List<GuideData> guideDatas = DataManager.GetGuideDatasByGuideId(guideId);
+        if (guideDatas != null && guideDatas.Count > 0)
         {
-            if (GuideUtil.IsPassGuide(guideId) && !_curGuideDatas[0].ForceTrigger && !force)
+            if (GuideUtil.IsPassGuide(guideId) && !guideDatas[0].ForceTrigger && !force)
             {
                 return;
             }
 
             //提前存储本引导已经通关
-            if (_curGuideDatas[0].SaveWhenStartGuide)
+            if (guideDatas[0].SaveWhenStartGuide)
             {
                 GuideUtil.SetGuidePass(guideId);
             }
 
+            _curGuideDatas = guideDatas;
             CurGuideId = guideId;
             TriggerStartOneGuide(_curGuideDatas[0]);
         }
@@ -192,8 +193,7 @@ public class GuideManager
         _curGuide = null;
         _guiding = false;
 
-        // Clear assumes the list is not null; TriggerGuide can set it to null when no data is
-        // found.
+        // Clear assumes the list is not null; TriggerGuide sets it only to a guide's steps.
         _curGuideDatas.Clear();
         _waitGuideBtnAppear = false;
     }
