@@ -223,8 +223,9 @@ public class GuideManager
         _nextGuide = nextGuide;
 
 		// If the step's button has not registered yet, the step is parked, and
-		// WaitGuideBtnAppearLogic retries each frame until AddGuide registers it.
-		if (!_guideBtns.ContainsKey(nextGuide.GuideBtnId))
+		// WaitGuideBtnAppearLogic retries each frame until AddGuide registers it. A step with
+		// button id 0 has no button and does not wait.
+		if (nextGuide.GuideBtnId != 0 && !_guideBtns.ContainsKey(nextGuide.GuideBtnId))
         {
             _waitGuideBtnAppear = true;
             return;
