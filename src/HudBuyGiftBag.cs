@@ -149,6 +149,7 @@ public class HudBuyGiftBag : HudBase
     public void SetData(int giftId, bool isControl, bool testBtn = true, Callback overCallback = null)
     {
         _cardData = null;
+        _wuGongData = null;
         _overCallback = overCallback;
 
         _giftBagData = DataManager.GiftBagData.GetObject(giftId);
