@@ -16,8 +16,8 @@ public class HuoDongContinueChargeManager : Singleton<HuoDongContinueChargeManag
     public bool m_CheckClearOnLogin;
     public bool m_NeedClearOnLogin;
     /// <summary>
-    /// Only one pending request is remembered. A response always updates the index from the most
-    /// recent ReqAchieveContinueTask.
+    /// Only one pending request is remembered. A response updates the index of the request that
+    /// was sent.
     /// </summary>
     private int achieveActIndex;
     public override void Init()
@@ -158,6 +158,11 @@ public class HuoDongContinueChargeManager : Singleton<HuoDongContinueChargeManag
     /// </summary>
     public void ReqAchieveContinueTask(int actIndex)
     {
+        // A claim is not sent while another is on its way, so that one's index is kept.
+        if (ReqWebBase.RequestingMsgTypes.Contains(WEB_MSG_TYPE.REQ_CONTINUE_CHARGE_ACHIEVE_TASK))
+        {
+            return;
+        }
         ReqContinueChargeActivity requestData = new ReqContinueChargeActivity();
         requestData.ActIndex = actIndex;
         achieveActIndex = actIndex;
