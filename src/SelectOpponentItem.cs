@@ -96,8 +96,8 @@ public class SelectOpponentItem : MonoBehaviour
 
     public void Invoke_Challenge()
     {
-        // This guards against a second tap starting a second match. ReduceCountSuccess clears the
-        // flag again straight away.
+        // This guards against a second tap starting a second match. Init clears the flag when the
+        // row is set up again.
         if (_challengeBtn)
             return;
         _challengeBtn = true;
@@ -121,7 +121,6 @@ public class SelectOpponentItem : MonoBehaviour
     /// </summary>
     void ReduceCountSuccess()
     {
-        _challengeBtn = false;
         var rec = new RecRoomState();
         rec.UserId = ProxyUser.Instance.UserId;
         rec.FightModeType = (byte)FightModeType.ThreeVSThree;
