@@ -201,6 +201,10 @@ public class HuoDongLotteryManager : Singleton<HuoDongLotteryManager>
     public LotteryIntegralRewardItem GetCurIntegralRewardInfo()
     {
         LotteryActivity _lotteryActivity = ProxyUser.Instance.RecServerControl.LotteryActivity;
+        if (_lotteryActivity == null)
+        {
+            return null;
+        }
         List<LotteryIntegralRewardItem> _lotteryRewardsItems = _lotteryActivity.LotteryIntegralRewardItems;
         _lotteryRewardsItems.Sort(_IntegralRewardCompareFunc);
         for (int i = 0, len = _lotteryRewardsItems.Count; i < len; i++)
