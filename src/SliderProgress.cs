@@ -342,13 +342,13 @@ public class SliderProgress : MonoBehaviour
     /// </summary>
     public void CalCurIndex()
     {
-        result = _curValue;
+        result = 0;
         foreach (KeyValuePair<int, int> kv in _progressValues)
         {
             if (_curValue >= kv.Value)
             {
-                // Index is the key of the last threshold reached; below the first threshold the
-                // value itself is cast and shown.
+                // Index is the key of the last threshold reached; below the first threshold it is
+                // 0.
                 result = kv.Key;
             }
             else
