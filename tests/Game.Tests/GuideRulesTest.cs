@@ -5,7 +5,8 @@ using Xunit;
 
 // The rules of a system's guide, in-process, with a release build's SystemAllOpen off: the system unlocks with the
 // level its table row names, and from that level the town's showing starts its guide; only the button a step points
-// at moves the guide on, the last step saves the guide as passed and a passed guide does not start again.
+// at moves the guide on, the last step saves the guide as passed and a passed guide does not start again; a guide
+// triggered while one runs that does not start (no steps in the table) leaves the running guide's steps in place.
 public class GuideRulesTest : InProcessTest
 {
 	readonly bool _systemAllOpen = ConfigManager.Instance.SystemAllOpen;
@@ -85,5 +86,36 @@ public class GuideRulesTest : InProcessTest
 		ShowTown();
 		Assert.False(GuideManager.Instance.Guiding);
 		Assert.Null(GuideManager.Instance.GuideBtn);
+	}
+
+	// a guide triggered while another runs, that does not start (4201, which the town's first showing triggers and
+	// which GuideData has no steps for), leaves the running guide's steps: its button still moves it on
+	[Fact]
+	public void AGuideThatDoesNotStartLeavesTheRunningGuideItsSteps()
+	{
+		Login();
+		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo;
+		ConfigManager.Instance.SystemAllOpen = false;
+		GuideBtn town = Button("ResourcesBtn", 5), silver = Button("ResourcesShangJinPanel", 51);
+		EngineHost.RunFrames(2);
+		ShowTown();
+		user.StageDic[1] = new StageProgress();
+		user.StageDic[2] = new StageProgress();
+		ShowTown();
+		Assert.Equal(5001, GuideManager.Instance.CurGuideId);
+		Assert.Same(town, GuideManager.Instance.GuideBtn);
+
+		GuideManager.Instance.TriggerGuide(4201);
+		EngineHost.RunFrames(3);
+		town.OnClickGuideBtn();
+		EngineHost.RunFrames(3);
+		Assert.Same(silver, GuideManager.Instance.GuideBtn);
+		Assert.Equal(5001, GuideManager.Instance.CurGuideId);
+		Assert.False(GuideUtil.IsPassGuide(5001));
+		// and its last step still ends it, passed
+		silver.OnClickGuideBtn();
+		EngineHost.RunFrames(3);
+		Assert.False(GuideManager.Instance.Guiding);
+		Assert.True(GuideUtil.IsPassGuide(5001));
 	}
 }
