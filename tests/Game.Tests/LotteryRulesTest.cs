@@ -1,13 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
 // The rules the lotteries and shops rest on, in-process: a draw's pool (and every tenth draw's), the first draws and the
 // free draw's count and time, the first ten-draw counted once, the server's drawn item taken into the bag and the save's
-// pool, and a limited shop item sold out for the day.
+// pool, a limited shop item sold out for the day, and the town's event lottery, with no lottery activity from the server,
+// shown without its integral.
 public class LotteryRulesTest : InProcessTest
 {
 	static LotteryPoolManager HeroPool()
@@ -151,6 +153,42 @@ public class LotteryRulesTest : InProcessTest
 		finally
 		{
 			ServerTime.Instance.syncTimeFlag = synced;
+		}
+	}
+
+	[Fact]
+	public void EventLotteryWithoutTheServersActivityShowsNoIntegral()
+	{
+		// with no lottery activity from the server, the town's event lottery opens on its own board, without the
+		// integral part (no integral reward to reach)
+		Login(info => { });
+		// the server's control without the lottery activity
+		RecServerControl control = JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json")));
+		control.LotteryActivity = null;
+		ProxyUser.Instance.OnServerControl(control);
+		EngineHost.RunFrames(2);
+
+		// the town, as after the login, and its event lottery button
+		GameRunningData.Instance.LoadLevelScene();
+		EngineHost.RunSeconds(5);
+		try
+		{
+			HudMain.Instance.MainBottomPanel.Invoke_HuoDongLottery();
+			EngineHost.RunSeconds(2);
+			// the screen is up, with the lottery's own board and no integral to reach
+			Assert.False(_log.ToString().Contains("[Exception]"), _log.ToString());
+			HudLottery lottery = HudManager.Instance.GetHud(HudType.HudLottery) as HudLottery;
+			Assert.NotNull(lottery);
+			Assert.True(lottery.PanelRoot.activeSelf, "the lottery screen is not up");
+			Assert.Equal("获取顶级侠客", lottery.TitleLbl.text);
+			Assert.False(lottery.m_IntegralRoot.activeSelf, "the integral is shown: " + lottery.m_IntegralNumLbl.text);
+			Assert.Equal("", lottery.m_IntegralNumLbl.text);
+		}
+		finally
+		{
+			// back to the title, where the other tests start
+			HudLoading.Instance.ApplicationLoadLevel(SceneName.MainMenu, false);
+			EngineHost.RunSeconds(5);
 		}
 	}
 }
