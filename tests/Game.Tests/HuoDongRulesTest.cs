@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Android;
 using Xunit;
@@ -17,15 +14,6 @@ using Xunit;
 // taken once. A banner with only a web link, clicked, opens its page.
 public class HuoDongRulesTest : PaidInProcessTest
 {
-	// the server control, changed by change
-	static void ServerControl(Action<RecServerControl> change = null)
-	{
-		RecServerControl control = JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json")));
-		change?.Invoke(control);
-		ProxyUser.Instance.OnServerControl(control);
-		EngineHost.RunFrames(2);
-	}
-
 	static FundItemSaveInfo Fund()
 	{
 		return Singleton<HuoDongFundManager>.Instance.GetFundItemSaveInfo(4, 1, WebServerMonitor.Instance.LoginData.UserInfo.FundActivityInfoDic);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Android;
@@ -57,6 +58,15 @@ public abstract class InProcessTest : IDisposable
 		req.HttpRequest();
 		Assert.True(reply != null && ProxyUser.Instance.RecLogin != null, "no login");
 		return reply.UserInfo;
+	}
+
+	// the server stand-in's server control (servercontrol.json), changed by change, taken as the server's answer
+	internal static void ServerControl(Action<RecServerControl> change = null)
+	{
+		RecServerControl control = JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json")));
+		change?.Invoke(control);
+		ProxyUser.Instance.OnServerControl(control);
+		EngineHost.RunFrames(2);
 	}
 }
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -163,10 +162,7 @@ public class LotteryRulesTest : InProcessTest
 		// integral part (no integral reward to reach)
 		Login(info => { });
 		// the server's control without the lottery activity
-		RecServerControl control = JsonConvert.DeserializeObject<RecServerControl>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "servercontrol.json")));
-		control.LotteryActivity = null;
-		ProxyUser.Instance.OnServerControl(control);
-		EngineHost.RunFrames(2);
+		ServerControl(control => control.LotteryActivity = null);
 
 		// the town, as after the login, and its event lottery button
 		GameRunningData.Instance.LoadLevelScene();
