@@ -37,16 +37,23 @@ public class GuideRulesTest : InProcessTest
 		EngineHost.RunFrames(3);
 	}
 
-	[Fact]
-	public void UnlockStartsTheGuideItsButtonsMoveItOnAndItEndsPassedForGood()
+	// logged in with SystemAllOpen off, the guide's buttons of the town (5) and of the silver level (51) registered, and
+	// the town shown once: the first showing of the town after the guide battle has its own work
+	(GuideBtn town, GuideBtn silver) LoginWithTheGuidesButtons()
 	{
 		Login();
-		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo;
 		ConfigManager.Instance.SystemAllOpen = false;
 		GuideBtn town = Button("ResourcesBtn", 5), silver = Button("ResourcesShangJinPanel", 51);
 		EngineHost.RunFrames(2);
-		// the first showing of the town after the guide battle has its own work
 		ShowTown();
+		return (town, silver);
+	}
+
+	[Fact]
+	public void UnlockStartsTheGuideItsButtonsMoveItOnAndItEndsPassedForGood()
+	{
+		(GuideBtn town, GuideBtn silver) = LoginWithTheGuidesButtons();
+		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo;
 
 		// the resource levels open with 1-2 (SystemData: UnlockLevel 2, by the level alone); before, the town's
 		// showing starts no guide
@@ -93,12 +100,8 @@ public class GuideRulesTest : InProcessTest
 	[Fact]
 	public void AGuideThatDoesNotStartLeavesTheRunningGuideItsSteps()
 	{
-		Login();
+		(GuideBtn town, GuideBtn silver) = LoginWithTheGuidesButtons();
 		UserInfo user = ProxyUser.Instance.RecLogin.UserInfo;
-		ConfigManager.Instance.SystemAllOpen = false;
-		GuideBtn town = Button("ResourcesBtn", 5), silver = Button("ResourcesShangJinPanel", 51);
-		EngineHost.RunFrames(2);
-		ShowTown();
 		user.StageDic[1] = new StageProgress();
 		user.StageDic[2] = new StageProgress();
 		ShowTown();
